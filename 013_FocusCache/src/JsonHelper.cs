@@ -1,0 +1,31 @@
+using Newtonsoft.Json;
+using System;
+
+namespace Focus.Cache
+{
+    public class JsonHelper
+    {
+        public static string SerializeJson(object data)
+        {
+            return JsonConvert.SerializeObject(data);
+        }
+
+        public static T DeserializeJson<T>(string json)
+        {
+            // Throws on malformed JSON; callers decide whether to catch.
+            return JsonConvert.DeserializeObject<T>(json);
+        }
+
+        /// <summary>
+        /// Milliseconds from a fixed UTC start time, after taking eight hours off the input, so a
+        /// UTC+8 local time lines up with the UTC start.
+        /// </summary>
+        public static long ConvertToTimeStamp(DateTime time)
+        {
+            /// 时间戳的开始时间
+            DateTime startTime = new DateTime(1993, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+            /// 计算时间差
+            return (Int64)(time.AddHours(-8) - startTime).TotalMilliseconds;
+        }
+    }
+}
