@@ -1,0 +1,78 @@
+#!/usr/bin/env bash
+# 启动整个网站：SQL Server 替身（SQLite 数据库）、fastcgi-mono-server4 和 nginx，都在 127.0.0.1 上。
+#   bash start.sh        构建（需要时）、安装数据库（不存在时）并启动
+#   bash start.sh stop   停止
+set -uo pipefail
+cd "$(dirname "$0")"
+ROOT=$(pwd); SITE=$ROOT/site; RUN=$ROOT/run
+HTTP_PORT=${FOCUS_HTTP_PORT:-8080}; FCGI_PORT=${FOCUS_FCGI_PORT:-9000}; DB_PORT=14330
+STANDIN=$ROOT/stubs/SqlServer/bin/Release/SqlServerStandIn.dll
+export MONO_IOMAP=all
+mkdir -p "$RUN"
+
+stop() {
+  [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2>/dev/null
+  for p in fastcgi standin; do
+    [ -f "$RUN/$p.pid" ] && kill "$(cat "$RUN/$p.pid")" 2>/dev/null
+    rm -f "$RUN/$p.pid"
+  done
+  sleep 1
+}
+wait_port() { for i in $(seq 1 100); do (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0; sleep 0.2; done; echo "port $1 did not open"; return 1; }
+
+if [ "${1:-}" = "stop" ]; then stop; exit 0; fi
+stop
+
+# 构建并把各部分的程序集放进 site/bin
+if [ ! -f "$SITE/bin/Focus.Admin.Pages.dll" ] || [ "${1:-}" = "build" ]; then
+  dotnet build FocusBMS.slnx -nologo -v q || exit 1
+  mkdir -p "$SITE/bin"
+  for d in 0*/bin/Debug stubs/SQLDMO/bin/Debug stubs/YYControls/bin/Debug stubs/SqlSugar/bin/Debug; do
+    [ -d "$d" ] && cp -u "$d"/*.dll "$SITE/bin/" 2>/dev/null
+  done
+  [ -f 001_FocusUpdate/bin/Debug/Focus.Update.exe ] && cp -u 001_FocusUpdate/bin/Debug/Focus.Update.exe "$SITE/bin/"
+fi
+[ -f "$STANDIN" ] || dotnet build stubs/SqlServer/SqlServerStandIn.csproj -c Release -nologo -v q || exit 1
+mkdir -p "$SITE/upload" "$SITE/cache" "$SITE/backup"
+
+# 没有数据库时，用替身的脚本模式（同 sqlcmd -i）安装表、存储过程和初始数据
+if [ ! -f "$RUN/focus.db" ]; then
+  S=006_FocusDataSqlServer/sql
+  dotnet "$STANDIN" --db "$RUN/focus.db" --script $S/schema.sql --script $S/procedures.sql --script $S/seed.sql || { rm -f "$RUN/focus.db"; exit 1; }
+fi
+
+nohup dotnet "$STANDIN" --port $DB_PORT --db "$RUN/focus.db" > "$RUN/standin.log" 2>&1 & echo $! > "$RUN/standin.pid"
+wait_port $DB_PORT || exit 1
+nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 & echo $! > "$RUN/fastcgi.pid"
+wait_port $FCGI_PORT || exit 1
+
+mkdir -p "$RUN/tmp"
+cat > "$RUN/nginx.conf" <<CONF
+worker_processes 1;
+pid $RUN/nginx.pid;
+error_log $RUN/nginx-error.log;
+events { worker_connections 256; }
+http {
+  include /etc/nginx/mime.types;
+  access_log off;
+  client_max_body_size 20m;
+  client_body_temp_path $RUN/tmp/body; proxy_temp_path $RUN/tmp/proxy; fastcgi_temp_path $RUN/tmp/fastcgi;
+  uwsgi_temp_path $RUN/tmp/uwsgi; scgi_temp_path $RUN/tmp/scgi;
+  server {
+    listen 127.0.0.1:$HTTP_PORT;
+    root $SITE;
+    index index.aspx default.aspx;
+    location ~ ^/(bin|config|backup)/ { deny all; }
+    location ~ \.(aspx|ashx|asmx|axd)\$ {
+      fastcgi_pass 127.0.0.1:$FCGI_PORT;
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+      fastcgi_param PATH_INFO "";
+    }
+  }
+}
+CONF
+nginx -c "$RUN/nginx.conf" -p "$RUN" || exit 1
+echo "Focus BMS is running:"
+echo "  public site: http://127.0.0.1:$HTTP_PORT/index.aspx"
+echo "  admin area : http://127.0.0.1:$HTTP_PORT/admin/login.aspx"
