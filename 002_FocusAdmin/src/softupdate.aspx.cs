@@ -39,7 +39,7 @@ namespace Focus.Admin
             {
                 ver = "v" + Utils.GetAssemblyVersion();
                 updatetime = System.DateTime.Now.ToString("yyyyMMddHHmmss");
-                op = IXLANEXRequest.GetInt("op", 0);
+                op = FNTRequest.GetInt("op", 0);
             }
         }
 

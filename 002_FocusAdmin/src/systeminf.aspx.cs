@@ -42,7 +42,7 @@ namespace Focus.Admin
             servername.Text = Server.MachineName;
             serverip.Text = Request.ServerVariables["LOCAL_ADDR"];
             serverlocal.Text = IpSearch.GetAddressWithIP(Request.ServerVariables["LOCAL_ADDR"]).Replace("|", " ");
-            server_name.Text = "http://" + IXLANEXRequest.GetCurrentFullHost() + BaseConfigs.GetWebpath;
+            server_name.Text = "http://" + FNTRequest.GetCurrentFullHost() + BaseConfigs.GetWebpath;
             int BuildVersion = Environment.Version.Build;
             int Majorversion = Environment.Version.Major;
             int MinorVersion = Environment.Version.Minor;
@@ -85,7 +85,7 @@ namespace Focus.Admin
             dbsize.Text = Utils.FormatBytesStr(dbsizetemp) + "&nbsp;&nbsp;&nbsp;&nbsp;" + bar + Utils.ProgressBar(130, 7, bar);
 
             HttpBrowserCapabilities browser = Request.Browser;
-            ie.Text = IpSearch.GetAddressWithIP(IXLANEXRequest.GetIP()).Replace("|", " ");
+            ie.Text = IpSearch.GetAddressWithIP(FNTRequest.GetIP()).Replace("|", " ");
             cookies.Text = browser.Cookies.ToString();
             javas.Text = browser.JavaScript.ToString();
             ms.Text = Utils.Agent(2);
@@ -93,7 +93,7 @@ namespace Focus.Admin
             vi.Text = Utils.Agent(1);
             counter.Text = info.Counter.ToString();
             today.Text = info.Today.ToString() + "，目前在线:" + onlineusercount;
-            cip.Text = IXLANEXRequest.GetIP();
+            cip.Text = FNTRequest.GetIP();
         }
         public bool chkobj(string obj)
         {

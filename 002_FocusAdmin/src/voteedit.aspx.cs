@@ -28,7 +28,7 @@ namespace Focus.Admin
 
         protected override void ShowPage()
         {
-            sortid = IXLANEXRequest.GetInt("sortid", 0);
+            sortid = FNTRequest.GetInt("sortid", 0);
             if (!isfounder && !Utils.InArray(sortid.ToString(), usergroupinfo.AdminSorts))
             {
                 AddMsgLine("对不起，您没有权限。");
@@ -37,7 +37,7 @@ namespace Focus.Admin
             }
             else
             {
-                _pollinfo = Polls.GetPollInfo(IXLANEXRequest.GetInt("id", 0));
+                _pollinfo = Polls.GetPollInfo(FNTRequest.GetInt("id", 0));
                 if (_pollinfo != null)
                 {
                     PollItemname = _pollinfo.ItemNamelist;
@@ -77,7 +77,7 @@ namespace Focus.Admin
             {
                 Alert("投票标题不能为空"); return;
             }
-            if (IXLANEXRequest.GetString("pollitemid") == "")
+            if (FNTRequest.GetString("pollitemid") == "")
             {
                 Alert("投票选项不能为空"); return;
             }
@@ -86,7 +86,7 @@ namespace Focus.Admin
                 int pcount = 0;
                 PollItemname = "";
                 PollItemvalue = "";
-                String[] Itemname = IXLANEXRequest.GetString("pollitemid").Split(',');
+                String[] Itemname = FNTRequest.GetString("pollitemid").Split(',');
                 foreach (String name in Itemname)
                 {
                     if (name != "")
@@ -124,11 +124,11 @@ namespace Focus.Admin
                 info.IsRec = isrec.Checked ? 1 : 0;
                 info.IsIndex = isindex.Checked ? 1 : 0;
                 info.State = Utils.StrToInt(status.SelectedValue, 0);
-                info.Id = IXLANEXRequest.GetInt("id", 0);
+                info.Id = FNTRequest.GetInt("id", 0);
                 if (Polls.UpdatePoll(info))
                 {
 
-                    RegisterStartupScript("PAGE", Utils.Location("votemanage.aspx?sortid=" + IXLANEXRequest.GetString("sortid")));
+                    RegisterStartupScript("PAGE", Utils.Location("votemanage.aspx?sortid=" + FNTRequest.GetString("sortid")));
                 }
                 else
                 {
