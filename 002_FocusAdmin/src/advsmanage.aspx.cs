@@ -28,7 +28,7 @@ public class advsmanage : AdminPage
 	{
 		sortid = FNTRequest.GetInt("sortid", 0);
 		//是否有信息管理的权限
-		if ( !isfounder && !Utils.InArray(sortid.ToString(),(string[])usergroupinfo.AdminSorts))
+		if ( !isfounder && !Utils.InArray(sortid.ToString(),usergroupinfo.AdminSorts))
 		{
 			this.AddMsgLine("对不起，您没有权限。");
 			this.SetShowClose(false);
@@ -103,11 +103,11 @@ public class advsmanage : AdminPage
 	{
 		if ((e.Item.ItemType == ListItemType.Item) || (e.Item.ItemType == ListItemType.AlternatingItem))  
 		{			   
-			TextBox displayorder = (TextBox)e.Item.Cells[2].Controls[0];
+			System.Web.UI.WebControls.TextBox displayorder = (System.Web.UI.WebControls.TextBox)e.Item.Cells[2].Controls[0];
 			displayorder.Attributes.Add("maxlength", "6");
 			displayorder.Width = Unit.Pixel(40);
 	
-			TextBox title = (TextBox)e.Item.Cells[4].Controls[0];
+			System.Web.UI.WebControls.TextBox title = (System.Web.UI.WebControls.TextBox)e.Item.Cells[4].Controls[0];
 			title.Attributes.Add("maxlength", "100");
 			title.Width = Unit.Pixel(80);
 		}

@@ -52,13 +52,13 @@ namespace Focus.Admin
 
         public void LoadConfigInfo()
         {
-            GeneralConfigInfo info = GeneralConfigs.Deserialize(Focus.Common.Utils.GetMapPath(webpath + "config/general.config"));
+            GeneralConfigInfo info = GeneralConfigs.Deserialize(global::Focus.Common.Utils.GetMapPath(webpath + "config/general.config"));
             this.webtitle.Text = info.Webtitle.ToString();
             this.weburl.Text = info.Weburl.ToString();
             this.icp.Text = info.Icp.ToString();
             this.adminvistlog.SelectedValue = info.Adminvistlog.ToString();
             this.Templateid.Items.Clear();
-            foreach (DataRow row in FocusTemplates.GetAllTemplateList(Focus.Common.Utils.GetMapPath(webpath + "templates\\")).Rows)
+            foreach (DataRow row in FocusTemplates.GetAllTemplateList(global::Focus.Common.Utils.GetMapPath(webpath + "templates\\")).Rows)
             {
                 this.Templateid.Items.Add(new ListItem(row["name"].ToString(), row["directory"].ToString()));
             }
@@ -92,7 +92,7 @@ namespace Focus.Admin
                 }
                 else
                 {
-                    GeneralConfigInfo info = GeneralConfigs.Deserialize(Focus.Common.Utils.GetMapPath(webpath + "config/general.config"));
+                    GeneralConfigInfo info = GeneralConfigs.Deserialize(global::Focus.Common.Utils.GetMapPath(webpath + "config/general.config"));
                     info.Webtitle = this.webtitle.Text;
                     info.Weburl = this.weburl.Text;
                     info.Icp = this.icp.Text;
@@ -111,15 +111,15 @@ namespace Focus.Admin
                     info.Liuyananonymous = Convert.ToInt16(this.LiuyanAnonymous.SelectedValue);
                     info.Liuyanmustcheck = Convert.ToInt16(this.LiuyanMustCheck.SelectedValue);
                     info.Seccodestatus = this.Seccodestatus.Text;
-                    info.Webspace = Focus.Common.Utils.StrToInt(this.webspace.Text, -1);
+                    info.Webspace = global::Focus.Common.Utils.StrToInt(this.webspace.Text, -1);
                     info.Extname = this.extname.Text;
-                    GeneralConfigs.Serialiaze(info, Focus.Common.Utils.GetMapPath(webpath + "config/general.config"));
+                    GeneralConfigs.Serialiaze(info, global::Focus.Common.Utils.GetMapPath(webpath + "config/general.config"));
                     AdminCaches.ReSetConfig();
                     if (config.Adminvistlog == 1)
                     {
                         AdminVistLogs.InsertLog(userid, username, usergroupid, grouptitle, ip, "站点基础配置", "修改站点基础配置", StateType.Success);
                     }
-                    base.RegisterStartupScript("PAGE", Focus.Common.Utils.Location("baseset.aspx"));
+                    base.RegisterStartupScript("PAGE", global::Focus.Common.Utils.Location("baseset.aspx"));
                 }
             }
         }

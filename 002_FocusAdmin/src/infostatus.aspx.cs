@@ -28,7 +28,7 @@ namespace Focus.Admin
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            Label1.Text = "[" + Focus.Factory.Sorts.GetSortName(FNTRequest.GetInt("sortid", 0)) + "]";
+            Label1.Text = "[" + global::Focus.Factory.Sorts.GetSortName(FNTRequest.GetInt("sortid", 0)) + "]";
         }
 
         protected void Button1_Click(object sender, System.EventArgs e)

@@ -177,6 +177,7 @@ namespace Focus.Admin
                 // remaining rows are still updated.
                 foreach (object j in this.themegrid.GetKeyIDArray())
                 {
+                    i++;
                     string Id = j.ToString();
                     string typename = this.themegrid.GetControlValue(i, "typename");
                     string displayorder = this.themegrid.GetControlValue(i, "displayorder");
@@ -220,7 +221,6 @@ namespace Focus.Admin
                         failednames += failednames == "" ? typename : "," + typename;
 
                     }
-                    i++;
                 }
 
                 // When flag is set, at least one row was skipped. The log entry still lists the

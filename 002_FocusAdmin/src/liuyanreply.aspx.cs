@@ -53,7 +53,7 @@ namespace Focus.Admin
 			{
 			  	//初始化页面
 				LiuyanInfo _Info=new LiuyanInfo();
-				_Info=Focus.Factory.Liuyans.GetLiuyanInfo(FNTRequest.GetInt("id", 0));
+				_Info=global::Focus.Factory.Liuyans.GetLiuyanInfo(FNTRequest.GetInt("id", 0));
 				Label1.Text="["+DatabaseProvider.GetInstance().GetSortName(sortid)+"]";
 				typeid.AddTableData(DatabaseProvider.GetInstance().GetInfoTypeListStr(sortid),_Info.Typeid.ToString());
 				Username.Text=_Info.UserName;
@@ -63,7 +63,7 @@ namespace Focus.Admin
 				note.Text=_Info.Content;
 				postdatetime.Text=_Info.Postdatetime;
 				Ip.Text=_Info.Ip;
-				address.Text=Focus.Factory.IpSearch.GetAddressWithIP(_Info.Ip).Replace("|"," ");
+				address.Text=global::Focus.Factory.IpSearch.GetAddressWithIP(_Info.Ip).Replace("|"," ");
 				Content.Value=_Info.Reply;
 				
 				status.SelectedValue =_Info.State.ToString();

@@ -89,11 +89,11 @@ namespace Focus.Admin
 							tmps=str;
 							if (tmps!="")
 							{
-								attid= Focus.Factory.NewsFactory.GetNewsAttachments(int.Parse(tmps));
-								if (attid!="") Focus.Factory.Attachments.DeleteAttachment(attid);
+								attid= global::Focus.Factory.NewsFactory.GetNewsAttachments(int.Parse(tmps));
+								if (attid!="") global::Focus.Factory.Attachments.DeleteAttachment(attid);
 							}
 						}
-						Focus.Factory.NewsFactory.DeleteNews(strId);  
+						global::Focus.Factory.NewsFactory.DeleteNews(strId);  
 
 						RegisterStartupScript( "PAGE", Utils.Location("newsmanage.aspx?sortid="+ sortid )); 
 					}

@@ -26,7 +26,7 @@ public class ordermanage : AdminPage
 	{
 		sortid = FNTRequest.GetInt("sortid", 0);
 		//是否有信息管理的权限
-		if ( !isfounder && !Utils.InArray(sortid.ToString(),(string[])usergroupinfo.AdminSorts ))
+		if ( !isfounder && !Utils.InArray(sortid.ToString(),usergroupinfo.AdminSorts ))
 		{
 			this.AddMsgLine("对不起，您没有权限。");
 			this.SetShowClose(false);

@@ -26,11 +26,11 @@ namespace Focus.Admin
 			{
 				// The settings are read on every visit so that a save replaces only the Other
 				// field and keeps the rest.
-				qqkefuconfiginfo = Focus.Config.QQKefuConfigs.GetConfig();
+				qqkefuconfiginfo = global::Focus.Config.QQKefuConfigs.GetConfig();
 				if(ispost)
 				{
                     qqkefuconfiginfo.Other = FNTRequest.GetString("othercode");
-					Focus.Config.QQKefuConfigs.SaveConfig(qqkefuconfiginfo);
+					global::Focus.Config.QQKefuConfigs.SaveConfig(qqkefuconfiginfo);
 					if(this.config.Adminvistlog == 1)
 					{
 						AdminVistLogs.InsertLog(this.userid, this.username, this.usergroupid, this.grouptitle, this.ip, "其它客服参数设置", "修改其它在线客服设置", StateType.Succeed);

@@ -46,7 +46,7 @@ namespace Focus.Admin
             {
                 // Display order is prefilled from the existing contacts. The face and colour
                 // fields start with a default icon and black.
-                displayorder.Text = Focus.Factory.QQKefus.GetQQKefuMaxDisplayOrder().ToString();
+                displayorder.Text = global::Focus.Factory.QQKefus.GetQQKefuMaxDisplayOrder().ToString();
                 face.Value = "images/face/1_m.gif";
                 d_color.Value = "#000000";
             }
@@ -82,7 +82,7 @@ namespace Focus.Admin
 				// For example, with web path "/", "/admin/images/face/1_m.gif" becomes
 				// "images/face/1_m.gif".
 				kefuinfo.Color = FNTRequest.GetString("d_color");
-				kefuinfo.Face = FNTRequest.GetString("face").Replace(Focus.Config.BaseConfigs.GetWebpath + "admin/", "");
+				kefuinfo.Face = FNTRequest.GetString("face").Replace(global::Focus.Config.BaseConfigs.GetWebpath + "admin/", "");
 				// A display order that is not an integer is saved as 0.
 				kefuinfo.Displayorder = Utils.StrToInt(displayorder.Text,0);
 				kefuinfo.Code = this.code.Value;
@@ -91,7 +91,7 @@ namespace Focus.Admin
 				if (QQKefus.AddQQKefu(kefuinfo))
 				{
 					//刷新客服QQ缓存
-					Focus.Cache.FocusCache.GetCacheService().RemoveObject("/Focus/QQKefuList");
+					global::Focus.Cache.FocusCache.GetCacheService().RemoveObject("/Focus/QQKefuList");
 
 					if(this.config.Adminvistlog==1)
 

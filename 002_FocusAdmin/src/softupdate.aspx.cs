@@ -154,7 +154,7 @@ namespace Focus.Admin
                 }
                 try
                 {
-                    Focus.DataBase.DbHelper.ExecuteNonQuery(CommandType.Text, strsql);
+                    global::Focus.DataBase.DbHelper.ExecuteNonQuery(CommandType.Text, strsql);
                 }
                 catch (Exception e)
                 {

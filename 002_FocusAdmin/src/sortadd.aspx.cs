@@ -178,7 +178,7 @@ namespace Focus.Admin
 					}
 					else
 					{
-						pathlist = drSort["pathlist"].ToString() == "" ? "<a href=\""+System.IO.Path.GetFileNameWithoutExtension(Focus.Factory.Sorts.GetSortTypeListPage(int.Parse(drSort["typeid"].ToString())))  + "-" + drSort["id"].ToString() + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>" : drSort["pathlist"].ToString() + " >> <a href=\"" +System.IO.Path.GetFileNameWithoutExtension(Focus.Factory.Sorts.GetSortTypeListPage(int.Parse(drSort["typeid"].ToString()))) + "-"  + drSort["id"].ToString() + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>";
+						pathlist = drSort["pathlist"].ToString() == "" ? "<a href=\""+System.IO.Path.GetFileNameWithoutExtension(global::Focus.Factory.Sorts.GetSortTypeListPage(int.Parse(drSort["typeid"].ToString())))  + "-" + drSort["id"].ToString() + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>" : drSort["pathlist"].ToString() + " >> <a href=\"" +System.IO.Path.GetFileNameWithoutExtension(global::Focus.Factory.Sorts.GetSortTypeListPage(int.Parse(drSort["typeid"].ToString()))) + "-"  + drSort["id"].ToString() + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>";
 					}
 					int systemdisplayorder = 0;
 					//取得最大的显示位置

@@ -53,7 +53,7 @@ namespace Focus.Admin
 
 		private DataTable buildGridData()
 		{
-			DataTable sortdt = Focus.Factory.Sorts.GetSortTable();
+			DataTable sortdt = global::Focus.Factory.Sorts.GetSortTable();
 
 			foreach(DataRow dr in sortdt.Rows)
 			{
@@ -67,7 +67,7 @@ namespace Focus.Admin
 
 		protected void SaveTheme_Click(object sender, System.EventArgs e)
 		{
-			int RecIndex=-1;
+			int RecIndex=0;
 			bool IsValError=false;
 			foreach (object KeyID in DataGrid1.GetKeyIDArray())
 			{
@@ -82,16 +82,16 @@ namespace Focus.Admin
 				}
 				else
 				{
-					Focus.Factory.Sorts.UpdateSortDisplayorder(id,int.Parse(displayorder));
+					global::Focus.Factory.Sorts.UpdateSortDisplayorder(id,int.Parse(displayorder));
 				}
 				RecIndex++;
 			}
 			
 			// Order values are recomputed first and the cached list is removed after, so the next
 			// read rebuilds the cache from the recomputed data.
-			Focus.Factory.Sorts.SetSortSubSortCountAndDispalyorder();	//刷新所有栏目排序
+			global::Focus.Factory.Sorts.SetSortSubSortCountAndDispalyorder();	//刷新所有栏目排序
 
-			Focus.Cache.FocusCache.GetCacheService().RemoveObject("/Focus/SortList");
+			global::Focus.Cache.FocusCache.GetCacheService().RemoveObject("/Focus/SortList");
 
 			if(IsValError)
 				RegisterStartupScript("PAGE","alert('某些记录取值不正确，未能被更新！');window.location.href='sortlist.aspx';");

@@ -133,6 +133,7 @@ namespace Focus.Admin
                 string tempid, typename, managepage, listpage, viewpage;
                 foreach (object key in themegrid.GetKeyIDArray())
                 {
+                    row++;
                     tempid = key.ToString();
                     typename = themegrid.GetControlValue(row, "typename");
                     managepage = themegrid.GetControlValue(row, "managepage");
@@ -159,7 +160,6 @@ namespace Focus.Admin
                     {
                         Sorts.UpdateSortType(typename, managepage, listpage, viewpage, Convert.ToInt32(tempid));
                     }
-                    row++;
                 }
 
                 // The cache is cleared even when some rows were skipped, because the others may

@@ -85,8 +85,8 @@ namespace Focus.Admin
 
         private bool AllowEditUser(int managerUId, int targetUId)
         {
-            int managerUserGroup = Focus.Factory.Users.GetUserInfo(managerUId).Groupid;
-            UserInfo targetUser = Focus.Factory.Users.GetUserInfo(targetUId);
+            int managerUserGroup = global::Focus.Factory.Users.GetUserInfo(managerUId).Groupid;
+            UserInfo targetUser = global::Focus.Factory.Users.GetUserInfo(targetUId);
             if (targetUser == null)
             {
                 return true;

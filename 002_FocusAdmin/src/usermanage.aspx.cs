@@ -67,7 +67,7 @@ namespace  Focus.Admin
 				}
 				BindData();	
 			}
-			UserGroup.BuildTree(Focus.Factory.UserGroups.GetUserGroupTree());			
+			UserGroup.BuildTree(global::Focus.Factory.UserGroups.GetUserGroupTree());			
 		}		
 
 		public void BindData()

@@ -260,7 +260,7 @@ namespace Focus.Admin.Pages
 				templateBuilder.Append("                      <tr>\r\n");
                 // The visible label is cut to 20 characters with "..." appended, while the title
                 // attribute keeps the full name for hover.
-                templateBuilder.Append("                        <td  height=\"18\" align=\"center\"><a title=\"" + HttpUtility.HtmlAttributeEncode(dr["attachment"].ToString().Trim()) + "\" href=\"javascript:ReturnValue('" + webpath + "upload/" + ScriptArgument(dr["filename"].ToString().Trim()) + "','" + ScriptArgument(dr["attachment"].ToString().Trim()) + "')\">" + HttpUtility.HtmlEncode(Focus.Common.Utils.CutString(dr["attachment"].ToString().Trim(), 20, "...")) + "</a></td>\r\n");
+                templateBuilder.Append("                        <td  height=\"18\" align=\"center\"><a title=\"" + HttpUtility.HtmlAttributeEncode(dr["attachment"].ToString().Trim()) + "\" href=\"javascript:ReturnValue('" + webpath + "upload/" + ScriptArgument(dr["filename"].ToString().Trim()) + "','" + ScriptArgument(dr["attachment"].ToString().Trim()) + "')\">" + HttpUtility.HtmlEncode(global::Focus.Common.Utils.CutString(dr["attachment"].ToString().Trim(), 20, "...")) + "</a></td>\r\n");
 				templateBuilder.Append("                      </tr>\r\n");
 				templateBuilder.Append("                      <tr>\r\n");
 				// The delete call receives the row's aid together with the page-wide aidlist.

@@ -12,7 +12,7 @@ namespace Focus.Admin.Pages
             this.templateBuilder.Append("<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd\">\r\n");
             this.templateBuilder.Append("<html xmlns=\"http://www.w3.org/1999/xhtml\">\r\n");
             this.templateBuilder.Append("<head>\r\n");
-            this.templateBuilder.Append("<title>" + Focus.Admin.tradeconfig.ShowParam(this.tradeconfiginfo.Tradename).ToString() + "帐号设置</title>\r\n");
+            this.templateBuilder.Append("<title>" + global::Focus.Admin.tradeconfig.ShowParam(this.tradeconfiginfo.Tradename).ToString() + "帐号设置</title>\r\n");
             this.templateBuilder.Append("<meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\">\r\n");
             this.templateBuilder.Append("<link href=\"styles/style.css\" type=\"text/css\" rel=\"stylesheet\">\r\n");
             this.templateBuilder.Append("<meta content=\"MSHTML 6.00.5730.13\" name=\"GENERATOR\">\r\n");
@@ -23,7 +23,7 @@ namespace Focus.Admin.Pages
             this.templateBuilder.Append("  <table class=\"TdBg\" cellspacing=\"1\" cellpadding=\"0\" width=\"100%\" border=\"0\">\r\n");
             this.templateBuilder.Append("    <tbody>\r\n");
             this.templateBuilder.Append("      <tr valign=\"center\">\r\n");
-            this.templateBuilder.Append("        <td class=\"Tdimg\" style=\"padding-left: 10px\" colspan=\"2\" height=\"28\"><img height=\"18\" src=\"images/bbs_find.gif\" width=\"18\" align=\"absMiddle\" border=\"0\"> <strong>" + Focus.Admin.tradeconfig.ShowParam(this.tradeconfiginfo.Tradename).ToString() + "帐号设置</strong></td>\r\n");
+            this.templateBuilder.Append("        <td class=\"Tdimg\" style=\"padding-left: 10px\" colspan=\"2\" height=\"28\"><img height=\"18\" src=\"images/bbs_find.gif\" width=\"18\" align=\"absMiddle\" border=\"0\"> <strong>" + global::Focus.Admin.tradeconfig.ShowParam(this.tradeconfiginfo.Tradename).ToString() + "帐号设置</strong></td>\r\n");
             this.templateBuilder.Append("      </tr>\r\n");
             this.templateBuilder.Append("      <tr class=\"TdBgL\">\r\n");
             this.templateBuilder.Append("        <td style=\"padding-right: 10px; padding-left: 3px; padding-bottom: 3px; padding-top: 3px\"\r\n");

@@ -189,6 +189,237 @@ namespace Focus.Data.SqlServer
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows.Count > 0;
         }
 
+        /// <summary>
+        /// 获得所有用户组信息
+        /// </summary>
+        public DataTable GetUserGroups()
+        {
+            string strSql = string.Format("SELECT * FROM [{0}usergroups] ORDER BY [displayorder] ASC", BaseConfigs.GetTablePrefix);
+            return DbHelper.ExecuteDataset(CommandType.Text, strSql).Tables[0];
+        }
+
+        /// <summary>
+        /// 获得所有用户组信息
+        /// </summary>
+        public DataTable GetUserGroupTable()
+        {
+            string strSql = string.Format("SELECT [{0}usergroups].* FROM [{0}usergroups] ORDER BY [{0}usergroups].[displayorder] ASC", BaseConfigs.GetTablePrefix);
+            return DbHelper.ExecuteDataset(CommandType.Text, strSql).Tables[0];
+        }
+
+
+        #endregion
+
+        #region 会员
+        /// <summary>
+        /// 根据用户唯一编号检测用户是否存在
+        /// </summary>
+        /// <param name="uid">用户唯一编号</param>
+        public bool Exists(int uid)
+        {
+            DbParameter parm = DbHelper.MakeInParam("@uid", (DbType)SqlDbType.Int, 4, uid);
+            string strSql = string.Format("SELECT COUNT(1) FROM [{0}users] WHERE [uid]=@uid", BaseConfigs.GetTablePrefix);
+            return Convert.ToInt32(DbHelper.ExecuteScalar(CommandType.Text, strSql, parm)) >= 1;
+        }
+
+        /// <summary>
+        /// 根据用户名检测用户是否存在
+        /// </summary>
+        /// <param name="username">用户名</param>
+        public bool Exists(string username)
+        {
+            DbParameter parm = DbHelper.MakeInParam("@username", (DbType)SqlDbType.NVarChar, 20, username);
+            string strSql = string.Format("SELECT COUNT(1) FROM [{0}users] WHERE [username]=@username", BaseConfigs.GetTablePrefix);
+            return Convert.ToInt32(DbHelper.ExecuteScalar(CommandType.Text, strSql, parm)) >= 1;
+        }
+
+        /// <summary>
+        /// 查找用户邮箱
+        /// </summary>
+        /// <param name="email">邮箱</param>
+        public IDataReader FindUserEmail(string email)
+        {
+            DbParameter parm = DbHelper.MakeInParam("@email", (DbType)SqlDbType.NVarChar, 50, email);
+            string strSql = string.Format("SELECT TOP 1 [uid] FROM [{0}users] WHERE [email]=@email", BaseConfigs.GetTablePrefix);
+            return DbHelper.ExecuteReader(CommandType.Text, strSql, parm);
+        }
+
+        /// <summary>
+        /// 验证用户身份信息
+        /// </summary>
+        /// <param name="username">用户名</param>
+        /// <param name="email">邮箱</param>
+        /// <param name="secques">安全提问</param>
+        public IDataReader CheckEmailAndSecques(string username, string email, string secques)
+        {
+            DbParameter[] parms = {
+                                      DbHelper.MakeInParam("@username", (DbType)SqlDbType.NVarChar, 20, username),
+                                      DbHelper.MakeInParam("@email", (DbType)SqlDbType.NVarChar, 50, email),
+                                      DbHelper.MakeInParam("@secques", (DbType)SqlDbType.VarChar, 8, secques)
+                                  };
+            string strSql = string.Format("SELECT TOP 1 [uid] FROM [{0}users] WHERE [username]=@username AND [email]=@email AND [secques]=@secques", BaseConfigs.GetTablePrefix);
+            return DbHelper.ExecuteReader(CommandType.Text, strSql, parms);
+        }
+
+        /// <summary>
+        /// 创建用户[后台添加]
+        /// </summary>
+        /// <param name="_userinfo">用户实体</param>
+        /// <returns>新用户编号，用户名已存在时返回-1</returns>
+        public int CreateUser(UserInfo _userinfo)
+        {
+            if (Exists(_userinfo.Username))
+            {
+                return -1;
+            }
+            DbParameter[] parms = {
+                                      DbHelper.MakeInParam("@username", (DbType)SqlDbType.NVarChar, 20, _userinfo.Username),
+                                      DbHelper.MakeInParam("@realname", (DbType)SqlDbType.NVarChar, 20, _userinfo.Realname),
+                                      DbHelper.MakeInParam("@password", (DbType)SqlDbType.Char, 32, _userinfo.Password),
+                                      DbHelper.MakeInParam("@groupid", (DbType)SqlDbType.Int, 4, _userinfo.Groupid),
+                                      DbHelper.MakeInParam("@secques", (DbType)SqlDbType.VarChar, 8, _userinfo.Secques),
+                                      DbHelper.MakeInParam("@email", (DbType)SqlDbType.NVarChar, 50, _userinfo.Email),
+                                      DbHelper.MakeInParam("@joindatetime", (DbType)SqlDbType.DateTime, 8, _userinfo.Joindatetime),
+                                      DbHelper.MakeInParam("@regip", (DbType)SqlDbType.VarChar, 15, _userinfo.Regip),
+                                      DbHelper.MakeInParam("@lastip", (DbType)SqlDbType.VarChar, 15, _userinfo.Lastip),
+                                      DbHelper.MakeInParam("@lastvisit", (DbType)SqlDbType.DateTime, 8, _userinfo.Lastvisit),
+                                      DbHelper.MakeInParam("@lastactivity", (DbType)SqlDbType.DateTime, 8, _userinfo.Lastactivity),
+                                      DbHelper.MakeInParam("@genter", (DbType)SqlDbType.SmallInt, 2, _userinfo.Genter),
+                                      DbHelper.MakeInParam("@avatar", (DbType)SqlDbType.NVarChar, 50, _userinfo.Avatar),
+                                      DbHelper.MakeInParam("@mobile", (DbType)SqlDbType.NVarChar, 20, _userinfo.Mobile),
+                                      DbHelper.MakeInParam("@phone", (DbType)SqlDbType.NVarChar, 20, _userinfo.Phone),
+                                      DbHelper.MakeInParam("@province", (DbType)SqlDbType.NVarChar, 30, _userinfo.Province),
+                                      DbHelper.MakeInParam("@city", (DbType)SqlDbType.NVarChar, 30, _userinfo.City),
+                                      DbHelper.MakeInParam("@address", (DbType)SqlDbType.NVarChar, 50, _userinfo.Address),
+                                      DbHelper.MakeInParam("@zipcode", (DbType)SqlDbType.VarChar, 6, _userinfo.Zipcode),
+                                      DbHelper.MakeInParam("@authstr", (DbType)SqlDbType.VarChar, 20, _userinfo.Authstr),
+                                      DbHelper.MakeInParam("@authflag", (DbType)SqlDbType.SmallInt, 2, _userinfo.Authflag)
+                                  };
+            int uid = -1;
+            SqlConnection conn = new SqlConnection(DbHelper.ConnectionString);
+            conn.Open();
+            using (SqlTransaction trans = conn.BeginTransaction())
+            {
+                try
+                {
+                    //添加用户并取得新用户编号
+                    string strSql = string.Format("INSERT INTO [{0}users]([username],[realname],[password],[groupid],[secques],[email],[joindatetime],[regip],[lastip],[lastvisit],[lastactivity],[genter],[avatar],[mobile],[phone],[province],[city],[address],[zipcode],[authstr],[authflag]) VALUES(@username,@realname,@password,@groupid,@secques,@email,@joindatetime,@regip,@lastip,@lastvisit,@lastactivity,@genter,@avatar,@mobile,@phone,@province,@city,@address,@zipcode,@authstr,@authflag);SELECT SCOPE_IDENTITY()", BaseConfigs.GetTablePrefix);
+                    uid = Utils.StrToInt(DbHelper.ExecuteScalar(trans, CommandType.Text, strSql, parms), -1);
+                    //总用户数加1
+                    DbHelper.ExecuteNonQuery(trans, CommandType.Text, string.Format("UPDATE [{0}statistics] SET [totalusers]=[totalusers]+1", BaseConfigs.GetTablePrefix));
+                    trans.Commit();
+                }
+                catch
+                {
+                    //发生错误，回滚事务
+                    trans.Rollback();
+                    throw;
+                }
+                finally
+                {
+                    conn.Close();
+                }
+            }
+            return uid;
+        }
+
+        /// <summary>
+        /// 修改用户资料
+        /// </summary>
+        /// <param name="_userinfo">用户实体</param>
+        public void UpdateUserInfo(UserInfo _userinfo)
+        {
+            DbParameter[] parms = {
+                                      DbHelper.MakeInParam("@username", (DbType)SqlDbType.NVarChar, 20, _userinfo.Username),
+                                      DbHelper.MakeInParam("@realname", (DbType)SqlDbType.NVarChar, 20, _userinfo.Realname),
+                                      DbHelper.MakeInParam("@password", (DbType)SqlDbType.Char, 32, _userinfo.Password),
+                                      DbHelper.MakeInParam("@groupid", (DbType)SqlDbType.Int, 4, _userinfo.Groupid),
+                                      DbHelper.MakeInParam("@email", (DbType)SqlDbType.NVarChar, 50, _userinfo.Email),
+                                      DbHelper.MakeInParam("@genter", (DbType)SqlDbType.SmallInt, 2, _userinfo.Genter),
+                                      DbHelper.MakeInParam("@avatar", (DbType)SqlDbType.NVarChar, 50, _userinfo.Avatar),
+                                      DbHelper.MakeInParam("@mobile", (DbType)SqlDbType.NVarChar, 20, _userinfo.Mobile),
+                                      DbHelper.MakeInParam("@phone", (DbType)SqlDbType.NVarChar, 20, _userinfo.Phone),
+                                      DbHelper.MakeInParam("@province", (DbType)SqlDbType.NVarChar, 30, _userinfo.Province),
+                                      DbHelper.MakeInParam("@city", (DbType)SqlDbType.NVarChar, 30, _userinfo.City),
+                                      DbHelper.MakeInParam("@address", (DbType)SqlDbType.NVarChar, 50, _userinfo.Address),
+                                      DbHelper.MakeInParam("@zipcode", (DbType)SqlDbType.VarChar, 6, _userinfo.Zipcode),
+                                      DbHelper.MakeInParam("@uid", (DbType)SqlDbType.Int, 4, _userinfo.Uid)
+                                  };
+            string strSql = string.Format("UPDATE [{0}users] SET [username]=@username,[realname]=@realname,[password]=@password,[groupid]=@groupid,[email]=@email,[genter]=@genter,[avatar]=@avatar,[mobile]=@mobile,[phone]=@phone,[province]=@province,[city]=@city,[address]=@address,[zipcode]=@zipcode WHERE [uid]=@uid", BaseConfigs.GetTablePrefix);
+            DbHelper.ExecuteNonQuery(CommandType.Text, strSql, parms);
+        }
+
+        /// <summary>
+        /// 修改用户头像等资料
+        /// </summary>
+        /// <param name="_userinfo">用户实体</param>
+        public void UpdateUserProfile(UserInfo _userinfo)
+        {
+            DbParameter[] parms = {
+                                      DbHelper.MakeInParam("@realname", (DbType)SqlDbType.NVarChar, 20, _userinfo.Realname),
+                                      DbHelper.MakeInParam("@email", (DbType)SqlDbType.NVarChar, 50, _userinfo.Email),
+                                      DbHelper.MakeInParam("@genter", (DbType)SqlDbType.SmallInt, 2, _userinfo.Genter),
+                                      DbHelper.MakeInParam("@avatar", (DbType)SqlDbType.NVarChar, 50, _userinfo.Avatar),
+                                      DbHelper.MakeInParam("@mobile", (DbType)SqlDbType.NVarChar, 20, _userinfo.Mobile),
+                                      DbHelper.MakeInParam("@phone", (DbType)SqlDbType.NVarChar, 20, _userinfo.Phone),
+                                      DbHelper.MakeInParam("@province", (DbType)SqlDbType.NVarChar, 30, _userinfo.Province),
+                                      DbHelper.MakeInParam("@city", (DbType)SqlDbType.NVarChar, 30, _userinfo.City),
+                                      DbHelper.MakeInParam("@address", (DbType)SqlDbType.NVarChar, 50, _userinfo.Address),
+                                      DbHelper.MakeInParam("@zipcode", (DbType)SqlDbType.VarChar, 6, _userinfo.Zipcode),
+                                      DbHelper.MakeInParam("@uid", (DbType)SqlDbType.Int, 4, _userinfo.Uid)
+                                  };
+            string strSql = string.Format("UPDATE [{0}users] SET [realname]=@realname,[email]=@email,[genter]=@genter,[avatar]=@avatar,[mobile]=@mobile,[phone]=@phone,[province]=@province,[city]=@city,[address]=@address,[zipcode]=@zipcode WHERE [uid]=@uid", BaseConfigs.GetTablePrefix);
+            DbHelper.ExecuteNonQuery(CommandType.Text, strSql, parms);
+        }
+
+        /// <summary>
+        /// 删除用户
+        /// </summary>
+        /// <param name="uid">用户编号</param>
+        public void DeleteUsers(int uid)
+        {
+            DbParameter parm = DbHelper.MakeInParam("@uid", (DbType)SqlDbType.Int, 4, uid);
+            string strSql = string.Format("DELETE FROM [{0}users] WHERE [uid]=@uid", BaseConfigs.GetTablePrefix);
+            if (DbHelper.ExecuteNonQuery(CommandType.Text, strSql, parm) > 0)
+            {
+                //总用户数减1
+                DbHelper.ExecuteNonQuery(CommandType.Text, string.Format("UPDATE [{0}statistics] SET [totalusers]=[totalusers]-1", BaseConfigs.GetTablePrefix));
+            }
+        }
+
+        /// <summary>
+        /// 取得指定用户名的用户名与邮箱（用户名以逗号或换行分隔）
+        /// </summary>
+        /// <param name="usernamelist">用户名列表</param>
+        public DataTable GetMailListTable(string usernamelist)
+        {
+            List<DbParameter> parms = new List<DbParameter>();
+            List<string> names = new List<string>();
+            foreach (string item in (usernamelist ?? "").Split(new char[] { ',', '，', ';', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (item.Trim() == "")
+                    continue;
+                names.Add("@username" + parms.Count.ToString());
+                parms.Add(DbHelper.MakeInParam("@username" + parms.Count.ToString(), (DbType)SqlDbType.NVarChar, 20, item.Trim()));
+            }
+            if (parms.Count == 0)
+            {
+                return new DataTable();
+            }
+            string strSql = string.Format("SELECT [username],[email] FROM [{0}users] WHERE [email]<>'' AND [username] IN ({1})", BaseConfigs.GetTablePrefix, string.Join(",", names.ToArray()));
+            return DbHelper.ExecuteDataset(CommandType.Text, strSql, parms.ToArray()).Tables[0];
+        }
+
+        /// <summary>
+        /// 取得指定用户组下的用户名与邮箱
+        /// </summary>
+        /// <param name="groupid">用户组编号，以逗号分隔</param>
+        public DataTable GetUserEmailByGroupid(string groupid)
+        {
+            string strSql = string.Format("SELECT [username],[email] FROM [{0}users] WHERE [email]<>'' AND [groupid] IN ({1}) ORDER BY [uid] ASC", BaseConfigs.GetTablePrefix, SafeIdList(groupid));
+            return DbHelper.ExecuteDataset(CommandType.Text, strSql).Tables[0];
+        }
+
 
         #endregion
 

@@ -15,25 +15,6 @@ namespace Focus.Data.SqlServer
     /// </summary>
     public partial class DataProvider:IDataProvider
     { 
-        /// <summary>
-        /// 过滤编号列表，只保留整数编号
-        /// </summary>
-        /// <param name="idlist">逗号分隔的编号</param>
-        /// <returns></returns>
-        private static string SafeIdList(string idlist)
-        {
-            List<string> ids = new List<string>();
-            if (idlist != null)
-            {
-                foreach (string id in idlist.Split(','))
-                {
-                    int value;
-                    if (int.TryParse(id.Trim(), out value))
-                        ids.Add(value.ToString());
-                }
-            }
-            return ids.Count > 0 ? string.Join(",", ids.ToArray()) : "NULL";
-        }
         /// <summary> 
         /// 获得友情链接名称
         /// </summary> 

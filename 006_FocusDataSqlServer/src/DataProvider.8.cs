@@ -600,29 +600,6 @@ namespace Focus.Data.SqlServer
         }
 
         /// <summary>
-        /// 只保留以逗号分隔的整数编号
-        /// </summary>
-        /// <param name="idList"></param>
-        /// <returns></returns>
-        private static string SafeIdList(string idList)
-        {
-            if (string.IsNullOrEmpty(idList))
-            {
-                return idList;
-            }
-            List<string> ids = new List<string>();
-            foreach (string item in idList.Split(','))
-            {
-                int id;
-                if (int.TryParse(item.Trim(), out id))
-                {
-                    ids.Add(id.ToString());
-                }
-            }
-            return ids.Count > 0 ? string.Join(",", ids.ToArray()) : "0";
-        }
-
-        /// <summary>
         /// 转义单引号以放入SQL字符串常量
         /// </summary>
         /// <param name="text"></param>

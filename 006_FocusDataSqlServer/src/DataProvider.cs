@@ -76,25 +76,6 @@ namespace Focus.Data.SqlServer
         }
 
         /// <summary>
-        /// 将编号字符串整理为只含数字编号的列表
-        /// </summary>
-        /// <param name="idlist">下载编号字符串</param>
-        /// <returns>以逗号分隔的编号</returns>
-        private static string SafeIdList(string idlist)
-        {
-            List<string> ids = new List<string>();
-            foreach (string item in (idlist ?? "").Split(','))
-            {
-                int id;
-                if (int.TryParse(item.Trim(), out id))
-                {
-                    ids.Add(id.ToString());
-                }
-            }
-            return ids.Count > 0 ? String.Join(",", ids.ToArray()) : "0";
-        }
-
-        /// <summary>
         /// 更新指定字符串编号的下载类别
         /// </summary>
         /// <param name="idlist">下载编号字符串</param>
@@ -568,6 +549,51 @@ namespace Focus.Data.SqlServer
             DbParameter parm = DbHelper.MakeInParam("@countyear", (DbType)SqlDbType.SmallInt, 2, countyear);
             string sql = String.Format("SELECT * FROM [{0}countyear] WHERE [countyear]=@countyear", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sql, parm).Tables[0];
+        }
+
+        /// <summary>
+        /// 分页获得客户统计内容（按统计数从大到小）
+        /// </summary>
+        /// <param name="pagesize">每页数量</param>
+        /// <param name="currentpage">当前页，从1开始</param>
+        /// <param name="tablename">表名</param>
+        /// <returns></returns>
+        public DataTable GetCountBOLSList(int pagesize, int currentpage, string tablename)
+        {
+            int startrow = (currentpage - 1) * pagesize;
+            string sql;
+            if (currentpage <= 1)
+                sql = String.Format("SELECT TOP {2} * FROM [{0}{1}] ORDER BY [counts] DESC,[{1}] ASC", BaseConfigs.GetTablePrefix, tablename, pagesize);
+            else
+                sql = String.Format("SELECT TOP {2} * FROM [{0}{1}] WHERE [{1}] NOT IN (SELECT TOP {3} [{1}] FROM [{0}{1}] ORDER BY [counts] DESC,[{1}] ASC) ORDER BY [counts] DESC,[{1}] ASC", BaseConfigs.GetTablePrefix, tablename, pagesize, startrow);
+            return DbHelper.ExecuteDataset(CommandType.Text, sql).Tables[0];
+        }
+
+        /// <summary>
+        /// 获得访问记录总数
+        /// </summary>
+        /// <returns></returns>
+        public int GetVisitorCount()
+        {
+            string sql = String.Format("SELECT COUNT(id) FROM [{0}countvisitor]", BaseConfigs.GetTablePrefix);
+            return Utils.StrToInt(DbHelper.ExecuteScalar(CommandType.Text, sql), 0);
+        }
+
+        /// <summary>
+        /// 分页获得访问记录（新记录在前）
+        /// </summary>
+        /// <param name="pagesize">每页数量</param>
+        /// <param name="currentpage">当前页，从1开始</param>
+        /// <returns></returns>
+        public DataTable GetVisitorList(int pagesize, int currentpage)
+        {
+            int startrow = (currentpage - 1) * pagesize;
+            string sql;
+            if (currentpage <= 1)
+                sql = String.Format("SELECT TOP {1} * FROM [{0}countvisitor] ORDER BY [id] DESC", BaseConfigs.GetTablePrefix, pagesize);
+            else
+                sql = String.Format("SELECT TOP {1} * FROM [{0}countvisitor] WHERE [id] < (SELECT MIN([id]) FROM (SELECT TOP {2} [id] FROM [{0}countvisitor] ORDER BY [id] DESC) AS tblTmp) ORDER BY [id] DESC", BaseConfigs.GetTablePrefix, pagesize, startrow);
+            return DbHelper.ExecuteDataset(CommandType.Text, sql).Tables[0];
         }
 
         #endregion

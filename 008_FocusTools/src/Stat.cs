@@ -21,7 +21,7 @@ namespace Focus.Tools
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e); //调用了父类即Page类的OnInit方法
-            string ip = Focus.Common.FNTRequest.GetIP(); //先得到客户端用户的IP
+            string ip = global::Focus.Common.FNTRequest.GetIP(); //先得到客户端用户的IP
             string[] location = Utils.SplitString(IpSearch.GetAddressWithIP(ip), "|"); //获取用户的IP国家地区
             VisitorInfo onLineUserInfo = new VisitorInfo(); //建立一个用户在线查询类
             onLineUserInfo.Ip = FNTRequest.GetIP(); 

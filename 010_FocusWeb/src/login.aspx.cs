@@ -102,12 +102,12 @@ namespace Focus.Web
                             }
                             else
                             {
-                                Focus.Factory.Logins.WriteUserCookie(result, 0, config.Passwordkey);
-                                Focus.Factory.OnlineUsers.DeleteRowsByIP(ip);
-                                Focus.Factory.OnlineUsers.CreateUser(result, config.Onlinetimeout);
+                                global::Focus.Factory.Logins.WriteUserCookie(result, 0, config.Passwordkey);
+                                global::Focus.Factory.OnlineUsers.DeleteRowsByIP(ip);
+                                global::Focus.Factory.OnlineUsers.CreateUser(result, config.Onlinetimeout);
                                 if (config.Adminvistlog == 1)
                                 {
-                                    Focus.Factory.AdminVistLogs.InsertLog(result, FNTRequest.GetString("username"), groupid, user_groupinfo.Groupname, ip, "用户前台登陆", "前台登陆,用户名为: " + FNTRequest.GetString("username"));
+                                    global::Focus.Factory.AdminVistLogs.InsertLog(result, FNTRequest.GetString("username"), groupid, user_groupinfo.Groupname, ip, "用户前台登陆", "前台登陆,用户名为: " + FNTRequest.GetString("username"));
                                 }
 
                                 if (r == 1)
@@ -151,7 +151,7 @@ namespace Focus.Web
                                 {
                                     if (config.Loginback != "")
                                     {
-                                        this.Context.Response.Redirect(Focus.Config.BaseConfigs.GetWebpath + config.Loginback);
+                                        this.Context.Response.Redirect(global::Focus.Config.BaseConfigs.GetWebpath + config.Loginback);
                                     }
                                     else
                                     {

@@ -135,7 +135,7 @@ namespace Focus.Web
                                         NewsComments.PostNewsComment(newscommentinfo);
                                         if (config.Commentmustcheck == 1)
                                         {
-                                            this.Context.Response.Redirect(Focus.Config.BaseConfigs.GetWebpath + "newsview.aspx?id=" + id.ToString());
+                                            this.Context.Response.Redirect(global::Focus.Config.BaseConfigs.GetWebpath + "newsview.aspx?id=" + id.ToString());
                                         }
                                         else
                                         {

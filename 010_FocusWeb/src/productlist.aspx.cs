@@ -49,9 +49,9 @@ namespace Focus.Web
                     pagetitle = pagetitle + " - " + GetTypeName(typeid);
                 }
 
-                recordcount = Focus.Factory.Products.GetProductRecordCount(sortid, typeid);
+                recordcount = global::Focus.Factory.Products.GetProductRecordCount(sortid, typeid);
                 pageid = Utils.CalculateCurrentPage(recordcount, pagesize, pageid, out pagecount);
-                recordlist = Focus.Factory.Products.GetProductList(pagesize, pageid, sortid, typeid, 0);
+                recordlist = global::Focus.Factory.Products.GetProductList(pagesize, pageid, sortid, typeid, 0);
                 pagenumbers = Utils.GetWebPageNumbers(pageid, pagecount, pagename + "?sortid=" + sortid.ToString(), 8, "page", null);
             }
         }
