@@ -2,10 +2,13 @@
 # 启动整个网站：SQL Server 替身（SQLite 数据库）、fastcgi-mono-server4 和 nginx，都在 127.0.0.1 上。
 #   bash start.sh        构建（需要时）、安装数据库（不存在时）并启动
 #   bash start.sh stop   停止
+# 环境变量 FOCUS_INSTANCE=名称 时在 run/名称/ 下另起一份（网站副本、数据库和端口各自独立，测试用），
+# 端口取 FOCUS_HTTP_PORT、FOCUS_FCGI_PORT、FOCUS_DB_PORT。
 set -uo pipefail
 cd "$(dirname "$0")"
 ROOT=$(pwd); SITE=$ROOT/site; RUN=$ROOT/run
-HTTP_PORT=${FOCUS_HTTP_PORT:-8080}; FCGI_PORT=${FOCUS_FCGI_PORT:-9000}; DB_PORT=14330
+HTTP_PORT=${FOCUS_HTTP_PORT:-8080}; FCGI_PORT=${FOCUS_FCGI_PORT:-9000}; DB_PORT=${FOCUS_DB_PORT:-14330}
+[ -n "${FOCUS_INSTANCE:-}" ] && RUN=$ROOT/run/$FOCUS_INSTANCE
 STANDIN=$ROOT/stubs/SqlServer/bin/Release/SqlServerStandIn.dll
 export MONO_IOMAP=all
 mkdir -p "$RUN"
@@ -24,16 +27,20 @@ if [ "${1:-}" = "stop" ]; then stop; exit 0; fi
 stop
 
 # 构建并把各部分的程序集放进 site/bin
-if [ ! -f "$SITE/bin/Focus.Admin.Pages.dll" ] || [ "${1:-}" = "build" ]; then
+if [ ! -f 003_FocusAdminPages/bin/Debug/Focus.Admin.Pages.dll ] || [ "${1:-}" = "build" ]; then
   dotnet build FocusBMS.slnx -nologo -v q || exit 1
-  mkdir -p "$SITE/bin"
-  for d in 0*/bin/Debug stubs/SQLDMO/bin/Debug stubs/YYControls/bin/Debug stubs/SqlSugar/bin/Debug; do
-    [ -d "$d" ] && cp -u "$d"/*.dll "$SITE/bin/" 2>/dev/null
-  done
-  [ -f 001_FocusUpdate/bin/Debug/Focus.Update.exe ] && cp -u 001_FocusUpdate/bin/Debug/Focus.Update.exe "$SITE/bin/"
 fi
+mkdir -p "$SITE/bin"
+for d in 0*/bin/Debug stubs/SQLDMO/bin/Debug stubs/YYControls/bin/Debug stubs/SqlSugar/bin/Debug; do
+  [ -d "$d" ] && cp -u "$d"/*.dll "$SITE/bin/" 2>/dev/null
+done
+[ -f 001_FocusUpdate/bin/Debug/Focus.Update.exe ] && cp -u 001_FocusUpdate/bin/Debug/Focus.Update.exe "$SITE/bin/"
 [ -f "$STANDIN" ] || dotnet build stubs/SqlServer/SqlServerStandIn.csproj -c Release -nologo -v q || exit 1
 mkdir -p "$SITE/upload" "$SITE/cache" "$SITE/backup"
+if [ -n "${FOCUS_INSTANCE:-}" ]; then
+  rm -rf "$RUN/site"; cp -a "$SITE" "$RUN/site"; SITE=$RUN/site
+  sed -i "s/127\.0\.0\.1,14330/127.0.0.1,$DB_PORT/" "$SITE/config/base.config"
+fi
 
 # 没有数据库时，用替身的脚本模式（同 sqlcmd -i）安装表、存储过程和初始数据
 if [ ! -f "$RUN/focus.db" ]; then

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace Focus.Tests
+{
+    /// <summary>
+    /// 用 start.sh 在 run/实例名/ 下启动一份独立的网站（新数据库、自己的端口），测试结束时停止并删除。
+    /// </summary>
+    public class SiteFixture : IDisposable
+    {
+        public readonly string Root;
+        public readonly string Instance;
+        public readonly int HttpPort, FcgiPort, DbPort;
+
+        public SiteFixture()
+        {
+            Root = FindRoot();
+            Instance = "t" + Process.GetCurrentProcess().Id + "_" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            HttpPort = FreePort(); FcgiPort = FreePort(); DbPort = FreePort();
+            string output;
+            if (Run("", out output) != 0)
+            {
+                throw new Exception("start.sh failed:\n" + output);
+            }
+            // 第一次请求要编译页面，先预热
+            var warm = NewClient();
+            warm.Get("admin/login.aspx");
+        }
+
+        /// <summary>网站副本所在目录（上传文件、配置都在这里）</summary>
+        public string SitePath { get { return Path.Combine(Root, "run", Instance, "site"); } }
+
+        public string BaseUrl { get { return "http://127.0.0.1:" + HttpPort + "/"; } }
+
+        /// <summary>在实例的数据库上执行一句 SQL，返回第一行第一列</summary>
+        public object Scalar(string sql)
+        {
+            using (var conn = new System.Data.SqlClient.SqlConnection("Data Source=127.0.0.1," + DbPort + ";Initial Catalog=focus;User ID=sa;Password=focus;"))
+            {
+                conn.Open();
+                using (var cmd = new System.Data.SqlClient.SqlCommand(sql, conn))
+                {
+                    return cmd.ExecuteScalar();
+                }
+            }
+        }
+
+        public WebClientSession NewClient()
+        {
+            return new WebClientSession(BaseUrl);
+        }
+
+        /// <summary>以创始人 admin/admin888 登录后台</summary>
+        public WebClientSession AdminClient()
+        {
+            var c = NewClient();
+            string page = c.Login("admin", "admin888");
+            if (!page.Contains("<frameset"))
+            {
+                throw new Exception("admin login failed:\n" + page);
+            }
+            return c;
+        }
+
+        int Run(string arg, out string output)
+        {
+            var psi = new ProcessStartInfo("bash", "start.sh " + arg)
+            {
+                WorkingDirectory = Root,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            psi.EnvironmentVariables["FOCUS_INSTANCE"] = Instance;
+            psi.EnvironmentVariables["FOCUS_HTTP_PORT"] = HttpPort.ToString();
+            psi.EnvironmentVariables["FOCUS_FCGI_PORT"] = FcgiPort.ToString();
+            psi.EnvironmentVariables["FOCUS_DB_PORT"] = DbPort.ToString();
+            using (var p = Process.Start(psi))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit(600000);
+                output += err.Result;
+                return p.ExitCode;
+            }
+        }
+
+        public void Dispose()
+        {
+            string output;
+            Run("stop", out output);
+            try { Directory.Delete(Path.Combine(Root, "run", Instance), true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+
+        static string FindRoot()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "start.sh")))
+            {
+                dir = dir.Parent;
+            }
+            if (dir == null) throw new Exception("start.sh not found above " + AppDomain.CurrentDomain.BaseDirectory);
+            return dir.FullName;
+        }
+
+        static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+    }
+
+    /// <summary>
+    /// 带 Cookie 的浏览会话：GET、POST 表单、WebForms 回发（带上 __VIEWSTATE 等隐藏字段）。
+    /// </summary>
+    public class WebClientSession
+    {
+        public readonly CookieContainer Cookies = new CookieContainer();
+        readonly HttpClient http;
+        readonly Uri baseUri;
+        public HttpStatusCode LastStatus;
+        public Uri LastLocation;
+
+        public WebClientSession(string baseUrl)
+        {
+            baseUri = new Uri(baseUrl);
+            http = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false }) { Timeout = TimeSpan.FromMinutes(5) };
+        }
+
+        public string Get(string url)
+        {
+            return Send(new HttpRequestMessage(HttpMethod.Get, new Uri(baseUri, url)));
+        }
+
+        public string Post(string url, IEnumerable<KeyValuePair<string, string>> form)
+        {
+            return Send(new HttpRequestMessage(HttpMethod.Post, new Uri(baseUri, url)) { Content = new FormUrlEncodedContent(form) });
+        }
+
+        /// <summary>POST multipart 表单（上传文件用），files: 字段名 → (文件名, 内容)</summary>
+        public string PostMultipart(string url, IEnumerable<KeyValuePair<string, string>> form, string fileField, string fileName, byte[] content)
+        {
+            var body = new MultipartFormDataContent();
+            foreach (var f in form) body.Add(new StringContent(f.Value, Encoding.UTF8), f.Key);
+            if (fileField != null) body.Add(new ByteArrayContent(content), fileField, fileName);
+            return Send(new HttpRequestMessage(HttpMethod.Post, new Uri(baseUri, url)) { Content = body });
+        }
+
+        /// <summary>先取页面，再带着它的隐藏字段和给定字段回发（button 为按下的按钮名）</summary>
+        public string PostBack(string url, IDictionary<string, string> fields, string button)
+        {
+            string page = Get(url);
+            var form = HiddenFields(page);
+            foreach (var f in fields) form[f.Key] = f.Value;
+            if (button != null) form[button] = "1";
+            return Post(url, form);
+        }
+
+        public static Dictionary<string, string> HiddenFields(string page)
+        {
+            var form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(page, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                var name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
+                var value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                if (name.Success) form[name.Groups[1].Value] = WebUtility.HtmlDecode(value.Success ? value.Groups[1].Value : "");
+            }
+            return form;
+        }
+
+        /// <summary>取验证码图片（写入 CheckCode Cookie），返回 Cookie 里的验证码</summary>
+        public string Captcha()
+        {
+            Get("tools/verifyimage.aspx");
+            return Cookies.GetCookies(baseUri)["CheckCode"].Value;
+        }
+
+        /// <summary>后台登录，成功时跟随跳转返回框架页</summary>
+        public string Login(string username, string password)
+        {
+            string verify = Captcha();
+            string page = Post("admin/login.aspx", new Dictionary<string, string> { { "username", username }, { "password", password }, { "verify", verify }, { "expires", "43200" } });
+            if (LastStatus == HttpStatusCode.Found && LastLocation != null)
+            {
+                return Get(LastLocation.ToString());
+            }
+            return page;
+        }
+
+        string Send(HttpRequestMessage req)
+        {
+            using (var resp = http.SendAsync(req).Result)
+            {
+                LastStatus = resp.StatusCode;
+                LastLocation = resp.Headers.Location == null ? null : new Uri(req.RequestUri, resp.Headers.Location);
+                return resp.Content.ReadAsStringAsync().Result;
+            }
+        }
+    }
+}
