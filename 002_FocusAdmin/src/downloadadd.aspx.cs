@@ -118,6 +118,7 @@ namespace Focus.Admin
                     attachmentid = Attachments.CreateAttachments(arrAttachmentInfo);
                     newattachmentid = attachmentid[0];
                     filename = "upload/" + (arrAttachmentInfo[0].Filename).Replace("\\", "/");
+                    attachments.Value = attachments.Value.Trim() == "" ? newattachmentid.ToString() : attachments.Value + "," + newattachmentid;
                 }
             }
 

@@ -115,6 +115,7 @@ namespace Focus.Admin
                             int[] result = Attachments.CreateAttachments(info);
                             _attachid = result[0];
                             _download = "upload/" + info[0].Filename.Replace("\\", "/");
+                            attachments.Value = attachments.Value.Trim() == "" ? _attachid.ToString() : attachments.Value + "," + _attachid;
                         }
                         
                     }
