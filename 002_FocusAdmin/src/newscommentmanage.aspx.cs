@@ -93,7 +93,7 @@ namespace  Focus.Admin
 				else 
 				{
 					NewsComments.DeleteNewsComment(id);
-					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?newsid="+FNTRequest.GetString("newsid") ) );
+					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?sortid="+sortid+"&newsid="+FNTRequest.GetString("newsid") ) );
 				}
 			
 			}
@@ -129,7 +129,7 @@ namespace  Focus.Admin
 				else 
 				{
 					DatabaseProvider.GetInstance().UpdateNewsCommnetStatus(commentid,1);
-					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?newsid="+FNTRequest.GetString("newsid") ) );
+					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?sortid="+sortid+"&newsid="+FNTRequest.GetString("newsid") ) );
 				}
 			}
 
@@ -152,7 +152,7 @@ namespace  Focus.Admin
 				else 
 				{
 					DatabaseProvider.GetInstance().UpdateNewsCommnetStatus(commentid,0);
-					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?newsid="+FNTRequest.GetString("newsid") ) );
+					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?sortid="+sortid+"&newsid="+FNTRequest.GetString("newsid") ) );
 				}
 			}
 

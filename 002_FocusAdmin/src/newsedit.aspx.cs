@@ -79,6 +79,7 @@ namespace Focus.Admin
 				((TextBox)res).Text = _newsinfo.Res;
 				((TextBox)author).Text = _newsinfo.Author;
 				((TextBox)postdatetime).Text = _newsinfo.Postdatetime;
+				((TextBox)editor).Text = _newsinfo.Editor;
 				attachments.Value = _newsinfo.Attachments;
 				((ListControl)status).SelectedValue= _newsinfo.State.ToString();
 				if(!isfounder && usergroupinfo.AllowState != 1)

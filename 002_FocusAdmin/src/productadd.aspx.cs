@@ -28,6 +28,8 @@ namespace Focus.Admin
         protected Focus.Control.DropDownList typeid;
         protected CheckBox isrec;
         protected CheckBox isindex;
+        protected Focus.Control.TextBox preprice;
+        protected Focus.Control.TextBox nowprice;
         protected Focus.Control.TextBox keyword;
         protected HtmlInputHidden attachments;
         protected HtmlTextArea Content;
@@ -81,8 +83,8 @@ namespace Focus.Admin
             mInfo.Content = Content.Value;
             mInfo.Abstract = Abstract.Value;
             mInfo.Img = imgfilename;
-            mInfo.Preprice =(decimal)Utils.StrToFloat("preprice.Text", 0);
-            mInfo.Nowprice =(decimal)Utils.StrToFloat("nowprice.Text", 0);
+            mInfo.Preprice =(decimal)Utils.StrToFloat(preprice.Text, 0);
+            mInfo.Nowprice =(decimal)Utils.StrToFloat(nowprice.Text, 0);
             mInfo.IsRec = this.isrec.Checked == true ? 1 : 0;
             mInfo.IsIndex = this.isindex.Checked == true ? 1 : 0;
             mInfo.State = Utils.StrToInt(status.SelectedValue, 0);

@@ -16,6 +16,8 @@ namespace Focus.Admin
         protected Focus.Control.DropDownList typeid;
         protected System.Web.UI.WebControls.CheckBox isrec;
         protected System.Web.UI.WebControls.CheckBox isindex;
+        protected Focus.Control.TextBox preprice;
+        protected Focus.Control.TextBox nowprice;
         protected Focus.Control.TextBox keyword;
         protected System.Web.UI.HtmlControls.HtmlInputHidden attachments;
         protected System.Web.UI.HtmlControls.HtmlTextArea Content;
@@ -54,6 +56,8 @@ namespace Focus.Admin
 
                 typeid.AddTableData(DatabaseProvider.GetInstance().GetInfoTypeListStr(FNTRequest.GetInt("sortid", 0)), _productinfo.Typeid.ToString());
                 productno.Text = _productinfo.Prouctno;
+                preprice.Text = _productinfo.Preprice.ToString();
+                nowprice.Text = _productinfo.Nowprice.ToString();
 
                 keyword.Text = _productinfo.Keywords;
                 otherurl.Text = _productinfo.Otherurl;
@@ -88,8 +92,8 @@ namespace Focus.Admin
             _productinfo.Content = Content.Value;
             _productinfo.Abstract = Abstract.Value;
             _productinfo.Img = imgpicurl;
-            _productinfo.Preprice = (decimal)Utils.StrToFloat("preprice.Text", 0);
-            _productinfo.Nowprice = (decimal)Utils.StrToFloat("nowprice.Text", 0);
+            _productinfo.Preprice = (decimal)Utils.StrToFloat(preprice.Text, 0);
+            _productinfo.Nowprice = (decimal)Utils.StrToFloat(nowprice.Text, 0);
             _productinfo.IsRec = isrec.Checked ? 1 : 0;
             _productinfo.IsIndex = isindex.Checked ? 1 : 0;
             _productinfo.Postdatetime = postdatetime.Text;

@@ -1,0 +1,46 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Focus.Admin.newsedit" %>
+<%@ Register TagPrefix="fc" Namespace="Focus.Control" Assembly="Focus.Control" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>修改资讯</title>
+<script type="text/javascript">
+function WdatePicker(o) { }
+function selectpic(sortid) {
+  if (!window.showModalDialog) { alert('当前浏览器不支持图片选择窗口'); return; }
+  var r = window.showModalDialog('uploadimg.aspx?type=image&sortid=' + sortid, '', 'dialogWidth:420px;dialogHeight:220px');
+  if (!r) return;
+  var a = document.getElementById('attachments');
+  document.getElementById('DefaultPic').value = r.filename;
+  a.value = a.value == '' ? r.aid : a.value + ',' + r.aid;
+  document.getElementById('picname').innerHTML = r.filename;
+}
+</script>
+</head>
+<body>
+<form id="form1" runat="server">
+<h3>修改资讯 <asp:Label ID="Label1" runat="server" /></h3>
+<input type="hidden" id="attachments" runat="server" />
+<table>
+  <tr><td>标题：</td><td><fc:TextBox ID="title" runat="server" MaxLength="60" />
+    <input type="hidden" id="d_color" runat="server" /> 颜色 <input type="color" value="<%=d_color.Value%>" onchange="document.getElementById('d_color').value=this.value" /></td></tr>
+  <tr><td>分类：</td><td><fc:DropDownList ID="typeid" runat="server"><asp:ListItem Value="0">不分类</asp:ListItem></fc:DropDownList></td></tr>
+  <tr><td>属性：</td><td><asp:CheckBox ID="isrec" runat="server" Text="推荐" /> <asp:CheckBox ID="istop" runat="server" Text="置顶" /> <asp:CheckBox ID="isfocus" runat="server" Text="焦点" />
+    <asp:CheckBox ID="isnews" runat="server" Text="头条" /> <asp:CheckBox ID="isimgnews" runat="server" Text="图片新闻" /> <asp:CheckBox ID="isindex" runat="server" Text="首页显示" /> <asp:CheckBox ID="allowcomment" runat="server" Text="允许评论" /></td></tr>
+  <tr><td>关键字：</td><td><fc:TextBox ID="keyword" runat="server" MaxLength="50" /></td></tr>
+  <tr><td>转向链接：</td><td><fc:TextBox ID="otherurl" runat="server" MaxLength="255" /></td></tr>
+  <tr><td>内容：</td><td><textarea id="Content" runat="server" style="display:none"></textarea>
+    <iframe src="ewebeditor.aspx?id=Content&amp;attachmentsid=attachments&amp;sortid=<%=sortid%>" width="600" height="350" frameborder="0"></iframe></td></tr>
+  <tr><td>导读：</td><td><textarea id="introdution" runat="server" rows="3" cols="70"></textarea></td></tr>
+  <tr><td>图片：</td><td><input type="hidden" id="DefaultPic" runat="server" /><span id="picname"><%=Server.HtmlEncode(DefaultPic.Value)%></span>
+    <a href="javascript:selectpic(<%=sortid%>);">选择图片</a> (不选时取内容中的第一张图片)</td></tr>
+  <tr><td>来源：</td><td><fc:TextBox ID="res" runat="server" MaxLength="50" /></td></tr>
+  <tr><td>作者：</td><td><fc:TextBox ID="author" runat="server" MaxLength="50" /></td></tr>
+  <tr><td>发布时间：</td><td><fc:TextBox ID="postdatetime" runat="server" /> (yyyy-MM-dd HH:mm:ss)</td></tr>
+  <tr><td>编辑：</td><td><fc:TextBox ID="editor" runat="server" MaxLength="50" /></td></tr>
+  <tr><td>状态：</td><td><fc:RadioButtonList ID="status" runat="server" RepeatDirection="Horizontal">
+    <asp:ListItem Value="0">未审核</asp:ListItem><asp:ListItem Value="1">审核通过</asp:ListItem><asp:ListItem Value="2">审核未通过</asp:ListItem></fc:RadioButtonList> <asp:Label ID="Label2" runat="server" /></td></tr>
+  <tr><td></td><td><fc:Button ID="Button1" runat="server" Text="提 交" OnClick="Button1_Click" /> <a href="newsmanage.aspx?sortid=<%=sortid%>">返回列表</a></td></tr>
+</table>
+</form>
+</body>
+</html>
