@@ -59,7 +59,7 @@ namespace Focus.Web
                         {
                             if (Utils.IsCrossSitePost())
                             {
-                                this.SetUrl("joblist.aspx?sortid=" + sortid.ToString());
+                                this.SetUrl("sortlist.aspx?sortid=" + sortid.ToString());
                                 this.AddErrLine("您的请求来路不正确，无法提交。如果您安装了某种默认屏蔽来路信息的个人防火墙软件(如 Norton Internet Security)，请设置其不要禁止来路信息后再试。");
                             }
                             else
@@ -87,7 +87,7 @@ namespace Focus.Web
                                 jobacceptinfo.Postdatetime = Utils.GetDateTime();
                                 if (JobAccepts.PostJobAcceptInfo(jobacceptinfo))
                                 {
-                                    this.SetUrl("joblist.aspx?sortid=" + sortid.ToString());
+                                    this.SetUrl("sortlist.aspx?sortid=" + sortid.ToString());
                                     this.AddMsgLine("您的资料已提交成功，请等待管理员的回复。");
                                 }
                                 else

@@ -47,6 +47,7 @@ namespace Focus.Web
             {
                 AddMsgLine("您已经登录，无须重复登录");
                 ispost = true;
+                return;
             }
 
             if (ispost)

@@ -20,10 +20,6 @@ namespace Focus.Web
                 AddErrLine("该栏目不存在。");
                 return;
             }
-            if (config.Counterbreak == 1)
-            {
-                Sorts.UpdateSortCounts(sortid, 1);
-            }
             pagetitle = sortinfo.Sortname;
         }
     }

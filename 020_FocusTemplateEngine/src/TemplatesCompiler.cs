@@ -313,7 +313,8 @@ namespace Focus.TemplateEngine
                         break;
                 }
             }
-            return result.ToString();
+            // 字符串中的 </script> 会提前结束页面的 <script runat="server"> 块，写成 <\u002fscript>
+            return Regex.Replace(result.ToString(), "</(?=script)", "<\\u002f", RegexOptions.IgnoreCase);
         }
 
         private static int CountLines(string text, int index)

@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace Focus.Tests
+{
+    /// <summary>
+    /// 启动网站并写入前台内容：九种栏目（编号 1-9 即栏目类型 1-9）各有两条已审核的内容，新闻、投票、下载另有一条未审核的；
+    /// 会员 zhang、li（改密码的测试用）、wang（站点规则的测试用）。
+    /// 栏目会被网站缓存，所以在任何前台页面打开之前写入。
+    /// </summary>
+    public class PublicSiteFixture : SiteFixture
+    {
+        static readonly string[] Seed =
+        {
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (1,0,'0','<a href=\"sortlist-1.aspx\" target=\"_top\">新闻中心</a>',N'新闻中心',0,0,1,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (2,0,'0','<a href=\"productlist-2.aspx\" target=\"_top\">产品展示</a>',N'产品展示',0,0,2,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (3,0,'0','<a href=\"sortlist-3.aspx\" target=\"_top\">人才招聘</a>',N'人才招聘',0,0,3,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (4,0,'0','<a href=\"sortlist-4.aspx\" target=\"_top\">友情链接</a>',N'友情链接',0,0,4,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (5,0,'0','<a href=\"sortlist-5.aspx\" target=\"_top\">在线留言</a>',N'在线留言',0,0,5,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (6,0,'0','<a href=\"sortlist-6.aspx\" target=\"_top\">首页广告</a>',N'首页广告',0,0,6,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (7,0,'0','<a href=\"sortlist-7.aspx\" target=\"_top\">公司简介</a>',N'公司简介',0,0,7,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (8,0,'0','<a href=\"sortlist-8.aspx\" target=\"_top\">网站投票</a>',N'网站投票',0,0,8,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (9,0,'0','<a href=\"downloadlist-9.aspx\" target=\"_top\">下载中心</a>',N'下载中心',0,0,9,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
+            "INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1,1,0,N'公司新闻甲','','','',N'新闻甲的正文','','',N'本站',N'编辑部',GETDATE(),0,0,'','admin','admin',GETDATE(),1,0,0,0,0,0,1,0)",
+            "INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1,1,0,N'公司新闻乙','','','',N'新闻乙的正文','','',N'本站',N'编辑部',GETDATE(),0,0,'','admin','admin',GETDATE(),1,0,0,0,0,0,1,0)",
+            "INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1,1,0,N'待审新闻丙','','','',N'未审核的正文','','',N'本站',N'编辑部',GETDATE(),0,0,'','admin','',GETDATE(),0,0,0,0,0,0,1,0)",
+            "INSERT INTO [fnt_products] ([uid],[sortid],[typeid],[productname],[keywords],[prouctno],[otherurl],[content],[abstract],[img],[preprice],[nowprice],[isrec],[isindex],[postdatetime],[attachments],[state],[views],[orders]) VALUES (1,2,0,N'产品甲','','P-001','',N'产品甲介绍',N'产品甲简介','',100,90,0,1,GETDATE(),'',1,0,0)",
+            "INSERT INTO [fnt_products] ([uid],[sortid],[typeid],[productname],[keywords],[prouctno],[otherurl],[content],[abstract],[img],[preprice],[nowprice],[isrec],[isindex],[postdatetime],[attachments],[state],[views],[orders]) VALUES (1,2,0,N'产品乙','','P-002','',N'产品乙介绍',N'产品乙简介','',200,180,0,1,GETDATE(),'',1,0,0)",
+            "INSERT INTO [fnt_jobs] ([uid],[sortid],[typeid],[jobname],[address],[income],[rcount],[indatetime],[content],[postdatetime],[attachments],[state]) VALUES (1,3,0,N'软件工程师',N'北京',N'面议','2',N'一个月',N'职位要求甲',GETDATE(),'',1)",
+            "INSERT INTO [fnt_jobs] ([uid],[sortid],[typeid],[jobname],[address],[income],[rcount],[indatetime],[content],[postdatetime],[attachments],[state]) VALUES (1,3,0,N'测试工程师',N'上海',N'面议','1',N'一个月',N'职位要求乙',GETDATE(),'',1)",
+            "INSERT INTO [fnt_links] ([uid],[sortid],[typeid],[displayorder],[name],[url],[note],[logo],[attachments],[state]) VALUES (1,4,0,1,N'链接甲','http://127.0.0.1/a','','','',1)",
+            "INSERT INTO [fnt_links] ([uid],[sortid],[typeid],[displayorder],[name],[url],[note],[logo],[attachments],[state]) VALUES (1,4,0,2,N'链接乙','http://127.0.0.1/b','','','',1)",
+            "INSERT INTO [fnt_liuyans] ([uid],[sortid],[typeid],[username],[name],[phone],[title],[postdatetime],[content],[ip],[state],[reply],[replydatetime]) VALUES (-1,5,0,N'访客',N'访客','',N'留言甲',GETDATE(),N'留言甲内容','127.0.0.1',1,N'已回复甲',GETDATE())",
+            "INSERT INTO [fnt_advertisements] ([uid],[sortid],[typeid],[title],[parameters],[displayorder],[code],[img],[url],[allowdatetime],[starttime],[endtime],[attachments],[state]) VALUES (1,6,0,N'广告甲','',1,'','','http://127.0.0.1/ad1',0,GETDATE(),GETDATE(),'',1)",
+            "INSERT INTO [fnt_advertisements] ([uid],[sortid],[typeid],[title],[parameters],[displayorder],[code],[img],[url],[allowdatetime],[starttime],[endtime],[attachments],[state]) VALUES (1,6,0,N'广告乙','',2,'','','http://127.0.0.1/ad2',0,GETDATE(),GETDATE(),'',1)",
+            "INSERT INTO [fnt_instr] ([sortid],[title],[content],[introdution],[img],[attachments],[views]) VALUES (7,N'关于我们',N'公司简介正文','','','',0)",
+            "INSERT INTO [fnt_polls] ([sortid],[typeid],[uid],[title],[polltype],[itemcount],[itemnamelist],[itemvaluelist],[usernamelist],[postdatetime],[enddatetime],[isrec],[isindex],[state]) VALUES (8,0,1,N'网站满意度',0,2,N'满意' + CHAR(13) + CHAR(10) + N'一般','0' + CHAR(13) + CHAR(10) + '0','',GETDATE(),DATEADD(day,30,GETDATE()),0,1,1)",
+            "INSERT INTO [fnt_polls] ([sortid],[typeid],[uid],[title],[polltype],[itemcount],[itemnamelist],[itemvaluelist],[usernamelist],[postdatetime],[enddatetime],[isrec],[isindex],[state]) VALUES (8,0,1,N'待审投票',0,2,N'是' + CHAR(13) + CHAR(10) + N'否','0' + CHAR(13) + CHAR(10) + '0','',GETDATE(),DATEADD(day,30,GETDATE()),0,1,0)",
+            "INSERT INTO [fnt_downloads] ([uid],[sortid],[typeid],[softname],[poster],[share],[system],[star],[keyword],[filesize],[note],[download1],[download2],[postdatetime],[img],[firstindex],[attachments],[state],[counts]) VALUES (1,9,0,N'软件甲','admin',N'免费','Windows',3,N'软件','1MB',N'软件甲说明','http://127.0.0.1/a.zip','',GETDATE(),'',1,'',1,0)",
+            "INSERT INTO [fnt_downloads] ([uid],[sortid],[typeid],[softname],[poster],[share],[system],[star],[keyword],[filesize],[note],[download1],[download2],[postdatetime],[img],[firstindex],[attachments],[state],[counts]) VALUES (1,9,0,N'软件乙','admin',N'免费','Linux',3,N'软件','2MB',N'软件乙说明','http://127.0.0.1/b.zip','',GETDATE(),'',1,'',1,0)",
+            "INSERT INTO [fnt_downloads] ([uid],[sortid],[typeid],[softname],[poster],[share],[system],[star],[keyword],[filesize],[note],[download1],[download2],[postdatetime],[img],[firstindex],[attachments],[state],[counts]) VALUES (1,9,0,N'待审软件','admin',N'免费','Linux',3,N'软件','2MB',N'待审说明','http://127.0.0.1/c.zip','',GETDATE(),'',1,'',0,0)",
+            "INSERT INTO [fnt_orders] ([uid],[sortid],[typeid],[productid],[productname],[price],[ordercount],[name],[address],[email],[phone],[fax],[content],[postdatetime],[state]) VALUES (2,2,0,1,N'产品甲','90','3',N'张三',N'北京路1号','zhang@localhost','123','',N'尽快发货',GETDATE(),0)",
+        };
+
+        public PublicSiteFixture()
+        {
+            foreach (string sql in Seed)
+            {
+                Scalar(sql);
+            }
+            AddUser("zhang", "zhang123", 1, "zhang@localhost");
+            AddUser("li", "li123", 1, "li@localhost");
+            AddUser("wang", "wang123", 1, "wang@localhost");
+        }
+
+        void AddUser(string name, string password, int groupid, string email)
+        {
+            Scalar("INSERT INTO [fnt_users] ([username],[realname],[password],[groupid],[secques],[email],[joindatetime],[regip],[lastip],[lastvisit],[lastactivity],[genter],[avatar],[mobile],[phone],[province],[city],[address],[zipcode],[authstr],[authflag]) VALUES ('"
+                + name + "','" + name + "','" + Md5(password) + "'," + groupid + ",'','" + email + "',GETDATE(),'127.0.0.1','127.0.0.1',GETDATE(),GETDATE(),0,'','','','','','','','',0)");
+        }
+
+        public static string Md5(string text)
+        {
+            using (var md5 = MD5.Create())
+            {
+                var sb = new StringBuilder();
+                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(text))) sb.Append(b.ToString("x2"));
+                return sb.ToString();
+            }
+        }
+
+        static int touched;
+
+        /// <summary>临时改 config/general.config 的一项设置（网站按文件修改时间重新读取），Dispose 时恢复</summary>
+        public IDisposable Setting(string name, string value)
+        {
+            string file = Path.Combine(SitePath, "config", "general.config");
+            string old = File.ReadAllText(file);
+            Write(file, Regex.Replace(old, "<" + name + " />|<" + name + ">[^<]*</" + name + ">", "<" + name + ">" + value + "</" + name + ">"));
+            return new Restore(() => Write(file, old));
+        }
+
+        static void Write(string file, string text)
+        {
+            File.WriteAllText(file, text);
+            File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddSeconds(++touched));
+        }
+
+        class Restore : IDisposable
+        {
+            readonly Action action;
+            public Restore(Action action) { this.action = action; }
+            public void Dispose() { action(); }
+        }
+
+        /// <summary>前台会员登录后的会话</summary>
+        public WebClientSession Member(string name, string password)
+        {
+            var c = NewClient();
+            string page = c.Send(this, "login.aspx", "username", name, "password", password);
+            if (!page.Contains("登陆成功")) throw new Exception("member login failed:\n" + page);
+            return c;
+        }
+    }
+
+    static class FrontForms
+    {
+        /// <summary>用会话的 Cookie 提交表单并带上 Referer（前台页面拒绝没有来路的提交），fields 为 名, 值, 名, 值 …</summary>
+        public static string Send(this WebClientSession c, SiteFixture site, string url, params string[] fields)
+        {
+            var form = new List<KeyValuePair<string, string>>();
+            for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies, AllowAutoRedirect = false }))
+            {
+                var uri = new Uri(new Uri(site.BaseUrl), url);
+                http.DefaultRequestHeaders.Referrer = uri;
+                return http.PostAsync(uri, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+            }
+        }
+    }
+}
