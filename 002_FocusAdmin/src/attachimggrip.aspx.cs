@@ -48,7 +48,7 @@ namespace Focus.Admin
             if (!aidlist.Equals(""))
             {
                 StringBuilder where = new StringBuilder();
-                where.Append("([filetype]='image/gif' OR [filetype]='image/pjpeg' OR [filetype]='image/x-png') AND [aid] IN(");
+                where.Append("([filetype]='image/gif' OR [filetype]='image/pjpeg' OR [filetype]='image/jpeg' OR [filetype]='image/x-png' OR [filetype]='image/png') AND [aid] IN(");
                 where.Append(aidlist);
                 where.Append(")");
                 recordcount = Attachments.GetAttachmentCount(where.ToString());

@@ -82,13 +82,13 @@ namespace Focus.Admin
 				allowupload.Attributes.Add("onclick","showdiv();");
 				disablewatermark.Checked=config.Allowwatermark==1?true:false;
 			}
-			// The parent tree is rebuilt on every request, including postbacks. When an id is
-			// given, that category is preselected.
-			if (FNTRequest.GetString("id") != "")
+			// The parent tree is built on first load only, so that a postback keeps the parent
+			// chosen in the list. When an id is given, that category is preselected.
+			if (!Page.IsPostBack && FNTRequest.GetString("id") != "")
 			{
 				parentid.BuildTree(Sorts.GetSortTree(),FNTRequest.GetString("id"),"├根目录");
 			}
-			else
+			else if (!Page.IsPostBack)
 			{
 				parentid.BuildTrees(Sorts.GetSortTree(),"├根目录");
 			}
@@ -126,10 +126,10 @@ namespace Focus.Admin
 			{
 				return;
 			}
-			// While unregistered, a new category is refused once the count is already above 20.
+			// While unregistered, a new category is refused once there are already 20.
 			if (!isregister)
 			{
-				if (Sorts.GetSortCount()>20)
+				if (Sorts.GetSortCount()>=20)
 				{
 					Alert("对不起，软件未注册只能添加20个栏目，如果要继续无限制的使用请您注册软件。");
 					return;
@@ -174,11 +174,11 @@ namespace Focus.Admin
 					// named after the type's list page.
 					if(int.Parse(drSort["properties"].ToString())==1)
 					{
-						pathlist = drSort["pathlist"].ToString() == "" ? "<a href=\"sortlist-" + drSort["id"].ToString() + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>" : drSort["pathlist"].ToString() + " >> <a href=\"sortlist-" + drSort["id"].ToString() + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>";
+						pathlist = drSort["pathlist"].ToString() == "" ? "<a href=\"sortlist-" + drSort["id"].ToString() + "." + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>" : drSort["pathlist"].ToString() + " >> <a href=\"sortlist-" + drSort["id"].ToString() + "." + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>";
 					}
 					else
 					{
-						pathlist = drSort["pathlist"].ToString() == "" ? "<a href=\""+System.IO.Path.GetFileNameWithoutExtension(global::Focus.Factory.Sorts.GetSortTypeListPage(int.Parse(drSort["typeid"].ToString())))  + "-" + drSort["id"].ToString() + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>" : drSort["pathlist"].ToString() + " >> <a href=\"" +System.IO.Path.GetFileNameWithoutExtension(global::Focus.Factory.Sorts.GetSortTypeListPage(int.Parse(drSort["typeid"].ToString()))) + "-"  + drSort["id"].ToString() + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>";
+						pathlist = drSort["pathlist"].ToString() == "" ? "<a href=\""+System.IO.Path.GetFileNameWithoutExtension(global::Focus.Factory.Sorts.GetSortTypeListPage(int.Parse(drSort["typeid"].ToString())))  + "-" + drSort["id"].ToString() + "." + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>" : drSort["pathlist"].ToString() + " >> <a href=\"" +System.IO.Path.GetFileNameWithoutExtension(global::Focus.Factory.Sorts.GetSortTypeListPage(int.Parse(drSort["typeid"].ToString()))) + "-"  + drSort["id"].ToString() + "." + config.Extname + "\">" + drSort["sortname"].ToString() + "</a>";
 					}
 					int systemdisplayorder = 0;
 					//取得最大的显示位置

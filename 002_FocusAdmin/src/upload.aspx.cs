@@ -57,11 +57,11 @@ namespace Focus.Admin
                     if (s_info.Disablewatermark == 1)
                         wm = 0;
                     AttachmentInfo[] attachs = Attachments.SaveRequestFiles(userid, attachextensions, wm, config, "uploadfile");
-                    if (attachs != null)
+                    if (attachs != null && attachs.Length > 0 && attachs[0].Sys_noupload == "")
                     {
                         int[] aids = Attachments.CreateAttachments(attachs);
                         string aurl = attachs[0].Filename.Replace("\\", "/");
-                        string att_thumbnail = Attachments.GetThumbnail(aurl, 140);
+                        string att_thumbnail = Utils.IsImgFilename(aurl) ? Attachments.GetThumbnail(aurl, 140) : "";
                         script += "<script language=javascript>parent.ReturnValue('" + aids[0].ToString() + "','" + aurl + "','" + att_thumbnail + "');</script>";
                     }
                     else

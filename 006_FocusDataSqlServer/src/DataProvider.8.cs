@@ -362,7 +362,7 @@ namespace Focus.Data.SqlServer
             }
             if (poster != "")
             {
-                condition = condition + " AND [uid] IN (SELECT [uid] FROM [" + BaseConfigs.GetTablePrefix + "users] WHERE [username] LIKE '%" + QuoteLikeText(poster) + "%')";
+                condition = condition + " AND [" + BaseConfigs.GetTablePrefix + "attachments].[uid] IN (SELECT [uid] FROM [" + BaseConfigs.GetTablePrefix + "users] WHERE [username] LIKE '%" + QuoteLikeText(poster) + "%')";
             }
             if (filename != "")
             {
@@ -388,7 +388,7 @@ namespace Focus.Data.SqlServer
             }
             if (postdatetime != "")
             {
-                condition = condition + " AND DATEDIFF(day,[postdatetime],GETDATE())>=" + Utils.StrToInt(postdatetime, 0);
+                condition = condition + " AND DATEDIFF(day,[" + BaseConfigs.GetTablePrefix + "attachments].[postdatetime],GETDATE())>=" + Utils.StrToInt(postdatetime, 0);
             }
             return condition;
         }

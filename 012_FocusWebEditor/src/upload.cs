@@ -82,10 +82,10 @@ namespace Focus.WebEditor
 				
 				AttachmentInfo [] attachmentinfos ;
 				
-				// A null result means the save failed, and the page then restores the parent's
-				// controls and goes back.
+				// A null result or a refused file (Sys_noupload set) means the save failed, and the
+				// page then restores the parent's controls and goes back.
 				attachmentinfos	=Attachments.SaveRequestFiles( userid ,attachextensions ,iattd , config ,"uploadfile");
-				if (attachmentinfos !=null)
+				if (attachmentinfos !=null && attachmentinfos.Length > 0 && attachmentinfos[0].Sys_noupload == "")
 				{
 					int [] attachmentid ;
 					attachmentid = Attachments.CreateAttachments( attachmentinfos) ;

@@ -1,0 +1,12 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Focus.Admin.attachimglist" %>
+<!DOCTYPE html>
+<html>
+<head><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>已上传图片</title>
+<script type="text/javascript">
+function ReturnValue(parm) { window.returnValue = parm; window.close(); }
+</script>
+</head>
+<body>
+<iframe src="attachimggrip.aspx?aidlist=<%=HttpUtility.UrlEncode(aidlist)%>" width="640" height="520" frameborder="0"></iframe>
+</body>
+</html>
