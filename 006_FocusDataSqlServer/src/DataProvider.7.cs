@@ -632,6 +632,8 @@ namespace Focus.Data.SqlServer
 				res.Database = dbname;
 				res.ReplaceDatabase=true;
 				res.SQLRestore(server);
+				//还原前结束的连接还在连接池中, 丢掉它们
+				SqlConnection.ClearAllPools();
 
 				if(System.IO.File.Exists(temppath+backupfile.Replace(".zip.config","")+".bak"))
 				{

@@ -138,7 +138,7 @@ namespace Focus.DataBase
         {
             if (transaction == null)
                 throw new ArgumentNullException("transaction");
-            return ExecuteNonQuery(commandType, commandText, commandParameters);
+            return ExecuteNonQuery((SqlConnection)transaction.Connection, transaction, commandType, commandText, commandParameters);
         }
 
         private static int ExecuteNonQuery(SqlConnection connection, DbTransaction transaction, CommandType commandType, string commandText, DbParameter[] commandParameters)
