@@ -98,7 +98,7 @@ namespace Focus.Admin
                         {
                             RunSql(Utils.GetMapPath(webpath + "cache/upgrade/" + fullfilename + "/sql.config"));
                         }
-                        CodeCompiler();
+                        CodeCompiler(fullfilename);
                         BuildTemplates(fullfilename);
                         RemoveCache(fullfilename);
 
@@ -144,7 +144,7 @@ namespace Focus.Admin
                 templatecontent.Append(sr.ReadToEnd());
                 sr.Close();
             }
-            string sql = templatecontent.Replace("ixlanex_", baseconfig.Tableprefix).ToString().Trim();
+            string sql = templatecontent.Replace("ixlanex_", baseconfig.Tableprefix).ToString().Trim() + "\r\n";
             string[] sqlarr = sql.Split(new string[] { "GO\r\n", "go\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string strsql in sqlarr)
             {
@@ -188,7 +188,7 @@ namespace Focus.Admin
             {
                 try
                 {
-                    if (item.Name.ToLower() != "sql.config" && item.Name.ToLower() != "build.config" && item.Name.ToLower() != "delete.config" && item.Name.ToLower() != "remove.config" && item.Name.ToLower() != "restart.config")
+                    if (item.Name.ToLower() != "sql.config" && item.Name.ToLower() != "build.config" && item.Name.ToLower() != "delete.config" && item.Name.ToLower() != "remove.config" && item.Name.ToLower() != "restart.config" && item.Name.ToLower() != "focus.update.dll")
                     {
                         if (File.Exists(path2 + item.Name))
                         {
@@ -422,11 +422,13 @@ namespace Focus.Admin
             return false;
         }
 
-        private void CodeCompiler()
+        private void CodeCompiler(string path)
         {
-            if (File.Exists(Utils.GetMapPath(webpath + "bin/Focus.Update.dll")))
+            //升级程序从升级包中直接载入运行, 不放进 bin(Mono 在 bin 下的 dll 变化时立即卸载应用程序域, 正在处理的升级请求随之中止)
+            string updatedll = Utils.GetMapPath(webpath + "cache/upgrade/" + path + "/bin/Focus.Update.dll");
+            if (File.Exists(updatedll))
             {
-                Type asmType = Type.GetType("Focus.Update.UpdateProgram,Focus.Update", false, true);
+                Type asmType = System.Reflection.Assembly.LoadFrom(updatedll).GetType("Focus.Update.UpdateProgram", false, true);
                 Object obj = Activator.CreateInstance(asmType);
                 if (obj == null) return;
                 obj.GetType().InvokeMember("Main", System.Reflection.BindingFlags.InvokeMethod, null, obj, null);

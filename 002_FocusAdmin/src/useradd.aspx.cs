@@ -45,7 +45,10 @@ namespace Focus.Admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            this.Groupid.BuildTree(UserGroups.GetUserGroupTree());
+            if (!base.Page.IsPostBack)
+            {
+                this.Groupid.BuildTree(UserGroups.GetUserGroupTree());
+            }
         }
 
         protected void Button1_Click(object sender, EventArgs e)

@@ -78,9 +78,8 @@ namespace Focus.Admin
                 phone.Text = _userinfo.Phone;
                 address.Text = _userinfo.Address;
                 zipcode.Text = _userinfo.Zipcode;
+                Groupid.BuildTree(UserGroups.GetUserGroupTree(), _userinfo.Groupid.ToString());
             }
-
-            Groupid.BuildTree(UserGroups.GetUserGroupTree(), _userinfo.Groupid.ToString());
         }
 
         private bool AllowEditUser(int managerUId, int targetUId)

@@ -60,20 +60,20 @@ namespace Focus.Admin
         }
         protected void Page_Load(object sender, EventArgs e)
         {
-            // A groupid in the query string preselects that group as the parent in the tree;
-            // without it the tree has no preselected parent.
-            if (FNTRequest.GetString("groupid") != "")
-            {
-                this.parentid.BuildTree(global::Focus.Factory.UserGroups.GetUserGroupTree(), FNTRequest.GetString("groupid"), "├顶级目录");
-            }
-            else
-            {
-                this.parentid.BuildTrees(global::Focus.Factory.UserGroups.GetUserGroupTree(), "├顶级目录");
-            }
-            // These defaults are set only on the first load so that a postback keeps the boxes the
-            // user has changed.
+            // These defaults, and the parent list, are set only on the first load so that a
+            // postback keeps the boxes and the parent the user has changed.
             if (!Page.IsPostBack)
             {
+                // A groupid in the query string preselects that group as the parent in the tree;
+                // without it the tree has no preselected parent.
+                if (FNTRequest.GetString("groupid") != "")
+                {
+                    this.parentid.BuildTree(global::Focus.Factory.UserGroups.GetUserGroupTree(), FNTRequest.GetString("groupid"), "├顶级目录");
+                }
+                else
+                {
+                    this.parentid.BuildTrees(global::Focus.Factory.UserGroups.GetUserGroupTree(), "├顶级目录");
+                }
                 allowvisit.Checked = true;
                 allowlogin.Checked = true;
                 allowcomment.Checked = true;

@@ -71,7 +71,7 @@ namespace Focus.Admin
 			if(!Page.IsPostBack)
 			{
                 // With no groupid, or one that is not positive, the form stays empty and no
-                // category tree is bound. The parent list below is still built.
+                // category tree or parent list is bound.
                 if (FNTRequest.GetString("groupid") == "")
 				{
 					return;
@@ -125,11 +125,9 @@ namespace Focus.Admin
 				ViewState["dt"]      = dt;
 				//绑定TreeView
                 AddTree(0, dt.Select("layer=0 AND [parentid]=0"), null, _usergroupinfo.AdminSorts);
+                // Built on the first load only, so that a postback keeps the parent the user picked.
+                parentid.BuildTree(UserGroups.GetUserGroupTree(), _usergroupinfo.Parentid.ToString(), "├顶级目录");
 			}
-            // Runs on every request, including postbacks, so the parent list is rebuilt each time.
-            // On a postback _usergroupinfo is new, so the value passed here comes from that fresh
-            // object.
-            parentid.BuildTree(UserGroups.GetUserGroupTree(), _usergroupinfo.Parentid.ToString(), "├顶级目录");
 		}
 
 		/// <summary>

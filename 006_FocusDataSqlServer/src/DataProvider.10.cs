@@ -425,7 +425,7 @@ namespace Focus.Data.SqlServer
             }
             else
             {
-                strSql = "SELECT TOP " + pagesize + " [" + BaseConfigs.GetTablePrefix + "infotype].* FROM [" + BaseConfigs.GetTablePrefix + "infotype] WHERE [" + BaseConfigs.GetTablePrefix + "infotype].[id] < (SELECT min([id]) FROM (SELECT TOP " + precount + " [id] FROM [" + BaseConfigs.GetTablePrefix + "infotype] WHERE "+condition+" ORDER BY [id] DESC) AS tblTmp ) WHERE "+condition+" ORDER BY [" + BaseConfigs.GetTablePrefix + "infotype].[id] DESC";
+                strSql = "SELECT TOP " + pagesize + " [" + BaseConfigs.GetTablePrefix + "infotype].* FROM [" + BaseConfigs.GetTablePrefix + "infotype] WHERE [" + BaseConfigs.GetTablePrefix + "infotype].[id] < (SELECT min([id]) FROM (SELECT TOP " + precount + " [id] FROM [" + BaseConfigs.GetTablePrefix + "infotype] WHERE "+condition+" ORDER BY [id] DESC) AS tblTmp ) AND "+condition+" ORDER BY [" + BaseConfigs.GetTablePrefix + "infotype].[id] DESC";
             }
             return DbHelper.ExecuteDataset(CommandType.Text, strSql).Tables[0];
         }

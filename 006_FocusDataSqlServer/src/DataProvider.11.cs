@@ -34,7 +34,7 @@ namespace Focus.Data.SqlServer
             }
             else
             {
-                strSql = string.Format("SELECT TOP {1} [{0}liuyans].* FROM [{0}liuyans] WHERE [{0}liuyans].[id] < (SELECT min([id])  FROM (SELECT TOP {2} [id] FROM [{0}liuyans] WHERE {3} AND [{0}liuyans].[state]=1  ORDER BY [id] DESC) AS tblTmp ) WHERE {3} AND [{0}liuyans].[state]=1  ORDER BY [{0}liuyans].[id] DESC", BaseConfigs.GetTablePrefix, pagesize.ToString(), startNo.ToString(), condition);
+                strSql = string.Format("SELECT TOP {1} [{0}liuyans].* FROM [{0}liuyans] WHERE [{0}liuyans].[id] < (SELECT min([id])  FROM (SELECT TOP {2} [id] FROM [{0}liuyans] WHERE {3} AND [{0}liuyans].[state]=1  ORDER BY [id] DESC) AS tblTmp ) AND {3} AND [{0}liuyans].[state]=1  ORDER BY [{0}liuyans].[id] DESC", BaseConfigs.GetTablePrefix, pagesize.ToString(), startNo.ToString(), condition);
             }
             return DbHelper.ExecuteReader(CommandType.Text, strSql);
         }

@@ -375,7 +375,7 @@ namespace Focus.Data.SqlServer
 			condition=GetSqlstringByPostDatetime(condition,postdatetimeStart,postdatetimeEnd);
 			if(others!="")
 			{
-				condition+=" AND [others] LIKE '%"+Utils.RegEsc(others)+"%'";
+				condition+=" AND [others] LIKE '%"+Utils.RegEsc(others).Replace("'", "''")+"%'";
 			}
 
 			if(Username!="")
@@ -383,7 +383,7 @@ namespace Focus.Data.SqlServer
 				condition+=" AND (";
 				foreach(string username in Username.Split(','))
 				{
-					if(username.Trim()!="")condition+=" [username] LIKE '%"+Utils.RegEsc(username)+"%' OR ";
+					if(username.Trim()!="")condition+=" [username] LIKE '%"+Utils.RegEsc(username).Replace("'", "''")+"%' OR ";
 				}
 				condition=condition.Substring(0,condition.Length-3)+")";
 			}

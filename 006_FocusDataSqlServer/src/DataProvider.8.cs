@@ -579,12 +579,12 @@ namespace Focus.Data.SqlServer
             SqlTransaction trans = conn.BeginTransaction();
             try
             {
-                DataTable dt = DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("SELECT [id],[reply] FROM [{0}liuyan] ORDER BY [id] DESC", BaseConfigs.GetTablePrefix)).Tables[0];
+                DataTable dt = DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("SELECT [id],[reply] FROM [{0}liuyans] ORDER BY [id] DESC", BaseConfigs.GetTablePrefix)).Tables[0];
                 foreach (DataRow dr in dt.Rows)
                 {
                     string content = Utils.UpdateContentAtPath(dr["reply"].ToString(), BaseConfigs.GetWebpath);
                     DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
-                    DbHelper.ExecuteDataset(CommandType.Text, string.Format("UPDATE [{0}liuyan] SET [reply]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
+                    DbHelper.ExecuteDataset(CommandType.Text, string.Format("UPDATE [{0}liuyans] SET [reply]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
             }

@@ -185,7 +185,7 @@ namespace Focus.Data.SqlServer
             {
                 condition = "[" + BaseConfigs.GetTablePrefix + "downloads]" + ".[id]>0";
             }
-            string sql = String.Format("SELECT COUNT([id]) FROM [{0}downloads] WHERE {1}", BaseConfigs.GetTablePrefix, condition);
+            string sql = String.Format("SELECT COUNT([id]) FROM [{0}downloads] WHERE {1} AND [{0}downloads].[state]=1", BaseConfigs.GetTablePrefix, condition);
             return Convert.ToInt32(DbHelper.ExecuteDataset(CommandType.Text, sql).Tables[0].Rows[0][0].ToString());
         }
 
