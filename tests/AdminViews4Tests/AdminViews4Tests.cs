@@ -175,6 +175,7 @@ namespace Focus.Tests
             c.PostBack("admin/templatesadd.aspx?path=tpla&filename=old.htm", F("m_filename", "old.htm", "Content", "x"), "Button1");
             Assert.Contains("ReturnValue('_part.htm')", PostFromPage(c, "admin/setdirectory.aspx?path=tpla&filename=old.htm&type=1", F("newfilename", "_part.htm")));
             Assert.True(File.Exists(P("templates", "tpla", "_part.htm")));
+            Assert.Contains("templatesedit.aspx?path=tpla&dirpath=&filename=_part.htm", c.Get(grid.Contains("templatetree.aspx?path=tpla") ? "admin/templatetree.aspx?path=tpla" : "-"));
 
             c.Get("admin/templatesgrid.aspx?createtemplate=tpla");
             Assert.Contains("Hello tpla 5", c.Get("index.aspx"));
