@@ -1,86 +1,19 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Xunit;
 
 namespace Focus.Tests
 {
     /// <summary>
-    /// 用 006_FocusDataSqlServer/sql 下的脚本建一个新库，再在独立端口上启动 SQL Server 替身
-    /// </summary>
-    public class StandInFixture : IDisposable
-    {
-        public readonly string ConnectionString;
-        private readonly Process server;
-        private readonly string dbFile;
-
-        public StandInFixture()
-        {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "006_FocusDataSqlServer/sql/schema.sql")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            }
-            string dll = Path.Combine(root, "stubs/SqlServer/bin/Release/SqlServerStandIn.dll");
-            string sql = Path.Combine(root, "006_FocusDataSqlServer/sql/");
-            dbFile = Path.Combine(Path.GetTempPath(), "schematests-" + Guid.NewGuid().ToString("N") + ".db");
-
-            var install = new ProcessStartInfo("dotnet", string.Format("\"{0}\" --db \"{1}\" --script \"{2}schema.sql\" --script \"{2}procedures.sql\" --script \"{2}seed.sql\"", dll, dbFile, sql))
-            { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process p = Process.Start(install))
-            {
-                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                if (p.ExitCode != 0)
-                {
-                    throw new InvalidOperationException("install failed: " + output);
-                }
-            }
-
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = Process.Start(new ProcessStartInfo("dotnet", string.Format("\"{0}\" --port {1} --db \"{2}\"", dll, port, dbFile)) { UseShellExecute = false });
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port)) break;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(200);
-                }
-            }
-            ConnectionString = "Data Source=127.0.0.1," + port + ";Initial Catalog=focus;User ID=sa;Password=focus;Pooling=false;";
-        }
-
-        public void Dispose()
-        {
-            if (!server.HasExited)
-            {
-                server.Kill();
-                server.WaitForExit();
-            }
-            File.Delete(dbFile);
-        }
-    }
-
-    /// <summary>
     /// 安装后每个存储过程按调用方 (006 DataProvider) 的方式返回所需结果
     /// </summary>
-    public class SchemaTests : IClassFixture<StandInFixture>
+    public class SchemaTests : IClassFixture<StandInDatabase>
     {
         private readonly string connectionString;
 
-        public SchemaTests(StandInFixture fixture)
+        public SchemaTests(StandInDatabase fixture)
         {
             connectionString = fixture.ConnectionString;
         }

@@ -2,48 +2,19 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Focus.DataBase;
 using Xunit;
 
 namespace Focus.Tests
 {
     /// <summary>
-    /// 在空闲端口上用新的临时库启动 SQL Server 替身（stubs/SqlServer），写出指向它的 config/base.config，
-    /// 再建测试用的表与存储过程；测试经 DbHelper（System.Data.SqlClient）访问，与程序相同
+    /// 在空闲端口上用新的空库启动 SQL Server 替身（见 StandInDatabase），再建测试用的表与存储过程；
+    /// 测试经 DbHelper（System.Data.SqlClient）访问，与程序相同
     /// </summary>
-    public class StandInServer : IDisposable
+    public class StandInServer : StandInDatabase
     {
-        private readonly Process server;
-        private readonly string dbFile;
-
-        public StandInServer()
+        public StandInServer() : base(false)
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "stubs/SqlServer/SqlServerStandIn.csproj")))
-                root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
-            string dll = Path.Combine(root, "stubs/SqlServer/bin/Release/SqlServerStandIn.dll");
-            if (!File.Exists(dll))
-                throw new InvalidOperationException("先构建替身：dotnet build stubs/SqlServer/SqlServerStandIn.csproj -c Release");
-            dbFile = Path.Combine(Path.GetTempPath(), "standintests-" + Guid.NewGuid().ToString("N") + ".db");
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            server = Process.Start(new ProcessStartInfo("dotnet", string.Format("\"{0}\" --port {1} --db \"{2}\"", dll, port, dbFile)) { UseShellExecute = false });
-            for (int i = 0; i < 100; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", port)) break; }
-                catch (SocketException) { Thread.Sleep(200); }
-            }
-            string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config");
-            Directory.CreateDirectory(config);
-            File.WriteAllText(Path.Combine(config, "base.config"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<BaseConfigInfo>\n  <Dbconnectstring>Data Source=127.0.0.1," + port +
-                ";Initial Catalog=focus;User ID=sa;Password=focus;</Dbconnectstring>\n  <Tableprefix>fnt_</Tableprefix>\n  <Dbpath>focus</Dbpath>\n  <Webpath>/</Webpath>\n  <Founderuid>1</Founderuid>\n  <Dbtype>SqlServer</Dbtype>\n</BaseConfigInfo>\n");
             DbHelper.ExecuteNonQuery(CommandType.Text, "CREATE TABLE [t_items] ([id] int IDENTITY(1,1) NOT NULL PRIMARY KEY, [name] nvarchar(50), [code] varchar(50), [note] ntext, [postdatetime] datetime NOT NULL DEFAULT GETDATE())");
             DbHelper.ExecuteNonQuery(CommandType.Text, @"CREATE PROCEDURE [t_getitemlist] @pagesize int, @currentpage int, @condition varchar(1000)
 AS
@@ -51,13 +22,6 @@ SET NOCOUNT ON
 DECLARE @sql varchar(4000)
 SET @sql = 'SELECT TOP ' + CONVERT(varchar(10), @pagesize) + ' [id],[name] FROM [t_items] WHERE (' + @condition + ') AND [id] NOT IN (SELECT TOP ' + CONVERT(varchar(10), (@currentpage - 1) * @pagesize) + ' [id] FROM [t_items] WHERE (' + @condition + ') ORDER BY [id] DESC) ORDER BY [id] DESC'
 EXEC(@sql)");
-        }
-
-        public void Dispose()
-        {
-            if (!server.HasExited) { server.Kill(); server.WaitForExit(); }
-            foreach (string f in new[] { dbFile, dbFile + "-wal", dbFile + "-shm" })
-                if (File.Exists(f)) File.Delete(f);
         }
     }
 

@@ -13,7 +13,7 @@ namespace Focus.Tests.Data
     /// <summary>
     /// 数据提供者的规则：经 DatabaseProvider.GetInstance() 对 SQL Server 替身执行
     /// </summary>
-    public class ProviderTests : IClassFixture<StandInFixture>
+    public class ProviderTests : IClassFixture<StandInDatabase>
     {
         private readonly IDataProvider db = DatabaseProvider.GetInstance();
 

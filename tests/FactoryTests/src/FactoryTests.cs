@@ -23,7 +23,7 @@ namespace Focus.Tests.Factory
     [Collection("StandIn")]
     public class DatabaseFacadeTests
     {
-        public DatabaseFacadeTests(StandInFixture fixture)
+        public DatabaseFacadeTests(StandInDatabase fixture)
         {
         }
 

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Focus.Tests
 {
-    [Collection("db")]
+    [Collection("StandIn")]
     public class AdminPageTests
     {
         private class ProbePage : AdminPage

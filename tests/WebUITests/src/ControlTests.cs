@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Focus.Tests
 {
-    [Collection("db")]
+    [Collection("StandIn")]
     public class ControlTests
     {
         private const string GroupSql = "SELECT [groupid],[groupname],[parentid] FROM [fnt_usergroups]";
