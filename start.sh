@@ -8,6 +8,7 @@ set -uo pipefail
 cd "$(dirname "$0")"
 ROOT=$(pwd); SITE=$ROOT/site; RUN=$ROOT/run
 HTTP_PORT=${FOCUS_HTTP_PORT:-8080}; FCGI_PORT=${FOCUS_FCGI_PORT:-9000}; DB_PORT=${FOCUS_DB_PORT:-14330}
+SMTP_PORT=${FOCUS_SMTP_PORT:-2525}
 [ -n "${FOCUS_INSTANCE:-}" ] && RUN=$ROOT/run/$FOCUS_INSTANCE
 STANDIN=$ROOT/stubs/SqlServer/bin/Release/SqlServerStandIn.dll
 export MONO_IOMAP=all
@@ -15,7 +16,7 @@ mkdir -p "$RUN"
 
 stop() {
   [ -f "$RUN/nginx.pid" ] && nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2>/dev/null
-  for p in fastcgi standin; do
+  for p in fastcgi standin smtp; do
     [ -f "$RUN/$p.pid" ] && kill "$(cat "$RUN/$p.pid")" 2>/dev/null
     rm -f "$RUN/$p.pid"
   done
@@ -40,6 +41,7 @@ mkdir -p "$SITE/upload" "$SITE/cache" "$SITE/backup"
 if [ -n "${FOCUS_INSTANCE:-}" ]; then
   rm -rf "$RUN/site"; cp -a "$SITE" "$RUN/site"; SITE=$RUN/site
   sed -i "s/127\.0\.0\.1,14330/127.0.0.1,$DB_PORT/" "$SITE/config/base.config"
+  sed -i "s/<Smtp>127\.0\.0\.1:2525</<Smtp>127.0.0.1:$SMTP_PORT</" "$SITE/config/email.config"
 fi
 
 # 把默认模板编译成前台页面（同后台模板“编译”：TemplatesCompiler.CreateTemplate），生成的 *.aspx 不入库（site/.gitignore）
@@ -57,6 +59,11 @@ nohup dotnet "$STANDIN" --port $DB_PORT --db "$RUN/focus.db" > "$RUN/standin.log
 wait_port $DB_PORT || exit 1
 nohup fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 & echo $! > "$RUN/fastcgi.pid"
 wait_port $FCGI_PORT || exit 1
+# 本机收信服务器（Debian 的 python3-aiosmtpd），收到的邮件打印在 smtp.log；实例只在给了 FOCUS_SMTP_PORT 时启动
+if [ -z "${FOCUS_INSTANCE:-}" ] || [ -n "${FOCUS_SMTP_PORT:-}" ]; then
+  PYTHONUNBUFFERED=1 nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:$SMTP_PORT > "$RUN/smtp.log" 2>&1 & echo $! > "$RUN/smtp.pid"
+  wait_port $SMTP_PORT || exit 1
+fi
 
 mkdir -p "$RUN/tmp"
 cat > "$RUN/nginx.conf" <<CONF
