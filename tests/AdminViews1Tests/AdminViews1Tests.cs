@@ -4,10 +4,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Focus.Tests.Forms;
 
 namespace Focus.Tests
 {
@@ -49,7 +48,7 @@ namespace Focus.Tests
             c.PostBack("admin/sortorder.aspx", order, "SaveTheme");
             Assert.True(Views.Int(site.Scalar("SELECT displayorder FROM fnt_sorts WHERE id=" + news)) > Views.Int(site.Scalar("SELECT displayorder FROM fnt_sorts WHERE id=" + products)));
 
-            c.PostBack("admin/sorturlmanage.aspx?sortid=" + child, new Dictionary<string, string> { { "sorturl", "http://news.example/a20" } }, "Button1");
+            c.PostBack("admin/sorturlmanage.aspx?sortid=" + child, F("sorturl", "http://news.example/a20"), "Button1");
             Assert.Equal("http://news.example/a20", site.Scalar("SELECT sorturl FROM fnt_sorts WHERE id=" + child));
 
             c.Get("admin/sortmanage.aspx?action=DELECT&id=" + child);
@@ -78,18 +77,18 @@ namespace Focus.Tests
                 sortid = SortId("A21新闻");
             }
             string url = "admin/infotypemanage.aspx?sortid=" + sortid;
-            Assert.Contains("alert('分类名称不能为空')", c.PostBack(url, new Dictionary<string, string> { { "typename", "" }, { "displayorder", "1" } }, "SubmitButton"));
-            c.PostBack(url, new Dictionary<string, string> { { "typename", "A21国内" }, { "displayorder", "1" }, { "description", "国内新闻" } }, "SubmitButton");
-            c.PostBack(url, new Dictionary<string, string> { { "typename", "A21国际" }, { "displayorder", "2" } }, "SubmitButton");
+            Assert.Contains("alert('分类名称不能为空')", c.PostBack(url, F("typename", "", "displayorder", "1"), "SubmitButton"));
+            c.PostBack(url, F("typename", "A21国内", "displayorder", "1", "description", "国内新闻"), "SubmitButton");
+            c.PostBack(url, F("typename", "A21国际", "displayorder", "2"), "SubmitButton");
             Assert.Equal(2, Count("SELECT COUNT(*) FROM fnt_infotype WHERE sortid=" + sortid));
 
             var row = Views.GridRows(c.Get(url), @"name=""id"" value='(\d+)' /></td><td>\d+</td><td><input[^>]*name=""(themegrid\$ctl\d+)\$typename""")
                 .First(r => site.Scalar("SELECT typename FROM fnt_infotype WHERE id=" + r.Key).ToString() == "A21国内");
-            c.PostBack(url, new Dictionary<string, string> { { row.Value + "$typename", "A21国内要闻" }, { row.Value + "$displayorder", "3" }, { row.Value + "$description", "" } }, "SaveTheme");
+            c.PostBack(url, F(row.Value + "$typename", "A21国内要闻", row.Value + "$displayorder", "3", row.Value + "$description", ""), "SaveTheme");
             Assert.Equal("A21国内要闻", site.Scalar("SELECT typename FROM fnt_infotype WHERE id=" + row.Key));
 
-            Assert.Contains("alert('您未选中任何选项')", c.PostBack(url, new Dictionary<string, string>(), "DelRec"));
-            c.PostBack(url, new Dictionary<string, string> { { "id", row.Key } }, "DelRec");
+            Assert.Contains("alert('您未选中任何选项')", c.PostBack(url, F(), "DelRec"));
+            c.PostBack(url, F("id", row.Key), "DelRec");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM fnt_infotype WHERE id=" + row.Key));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM fnt_infotype WHERE sortid=" + sortid));
         }
@@ -99,18 +98,18 @@ namespace Focus.Tests
         {
             var c = site.AdminClient();
             string url = "admin/sorttypemanage.aspx";
-            Assert.Contains("alert('类型名称不能为空')", c.PostBack(url, new Dictionary<string, string> { { "typename", "" }, { "managepage", "x.aspx" } }, "SubmitButton"));
-            c.PostBack(url, new Dictionary<string, string> { { "typename", "A22图集" }, { "managepage", "photomanage.aspx" }, { "listpage", "photolist.aspx" }, { "viewpage", "photoview.aspx" } }, "SubmitButton");
-            c.PostBack(url, new Dictionary<string, string> { { "typename", "A22视频" }, { "managepage", "videomanage.aspx" } }, "SubmitButton");
+            Assert.Contains("alert('类型名称不能为空')", c.PostBack(url, F("typename", "", "managepage", "x.aspx"), "SubmitButton"));
+            c.PostBack(url, F("typename", "A22图集", "managepage", "photomanage.aspx", "listpage", "photolist.aspx", "viewpage", "photoview.aspx"), "SubmitButton");
+            c.PostBack(url, F("typename", "A22视频", "managepage", "videomanage.aspx"), "SubmitButton");
             int photo = Views.Int(site.Scalar("SELECT id FROM fnt_sorttype WHERE typename=N'A22图集'"));
             int video = Views.Int(site.Scalar("SELECT id FROM fnt_sorttype WHERE typename=N'A22视频'"));
             Assert.True(photo > 8 && video > 8);
 
             var row = Views.GridRows(c.Get(url), @"name=""id"" value='(\d+)' /></td><td>\d+</td><td><input[^>]*name=""(themegrid\$ctl\d+)\$typename""").First(r => r.Key == photo.ToString());
-            c.PostBack(url, new Dictionary<string, string> { { row.Value + "$typename", "A22相册" }, { row.Value + "$managepage", "photomanage.aspx" }, { row.Value + "$listpage", "photolist.aspx" }, { row.Value + "$viewpage", "photoview.aspx" } }, "SaveTheme");
+            c.PostBack(url, F(row.Value + "$typename", "A22相册", row.Value + "$managepage", "photomanage.aspx", row.Value + "$listpage", "photolist.aspx", row.Value + "$viewpage", "photoview.aspx"), "SaveTheme");
             Assert.Equal("A22相册", site.Scalar("SELECT typename FROM fnt_sorttype WHERE id=" + photo));
 
-            c.PostBack(url, new Dictionary<string, string> { { "id", "1," + video } }, "DelRec");
+            c.PostBack(url, F("id", "1," + video), "DelRec");
             Assert.Equal(0, Count("SELECT COUNT(*) FROM fnt_sorttype WHERE id=" + video));
             Assert.Equal(1, Count("SELECT COUNT(*) FROM fnt_sorttype WHERE id=1"));
         }
@@ -144,18 +143,18 @@ namespace Focus.Tests
             var c = site.AdminClient();
             Assert.Contains("AttachTypesGrid.aspx", c.Get("admin/toolbox.aspx"));
             string url = "admin/AttachTypesGrid.aspx";
-            Assert.Contains("您不能设置上传文件的扩展名为asp或aspx", c.PostBack(url, new Dictionary<string, string> { { "extension", "aspx" }, { "type", "File" }, { "maxsize", "100" } }, "AddNewRec"));
-            c.PostBack(url, new Dictionary<string, string> { { "extension", "a10x" }, { "type", "File" }, { "maxsize", "1000" } }, "AddNewRec");
-            c.PostBack(url, new Dictionary<string, string> { { "extension", "a10y" }, { "type", "Image" }, { "maxsize", "2000" } }, "AddNewRec");
+            Assert.Contains("您不能设置上传文件的扩展名为asp或aspx", c.PostBack(url, F("extension", "aspx", "type", "File", "maxsize", "100"), "AddNewRec"));
+            c.PostBack(url, F("extension", "a10x", "type", "File", "maxsize", "1000"), "AddNewRec");
+            c.PostBack(url, F("extension", "a10y", "type", "Image", "maxsize", "2000"), "AddNewRec");
             int x = Views.Int(site.Scalar("SELECT id FROM fnt_attachtypes WHERE extension='a10x'"));
             int y = Views.Int(site.Scalar("SELECT id FROM fnt_attachtypes WHERE extension='a10y'"));
             Assert.Equal("Image", site.Scalar("SELECT type FROM fnt_attachtypes WHERE id=" + y));
 
             var row = Views.GridRows(c.Get(url), @"name=""id"" value='(\d+)' /></td><td>\d+</td><td>[^<]*</td><td><input[^>]*name=""(DataGrid1\$ctl\d+)\$extension""").First(r => r.Key == x.ToString());
-            c.PostBack(url, new Dictionary<string, string> { { row.Value + "$extension", "a10x" }, { row.Value + "$maxsize", "3000" } }, "SaveAttachType");
+            c.PostBack(url, F(row.Value + "$extension", "a10x", row.Value + "$maxsize", "3000"), "SaveAttachType");
             Assert.Equal(3000, Views.Int(site.Scalar("SELECT maxsize FROM fnt_attachtypes WHERE id=" + x)));
 
-            c.PostBack(url, new Dictionary<string, string> { { "id", y.ToString() } }, "DelRec");
+            c.PostBack(url, F("id", y.ToString()), "DelRec");
             Assert.Equal(0, Views.Int(site.Scalar("SELECT COUNT(*) FROM fnt_attachtypes WHERE id=" + y)));
         }
 
@@ -164,30 +163,30 @@ namespace Focus.Tests
         {
             var c = site.AdminClient();
             string upload = "admin/upload.aspx?type=file&sortid=" + Section(c);
-            int one = Views.UploadedAid(Views.Upload(site, c, upload, "a11one.pdf", "application/pdf", new byte[] { 1, 2, 3 }));
-            int two = Views.UploadedAid(Views.Upload(site, c, upload, "a11two.pdf", "application/pdf", new byte[] { 4, 5 }));
-            int three = Views.UploadedAid(Views.Upload(site, c, upload, "a11three.txt", "text/plain", new byte[] { 65 }));
+            int one = Views.UploadedAid(c.Post(upload, F(), "uploadfile", "a11one.pdf", "application/pdf", new byte[] { 1, 2, 3 }));
+            int two = Views.UploadedAid(c.Post(upload, F(), "uploadfile", "a11two.pdf", "application/pdf", new byte[] { 4, 5 }));
+            int three = Views.UploadedAid(c.Post(upload, F(), "uploadfile", "a11three.txt", "text/plain", new byte[] { 65 }));
             string list = c.Get("admin/attchemntmanage.aspx?action=1");
             Assert.Contains("a11one.pdf", list);
             Assert.Contains("a11three.txt", list);
 
-            Assert.Contains("alert('您未选中任何选项')", c.PostBack("admin/attchemntmanage.aspx?action=1", new Dictionary<string, string>(), "DeleteAttachment"));
+            Assert.Contains("alert('您未选中任何选项')", c.PostBack("admin/attchemntmanage.aspx?action=1", F(), "DeleteAttachment"));
             string file = site.Scalar("SELECT filename FROM fnt_attachments WHERE aid=" + one).ToString();
-            c.PostBack("admin/attchemntmanage.aspx?action=1", new Dictionary<string, string> { { "aid", one.ToString() } }, "DeleteAttachment");
+            c.PostBack("admin/attchemntmanage.aspx?action=1", F("aid", one.ToString()), "DeleteAttachment");
             Assert.Equal(0, Views.Int(site.Scalar("SELECT COUNT(*) FROM fnt_attachments WHERE aid=" + one)));
             Assert.False(File.Exists(Path.Combine(site.SitePath, "upload", file)));
 
             // 搜索 admin 上传的 pdf，删除全部符合条件的附件
-            c.PostBack("admin/attchmentsearch.aspx", new Dictionary<string, string> { { "sortid", "0" }, { "poster", "admin" }, { "filetype", "pdf" } }, "SaveSearchCondition");
+            c.PostBack("admin/attchmentsearch.aspx", F("sortid", "0", "poster", "admin", "filetype", "pdf"), "SaveSearchCondition");
             list = c.Get("admin/attchemntmanage.aspx");
             Assert.Contains("a11two.pdf", list);
             Assert.DoesNotContain("a11three.txt", list);
-            c.PostBack("admin/attchemntmanage.aspx", new Dictionary<string, string>(), "DeleteAll");
+            c.PostBack("admin/attchemntmanage.aspx", F(), "DeleteAll");
             Assert.Equal(0, Views.Int(site.Scalar("SELECT COUNT(*) FROM fnt_attachments WHERE aid=" + two)));
             Assert.Equal(1, Views.Int(site.Scalar("SELECT COUNT(*) FROM fnt_attachments WHERE aid=" + three)));
 
             // 清理未绑定到栏目的附件
-            c.PostBack("admin/attchemntmanage.aspx?action=1", new Dictionary<string, string>(), "Button1");
+            c.PostBack("admin/attchemntmanage.aspx?action=1", F(), "Button1");
             Assert.Equal(0, Views.Int(site.Scalar("SELECT COUNT(*) FROM fnt_attachments WHERE aid=" + three)));
         }
 
@@ -197,14 +196,14 @@ namespace Focus.Tests
             var c = site.AdminClient();
             int sortid = Section(c);
             Assert.Contains("upload.aspx?type=image&sortid=" + sortid, c.Get("admin/uploadimg.aspx?type=image&sortid=" + sortid));
-            string page = Views.Upload(site, c, "admin/upload.aspx?type=image&sortid=" + sortid, "a12.jpg", "image/jpeg", Views.Jpeg());
+            string page = c.Post("admin/upload.aspx?type=image&sortid=" + sortid, F(), "uploadfile", "a12.jpg", "image/jpeg", Views.Jpeg());
             int pic = Views.UploadedAid(page);
             string picfile = site.Scalar("SELECT filename FROM fnt_attachments WHERE aid=" + pic).ToString();
             Assert.True(File.Exists(Path.Combine(site.SitePath, "upload", picfile)));
-            int doc = Views.UploadedAid(Views.Upload(site, c, "admin/upload.aspx?type=file&sortid=" + sortid, "a12.txt", "text/plain", new byte[] { 65, 66 }));
+            int doc = Views.UploadedAid(c.Post("admin/upload.aspx?type=file&sortid=" + sortid, F(), "uploadfile", "a12.txt", "text/plain", new byte[] { 65, 66 }));
             string docfile = site.Scalar("SELECT filename FROM fnt_attachments WHERE aid=" + doc).ToString();
             Assert.True(File.Exists(Path.Combine(site.SitePath, "upload", docfile)));
-            Assert.Contains("上传文件失败", Views.Upload(site, c, "admin/upload.aspx?type=file&sortid=" + sortid, "a12.exe", "application/octet-stream", new byte[] { 1 }));
+            Assert.Contains("上传文件失败", c.Post("admin/upload.aspx?type=file&sortid=" + sortid, F(), "uploadfile", "a12.exe", "application/octet-stream", new byte[] { 1 }));
 
             string aids = pic + "," + doc;
             string images = c.Get("admin/attachimggrip.aspx?aidlist=" + aids);
@@ -235,7 +234,7 @@ namespace Focus.Tests
             Assert.Contains("sLinkFieldName = \"Content\"", editor);
             Assert.Contains("editorupload.aspx?type=image", editor);
 
-            string page = Views.Upload(site, c, "admin/editorupload.aspx?type=image&style=coolblue&language=&sortid=" + sortid, "a13.jpg", "image/jpeg", Views.Jpeg());
+            string page = c.Post("admin/editorupload.aspx?type=image&style=coolblue&language=&sortid=" + sortid, F(), "uploadfile", "a13.jpg", "image/jpeg", Views.Jpeg());
             var m = Regex.Match(page, @"parent\.UploadSaved\('/upload/([^']+)'\).*addUploadFile\('(\d+)'\)");
             Assert.True(m.Success, page);
             Assert.True(File.Exists(Path.Combine(site.SitePath, "upload", m.Groups[1].Value)));
@@ -278,22 +277,6 @@ namespace Focus.Tests
         public static List<KeyValuePair<string, string>> GridRows(string page, string pattern)
         {
             return Regex.Matches(page, pattern).Cast<Match>().Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value)).ToList();
-        }
-
-        /// <summary>带来路（Referer）上传 uploadfile，返回页面</summary>
-        public static string Upload(SiteFixture site, WebClientSession c, string url, string name, string type, byte[] data)
-        {
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies, AllowAutoRedirect = false }))
-            {
-                var file = new ByteArrayContent(data);
-                file.Headers.ContentType = new MediaTypeHeaderValue(type);
-                file.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data") { Name = "\"uploadfile\"", FileName = "\"" + name + "\"" };
-                var body = new MultipartFormDataContent();
-                body.Add(file);
-                var req = new HttpRequestMessage(HttpMethod.Post, site.BaseUrl + url) { Content = body };
-                req.Headers.Referrer = new Uri(site.BaseUrl + url);
-                return http.SendAsync(req).Result.Content.ReadAsStringAsync().Result;
-            }
         }
 
         /// <summary>upload.aspx 回给对话框的附件编号</summary>

@@ -1,7 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Xunit;
+using static Focus.Tests.Forms;
 
 namespace Focus.Tests
 {
@@ -57,13 +57,6 @@ namespace Focus.Tests
         public AdminViews2Tests(AdminViews2Site site)
         {
             this.site = site;
-        }
-
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
         }
 
         [Fact]

@@ -1,11 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Focus.Tests.Forms;
 
 namespace Focus.Tests
 {
@@ -53,11 +53,11 @@ namespace Focus.Tests
         public void A04_ChangedPasswordWorksAtNextSignIn()
         {
             var c = site.AdminClient();
-            Assert.Contains("alert('旧密码错误')", c.Submit("admin/changepassword.aspx", new Dictionary<string, string> { { "oldpassword", "wrong" }, { "newpassword1", "NewPass04" }, { "newpassword2", "NewPass04" } }, "Button1"));
-            Assert.Contains("alert('两次输入密码不相同')", c.Submit("admin/changepassword.aspx", new Dictionary<string, string> { { "oldpassword", "admin888" }, { "newpassword1", "NewPass04" }, { "newpassword2", "NewPass4" } }, "Button1"));
+            Assert.Contains("alert('旧密码错误')", c.PostBack("admin/changepassword.aspx", F("oldpassword", "wrong", "newpassword1", "NewPass04", "newpassword2", "NewPass04"), "Button1"));
+            Assert.Contains("alert('两次输入密码不相同')", c.PostBack("admin/changepassword.aspx", F("oldpassword", "admin888", "newpassword1", "NewPass04", "newpassword2", "NewPass4"), "Button1"));
             try
             {
-                c.Submit("admin/changepassword.aspx", new Dictionary<string, string> { { "oldpassword", "admin888" }, { "newpassword1", "NewPass04" }, { "newpassword2", "NewPass04" } }, "Button1");
+                c.PostBack("admin/changepassword.aspx", F("oldpassword", "admin888", "newpassword1", "NewPass04", "newpassword2", "NewPass04"), "Button1");
                 Assert.DoesNotContain("<frameset", site.NewClient().Login("admin", "admin888"));
                 Assert.Contains("<frameset", site.NewClient().Login("admin", "NewPass04"));
             }
@@ -66,7 +66,7 @@ namespace Focus.Tests
                 var back = site.NewClient();
                 if (back.Login("admin", "NewPass04").Contains("<frameset"))
                 {
-                    back.Submit("admin/changepassword.aspx", new Dictionary<string, string> { { "oldpassword", "NewPass04" }, { "newpassword1", "admin888" }, { "newpassword2", "admin888" } }, "Button1");
+                    back.PostBack("admin/changepassword.aspx", F("oldpassword", "NewPass04", "newpassword1", "admin888", "newpassword2", "admin888"), "Button1");
                 }
             }
         }
@@ -78,8 +78,8 @@ namespace Focus.Tests
             string page = c.Get("admin/registration.aspx");
             Assert.Contains("value=\"127.0.0.1:" + site.HttpPort + "\"", page);
             Assert.Contains("软件未注册", page);
-            Assert.Contains("alert('抱歉！注册码错误。')", c.Submit("admin/registration.aspx", new Dictionary<string, string> { { "License1", "ABCDEF12" }, { "License2", "34567890" }, { "License3", "ABCDEF12" }, { "License4", "34567890" } }, "reistrater"));
-            Assert.Contains("alert('抱歉！注册码不正确。')", c.Submit("admin/registration.aspx", new Dictionary<string, string> { { "License1", "ABC" } }, "reistrater"));
+            Assert.Contains("alert('抱歉！注册码错误。')", c.PostBack("admin/registration.aspx", F("License1", "ABCDEF12", "License2", "34567890", "License3", "ABCDEF12", "License4", "34567890"), "reistrater"));
+            Assert.Contains("alert('抱歉！注册码不正确。')", c.PostBack("admin/registration.aspx", F("License1", "ABC"), "reistrater"));
             Assert.DoesNotContain("<Serial>", File.ReadAllText(Path.Combine(site.SitePath, "config", "license.config")));
             Assert.Contains("软件未注册", c.Get("admin/registration.aspx"));
         }
@@ -88,7 +88,7 @@ namespace Focus.Tests
         public void A06_BaseSettingsAreSavedToGeneralConfig()
         {
             var c = site.AdminClient();
-            c.Submit("admin/baseset.aspx", new Dictionary<string, string> { { "webtitle", "站点A06" }, { "weburl", "http://127.0.0.1/a06/" }, { "Pagesize", "15" }, { "ImgPagesize", "9" }, { "Seccodestatus", "login.aspx,forget.aspx" }, { "CommentMustCheck", "1" } }, "SaveInfo");
+            c.PostBack("admin/baseset.aspx", F("webtitle", "站点A06", "weburl", "http://127.0.0.1/a06/", "Pagesize", "15", "ImgPagesize", "9", "Seccodestatus", "login.aspx,forget.aspx", "CommentMustCheck", "1"), "SaveInfo");
             string config = GeneralConfig();
             Assert.Contains("<Webtitle>站点A06</Webtitle>", config);
             Assert.Contains("<Weburl>http://127.0.0.1/a06/</Weburl>", config);
@@ -98,7 +98,7 @@ namespace Focus.Tests
             Assert.Contains("<Commentmustcheck>1</Commentmustcheck>", config);
             Assert.Contains("value=\"站点A06\"", c.Get("admin/baseset.aspx"));
 
-            Assert.Contains("alert('每页记录数和在线超时时间只能是正整数。')", c.Submit("admin/baseset.aspx", new Dictionary<string, string> { { "Pagesize", "abc" } }, "SaveInfo"));
+            Assert.Contains("alert('每页记录数和在线超时时间只能是正整数。')", c.PostBack("admin/baseset.aspx", F("Pagesize", "abc"), "SaveInfo"));
             Assert.Contains("<Pagesize>15</Pagesize>", GeneralConfig());
         }
 
@@ -115,20 +115,20 @@ namespace Focus.Tests
             var visitor = site.NewClient();
             try
             {
-                c.Submit("admin/visitormanage.aspx", new Dictionary<string, string> { { "closed", "1" }, { "closedreason", "A07维护中" }, { "logintype", "1" } }, "SaveInfo");
+                c.PostBack("admin/visitormanage.aspx", F("closed", "1", "closedreason", "A07维护中", "logintype", "1"), "SaveInfo");
                 Assert.Contains("<Closed>1</Closed>", GeneralConfig());
                 Assert.Contains("<Logintype>1</Logintype>", GeneralConfig());
                 Assert.Contains("A07维护中", visitor.Get(url));
 
-                c.Submit("admin/visitormanage.aspx", new Dictionary<string, string> { { "closed", "0" }, { "logintype", "0" }, { "Ipdenyaccess", "10.0.0.1\r\n127.0.0.*" } }, "SaveInfo");
+                c.PostBack("admin/visitormanage.aspx", F("closed", "0", "logintype", "0", "Ipdenyaccess", "10.0.0.1\r\n127.0.0.*"), "SaveInfo");
                 Assert.Contains("已被禁止访问", visitor.Get(url));
 
-                c.Submit("admin/visitormanage.aspx", new Dictionary<string, string> { { "Ipdenyaccess", "" }, { "Ipaccess", "10.1.1.1\r\n10.2.2.*" } }, "SaveInfo");
+                c.PostBack("admin/visitormanage.aspx", F("Ipdenyaccess", "", "Ipaccess", "10.1.1.1\r\n10.2.2.*"), "SaveInfo");
                 Assert.Contains("设置了IP访问限制", visitor.Get(url));
             }
             finally
             {
-                c.Submit("admin/visitormanage.aspx", new Dictionary<string, string> { { "closed", "0" }, { "logintype", "0" }, { "Ipaccess", "" }, { "Ipdenyaccess", "" } }, "SaveInfo");
+                c.PostBack("admin/visitormanage.aspx", F("closed", "0", "logintype", "0", "Ipaccess", "", "Ipdenyaccess", ""), "SaveInfo");
             }
             string open = visitor.Get(url);
             Assert.Equal(HttpStatusCode.OK, visitor.LastStatus);
@@ -140,13 +140,13 @@ namespace Focus.Tests
         public void A09_WatermarkSettingsMarkAnUploadedPicture()
         {
             var c = site.AdminClient();
-            c.Submit("admin/watermarkset.aspx", new Dictionary<string, string> { { "allowwatermark", "1" }, { "watermarktype", "0" }, { "watermarkstatus", "5" }, { "watermarktext", "FOCUS A09" }, { "watermarkfontsize", "24" } }, "SaveInfo");
+            c.PostBack("admin/watermarkset.aspx", F("allowwatermark", "1", "watermarktype", "0", "watermarkstatus", "5", "watermarktext", "FOCUS A09", "watermarkfontsize", "24"), "SaveInfo");
             string config = GeneralConfig();
             Assert.Contains("<Allowwatermark>1</Allowwatermark>", config);
             Assert.Contains("<Watermarkstatus>5</Watermarkstatus>", config);
             Assert.Contains("<Watermarktext>FOCUS A09</Watermarktext>", config);
             Assert.Contains("<Watermarkfontsize>24</Watermarkfontsize>", config);
-            Assert.Contains("alert('JPG图片质量只能在0-100之间')", c.Submit("admin/watermarkset.aspx", new Dictionary<string, string> { { "attachimgquality", "150" } }, "SaveInfo"));
+            Assert.Contains("alert('JPG图片质量只能在0-100之间')", c.PostBack("admin/watermarkset.aspx", F("attachimgquality", "150"), "SaveInfo"));
             Assert.Contains("<Attachimgquality>80</Attachimgquality>", GeneralConfig());
 
             // 上传一张纯色图片：水印文字在正中（位置 5），四角不变
@@ -160,7 +160,7 @@ namespace Focus.Tests
                 png = ms.ToArray();
             }
             int sortid = Forms.AddSection(site, c, "A09栏目");
-            string page = Forms.Upload(site, c, "admin/upload.aspx?type=image&sortid=" + sortid, "a09.png", "image/png", png);
+            string page = c.Post("admin/upload.aspx?type=image&sortid=" + sortid, F(), "uploadfile", "a09.png", "image/png", png);
             var saved = Regex.Match(page, @"parent\.ReturnValue\('\d+','([^']+)'");
             Assert.True(saved.Success, page);
             using (var img = new Bitmap(Path.Combine(site.SitePath, "upload", saved.Groups[1].Value)))

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using Xunit;
+using static Focus.Tests.Forms;
 
 namespace Focus.Tests
 {
@@ -25,7 +25,7 @@ namespace Focus.Tests
         WebClientSession FounderWithMail()
         {
             var c = site.AdminClient();
-            c.Submit("admin/emailconfig.aspx", new Dictionary<string, string> { { "smtp", "127.0.0.1:" + smtp.Port }, { "sysemail", "site@example.test" } }, "SaveEmailInfo");
+            c.PostBack("admin/emailconfig.aspx", F("smtp", "127.0.0.1:" + smtp.Port, "sysemail", "site@example.test"), "SaveEmailInfo");
             return c;
         }
 
@@ -33,7 +33,7 @@ namespace Focus.Tests
         {
             var f = new Dictionary<string, string> { { "Groupid", groupid }, { "Username", name }, { "Password", name + "pw" }, { "email", name + "@example.test" } };
             if (sentmail) f["sentmail"] = "on";
-            return c.Submit("admin/useradd.aspx", f, "Button1");
+            return c.PostBack("admin/useradd.aspx", f, "Button1");
         }
 
         int Uid(string name)
@@ -47,7 +47,7 @@ namespace Focus.Tests
             string page = c.Get("admin/usergroupadd.aspx");
             var f = new Dictionary<string, string> { { "GroupName", name }, { "parentid", parentid } };
             foreach (string box in boxes) f[box.StartsWith("栏目:") ? Forms.TreeCheckBox(page, box.Substring(3)) : box] = "on";
-            return c.Submit("admin/usergroupadd.aspx", f, "Button1");
+            return c.PostBack("admin/usergroupadd.aspx", f, "Button1");
         }
 
         int GroupId(string name)
@@ -64,9 +64,9 @@ namespace Focus.Tests
             Assert.Contains("<Sysemail>site@example.test</Sysemail>", config);
             Assert.Contains("value=\"127.0.0.1:" + smtp.Port + "\"", c.Get("admin/emailconfig.aspx"));
 
-            c.Submit("admin/emailconfig.aspx", new Dictionary<string, string> { { "testEmail", "a08@example.test" } }, "sendTestEmail");
+            c.PostBack("admin/emailconfig.aspx", F("testEmail", "a08@example.test"), "sendTestEmail");
             Assert.True(smtp.WaitFor("To: a08@example.test"), smtp.Output);
-            Assert.Contains("alert('请输入测试发送EMAIL地址!')", c.Submit("admin/emailconfig.aspx", new Dictionary<string, string> { { "testEmail", "" } }, "sendTestEmail"));
+            Assert.Contains("alert('请输入测试发送EMAIL地址!')", c.PostBack("admin/emailconfig.aspx", F("testEmail", ""), "sendTestEmail"));
         }
 
         [Fact]
@@ -77,31 +77,27 @@ namespace Focus.Tests
             AddUser(c, "a23u2", "1", true);
             Assert.True(smtp.WaitFor("<a23u1@example.test>"), smtp.Output);
             Assert.True(smtp.WaitFor("<a23u2@example.test>"), smtp.Output);
-            Assert.Contains("alert('Email格式不正确')", c.Submit("admin/useradd.aspx", new Dictionary<string, string> { { "Groupid", "1" }, { "Username", "a23bad" }, { "Password", "x" }, { "email", "not-an-email" } }, "Button1"));
+            Assert.Contains("alert('Email格式不正确')", c.PostBack("admin/useradd.aspx", F("Groupid", "1", "Username", "a23bad", "Password", "x", "email", "not-an-email"), "Button1"));
             Assert.Equal(0, Uid("a23bad"));
             int u1 = Uid("a23u1"), u2 = Uid("a23u2");
 
-            string found = c.Submit("admin/usermanage.aspx", new Dictionary<string, string> { { "Username", "a23u" }, { "islike", "on" } }, "Search");
+            string found = c.PostBack("admin/usermanage.aspx", F("Username", "a23u", "islike", "on"), "Search");
             Assert.Contains("<td>a23u1</td>", found);
             Assert.Contains("<td>a23u2</td>", found);
             Assert.DoesNotContain("<td>admin</td>", found);
 
-            c.Submit("admin/useredit.aspx?uid=" + u1, new Dictionary<string, string> { { "Realname", "A23 Edited" }, { "Groupid", "4" } }, "Button1");
+            c.PostBack("admin/useredit.aspx?uid=" + u1, F("Realname", "A23 Edited", "Groupid", "4"), "Button1");
             Assert.Equal("A23 Edited", site.Scalar("SELECT realname FROM fnt_users WHERE uid=" + u1));
             Assert.Equal(4, Convert.ToInt32(site.Scalar("SELECT groupid FROM fnt_users WHERE uid=" + u1)));
 
             // 非创始人：不能编辑创始人，也不能编辑同组的管理员
-            c.Submit("admin/useredit.aspx?uid=" + u1, new Dictionary<string, string> { { "Groupid", "1" } }, "Button1");
+            c.PostBack("admin/useredit.aspx?uid=" + u1, F("Groupid", "1"), "Button1");
             var member = site.NewClient();
             Assert.Contains("<frameset", member.Login("a23u1", "a23u1pw"));
-            Assert.Contains("系统创始人信息", member.Submit("admin/useredit.aspx?uid=1", new Dictionary<string, string> { { "Realname", "x" } }, "Button1"));
+            Assert.Contains("系统创始人信息", member.PostBack("admin/useredit.aspx?uid=1", F("Realname", "x"), "Button1"));
             Assert.Contains("非创始人身份不能修改其它管理员的信息", member.Get("admin/useredit.aspx?uid=" + u2));
 
-            string list = c.Get("admin/usermanage.aspx");
-            var form = Forms.Fields(list).ToList();
-            form.Add(new KeyValuePair<string, string>("DelRec", "1"));
-            foreach (int uid in new[] { 1, u1, u2 }) form.Add(new KeyValuePair<string, string>("uid", uid.ToString()));
-            c.Post("admin/usermanage.aspx", form);
+            c.PostBack("admin/usermanage.aspx", F("uid", "1", "uid", u1.ToString(), "uid", u2.ToString()), "DelRec");
             Assert.Equal(0, Uid("a23u1"));
             Assert.Equal(0, Uid("a23u2"));
             Assert.Equal(1, Uid("admin"));
@@ -125,7 +121,7 @@ namespace Focus.Tests
             int child = GroupId("A24子组");
             Assert.Equal(groupid, Convert.ToInt32(site.Scalar("SELECT parentid FROM fnt_usergroups WHERE groupid=" + child)));
 
-            c.Submit("admin/usergroupedit.aspx?groupid=" + child, new Dictionary<string, string> { { "GroupName", "A24子组改" }, { "admingroup", "on" } }, "Button1");
+            c.PostBack("admin/usergroupedit.aspx?groupid=" + child, F("GroupName", "A24子组改", "admingroup", "on"), "Button1");
             Assert.Equal(1, Convert.ToInt32(site.Scalar("SELECT admingroup FROM fnt_usergroups WHERE groupname='A24子组改'")));
             Assert.Equal(groupid, Convert.ToInt32(site.Scalar("SELECT parentid FROM fnt_usergroups WHERE groupid=" + child)));
 
@@ -156,25 +152,20 @@ namespace Focus.Tests
             AddUser(c, "a25g1", groupid, false);
             AddUser(c, "a25g2", groupid, false);
 
-            c.Submit("admin/usergroupsendemail.aspx", new Dictionary<string, string> { { "sendobject", "0" }, { "usernamelist", "a25u1,a25u2" }, { "subject", "A25 users" } }, "Button1");
+            c.PostBack("admin/usergroupsendemail.aspx", F("sendobject", "0", "usernamelist", "a25u1,a25u2", "subject", "A25 users"), "Button1");
             Assert.True(smtp.WaitFor("<a25u1@example.test>"), smtp.Output);
             Assert.True(smtp.WaitFor("<a25u2@example.test>"), smtp.Output);
             string page = c.Get("admin/usergroupsendemail.aspx");
             string box = Forms.TreeCheckBox(page, "A25组");
-            c.Submit("admin/usergroupsendemail.aspx", new Dictionary<string, string> { { "sendobject", "1" }, { box, "on" }, { "subject", "A25 group" } }, "Button1");
+            c.PostBack("admin/usergroupsendemail.aspx", F("sendobject", "1", box, "on", "subject", "A25 group"), "Button1");
             Assert.True(smtp.WaitFor("<a25g1@example.test>"), smtp.Output);
             Assert.True(smtp.WaitFor("<a25g2@example.test>"), smtp.Output);
-            Assert.Contains("alert('您需要输入接收邮件用户名称或选取相关的用户组,否则邮件无法发送!')", c.Submit("admin/usergroupsendemail.aspx", new Dictionary<string, string> { { "usernamelist", "" } }, "Button1"));
+            Assert.Contains("alert('您需要输入接收邮件用户名称或选取相关的用户组,否则邮件无法发送!')", c.PostBack("admin/usergroupsendemail.aspx", F("usernamelist", ""), "Button1"));
 
             // 导出：勾选用户组后回发到 ?flag=1，下载 Useremail.txt
-            var form = Forms.Fields(page);
-            form[box] = "on";
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies, AllowAutoRedirect = false }))
-            using (var resp = http.PostAsync(site.BaseUrl + "admin/usergroupsendemail.aspx?flag=1", new FormUrlEncodedContent(form)).Result)
-            {
-                Assert.Equal("Useremail.txt", resp.Content.Headers.ContentDisposition.FileName);
-                Assert.Equal("a25g1@example.test; a25g2@example.test; ", resp.Content.ReadAsStringAsync().Result);
-            }
+            string emails = c.Post("admin/usergroupsendemail.aspx?flag=1", Forms.Fields(page).Concat(F(box, "on")));
+            Assert.Equal("Useremail.txt", c.LastContentHeaders.ContentDisposition.FileName);
+            Assert.Equal("a25g1@example.test; a25g2@example.test; ", emails);
         }
     }
 }

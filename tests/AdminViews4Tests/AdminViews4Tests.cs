@@ -1,11 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Net.Http;
 using System.Text;
 using System.Threading;
 using Xunit;
+using static Focus.Tests.Forms;
 
 namespace Focus.Tests
 {
@@ -21,41 +20,9 @@ namespace Focus.Tests
             this.site = site;
         }
 
-        static Dictionary<string, string> F(params string[] kv)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
         string P(params string[] parts)
         {
             return Path.Combine(site.SitePath, Path.Combine(parts));
-        }
-
-        /// <summary>带来路(Referer)的普通表单提交(页面检查 IsCrossSitePost)</summary>
-        string PostFromPage(WebClientSession c, string url, Dictionary<string, string> form)
-        {
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies, AllowAutoRedirect = false }))
-            {
-                var req = new HttpRequestMessage(HttpMethod.Post, site.BaseUrl + url) { Content = new FormUrlEncodedContent(form) };
-                req.Headers.Referrer = new Uri(site.BaseUrl + url);
-                return http.SendAsync(req).Result.Content.ReadAsStringAsync().Result;
-            }
-        }
-
-        /// <summary>上传文件的回发(浏览器给出文件的 Content-Type)</summary>
-        string PostFile(WebClientSession c, string url, Dictionary<string, string> form, string field, string filename, string contenttype, byte[] content)
-        {
-            var body = new MultipartFormDataContent();
-            foreach (var f in form) body.Add(new StringContent(f.Value, Encoding.UTF8), "\"" + f.Key + "\"");
-            var file = new ByteArrayContent(content);
-            file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(contenttype);
-            body.Add(file, "\"" + field + "\"", "\"" + filename + "\"");
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies, AllowAutoRedirect = false }))
-            {
-                return http.PostAsync(site.BaseUrl + url, body).Result.Content.ReadAsStringAsync().Result;
-            }
         }
 
         [Fact]
@@ -139,10 +106,8 @@ namespace Focus.Tests
                 }
                 zip = ms.ToArray();
             }
-            var form = WebClientSession.HiddenFields(c.Get("admin/softupdate.aspx"));
-            form["btnUpdate"] = "1";
-            Assert.Contains("上传文件错误", PostFile(c, "admin/softupdate.aspx", form, "fileUpload", "readme.txt", "text/plain", Encoding.UTF8.GetBytes("x")));
-            Assert.Contains("软件升级成功", PostFile(c, "admin/softupdate.aspx", form, "fileUpload", "upg1.zip", "application/zip", zip));
+            Assert.Contains("上传文件错误", c.PostBack("admin/softupdate.aspx", F(), "btnUpdate", "fileUpload", "readme.txt", "text/plain", Encoding.UTF8.GetBytes("x")));
+            Assert.Contains("软件升级成功", c.PostBack("admin/softupdate.aspx", F(), "btnUpdate", "fileUpload", "upg1.zip", "application/zip", zip));
 
             Assert.Equal("new", File.ReadAllText(P("upgold.txt")));
             Assert.Equal("added", File.ReadAllText(P("admin", "upgnew.txt")));
@@ -173,7 +138,7 @@ namespace Focus.Tests
             c.PostBack("admin/templatesadd.aspx?path=tpla&filename=index.htm", F("m_filename", "index.htm", "Content", "<p>draft</p>"), "Button1");
             c.PostBack("admin/templatesedit.aspx?path=tpla&filename=index.htm", F("m_filename", "index.htm", "Content", "<p>Hello tpla {=2+3}</p>"), "Button1");
             c.PostBack("admin/templatesadd.aspx?path=tpla&filename=old.htm", F("m_filename", "old.htm", "Content", "x"), "Button1");
-            Assert.Contains("ReturnValue('_part.htm')", PostFromPage(c, "admin/setdirectory.aspx?path=tpla&filename=old.htm&type=1", F("newfilename", "_part.htm")));
+            Assert.Contains("ReturnValue('_part.htm')", c.Post("admin/setdirectory.aspx?path=tpla&filename=old.htm&type=1", F("newfilename", "_part.htm")));
             Assert.True(File.Exists(P("templates", "tpla", "_part.htm")));
             Assert.Contains("templatesedit.aspx?path=tpla&dirpath=&filename=_part.htm", c.Get(grid.Contains("templatetree.aspx?path=tpla") ? "admin/templatetree.aspx?path=tpla" : "-"));
 
@@ -202,7 +167,7 @@ namespace Focus.Tests
             Assert.False(File.Exists(P("tools", "a.css")));
             Assert.Equal("c{}", File.ReadAllText(P("tools", "c.css")));
 
-            Assert.Contains("ReturnValue('d.css')", PostFromPage(c, "admin/createdirectory.aspx?path=tools&filename=c.css&type=1", F("newfilename", "d.css")));
+            Assert.Contains("ReturnValue('d.css')", c.Post("admin/createdirectory.aspx?path=tools&filename=c.css&type=1", F("newfilename", "d.css")));
             Assert.Equal("c{}", c.Get("admin/downloads.ashx?url=/tools/d.css"));
             Assert.Contains("下载失败", c.Get("admin/downloads.ashx?url=/tools/a.css"));
         }
@@ -241,11 +206,9 @@ namespace Focus.Tests
             Assert.Contains("value=\"100\"", c.Get("admin/counterconfig.aspx"));
             foreach (string agent in new[] { "Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1)", "Mozilla/5.0 (X11; Linux x86_64) Firefox/120.0" })
             {
-                using (var http = new HttpClient())
-                {
-                    http.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", agent);
-                    Assert.Contains("document.write('1", http.GetStringAsync(site.BaseUrl + "tools/stat.aspx").Result);
-                }
+                var visitor = site.NewClient();
+                visitor.UserAgent = agent;
+                Assert.Contains("document.write('1", visitor.Get("tools/stat.aspx"));
             }
             Assert.Contains("Firefox", c.Get("admin/countbrowsermanage.aspx"));
             Assert.Contains("Internet Explorer", c.Get("admin/countbrowsermanage.aspx"));

@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
-using System.Security.Cryptography;
-using System.Text;
 using System.Text.RegularExpressions;
+using static Focus.Tests.Forms;
 
 namespace Focus.Tests
 {
@@ -61,17 +58,7 @@ namespace Focus.Tests
         void AddUser(string name, string password, int groupid, string email)
         {
             Scalar("INSERT INTO [fnt_users] ([username],[realname],[password],[groupid],[secques],[email],[joindatetime],[regip],[lastip],[lastvisit],[lastactivity],[genter],[avatar],[mobile],[phone],[province],[city],[address],[zipcode],[authstr],[authflag]) VALUES ('"
-                + name + "','" + name + "','" + Md5(password) + "'," + groupid + ",'','" + email + "',GETDATE(),'127.0.0.1','127.0.0.1',GETDATE(),GETDATE(),0,'','','','','','','','',0)");
-        }
-
-        public static string Md5(string text)
-        {
-            using (var md5 = MD5.Create())
-            {
-                var sb = new StringBuilder();
-                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(text))) sb.Append(b.ToString("x2"));
-                return sb.ToString();
-            }
+                + name + "','" + name + "','" + Forms.Md5(password) + "'," + groupid + ",'','" + email + "',GETDATE(),'127.0.0.1','127.0.0.1',GETDATE(),GETDATE(),0,'','','','','','','','',0)");
         }
 
         static int touched;
@@ -102,25 +89,9 @@ namespace Focus.Tests
         public WebClientSession Member(string name, string password)
         {
             var c = NewClient();
-            string page = c.Send(this, "login.aspx", "username", name, "password", password);
+            string page = c.Post("login.aspx", F("username", name, "password", password));
             if (!page.Contains("登陆成功")) throw new Exception("member login failed:\n" + page);
             return c;
-        }
-    }
-
-    static class FrontForms
-    {
-        /// <summary>用会话的 Cookie 提交表单并带上 Referer（前台页面拒绝没有来路的提交），fields 为 名, 值, 名, 值 …</summary>
-        public static string Send(this WebClientSession c, SiteFixture site, string url, params string[] fields)
-        {
-            var form = new List<KeyValuePair<string, string>>();
-            for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies, AllowAutoRedirect = false }))
-            {
-                var uri = new Uri(new Uri(site.BaseUrl), url);
-                http.DefaultRequestHeaders.Referrer = uri;
-                return http.PostAsync(uri, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using Xunit;
+using static Focus.Tests.Forms;
 
 namespace Focus.Tests
 {
@@ -58,8 +59,8 @@ namespace Focus.Tests
             var c = site.Member("zhang", "zhang123");
             Assert.Contains("新闻甲的正文", c.Get("newsview-1.aspx"));
             Assert.Contains("此新闻信息未经审核！", c.Get("newsview.aspx?id=3"));
-            Assert.Contains("您发表的评论内容不得少于 2 字多于 200 字！", c.Send(site, "newsview-2.aspx", "content", "短"));
-            Assert.Contains("评论已提交，请等待管理员的审核。", c.Send(site, "newsview-2.aspx", "title", "评论甲", "content", "写得很好"));
+            Assert.Contains("您发表的评论内容不得少于 2 字多于 200 字！", c.Post("newsview-2.aspx", F("content", "短")));
+            Assert.Contains("评论已提交，请等待管理员的审核。", c.Post("newsview-2.aspx", F("title", "评论甲", "content", "写得很好")));
             int id = Int("SELECT [id] FROM [fnt_newscomments] WHERE [newsid]=2 AND [content]=N'写得很好' AND [poster]='zhang'");
 
             site.Scalar("UPDATE [fnt_newscomments] SET [state]=1 WHERE [id]=" + id);
@@ -114,7 +115,7 @@ namespace Focus.Tests
         {
             var guest = site.NewClient();
             Assert.Contains("jobaccept.aspx?id=1", guest.Get("jobview-1.aspx"));
-            string sent = guest.Send(site, "jobaccept.aspx?id=1", "name", "应聘者甲", "sex", "1", "phone", "555", "email", "a@localhost");
+            string sent = guest.Post("jobaccept.aspx?id=1", F("name", "应聘者甲", "sex", "1", "phone", "555", "email", "a@localhost"));
             Assert.Contains("您的资料已提交成功，请等待管理员的回复。", sent);
             Assert.Contains("href=\"sortlist.aspx?sortid=3\"", sent);
             int id = Int("SELECT [id] FROM [fnt_jobaccepts] WHERE [jobid]=1 AND [sortid]=3 AND [name]=N'应聘者甲'");
@@ -140,7 +141,7 @@ namespace Focus.Tests
             Assert.Contains("name=\"sbj_1\" value=\"2\"", c.Get("vote.aspx?id=1"));
             string before = Convert.ToString(site.Scalar("SELECT [itemvaluelist] FROM [fnt_polls] WHERE [id]=1"));
             int second = int.Parse(before.Split('\n')[1].Trim());
-            string page = c.Send(site, "vote.aspx?id=1", "sbj_1", "2");
+            string page = c.Post("vote.aspx?id=1", F("sbj_1", "2"));
             string after = Convert.ToString(site.Scalar("SELECT [itemvaluelist] FROM [fnt_polls] WHERE [id]=1"));
             Assert.Equal(second + 1, int.Parse(after.Split('\n')[1].Trim()));
             Assert.Contains("一般</td><td>" + (second + 1) + " 票", page);
@@ -150,15 +151,15 @@ namespace Focus.Tests
         [Fact]
         public void F10_MemberLoginChecksPasswordAndCaptcha()
         {
-            Assert.Contains("用户名或密码错误", site.NewClient().Send(site, "login.aspx", "username", "zhang", "password", "wrong"));
+            Assert.Contains("用户名或密码错误", site.NewClient().Post("login.aspx", F("username", "zhang", "password", "wrong")));
             using (site.Setting("Seccodestatus", "login.aspx"))
             {
                 var c = site.NewClient();
                 Assert.Contains("tools/verifyimage.aspx", c.Get("login.aspx"));
                 c.Captcha();
-                Assert.Contains("验证码错误", c.Send(site, "login.aspx", "username", "zhang", "password", "zhang123", "verify", "-"));
+                Assert.Contains("验证码错误", c.Post("login.aspx", F("username", "zhang", "password", "zhang123", "verify", "-")));
                 string verify = c.Captcha();
-                Assert.Contains("登陆成功", c.Send(site, "login.aspx", "username", "zhang", "password", "zhang123", "verify", verify));
+                Assert.Contains("登陆成功", c.Post("login.aspx", F("username", "zhang", "password", "zhang123", "verify", verify)));
                 Assert.Contains("zhang（管理员）", c.Get("index.aspx"));
                 string again = c.Get("login.aspx");
                 Assert.Contains("您已经登录，无须重复登录", again);
@@ -170,11 +171,11 @@ namespace Focus.Tests
         public void F11_ChangePasswordAndEditProfile()
         {
             var c = site.Member("li", "li123");
-            Assert.Contains("两次输入密码不相同。", c.Send(site, "changepassword.aspx", "oldpassword", "li123", "newpassword1", "a1", "newpassword2", "a2"));
-            Assert.Contains("密码更改成功。", c.Send(site, "changepassword.aspx", "oldpassword", "li123", "newpassword1", "li456", "newpassword2", "li456"));
-            Assert.Equal(PublicSiteFixture.Md5("li456"), site.Scalar("SELECT [password] FROM [fnt_users] WHERE [username]='li'").ToString().Trim());
+            Assert.Contains("两次输入密码不相同。", c.Post("changepassword.aspx", F("oldpassword", "li123", "newpassword1", "a1", "newpassword2", "a2")));
+            Assert.Contains("密码更改成功。", c.Post("changepassword.aspx", F("oldpassword", "li123", "newpassword1", "li456", "newpassword2", "li456")));
+            Assert.Equal(Forms.Md5("li456"), site.Scalar("SELECT [password] FROM [fnt_users] WHERE [username]='li'").ToString().Trim());
 
-            Assert.Contains("资料修改成功。", c.Send(site, "userprofile.aspx", "realname", "李四", "email", "li4@localhost", "phone", "123", "province", "", "city", "", "address", "北京路", "zipcode", "100000"));
+            Assert.Contains("资料修改成功。", c.Post("userprofile.aspx", F("realname", "李四", "email", "li4@localhost", "phone", "123", "province", "", "city", "", "address", "北京路", "zipcode", "100000")));
             Assert.Contains("value=\"li4@localhost\"", c.Get("userprofile.aspx"));
             Assert.Equal("李四", site.Scalar("SELECT [realname] FROM [fnt_users] WHERE [username]='li'"));
         }
@@ -183,10 +184,10 @@ namespace Focus.Tests
         public void F12_ForgetPasswordValidatesItsFields()
         {
             var c = site.NewClient();
-            Assert.Contains("用户名不能为空", c.Send(site, "forget.aspx", "username", "", "email", "x@localhost"));
-            Assert.Contains("注册时的邮箱不能为空", c.Send(site, "forget.aspx", "username", "zhang", "email", ""));
-            Assert.Contains("此用户不存在。", c.Send(site, "forget.aspx", "username", "nobody", "email", "x@localhost"));
-            Assert.Contains("新的密码已发送到您的邮箱，请查收。", c.Send(site, "forget.aspx", "username", "zhang", "email", "zhang@localhost"));
+            Assert.Contains("用户名不能为空", c.Post("forget.aspx", F("username", "", "email", "x@localhost")));
+            Assert.Contains("注册时的邮箱不能为空", c.Post("forget.aspx", F("username", "zhang", "email", "")));
+            Assert.Contains("此用户不存在。", c.Post("forget.aspx", F("username", "nobody", "email", "x@localhost")));
+            Assert.Contains("新的密码已发送到您的邮箱，请查收。", c.Post("forget.aspx", F("username", "zhang", "email", "zhang@localhost")));
         }
 
         [Fact]

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
@@ -15,47 +13,55 @@ using Xunit;
 namespace Focus.Tests
 {
     /// <summary>
-    /// 表单页面的辅助方法：像浏览器一样带上页面上所有字段回发
+    /// 表单页面的辅助方法：页面表单里浏览器会提交的字段（WebClientSession.PostBack 用它回发）
     /// </summary>
     public static class Forms
     {
-        /// <summary>页面表单里浏览器会提交的字段（文本框、选中的单选/复选框、下拉框的选中项、多行文本框、隐藏字段）</summary>
-        public static Dictionary<string, string> Fields(string page)
+        /// <summary>页面表单里浏览器会提交的字段（隐藏字段、文本框、选中的单选/复选框、下拉框的选中项、多行文本框），同名字段可有多个</summary>
+        public static List<KeyValuePair<string, string>> Fields(string page)
         {
-            var form = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(page, "<input[^>]*>", RegexOptions.IgnoreCase))
+            var form = new List<KeyValuePair<string, string>>();
+            foreach (Match m in Regex.Matches(page, "<input\\b[^>]*>", RegexOptions.IgnoreCase))
             {
-                string name = Attr(m.Value, "name"), type = (Attr(m.Value, "type") ?? "text").ToLower(), value = Attr(m.Value, "value");
-                if (name == null || type == "submit" || type == "button" || type == "image" || type == "file") continue;
-                if ((type == "radio" || type == "checkbox") && m.Value.IndexOf("checked", StringComparison.OrdinalIgnoreCase) < 0) continue;
-                form[name] = value ?? (type == "radio" || type == "checkbox" ? "on" : "");
+                var a = Attrs(m.Value);
+                string type = a.ContainsKey("type") ? a["type"].ToLower() : "text";
+                if (!a.ContainsKey("name") || type == "submit" || type == "button" || type == "file" || type == "image" || type == "reset") continue;
+                if ((type == "checkbox" || type == "radio") && !a.ContainsKey("checked")) continue;
+                form.Add(new KeyValuePair<string, string>(a["name"], a.ContainsKey("value") ? a["value"] : (type == "checkbox" || type == "radio" ? "on" : "")));
             }
-            foreach (Match m in Regex.Matches(page, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+            foreach (Match m in Regex.Matches(page, "<textarea\\b([^>]*)>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
             {
-                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value).TrimStart('\r', '\n');
+                var a = Attrs(m.Groups[1].Value);
+                if (a.ContainsKey("name")) form.Add(new KeyValuePair<string, string>(a["name"], WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'))));
             }
-            foreach (Match m in Regex.Matches(page, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+            foreach (Match m in Regex.Matches(page, "<select\\b([^>]*)>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
             {
-                var option = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
-                if (!option.Success) option = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
-                if (option.Success) form[m.Groups[1].Value] = WebUtility.HtmlDecode(option.Groups[1].Value);
+                var a = Attrs(m.Groups[1].Value);
+                var options = Regex.Matches(m.Groups[2].Value, "<option\\b([^>]*)>([^<]*)", RegexOptions.IgnoreCase).Cast<Match>().ToList();
+                var chosen = options.FirstOrDefault(o => Attrs(o.Groups[1].Value).ContainsKey("selected")) ?? options.FirstOrDefault();
+                if (!a.ContainsKey("name") || chosen == null) continue;
+                var option = Attrs(chosen.Groups[1].Value);
+                form.Add(new KeyValuePair<string, string>(a["name"], option.ContainsKey("value") ? option["value"] : WebUtility.HtmlDecode(chosen.Groups[2].Value.Trim())));
             }
             return form;
         }
 
-        static string Attr(string tag, string name)
+        static Dictionary<string, string> Attrs(string tag)
         {
-            var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"", RegexOptions.IgnoreCase);
-            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
+            var a = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (Match m in Regex.Matches(tag, "([\\w:-]+)(?:=\"([^\"]*)\")?"))
+            {
+                if (!a.ContainsKey(m.Groups[1].Value)) a[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+            }
+            return a;
         }
 
-        /// <summary>打开页面，改动几个字段后按下按钮提交（未改动的字段按页面上的值提交）</summary>
-        public static string Submit(this WebClientSession c, string url, IDictionary<string, string> changes, string button, params KeyValuePair<string, string>[] extra)
+        /// <summary>表单字段：名, 值, 名, 值 …（同名可给多次）</summary>
+        public static List<KeyValuePair<string, string>> F(params string[] fields)
         {
-            var form = Fields(c.Get(url));
-            foreach (var f in changes) form[f.Key] = f.Value;
-            if (button != null) form[button] = "1";
-            return c.Post(url, form.Concat(extra));
+            var form = new List<KeyValuePair<string, string>>();
+            for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+            return form;
         }
 
         /// <summary>树形控件中文字为 label 的节点的复选框名称</summary>
@@ -66,38 +72,11 @@ namespace Focus.Tests
             return m.Groups[1].Value;
         }
 
-        /// <summary>页面弹出的提示或跳转脚本</summary>
-        public static string Script(string page)
-        {
-            return string.Join(" ", Regex.Matches(page, @"alert\('[^']*'\)|window\.location\.href='[^']*'").Cast<Match>().Select(m => m.Value));
-        }
-
         /// <summary>栏目管理里添加一个新闻栏目（不勾“禁止水印”），返回它的编号</summary>
         public static int AddSection(SiteFixture site, WebClientSession c, string name)
         {
-            var form = Fields(c.Get("admin/sortadd.aspx"));
-            form.Remove("disablewatermark");
-            form["sortname"] = name;
-            form["sorttype"] = "1";
-            form["Button1"] = "1";
-            c.Post("admin/sortadd.aspx", form);
+            c.PostBack("admin/sortadd.aspx", F("disablewatermark", null, "sortname", name, "sorttype", "1"), "Button1");
             return Convert.ToInt32(site.Scalar("SELECT id FROM fnt_sorts WHERE sortname='" + name + "'"));
-        }
-
-        /// <summary>带来路（Referer）向 url 上传文件 uploadfile，返回页面</summary>
-        public static string Upload(SiteFixture site, WebClientSession c, string url, string name, string type, byte[] data)
-        {
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies, AllowAutoRedirect = false }))
-            {
-                var file = new ByteArrayContent(data);
-                file.Headers.ContentType = new MediaTypeHeaderValue(type);
-                file.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data") { Name = "\"uploadfile\"", FileName = "\"" + name + "\"" };
-                var body = new MultipartFormDataContent();
-                body.Add(file);
-                var req = new HttpRequestMessage(HttpMethod.Post, site.BaseUrl + url) { Content = body };
-                req.Headers.Referrer = new Uri(site.BaseUrl + url);
-                return http.SendAsync(req).Result.Content.ReadAsStringAsync().Result;
-            }
         }
 
         public static string Md5(string s)

@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Text;
-using System.Text.RegularExpressions;
 
 namespace Focus.Tests
 {
@@ -121,7 +122,7 @@ namespace Focus.Tests
     }
 
     /// <summary>
-    /// 带 Cookie 的浏览会话：GET、POST 表单、WebForms 回发（带上 __VIEWSTATE 等隐藏字段）。
+    /// 带 Cookie 的浏览会话：GET、像浏览器一样提交表单（带来路 Referer、可上传文件）、WebForms 回发（带上页面表单里的全部字段）。
     /// </summary>
     public class WebClientSession
     {
@@ -130,6 +131,10 @@ namespace Focus.Tests
         readonly Uri baseUri;
         public HttpStatusCode LastStatus;
         public Uri LastLocation;
+        /// <summary>最后一次回应的内容头（Content-Type、Content-Disposition）</summary>
+        public HttpContentHeaders LastContentHeaders;
+        /// <summary>不为空时作为每个请求的 User-Agent</summary>
+        public string UserAgent;
 
         public WebClientSession(string baseUrl)
         {
@@ -137,45 +142,44 @@ namespace Focus.Tests
             http = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false }) { Timeout = TimeSpan.FromMinutes(5) };
         }
 
-        public string Get(string url)
+        public string Get(string url, string referer = null)
         {
-            return Send(new HttpRequestMessage(HttpMethod.Get, new Uri(baseUri, url)));
+            var req = new HttpRequestMessage(HttpMethod.Get, new Uri(baseUri, url));
+            if (referer != null) req.Headers.Referrer = new Uri(referer);
+            return Send(req);
         }
 
-        public string Post(string url, IEnumerable<KeyValuePair<string, string>> form)
+        /// <summary>从 url 页面提交表单（来路即该页面）；给了 fileField 时以 multipart 连同文件 (fileName, contentType, content) 提交</summary>
+        public string Post(string url, IEnumerable<KeyValuePair<string, string>> form, string fileField = null, string fileName = null, string contentType = null, byte[] content = null)
         {
-            return Send(new HttpRequestMessage(HttpMethod.Post, new Uri(baseUri, url)) { Content = new FormUrlEncodedContent(form) });
-        }
-
-        /// <summary>POST multipart 表单（上传文件用），files: 字段名 → (文件名, 内容)</summary>
-        public string PostMultipart(string url, IEnumerable<KeyValuePair<string, string>> form, string fileField, string fileName, byte[] content)
-        {
-            var body = new MultipartFormDataContent();
-            foreach (var f in form) body.Add(new StringContent(f.Value, Encoding.UTF8), f.Key);
-            if (fileField != null) body.Add(new ByteArrayContent(content), fileField, fileName);
-            return Send(new HttpRequestMessage(HttpMethod.Post, new Uri(baseUri, url)) { Content = body });
-        }
-
-        /// <summary>先取页面，再带着它的隐藏字段和给定字段回发（button 为按下的按钮名）</summary>
-        public string PostBack(string url, IDictionary<string, string> fields, string button)
-        {
-            string page = Get(url);
-            var form = HiddenFields(page);
-            foreach (var f in fields) form[f.Key] = f.Value;
-            if (button != null) form[button] = "1";
-            return Post(url, form);
-        }
-
-        public static Dictionary<string, string> HiddenFields(string page)
-        {
-            var form = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(page, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+            HttpContent body;
+            if (fileField == null)
             {
-                var name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
-                var value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
-                if (name.Success) form[name.Groups[1].Value] = WebUtility.HtmlDecode(value.Success ? value.Groups[1].Value : "");
+                body = new FormUrlEncodedContent(form);
             }
-            return form;
+            else
+            {
+                var multipart = new MultipartFormDataContent();
+                foreach (var f in form) multipart.Add(new StringContent(f.Value, Encoding.UTF8), "\"" + f.Key + "\"");
+                var file = new ByteArrayContent(content);
+                file.Headers.ContentType = new MediaTypeHeaderValue(contentType);
+                multipart.Add(file, "\"" + fileField + "\"", "\"" + fileName + "\"");
+                body = multipart;
+            }
+            var req = new HttpRequestMessage(HttpMethod.Post, new Uri(baseUri, url)) { Content = body };
+            req.Headers.Referrer = req.RequestUri;
+            return Send(req);
+        }
+
+        /// <summary>先取页面，再带着表单里浏览器会提交的全部字段回发：fields 换掉页面上的同名字段（同名可给多次，值为 null 则不提交），button 为按下的按钮名，可另带一个上传文件</summary>
+        public string PostBack(string url, IEnumerable<KeyValuePair<string, string>> fields, string button, string fileField = null, string fileName = null, string contentType = null, byte[] content = null)
+        {
+            var form = Forms.Fields(Get(url));
+            var given = fields.ToList();
+            form.RemoveAll(f => given.Any(g => g.Key == f.Key));
+            form.AddRange(given.Where(g => g.Value != null));
+            if (button != null) form.Add(new KeyValuePair<string, string>(button, "1"));
+            return Post(url, form, fileField, fileName, contentType, content);
         }
 
         /// <summary>取验证码图片（写入 CheckCode Cookie），返回 Cookie 里的验证码</summary>
@@ -199,9 +203,11 @@ namespace Focus.Tests
 
         string Send(HttpRequestMessage req)
         {
+            if (UserAgent != null) req.Headers.TryAddWithoutValidation("User-Agent", UserAgent);
             using (var resp = http.SendAsync(req).Result)
             {
                 LastStatus = resp.StatusCode;
+                LastContentHeaders = resp.Content.Headers;
                 LastLocation = resp.Headers.Location == null ? null : new Uri(req.RequestUri, resp.Headers.Location);
                 return resp.Content.ReadAsStringAsync().Result;
             }

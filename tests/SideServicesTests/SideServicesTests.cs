@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using Focus.Config;
 using Focus.Factory;
 using Xunit;
+using static Focus.Tests.Forms;
 
 namespace Focus.Tests
 {
@@ -38,27 +38,16 @@ namespace Focus.Tests
             File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(++touched));
         }
 
-        /// <summary>像浏览器一样（User-Agent、来路）取一个地址</summary>
-        string Get(CookieContainer cookies, string url, string referer)
-        {
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = cookies }))
-            {
-                var req = new HttpRequestMessage(HttpMethod.Get, site.BaseUrl + url);
-                req.Headers.TryAddWithoutValidation("User-Agent", "Mozilla/5.0 (Windows NT 6.1) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/109.0 Safari/537.36");
-                if (referer != null) req.Headers.Referrer = new Uri(referer);
-                return http.SendAsync(req).Result.Content.ReadAsStringAsync().Result;
-            }
-        }
-
         [Fact]
         public void F15_AVisitMovesTheCountersAndTheScriptShowsThem()
         {
             Set("general.config", "Countertype", "2");
-            var cookies = new CookieContainer();
-            Get(cookies, "index.aspx", "http://www.baidu.com/s?wd=focus");
+            var visitor = site.NewClient();
+            visitor.UserAgent = "Mozilla/5.0 (Windows NT 6.1) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/109.0 Safari/537.36";
+            visitor.Get("index.aspx", "http://www.baidu.com/s?wd=focus");
             int counter = Int("SELECT [counter] FROM [fnt_counter]");
 
-            string script = Get(cookies, "tools/stat.aspx", site.BaseUrl + "index.aspx");
+            string script = visitor.Get("tools/stat.aspx", site.BaseUrl + "index.aspx");
             Assert.Equal(counter + 1, Int("SELECT [counter] FROM [fnt_counter]"));
             Assert.StartsWith("document.write('总访问量：" + (counter + 1) + "，今日访问：" + Int("SELECT [today] FROM [fnt_counter]")
                 + "，昨日访问：" + Int("SELECT [yesterday] FROM [fnt_counter]") + "，在线：", script);
@@ -68,11 +57,11 @@ namespace Focus.Tests
             Assert.True(Int("SELECT [countM" + DateTime.Now.Month + "] FROM [fnt_countyear] WHERE [countyear]=" + DateTime.Now.Year) > 0);
 
             Set("general.config", "Counterstyle", "1");
-            Assert.Contains("总访问量：<img border=0 src=\"/images/counter/1/", Get(cookies, "tools/stat.aspx", null));
+            Assert.Contains("总访问量：<img border=0 src=\"/images/counter/1/", visitor.Get("tools/stat.aspx"));
 
             Set("general.config", "Counterbreak", "0");
             int visits = Int("SELECT COUNT(*) FROM [fnt_countvisitor]");
-            Get(cookies, "tools/stat.aspx", null);
+            visitor.Get("tools/stat.aspx");
             Assert.Equal(visits, Int("SELECT COUNT(*) FROM [fnt_countvisitor]"));
         }
 
@@ -80,7 +69,7 @@ namespace Focus.Tests
         public void F16_WidgetScriptListsTheAccountsTheAdminEntered()
         {
             string code = "<a href=\"http://sighttp.qq.com/cgi-bin/check?sigkey=k20001\">QQ</a>";
-            site.AdminClient().PostBack("admin/qqkefuadd.aspx", new Dictionary<string, string> { { "qq", "20001" }, { "qqname", "售后小王" }, { "d_color", "#ff0000" }, { "code", code } }, "Button1");
+            site.AdminClient().PostBack("admin/qqkefuadd.aspx", F("qq", "20001", "qqname", "售后小王", "d_color", "#ff0000", "code", code), "Button1");
             Set("general.config", "Qqonline", "0");
             Assert.Equal("", site.NewClient().Get("tools/qqkefu.aspx"));
 
@@ -99,12 +88,9 @@ namespace Focus.Tests
         public void F17_CaptchaIsAGifAndItsCodeIsWhatLoginAccepts()
         {
             var c = site.NewClient();
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies }))
-            using (var resp = http.GetAsync(site.BaseUrl + "tools/verifyimage.aspx").Result)
-            {
-                Assert.Equal("image/gif", resp.Content.Headers.ContentType.MediaType.ToLower());
-                Assert.Equal("GIF8", Encoding.ASCII.GetString(resp.Content.ReadAsByteArrayAsync().Result, 0, 4));
-            }
+            string gif = c.Get("tools/verifyimage.aspx");
+            Assert.Equal("image/gif", c.LastContentHeaders.ContentType.MediaType.ToLower());
+            Assert.Equal("GIF8", gif.Substring(0, 4));
             string code = c.Cookies.GetCookies(new Uri(site.BaseUrl))["CheckCode"].Value;
             Assert.Matches("^[0-9A-Z]{5}$", code);
 
