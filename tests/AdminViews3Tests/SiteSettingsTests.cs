@@ -160,22 +160,31 @@ namespace Focus.Tests
                 png = ms.ToArray();
             }
             int sortid = Forms.AddSection(site, c, "A09栏目");
-            string page = c.Post("admin/upload.aspx?type=image&sortid=" + sortid, F(), "uploadfile", "a09.png", "image/png", png);
-            var saved = Regex.Match(page, @"parent\.ReturnValue\('\d+','([^']+)'");
-            Assert.True(saved.Success, page);
-            using (var img = new Bitmap(Path.Combine(site.SitePath, "upload", saved.Groups[1].Value)))
+            Func<string, int> uploadAndCountChanged = name =>
             {
-                Func<int, int, bool> changed = (x, y) => { var p = img.GetPixel(x, y); return Math.Abs(p.R - fill.R) + Math.Abs(p.G - fill.G) + Math.Abs(p.B - fill.B) > 60; };
-                int centre = 0, corners = 0;
-                for (int x = 0; x < 300; x++)
-                    for (int y = 85; y < 115; y++)
-                        if (changed(x, y)) centre++;
-                for (int x = 0; x < 30; x++)
-                    for (int y = 0; y < 30; y++)
-                        if (changed(x, y) || changed(299 - x, 199 - y)) corners++;
-                Assert.True(centre > 100, "watermark pixels in the centre: " + centre);
-                Assert.Equal(0, corners);
-            }
+                string page = c.Post("admin/upload.aspx?type=image&sortid=" + sortid, F(), "uploadfile", name, "image/png", png);
+                var saved = Regex.Match(page, @"parent\.ReturnValue\('\d+','([^']+)'");
+                Assert.True(saved.Success, page);
+                using (var img = new Bitmap(Path.Combine(site.SitePath, "upload", saved.Groups[1].Value)))
+                {
+                    Func<int, int, bool> changed = (x, y) => { var p = img.GetPixel(x, y); return Math.Abs(p.R - fill.R) + Math.Abs(p.G - fill.G) + Math.Abs(p.B - fill.B) > 60; };
+                    int centre = 0, corners = 0;
+                    for (int x = 0; x < 300; x++)
+                        for (int y = 85; y < 115; y++)
+                            if (changed(x, y)) centre++;
+                    for (int x = 0; x < 30; x++)
+                        for (int y = 0; y < 30; y++)
+                            if (changed(x, y) || changed(299 - x, 199 - y)) corners++;
+                    Assert.Equal(0, corners);
+                    return centre;
+                }
+            };
+            Assert.True(uploadAndCountChanged("a09.png") > 100, "text watermark pixels in the centre");
+
+            // 图片水印：站点自带的 watermark/watermark.gif 半透明叠在正中（水印文字清空，图片缺失时回落到文字也不会留下痕迹）
+            c.PostBack("admin/watermarkset.aspx", F("watermarktype", "1", "watermarkpic", "watermark.gif", "watermarktext", ""), "SaveInfo");
+            Assert.Contains("<Watermarktype>1</Watermarktype>", GeneralConfig());
+            Assert.True(uploadAndCountChanged("a09pic.png") > 100, "picture watermark pixels in the centre");
         }
     }
 }
