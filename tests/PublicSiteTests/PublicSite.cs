@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using static Focus.Tests.Forms;
 
 namespace Focus.Tests
@@ -59,30 +58,6 @@ namespace Focus.Tests
         {
             Scalar("INSERT INTO [fnt_users] ([username],[realname],[password],[groupid],[secques],[email],[joindatetime],[regip],[lastip],[lastvisit],[lastactivity],[genter],[avatar],[mobile],[phone],[province],[city],[address],[zipcode],[authstr],[authflag]) VALUES ('"
                 + name + "','" + name + "','" + Forms.Md5(password) + "'," + groupid + ",'','" + email + "',GETDATE(),'127.0.0.1','127.0.0.1',GETDATE(),GETDATE(),0,'','','','','','','','',0)");
-        }
-
-        static int touched;
-
-        /// <summary>临时改 config/general.config 的一项设置（网站按文件修改时间重新读取），Dispose 时恢复</summary>
-        public IDisposable Setting(string name, string value)
-        {
-            string file = Path.Combine(SitePath, "config", "general.config");
-            string old = File.ReadAllText(file);
-            Write(file, Regex.Replace(old, "<" + name + " />|<" + name + ">[^<]*</" + name + ">", "<" + name + ">" + value + "</" + name + ">"));
-            return new Restore(() => Write(file, old));
-        }
-
-        static void Write(string file, string text)
-        {
-            File.WriteAllText(file, text);
-            File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddSeconds(++touched));
-        }
-
-        class Restore : IDisposable
-        {
-            readonly Action action;
-            public Restore(Action action) { this.action = action; }
-            public void Dispose() { action(); }
         }
 
         /// <summary>前台会员登录后的会话</summary>

@@ -34,7 +34,7 @@ namespace Focus.Tests
             }
             Assert.DoesNotContain("待审新闻丙", page);
             Assert.DoesNotContain("tools/qqkefu.aspx", page);
-            using (site.Setting("Qqonline", "1"))
+            using (site.Setting("general.config", "Qqonline", "1"))
             {
                 Assert.Contains("<script type=\"text/javascript\" src=\"tools/qqkefu.aspx\"></script>", site.NewClient().Get("index.aspx"));
             }
@@ -79,7 +79,7 @@ namespace Focus.Tests
             Assert.Equal(HttpStatusCode.Found, c.LastStatus);
             Assert.Contains("产品甲", c.Get(c.LastLocation.ToString()));
             Assert.Contains("软件乙", c.Get("downloadsearch.aspx?keyword=" + Uri.EscapeDataString("软件")));
-            using (site.Setting("Pagesize", "1"))
+            using (site.Setting("general.config", "Pagesize", "1"))
             {
                 string page = c.Get("newssearch.aspx?keyword=" + Uri.EscapeDataString("公司") + "&page=2");
                 Assert.Contains("公司新闻甲", page);
@@ -152,7 +152,7 @@ namespace Focus.Tests
         public void F10_MemberLoginChecksPasswordAndCaptcha()
         {
             Assert.Contains("用户名或密码错误", site.NewClient().Post("login.aspx", F("username", "zhang", "password", "wrong")));
-            using (site.Setting("Seccodestatus", "login.aspx"))
+            using (site.Setting("general.config", "Seccodestatus", "login.aspx"))
             {
                 var c = site.NewClient();
                 Assert.Contains("tools/verifyimage.aspx", c.Get("login.aspx"));
@@ -213,15 +213,15 @@ namespace Focus.Tests
         public void SiteRulesOfBasePageHoldOnEveryPage()
         {
             Assert.Contains("(软件未注册)</title>", site.NewClient().Get("index.aspx"));
-            using (site.Setting("Closed", "1"))
+            using (site.Setting("general.config", "Closed", "1"))
             {
                 Assert.Contains("网站维护中，请稍后访问。", site.NewClient().Get("newsview-1.aspx"));
             }
-            using (site.Setting("Ipdenyaccess", "127.0.0.1"))
+            using (site.Setting("general.config", "Ipdenyaccess", "127.0.0.1"))
             {
                 Assert.Contains("由于您严重违反了站点的相关规定, 已被禁止访问.", site.NewClient().Get("sortlist-1.aspx"));
             }
-            using (site.Setting("Ipaccess", "10.0.0.1"))
+            using (site.Setting("general.config", "Ipaccess", "10.0.0.1"))
             {
                 Assert.Contains("抱歉, 系统设置了IP访问限制, 您无权访问本站点", site.NewClient().Get("index.aspx"));
             }

@@ -8,6 +8,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Focus.Tests
 {
@@ -51,6 +52,30 @@ namespace Focus.Tests
                     return cmd.ExecuteScalar();
                 }
             }
+        }
+
+        static int touched;
+
+        /// <summary>改网站副本 config/ 下某个设置文件的一项（网站按文件修改时间重新读取），Dispose 时恢复原文件</summary>
+        public IDisposable Setting(string file, string name, string value)
+        {
+            string path = Path.Combine(SitePath, "config", file);
+            string old = File.ReadAllText(path);
+            WriteSetting(path, Regex.Replace(old, "<" + name + " />|<" + name + ">[^<]*</" + name + ">", "<" + name + ">" + value + "</" + name + ">"));
+            return new RestoreSetting(() => WriteSetting(path, old));
+        }
+
+        static void WriteSetting(string path, string text)
+        {
+            File.WriteAllText(path, text);
+            File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(++touched));
+        }
+
+        class RestoreSetting : IDisposable
+        {
+            readonly Action action;
+            public RestoreSetting(Action action) { this.action = action; }
+            public void Dispose() { action(); }
         }
 
         public WebClientSession NewClient()

@@ -18,7 +18,6 @@ namespace Focus.Tests
     public class SideServicesTests : IClassFixture<SiteFixture>
     {
         readonly SiteFixture site;
-        static int touched;
 
         public SideServicesTests(SiteFixture site)
         {
@@ -30,18 +29,10 @@ namespace Focus.Tests
             return Convert.ToInt32(site.Scalar(sql));
         }
 
-        /// <summary>改实例 config/ 下一个设置文件的一项（网站按修改时间重新读取）</summary>
-        void Set(string file, string name, string value)
-        {
-            string path = Path.Combine(site.SitePath, "config", file);
-            File.WriteAllText(path, Regex.Replace(File.ReadAllText(path), "<" + name + " />|<" + name + ">[^<]*</" + name + ">", "<" + name + ">" + value + "</" + name + ">"));
-            File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(++touched));
-        }
-
         [Fact]
         public void F15_AVisitMovesTheCountersAndTheScriptShowsThem()
         {
-            Set("general.config", "Countertype", "2");
+            site.Setting("general.config", "Countertype", "2");
             var visitor = site.NewClient();
             visitor.UserAgent = "Mozilla/5.0 (Windows NT 6.1) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/109.0 Safari/537.36";
             visitor.Get("index.aspx", "http://www.baidu.com/s?wd=focus");
@@ -56,10 +47,10 @@ namespace Focus.Tests
             Assert.Equal(1, Int("SELECT [counts] FROM [fnt_countos] WHERE [countos]='Windows 7'"));
             Assert.True(Int("SELECT [countM" + DateTime.Now.Month + "] FROM [fnt_countyear] WHERE [countyear]=" + DateTime.Now.Year) > 0);
 
-            Set("general.config", "Counterstyle", "1");
+            site.Setting("general.config", "Counterstyle", "1");
             Assert.Contains("总访问量：<img border=0 src=\"/images/counter/1/", visitor.Get("tools/stat.aspx"));
 
-            Set("general.config", "Counterbreak", "0");
+            site.Setting("general.config", "Counterbreak", "0");
             int visits = Int("SELECT COUNT(*) FROM [fnt_countvisitor]");
             visitor.Get("tools/stat.aspx");
             Assert.Equal(visits, Int("SELECT COUNT(*) FROM [fnt_countvisitor]"));
@@ -70,15 +61,15 @@ namespace Focus.Tests
         {
             string code = "<a href=\"http://sighttp.qq.com/cgi-bin/check?sigkey=k20001\">QQ</a>";
             site.AdminClient().PostBack("admin/qqkefuadd.aspx", F("qq", "20001", "qqname", "售后小王", "d_color", "#ff0000", "code", code), "Button1");
-            Set("general.config", "Qqonline", "0");
+            site.Setting("general.config", "Qqonline", "0");
             Assert.Equal("", site.NewClient().Get("tools/qqkefu.aspx"));
 
-            Set("general.config", "Qqonline", "1");
+            site.Setting("general.config", "Qqonline", "1");
             string widget = site.NewClient().Get("tools/qqkefu.aspx");
             Assert.Contains("getonline?20001:", widget);
             Assert.Contains("售后小王", widget);
 
-            Set("qqkefu.config", "Code", "1");
+            site.Setting("qqkefu.config", "Code", "1");
             widget = site.NewClient().Get("tools/qqkefu.aspx");
             Assert.Contains("document.write('" + code + "')", widget);
             Assert.DoesNotContain("售后小王", widget);
