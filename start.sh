@@ -45,8 +45,10 @@ if [ -n "${FOCUS_INSTANCE:-}" ]; then
 fi
 
 # 把默认模板编译成前台页面（同后台模板“编译”：TemplatesCompiler.CreateTemplate），生成的 *.aspx 不入库（site/.gitignore）
-echo 'class TemplateCompile { static int Main(string[] a) { string msg; bool ok = Focus.TemplateEngine.TemplatesCompiler.CreateTemplate(a[0], out msg); System.Console.WriteLine(msg); return ok ? 0 : 1; } }' > "$RUN/templatecompile.cs"
-mcs -nologo -r:"$SITE/bin/Focus.TemplateEngine.dll" -out:"$SITE/bin/templatecompile.exe" "$RUN/templatecompile.cs" || exit 1
+if [ ! -f "$SITE/bin/templatecompile.exe" ]; then
+  echo 'class TemplateCompile { static int Main(string[] a) { string msg; bool ok = Focus.TemplateEngine.TemplatesCompiler.CreateTemplate(a[0], out msg); System.Console.WriteLine(msg); return ok ? 0 : 1; } }' > "$RUN/templatecompile.cs"
+  mcs -nologo -r:"$SITE/bin/Focus.TemplateEngine.dll" -out:"$SITE/bin/templatecompile.exe" "$RUN/templatecompile.cs" || exit 1
+fi
 mono "$SITE/bin/templatecompile.exe" default || exit 1
 
 # 没有数据库时，用替身的脚本模式（同 sqlcmd -i）安装表、存储过程和初始数据
