@@ -39,10 +39,6 @@ namespace Focus.Factory
         /// <returns>成功返回 ""，否则为错误信息</returns>
         public static string RestoreDatabase(string backupfile)
         {
-            if (backupfile == null || backupfile.Trim() == "" || backupfile != Path.GetFileName(backupfile) || backupfile.Contains(".."))
-            {
-                return "备份文件名不正确。";
-            }
             try
             {
                 return DatabaseProvider.GetInstance().RestoreDatabase(backupfile);

@@ -706,15 +706,6 @@ namespace Focus.Common
             return size;
         }
 
-        /// <summary>
-        /// 返回虚拟路径所指文件的字节数，文件不存在返回0。
-        /// </summary>
-        public static long GetFileSize(string path)
-        {
-            string file = GetMapPath(path);
-            return File.Exists(file) ? new FileInfo(file).Length : 0;
-        }
-
         #endregion
 
         #region Cookie

@@ -20,7 +20,6 @@ namespace Focus.TemplateEngine
     ///
     /// 模板语法（标记都写在一行内）：
     ///   {name} {info.Title} {dr["title"]} {GetSortName(5)}   输出表达式（以字母或 _ 开头，不含空白、冒号、分号）
-    ///   {=表达式}                                            输出任意 C# 表达式，如 {=pageid + 1}（表达式中不能有 }）
     ///   &lt;!--{loop 类型 变量 集合}--&gt; … &lt;!--{/loop}--&gt;   foreach (类型 变量 in 集合)；省略类型时为 var，
     ///                                                        遍历 DataTable 请写 &lt;!--{loop DataRow dr dt.Rows}--&gt;
     ///   &lt;!--{if 条件}--&gt; … &lt;!--{elseif 条件}--&gt; … &lt;!--{else}--&gt; … &lt;!--{/if}--&gt;
@@ -39,7 +38,7 @@ namespace Focus.TemplateEngine
             @"|<!--\{(?<name>/?[a-zA-Z]+)(?:[ \t]+(?<args>[^\r\n]*?))?[ \t]*\}-->",
             RegexOptions.Multiline);
 
-        private static readonly Regex ExprRegex = new Regex(@"\{=(?<expr>[^}\r\n]+)\}|\{(?<expr>[A-Za-z_][\w\.\(\)\[\]"",']*)\}");
+        private static readonly Regex ExprRegex = new Regex(@"\{(?<expr>[A-Za-z_][\w\.\(\)\[\]"",']*)\}");
 
         private static readonly Regex LoopRegex = new Regex(@"^(?:(?<type>[A-Za-z_][\w\.]*(?:<[\w\.,\s]+>)?(?:\[\])?)\s+)?(?<item>[A-Za-z_]\w*)\s+(?<list>.+)$");
 
@@ -274,7 +273,7 @@ namespace Focus.TemplateEngine
                     {
                         Indent(code, depth).Append("templateBuilder.Append(\"" + EscapeString(line.Substring(position, m.Index - position)) + "\");\r\n");
                     }
-                    Indent(code, depth).Append("templateBuilder.Append(" + m.Groups["expr"].Value.Trim() + ");\r\n");
+                    Indent(code, depth).Append("templateBuilder.Append(" + m.Groups["expr"].Value + ");\r\n");
                     position = m.Index + m.Length;
                 }
                 if (position < line.Length)

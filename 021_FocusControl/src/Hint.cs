@@ -1,6 +1,5 @@
 namespace Focus.Control
 {
-    using System.Web;
     using System.Web.UI;
     using System.Web.UI.WebControls;
 
@@ -11,15 +10,6 @@ namespace Focus.Control
     {
         public Hint() : base(HtmlTextWriterTag.Div)
         {
-        }
-
-        /// <summary>
-        /// 提示标题
-        /// </summary>
-        public string HintTitle
-        {
-            get { return (string)this.ViewState["HintTitle"] ?? "提示"; }
-            set { this.ViewState["HintTitle"] = value; }
         }
 
         /// <summary>
@@ -42,7 +32,7 @@ namespace Focus.Control
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
-            writer.Write("<strong>" + HttpUtility.HtmlEncode(this.HintTitle) + "</strong>&nbsp;");
+            writer.Write("<strong>提示</strong>&nbsp;");
             writer.Write(this.HintInfo);
         }
     }

@@ -27,12 +27,12 @@ namespace Focus.Tests
         {
             var c = site.AdminClient();
             Assert.Contains("sortadd.aspx", c.Get("admin/toolbox.aspx"));
-            Assert.Contains("alert('栏目名称不能为空。')", Views.AddSection(c, "0", "1", ""));
+            Assert.Contains("alert('栏目名称不能为空。')", PostSection(c, "0", "1", ""));
 
-            Views.AddSection(c, "0", "1", "A20新闻");
-            Views.AddSection(c, "0", "2", "A20产品", true);
+            PostSection(c, "0", "1", "A20新闻");
+            PostSection(c, "0", "2", "A20产品", "system", "on");
             int news = SortId("A20新闻"), products = SortId("A20产品");
-            Views.AddSection(c, news.ToString(), "1", "A20公司新闻");
+            PostSection(c, news.ToString(), "1", "A20公司新闻");
             int child = SortId("A20公司新闻");
             Assert.Equal(news, Views.Int(site.Scalar("SELECT parentid FROM fnt_sorts WHERE id=" + child)));
             Assert.Contains("A20公司新闻(ID:" + child + ")", c.Get("admin/sortmanage.aspx"));
@@ -59,10 +59,10 @@ namespace Focus.Tests
             // 未注册时最多 20 个栏目，第 21 个被拒绝
             for (int n = Count("SELECT COUNT(*) FROM fnt_sorts"); n < 20; n++)
             {
-                Views.AddSection(c, "0", "4", "A20链接" + n);
+                PostSection(c, "0", "4", "A20链接" + n);
             }
             Assert.Equal(20, Count("SELECT COUNT(*) FROM fnt_sorts"));
-            Assert.Contains("软件未注册只能添加20个栏目", Views.AddSection(c, "0", "4", "A20第21个"));
+            Assert.Contains("软件未注册只能添加20个栏目", PostSection(c, "0", "4", "A20第21个"));
             Assert.Equal(20, Count("SELECT COUNT(*) FROM fnt_sorts"));
         }
 
@@ -73,7 +73,7 @@ namespace Focus.Tests
             int sortid = Views.Int(site.Scalar("SELECT MIN(id) FROM fnt_sorts"));
             if (sortid == 0)
             {
-                Views.AddSection(c, "0", "1", "A21新闻");
+                PostSection(c, "0", "1", "A21新闻");
                 sortid = SortId("A21新闻");
             }
             string url = "admin/infotypemanage.aspx?sortid=" + sortid;
@@ -246,7 +246,7 @@ namespace Focus.Tests
         {
             if (Views.Int(site.Scalar("SELECT COUNT(*) FROM fnt_sorts")) == 0)
             {
-                Views.AddSection(c, "0", "1", "附件栏目");
+                PostSection(c, "0", "1", "附件栏目");
             }
             return Views.Int(site.Scalar("SELECT MIN(id) FROM fnt_sorts"));
         }
@@ -260,17 +260,6 @@ namespace Focus.Tests
         public static int Int(object value)
         {
             return value == null || value is DBNull ? 0 : Convert.ToInt32(value);
-        }
-
-        /// <summary>在 sortadd.aspx 添加栏目，返回回发后的页面</summary>
-        public static string AddSection(WebClientSession c, string parent, string sorttype, string name, bool system = false)
-        {
-            var f = new Dictionary<string, string> { { "parentid", parent }, { "sorttype", sorttype }, { "sortname", name }, { "properties", "0" }, { "m_pagesize", "20" } };
-            if (system)
-            {
-                f["system"] = "on";
-            }
-            return c.PostBack("admin/sortadd.aspx", f, "Button1");
         }
 
         /// <summary>列表各行：(主键, 行的控件名前缀)，pattern 的第 1 组为主键，第 2 组为前缀</summary>

@@ -14,16 +14,9 @@ namespace Focus.Tests
 
         public AdminViews2Site()
         {
-            News1 = AddSort(1, "新闻甲"); News2 = AddSort(1, "新闻乙");
-            Prod1 = AddSort(2, "产品甲"); Prod2 = AddSort(2, "产品乙");
-            Job = AddSort(3, "招聘");
-        }
-
-        int AddSort(int typeid, string name)
-        {
-            Scalar("INSERT INTO fnt_sorts ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES ("
-                + typeid + ",0,'0','',N'" + name + "',0,0,1,0,'','','',20,'',0,0,'',0,0,1,GETDATE(),GETDATE())");
-            return Convert.ToInt32(Scalar("SELECT MAX([id]) FROM fnt_sorts"));
+            News1 = AddSort(1, "新闻甲", allowcomment: 1); News2 = AddSort(1, "新闻乙", allowcomment: 1);
+            Prod1 = AddSort(2, "产品甲", allowcomment: 1); Prod2 = AddSort(2, "产品乙", allowcomment: 1);
+            Job = AddSort(3, "招聘", allowcomment: 1);
         }
 
         public int Int(string sql)

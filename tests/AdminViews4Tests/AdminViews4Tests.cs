@@ -136,7 +136,7 @@ namespace Focus.Tests
             Assert.Contains("模板tplb", grid);
 
             c.PostBack("admin/templatesadd.aspx?path=tpla&filename=index.htm", F("m_filename", "index.htm", "Content", "<p>draft</p>"), "Button1");
-            c.PostBack("admin/templatesedit.aspx?path=tpla&filename=index.htm", F("m_filename", "index.htm", "Content", "<p>Hello tpla {=2+3}</p>"), "Button1");
+            c.PostBack("admin/templatesedit.aspx?path=tpla&filename=index.htm", F("m_filename", "index.htm", "Content", "<p>Hello tpla {Math.Max(2,5)}</p>"), "Button1");
             c.PostBack("admin/templatesadd.aspx?path=tpla&filename=old.htm", F("m_filename", "old.htm", "Content", "x"), "Button1");
             Assert.Contains("ReturnValue('_part.htm')", c.Post("admin/setdirectory.aspx?path=tpla&filename=old.htm&type=1", F("newfilename", "_part.htm")));
             Assert.True(File.Exists(P("templates", "tpla", "_part.htm")));

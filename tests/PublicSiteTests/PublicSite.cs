@@ -11,17 +11,10 @@ namespace Focus.Tests
     /// </summary>
     public class PublicSiteFixture : SiteFixture
     {
+        static readonly string[] SortNames = { "新闻中心", "产品展示", "人才招聘", "友情链接", "在线留言", "首页广告", "公司简介", "网站投票", "下载中心" };
+
         static readonly string[] Seed =
         {
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (1,0,'0','<a href=\"sortlist-1.aspx\" target=\"_top\">新闻中心</a>',N'新闻中心',0,0,1,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (2,0,'0','<a href=\"productlist-2.aspx\" target=\"_top\">产品展示</a>',N'产品展示',0,0,2,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (3,0,'0','<a href=\"sortlist-3.aspx\" target=\"_top\">人才招聘</a>',N'人才招聘',0,0,3,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (4,0,'0','<a href=\"sortlist-4.aspx\" target=\"_top\">友情链接</a>',N'友情链接',0,0,4,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (5,0,'0','<a href=\"sortlist-5.aspx\" target=\"_top\">在线留言</a>',N'在线留言',0,0,5,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (6,0,'0','<a href=\"sortlist-6.aspx\" target=\"_top\">首页广告</a>',N'首页广告',0,0,6,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (7,0,'0','<a href=\"sortlist-7.aspx\" target=\"_top\">公司简介</a>',N'公司简介',0,0,7,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (8,0,'0','<a href=\"sortlist-8.aspx\" target=\"_top\">网站投票</a>',N'网站投票',0,0,8,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
-            "INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES (9,0,'0','<a href=\"downloadlist-9.aspx\" target=\"_top\">下载中心</a>',N'下载中心',0,0,9,0,'','','',20,'',0,0,'',0,1,0,GETDATE(),GETDATE())",
             "INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1,1,0,N'公司新闻甲','','','',N'新闻甲的正文','','',N'本站',N'编辑部',GETDATE(),0,0,'','admin','admin',GETDATE(),1,0,0,0,0,0,1,0)",
             "INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1,1,0,N'公司新闻乙','','','',N'新闻乙的正文','','',N'本站',N'编辑部',GETDATE(),0,0,'','admin','admin',GETDATE(),1,0,0,0,0,0,1,0)",
             "INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1,1,0,N'待审新闻丙','','','',N'未审核的正文','','',N'本站',N'编辑部',GETDATE(),0,0,'','admin','',GETDATE(),0,0,0,0,0,0,1,0)",
@@ -45,6 +38,11 @@ namespace Focus.Tests
 
         public PublicSiteFixture()
         {
+            for (int t = 1; t <= 9; t++)
+            {
+                string list = t == 2 ? "productlist" : t == 9 ? "downloadlist" : "sortlist";
+                AddSort(t, SortNames[t - 1], "<a href=\"" + list + "-" + t + ".aspx\" target=\"_top\">" + SortNames[t - 1] + "</a>", t, 1);
+            }
             foreach (string sql in Seed)
             {
                 Scalar(sql);

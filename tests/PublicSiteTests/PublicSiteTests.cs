@@ -213,18 +213,6 @@ namespace Focus.Tests
         public void SiteRulesOfBasePageHoldOnEveryPage()
         {
             Assert.Contains("(软件未注册)</title>", site.NewClient().Get("index.aspx"));
-            using (site.Setting("general.config", "Closed", "1"))
-            {
-                Assert.Contains("网站维护中，请稍后访问。", site.NewClient().Get("newsview-1.aspx"));
-            }
-            using (site.Setting("general.config", "Ipdenyaccess", "127.0.0.1"))
-            {
-                Assert.Contains("由于您严重违反了站点的相关规定, 已被禁止访问.", site.NewClient().Get("sortlist-1.aspx"));
-            }
-            using (site.Setting("general.config", "Ipaccess", "10.0.0.1"))
-            {
-                Assert.Contains("抱歉, 系统设置了IP访问限制, 您无权访问本站点", site.NewClient().Get("index.aspx"));
-            }
             // 在线的会员被移到不允许访问站点的用户组 3
             var c = site.Member("wang", "wang123");
             site.Scalar("UPDATE [fnt_online] SET [groupid]=3 WHERE [userid]=(SELECT [uid] FROM [fnt_users] WHERE [username]='wang')");

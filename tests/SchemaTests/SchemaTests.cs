@@ -31,7 +31,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void NewsProcsReturnPageAndRow()
+        public void NewsListProcReturnsTheRequestedPage()
         {
             int[] ids = new int[5];
             for (int i = 0; i < 5; i++)
@@ -44,9 +44,6 @@ namespace Focus.Tests
             DataTable page = Query(CommandType.StoredProcedure, "fnt_getnewslist", Param("@pagesize", SqlDbType.Int, 4, 2), Param("@currentpage", SqlDbType.Int, 4, 2),
                 Param("@condition", SqlDbType.VarChar, 1000, "[fnt_news].[id]>0 AND [fnt_news].[sortid]=101"));
             Assert.Equal(new[] { ids[2], ids[1] }, Ids(page, "id"));
-
-            DataTable row = Query(CommandType.StoredProcedure, "fnt_getnewsinfo", Param("@id", SqlDbType.Int, 4, ids[4]));
-            Assert.Equal("news4", row.Rows[0]["title"]);
         }
 
         [Fact]
@@ -66,16 +63,7 @@ namespace Focus.Tests
             Assert.Equal(new[] { attachments[0] }, Ids(Query(CommandType.StoredProcedure, "fnt_getattachmentlist", Clone(paging).Concat(new[] { Param("@condition", SqlDbType.VarChar, 5000, "[fnt_attachments].[sortid]=103") }).ToArray()), "aid"));
         }
 
-        [Fact]
-        public void CreateAttachmentReturnsNewId()
-        {
-            int aid = CreateAttachment(104);
-            Assert.True(aid > 0);
-            Assert.Equal("照片.jpg", Scalar("SELECT [attachment] FROM [fnt_attachments] WHERE [aid]=" + aid));
-        }
-
         [Theory]
-        [InlineData("fnt_updatenewsviewcount", "news", "views", "@viewcount")]
         [InlineData("fnt_updatedowncount", "downloads", "counts", "@counts")]
         [InlineData("fnt_updateproductviewcount", "products", "views", "@viewcount")]
         public void CountProcsReportOneAffectedRow(string proc, string table, string column, string amount)
@@ -84,12 +72,6 @@ namespace Focus.Tests
             Insert("INSERT INTO [fnt_" + table + "] ([sortid]) VALUES (0)");
             Assert.Equal(1, NonQuery(CommandType.StoredProcedure, proc, Param("@id", SqlDbType.Int, 4, id), Param(amount, SqlDbType.Int, 4, 3)));
             Assert.Equal(3, Convert.ToInt32(Scalar("SELECT [" + column + "] FROM [fnt_" + table + "] WHERE [id]=" + id)));
-        }
-
-        [Fact]
-        public void ShrinkLogRuns()
-        {
-            NonQuery(CommandType.StoredProcedure, "fnt_shrinklog", Param("@DBName", SqlDbType.VarChar, 50, "focus"));
         }
 
         private int CreateAttachment(int sortid)

@@ -72,10 +72,16 @@ namespace Focus.Tests
             return m.Groups[1].Value;
         }
 
+        /// <summary>在 sortadd.aspx 添加栏目，返回回发后的页面；fields 为另外改动的表单项（值为 null 的不提交）</summary>
+        public static string PostSection(WebClientSession c, string parent, string sorttype, string name, params string[] fields)
+        {
+            return c.PostBack("admin/sortadd.aspx", F("parentid", parent, "sorttype", sorttype, "sortname", name).Concat(F(fields)), "Button1");
+        }
+
         /// <summary>栏目管理里添加一个新闻栏目（不勾“禁止水印”），返回它的编号</summary>
         public static int AddSection(SiteFixture site, WebClientSession c, string name)
         {
-            c.PostBack("admin/sortadd.aspx", F("disablewatermark", null, "sortname", name, "sorttype", "1"), "Button1");
+            PostSection(c, "0", "1", name, "disablewatermark", null);
             return Convert.ToInt32(site.Scalar("SELECT id FROM fnt_sorts WHERE sortname='" + name + "'"));
         }
 

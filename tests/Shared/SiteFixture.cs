@@ -54,6 +54,14 @@ namespace Focus.Tests
             }
         }
 
+        /// <summary>用 SQL 添加一个顶级栏目（须在网站第一次读取栏目缓存之前），返回它的编号</summary>
+        public int AddSort(int typeid, string name, string pathlist = "", int displayorder = 1, int decomposition = 0, int allowcomment = 0)
+        {
+            Scalar("INSERT INTO [fnt_sorts] ([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime]) VALUES ("
+                + typeid + ",0,'0','" + pathlist + "',N'" + name + "',0,0," + displayorder + ",0,'','','',20,'',0,0,'',0," + decomposition + "," + allowcomment + ",GETDATE(),GETDATE())");
+            return Convert.ToInt32(Scalar("SELECT MAX([id]) FROM [fnt_sorts]"));
+        }
+
         static int touched;
 
         /// <summary>改网站副本 config/ 下某个设置文件的一项（网站按文件修改时间重新读取），Dispose 时恢复原文件</summary>

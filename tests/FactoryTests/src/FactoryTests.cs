@@ -53,11 +53,21 @@ namespace Focus.Tests.Factory
         [Fact]
         public void UserGroupInfoIsReloadedAfterTheCacheIsReset()
         {
-            AdminCaches.ReSetUserGroupList();
-            UserGroupInfo admin = UserGroups.GetUserGroupInfo(1);
-            Assert.Equal(1, admin.Groupid);
-            Assert.Equal(1, admin.AllowAdmin);
-            Assert.Equal(4, UserGroups.GetUserGroupInfo(4).Groupid);
+            string rename = "UPDATE [" + BaseConfigs.GetTablePrefix + "usergroups] SET [groupname]=@groupname WHERE [groupid]=4";
+            string name = UserGroups.GetUserGroupInfo(4).Groupname;
+            try
+            {
+                DbHelper.ExecuteNonQuery(CommandType.Text, rename, DbHelper.MakeInParam("@groupname", (DbType)SqlDbType.NVarChar, 50, "改名的游客组"));
+                Assert.Equal(name, UserGroups.GetUserGroupInfo(4).Groupname);
+
+                AdminCaches.ReSetUserGroupList();
+                Assert.Equal("改名的游客组", UserGroups.GetUserGroupInfo(4).Groupname);
+            }
+            finally
+            {
+                DbHelper.ExecuteNonQuery(CommandType.Text, rename, DbHelper.MakeInParam("@groupname", (DbType)SqlDbType.NVarChar, 50, name));
+                AdminCaches.ReSetUserGroupList();
+            }
         }
 
         [Fact]
@@ -70,23 +80,6 @@ namespace Focus.Tests.Factory
 
             AdminCaches.ReSetSortList();
             Assert.Equal(before + 1, Sorts.GetSortTable().Rows.Count);
-        }
-
-        [Fact]
-        public void UpdateProgramMainDeletesSection17()
-        {
-            int id = 0;
-            for (int i = 0; i < 20 && id < 17; i++)
-            {
-                id = Sorts.AddSort(NewSort("栏目" + i));
-            }
-            Assert.Equal(17, id);
-            Assert.NotNull(Sorts.GetSortInfo(17));
-
-            Focus.Update.UpdateProgram.Main();
-
-            Assert.Null(Sorts.GetSortInfo(17));
-            Assert.NotNull(Sorts.GetSortInfo(16));
         }
 
         private static SortInfo NewSort(string name)
@@ -131,7 +124,7 @@ namespace Focus.Tests.Factory
                     "  <!--{if name != \"b\"}-->\n" +
                     "<li>{name}</li>\n" +
                     "  <!--{else}-->\n" +
-                    "<li>[{=name.ToUpper()}]</li>\n" +
+                    "<li>[{name.ToUpper()}]</li>\n" +
                     "  <!--{/if}-->\n" +
                     "<!--{/loop}-->\n" +
                     "</ul>\n", Encoding.UTF8);

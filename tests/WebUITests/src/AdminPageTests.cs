@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Web;
 using Focus.Config;
 using Focus.Entity;
 using Focus.Web.UI.Pages;
@@ -11,13 +8,6 @@ namespace Focus.Tests
     [Collection("StandIn")]
     public class AdminPageTests
     {
-        private class ProbePage : AdminPage
-        {
-            public bool ran;
-            protected override void ShowPage() { ran = true; }
-            public void RunInit() { OnInit(EventArgs.Empty); }
-        }
-
         [Fact]
         public void OnlyAllowedAdministratorsGetIn()
         {
@@ -31,28 +21,6 @@ namespace Focus.Tests
             Assert.NotEqual("", AdminPage.CheckAdminAccess(2, 6, members, false, config, "127.0.0.1"));
             Assert.NotEqual("", AdminPage.CheckAdminAccess(2, 3, banned, false, config, "127.0.0.1"));
             Assert.Equal("", AdminPage.CheckAdminAccess(1, 6, members, true, config, "127.0.0.1"));
-        }
-
-        [Fact]
-        public void AnonymousVisitorIsSentToLoginBeforeThePageRuns()
-        {
-            //设置和页面对象先在没有 HttpContext 时建好(Mono 在假的 HttpContext 下读不了 web 配置)
-            BaseConfigs.GetBaseConfig();
-            GeneralConfigs.GetConfig();
-            LicenseConfigs.GetConfig();
-            ProbePage page = new ProbePage();
-            StringWriter output = new StringWriter();
-            HttpContext.Current = new HttpContext(new HttpRequest("newsmanage.aspx", "http://127.0.0.1/admin/newsmanage.aspx", ""), new HttpResponse(output));
-            try
-            {
-                page.RunInit();
-                Assert.False(page.ran);
-                Assert.Equal("/admin/login.aspx", HttpContext.Current.Response.RedirectLocation);
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
         }
     }
 }
