@@ -90,10 +90,6 @@ namespace Focus.Admin
                     base.SetShowClose(false);
                     base.ShowMessage(msgbox_text, Titletype.Error);
                 }
-                else if (!global::Focus.Common.Utils.IsInt(this.Pagesize.Text) || !global::Focus.Common.Utils.IsInt(this.ImgPagesize.Text) || !global::Focus.Common.Utils.IsInt(this.Onlinetimeout.Text))
-                {
-                    base.Alert("每页记录数和在线超时时间只能是正整数。");
-                }
                 else
                 {
                     GeneralConfigInfo info = GeneralConfigs.Deserialize(global::Focus.Common.Utils.GetMapPath(webpath + "config/general.config"));

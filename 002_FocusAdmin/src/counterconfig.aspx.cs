@@ -31,11 +31,7 @@ namespace Focus.Admin
 
             // The counter style list is read from the image folder on every request, so adding a
             // style means adding files there.
-            //没有 images/counter 目录(没有图片样式)时样式列表为空, 计数器以文字显示
-            if (System.IO.Directory.Exists(Utils.GetMapPath(webpath + "images/counter/")))
-            {
-                counterstylelist = Factory.Counters.GetCounterStyleList(Utils.GetMapPath(webpath + "images/counter/"));
-            }
+            counterstylelist = Factory.Counters.GetCounterStyleList(Utils.GetMapPath(webpath + "images/counter/"));
             _configinfo = GeneralConfigs.Deserialize(Utils.GetMapPath(webpath + "config/general.config"));
             _counterinfo = global::Focus.Factory.Counters.GetCounterInfo();
             // Daynum of zero would make the division throw, so the average per day stays 0 until

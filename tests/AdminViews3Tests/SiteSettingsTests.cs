@@ -97,9 +97,6 @@ namespace Focus.Tests
             Assert.Contains("<Seccodestatus>login.aspx,forget.aspx</Seccodestatus>", config);
             Assert.Contains("<Commentmustcheck>1</Commentmustcheck>", config);
             Assert.Contains("value=\"站点A06\"", c.Get("admin/baseset.aspx"));
-
-            Assert.Contains("alert('每页记录数和在线超时时间只能是正整数。')", c.PostBack("admin/baseset.aspx", F("Pagesize", "abc"), "SaveInfo"));
-            Assert.Contains("<Pagesize>15</Pagesize>", GeneralConfig());
         }
 
         [Fact]

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 using static Focus.Tests.Forms;
@@ -23,6 +26,18 @@ namespace Focus.Tests
         string P(params string[] parts)
         {
             return Path.Combine(site.SitePath, Path.Combine(parts));
+        }
+
+        /// <summary>页面（或脚本）里以 prefix 开头的图片地址，每一张都取得到（200）；返回张数</summary>
+        int Served(WebClientSession c, string page, string prefix)
+        {
+            var srcs = Regex.Matches(page, "(?:src|background)=\\\\?\"(" + Regex.Escape(prefix) + "[^\"\\\\]*)").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().ToList();
+            foreach (string src in srcs)
+            {
+                c.Get(src);
+                Assert.True(c.LastStatus == HttpStatusCode.OK, src + ": " + c.LastStatus);
+            }
+            return srcs.Count;
         }
 
         [Fact]
@@ -192,8 +207,12 @@ namespace Focus.Tests
             Assert.Contains("客服甲", widget);
             Assert.Contains("客服丙", widget);
 
+            Assert.Equal(3, Served(c, widget, "/images/kefu/1/"));
+
             string manage = c.Get("admin/qqkefumanage.aspx");
             Assert.Contains("客服丙", manage);
+            Assert.Equal(1, Served(c, manage, "/images/face/"));
+            Assert.Equal(100, Served(c, c.Get("admin/qqface.aspx"), "/images/face/"));
             c.PostBack("admin/qqkefumanage.aspx", F("selid", id.ToString()), "DelRec");
             Assert.DoesNotContain("客服丙", site.NewClient().Get("tools/qqkefu.aspx"));
         }
@@ -202,13 +221,18 @@ namespace Focus.Tests
         public void A39_VisitsCountedByTheStatScriptShowInTheReports()
         {
             var c = site.AdminClient();
-            c.Post("admin/counterconfig.aspx", F("pageview", "100", "countertype", "1", "counterstyle", "0", "counterbreak", "1"));
-            Assert.Contains("value=\"100\"", c.Get("admin/counterconfig.aspx"));
+            c.Post("admin/counterconfig.aspx", F("pageview", "100", "countertype", "1", "counterstyle", "1", "counterbreak", "1"));
+            string form = c.Get("admin/counterconfig.aspx");
+            Assert.Contains("value=\"100\"", form);
+            Assert.Matches("value=\"1\" name=\"counterstyle\"\\s+checked", form);
+            Assert.Equal(10, Served(c, form, "/images/counter/1/"));
             foreach (string agent in new[] { "Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1)", "Mozilla/5.0 (X11; Linux x86_64) Firefox/120.0" })
             {
                 var visitor = site.NewClient();
                 visitor.UserAgent = agent;
-                Assert.Contains("document.write('1", visitor.Get("tools/stat.aspx"));
+                string script = visitor.Get("tools/stat.aspx");
+                Assert.StartsWith("document.write('<img border=0 src=\"/images/counter/1/1.gif\">", script);
+                Assert.True(Served(visitor, script, "/images/counter/1/") > 0);
             }
             Assert.Contains("Firefox", c.Get("admin/countbrowsermanage.aspx"));
             Assert.Contains("Internet Explorer", c.Get("admin/countbrowsermanage.aspx"));
