@@ -22,12 +22,7 @@ namespace Focus.Tests
         private readonly Process server;
         private readonly string dbFile = Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N") + ".db");
 
-        public StandInDatabase() : this(true)
-        {
-        }
-
-        /// <param name="install">是否装入项目的数据库脚本（否则为空库）</param>
-        protected StandInDatabase(bool install)
+        public StandInDatabase()
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "006_FocusDataSqlServer/sql/schema.sql")))
@@ -44,17 +39,14 @@ namespace Focus.Tests
             File.WriteAllText(Path.Combine(config, "base.config"), Regex.Replace(File.ReadAllText(Path.Combine(root, "site/config/base.config")),
                 "<Dbconnectstring>.*</Dbconnectstring>", "<Dbconnectstring>" + ConnectionString + "</Dbconnectstring>"));
 
-            if (install)
+            string sql = Path.Combine(root, "006_FocusDataSqlServer/sql/");
+            using (Process p = Start(string.Format("--db \"{0}\" --script \"{1}schema.sql\" --script \"{1}procedures.sql\" --script \"{1}seed.sql\"", dbFile, sql), dll, true))
             {
-                string sql = Path.Combine(root, "006_FocusDataSqlServer/sql/");
-                using (Process p = Start(string.Format("--db \"{0}\" --script \"{1}schema.sql\" --script \"{1}procedures.sql\" --script \"{1}seed.sql\"", dbFile, sql), dll, true))
-                {
-                    var error = p.StandardError.ReadToEndAsync();
-                    string output = p.StandardOutput.ReadToEnd() + error.Result;
-                    p.WaitForExit();
-                    if (p.ExitCode != 0)
-                        throw new InvalidOperationException("install failed: " + output);
-                }
+                var error = p.StandardError.ReadToEndAsync();
+                string output = p.StandardOutput.ReadToEnd() + error.Result;
+                p.WaitForExit();
+                if (p.ExitCode != 0)
+                    throw new InvalidOperationException("install failed: " + output);
             }
             server = Start(string.Format("--port {0} --db \"{1}\"", port, dbFile), dll, false);
             for (int i = 0; ; i++)
