@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Focus.Factory;
 using Focus.Common;
+using Focus.Entity;
 using Focus.Web.UI.Pages;
 using Focus.Config;
 
@@ -60,7 +61,17 @@ namespace Focus.Web
 					}
 				}
 
+				UserInfo userinfo = Users.GetUserInfo(Users.FindUserEmail(email));
+				if (userinfo == null || string.Compare(userinfo.Username, username, true) != 0)
+				{
+					SetUrl("forget.aspx");
+					AddErrLine("注册时的邮箱不正确。");
+					return;
+				}
+
 				string newPsw = Logins.CreateAuthStr(6, false);
+				Users.UpdateUserPassword(userinfo.Uid, newPsw);
+				SendEmail(username, email, newPsw);
 
 				SetUrl("index.aspx");
 				AddMsgLine("新的密码已发送到您的邮箱，请查收。");

@@ -6,7 +6,7 @@ namespace Focus.Tests
 {
     /// <summary>
     /// 启动网站并写入前台内容：九种栏目（编号 1-9 即栏目类型 1-9）各有两条已审核的内容，新闻、投票、下载另有一条未审核的；
-    /// 会员 zhang、li（改密码的测试用）、wang（站点规则的测试用）。
+    /// 会员 zhang、li（改密码的测试用）、wang（站点规则的测试用）、zhao（忘记密码的测试用）。
     /// 栏目会被网站缓存，所以在任何前台页面打开之前写入。
     /// </summary>
     public class PublicSiteFixture : SiteFixture
@@ -34,7 +34,7 @@ namespace Focus.Tests
             "INSERT INTO [fnt_liuyans] ([uid],[sortid],[typeid],[username],[name],[phone],[title],[postdatetime],[content],[ip],[state],[reply],[replydatetime]) VALUES (-1,5,0,N'访客',N'访客','',N'留言甲',GETDATE(),N'留言甲内容','127.0.0.1',1,N'已回复甲',GETDATE())",
             "INSERT INTO [fnt_advertisements] ([uid],[sortid],[typeid],[title],[parameters],[displayorder],[code],[img],[url],[allowdatetime],[starttime],[endtime],[attachments],[state]) VALUES (1,6,0,N'广告甲','',1,'','','http://127.0.0.1/ad1',0,GETDATE(),GETDATE(),'',1)",
             "INSERT INTO [fnt_advertisements] ([uid],[sortid],[typeid],[title],[parameters],[displayorder],[code],[img],[url],[allowdatetime],[starttime],[endtime],[attachments],[state]) VALUES (1,6,0,N'广告乙','',2,'','','http://127.0.0.1/ad2',0,GETDATE(),GETDATE(),'',1)",
-            "INSERT INTO [fnt_instr] ([sortid],[title],[content],[introdution],[img],[attachments],[views]) VALUES (7,N'关于我们',N'公司简介正文','','','',0)",
+            "INSERT INTO [fnt_instr] ([sortid],[title],[content],[introdution],[img],[attachments],[views]) VALUES (7,N'关于我们',N'公司简介正文','','about/intro.jpg','',0)",
             "INSERT INTO [fnt_polls] ([sortid],[typeid],[uid],[title],[polltype],[itemcount],[itemnamelist],[itemvaluelist],[usernamelist],[postdatetime],[enddatetime],[isrec],[isindex],[state]) VALUES (8,0,1,N'网站满意度',0,2,N'满意' + CHAR(13) + CHAR(10) + N'一般','0' + CHAR(13) + CHAR(10) + '0','',GETDATE(),DATEADD(day,30,GETDATE()),0,1,1)",
             "INSERT INTO [fnt_polls] ([sortid],[typeid],[uid],[title],[polltype],[itemcount],[itemnamelist],[itemvaluelist],[usernamelist],[postdatetime],[enddatetime],[isrec],[isindex],[state]) VALUES (8,0,1,N'待审投票',0,2,N'是' + CHAR(13) + CHAR(10) + N'否','0' + CHAR(13) + CHAR(10) + '0','',GETDATE(),DATEADD(day,30,GETDATE()),0,1,0)",
             "INSERT INTO [fnt_downloads] ([uid],[sortid],[typeid],[softname],[poster],[share],[system],[star],[keyword],[filesize],[note],[download1],[download2],[postdatetime],[img],[firstindex],[attachments],[state],[counts]) VALUES (1,9,0,N'软件甲','admin',N'免费','Windows',3,N'软件','1MB',N'软件甲说明','http://127.0.0.1/a.zip','',GETDATE(),'',1,'',1,0)",
@@ -52,6 +52,7 @@ namespace Focus.Tests
             AddUser("zhang", "zhang123", 1, "zhang@localhost");
             AddUser("li", "li123", 1, "li@localhost");
             AddUser("wang", "wang123", 1, "wang@localhost");
+            AddUser("zhao", "zhao123", 1, "zhao@localhost");
         }
 
         void AddUser(string name, string password, int groupid, string email)

@@ -1,5 +1,7 @@
 using System;
 using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 using static Focus.Tests.Forms;
 
@@ -8,13 +10,15 @@ namespace Focus.Tests
     /// <summary>
     /// 前台页面（由 templates/default 编译而成）：以新访客和会员的身份走 HTTP
     /// </summary>
-    public class PublicSiteTests : IClassFixture<PublicSiteFixture>
+    public class PublicSiteTests : IClassFixture<PublicSiteFixture>, IClassFixture<SmtpServer>
     {
         readonly PublicSiteFixture site;
+        readonly SmtpServer smtp;
 
-        public PublicSiteTests(PublicSiteFixture site)
+        public PublicSiteTests(PublicSiteFixture site, SmtpServer smtp)
         {
             this.site = site;
+            this.smtp = smtp;
         }
 
         int Int(string sql)
@@ -115,6 +119,7 @@ namespace Focus.Tests
         {
             var guest = site.NewClient();
             Assert.Contains("jobaccept.aspx?id=1", guest.Get("jobview-1.aspx"));
+            Assert.Contains("name=\"sex\" value=\"1\" checked=\"checked\" />男", guest.Get("jobaccept.aspx?id=1"));
             string sent = guest.Post("jobaccept.aspx?id=1", F("name", "应聘者甲", "sex", "1", "phone", "555", "email", "a@localhost"));
             Assert.Contains("您的资料已提交成功，请等待管理员的回复。", sent);
             Assert.Contains("href=\"sortlist.aspx?sortid=3\"", sent);
@@ -124,13 +129,16 @@ namespace Focus.Tests
             string page = site.Member("zhang", "zhang123").Get("jobacceptview.aspx?id=" + id);
             Assert.Contains("应聘者甲", page);
             Assert.Contains("软件工程师", page);
+            Assert.Contains("<td>性别</td><td>男</td>", page);
         }
 
         [Fact]
         public void F08_SectionIntroShowsItsText()
         {
             var c = site.NewClient();
-            Assert.Contains("公司简介正文", c.Get("instrview.aspx?sortid=7"));
+            string page = c.Get("instrview.aspx?sortid=7");
+            Assert.Contains("公司简介正文", page);
+            Assert.Contains("<img src=\"upload/about/intro.jpg\"", page);
             Assert.Contains("您所查看的栏目可能已被删除或者不存在!", c.Get("instrview.aspx?sortid=999"));
         }
 
@@ -181,13 +189,26 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F12_ForgetPasswordValidatesItsFields()
+        public void F12_ForgetPasswordValidatesItsFieldsAndMailsANewPassword()
         {
             var c = site.NewClient();
             Assert.Contains("用户名不能为空", c.Post("forget.aspx", F("username", "", "email", "x@localhost")));
             Assert.Contains("注册时的邮箱不能为空", c.Post("forget.aspx", F("username", "zhang", "email", "")));
             Assert.Contains("此用户不存在。", c.Post("forget.aspx", F("username", "nobody", "email", "x@localhost")));
-            Assert.Contains("新的密码已发送到您的邮箱，请查收。", c.Post("forget.aspx", F("username", "zhang", "email", "zhang@localhost")));
+            using (site.Setting("email.config", "Smtp", "127.0.0.1:" + smtp.Port))
+            {
+                // 别的会员的邮箱：不改密码，不发信
+                Assert.Contains("注册时的邮箱不正确。", c.Post("forget.aspx", F("username", "zhao", "email", "zhang@localhost")));
+                Assert.Equal(Forms.Md5("zhao123"), site.Scalar("SELECT [password] FROM [fnt_users] WHERE [username]='zhao'").ToString().Trim());
+                Assert.Contains("新的密码已发送到您的邮箱，请查收。", c.Post("forget.aspx", F("username", "zhao", "email", "zhao@localhost")));
+                Assert.True(smtp.WaitFor("END MESSAGE"), smtp.Output);
+            }
+            Assert.Contains("<zhao@localhost>", smtp.Output);
+            Assert.DoesNotContain("<zhang@localhost>", smtp.Output);
+            var body = Regex.Match(smtp.Output, @"\n\s*\n([A-Za-z0-9+/=\s]+?)-+ END MESSAGE");
+            string password = Regex.Match(Encoding.UTF8.GetString(Convert.FromBase64String(body.Groups[1].Value)), "新密码是：(\\w+)<").Groups[1].Value;
+            site.Member("zhao", password);
+            Assert.Contains("用户名或密码错误", site.NewClient().Post("login.aspx", F("username", "zhao", "password", "zhao123")));
         }
 
         [Fact]
