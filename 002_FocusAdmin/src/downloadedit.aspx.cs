@@ -58,6 +58,8 @@ namespace Focus.Admin
 				((TextBox)softname).Text = _downinfo.Softname;
 				((TextBox)star).Text = _downinfo.Star.ToString();
 				((TextBox)keyword).Text= _downinfo.Keyword;
+				((TextBox)share).Text = _downinfo.Share;
+				((TextBox)system).Text = _downinfo.System;
 				((TextBox)filesize).Text = _downinfo.FileSize;
 				((TextBox)download1).Text= _downinfo.Download1;
 				((TextBox)download2).Text = _downinfo.Download2;

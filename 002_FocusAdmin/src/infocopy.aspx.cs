@@ -41,7 +41,10 @@ namespace Focus.Admin
         {
             Label1.Text ="["+ Sorts.GetSortName(sortid)+"]";
             // The target tree lists only the sections this group may manage.
-            moveto.BuildTree(Sorts.GetSortTree(usergroupinfo.AdminSorts));
+            if (!Page.IsPostBack)
+            {
+                moveto.BuildTree(Sorts.GetSortTree(usergroupinfo.AdminSorts));
+            }
         }
 
         protected void Button1_Click(object sender, EventArgs e)

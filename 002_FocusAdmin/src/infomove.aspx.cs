@@ -44,7 +44,10 @@ namespace Focus.Admin
 		{
 
             Label1.Text = "[" + Sorts.GetSortName(sortid) + "]";
-            moveto.BuildTree(Sorts.GetSortTree(this.usergroupinfo.AdminSorts));
+            if (!Page.IsPostBack)
+            {
+                moveto.BuildTree(Sorts.GetSortTree(this.usergroupinfo.AdminSorts));
+            }
 
 		}
 

@@ -64,6 +64,10 @@ namespace Focus.Admin
                         DatabaseProvider.GetInstance().UpdateNewsStatus(id, state, cil, Utils.GetDateTime());
                         RegisterStartupScript("PAGE", Utils.Location("newsmanage.aspx?sortid=" + sortid.ToString()));
                         break;
+                    case 2:
+                        DatabaseProvider.GetInstance().UpdateProductStatus(id, state);
+                        RegisterStartupScript("PAGE", Utils.Location("productmanage.aspx?sortid=" + sortid.ToString()));
+                        break;
                     case 4:
                         DatabaseProvider.GetInstance().UpdateLinksAvailable(id, state);
                         RegisterStartupScript("PAGE", Utils.Location("linkmanage.aspx?sortid=" + sortid.ToString()));
@@ -71,6 +75,10 @@ namespace Focus.Admin
                     case 6:
                         DatabaseProvider.GetInstance().UpdateAdvsState(id, state);
                         RegisterStartupScript("PAGE", Utils.Location("advsmanage.aspx?sortid=" + sortid.ToString()));
+                        break;
+                    case 9:
+                        DatabaseProvider.GetInstance().UpdateDownLoadStatus(id, state);
+                        RegisterStartupScript("PAGE", Utils.Location("downloadmanage.aspx?sortid=" + sortid.ToString()));
                         break;
                     case 5:
                         break;

@@ -402,6 +402,17 @@ namespace Focus.Data.SqlServer
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
         }
         /// <summary>
+        /// 批量设置产品状态
+        /// </summary>
+        /// <param name="idlist">产品编号</param>
+        /// <param name="state">状态码</param>
+        public int UpdateProductStatus(string idlist, int state)
+        {
+            DbParameter parms = DbHelper.MakeInParam("@state", DbType.Double, 4, state);
+            string sql = string.Format("UPDATE [{0}products] SET [state]=@state WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
+            return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
+        }
+        /// <summary>
         /// 删除产品信息
         /// </summary>
         /// <param name="idlist">产品编号</param>

@@ -19,6 +19,8 @@ namespace Focus.Data
         void UpdateDownLoad(DownLoadInfo _downloadinfo);
         /// <summary>更新指定字符串编号的下载类别</summary>
         int UpdateDownLoadSort(string idlist, int sortid);
+        /// <summary>更新指定字符串编号的下载状态</summary>
+        int UpdateDownLoadStatus(string idlist, int state);
         /// <summary>更新指定编号的下载统计数</summary>
         int UpdateDownLoadCount(int id, int scount);
         /// <summary>更新内容图片（自动截图）</summary>
@@ -289,6 +291,8 @@ namespace Focus.Data
         void UpdateProduct(ProductInfo _productinfo);
         /// <summary>转移批量产品至某分类</summary>
         int UpdateProduct(string idlist, int sortid);
+        /// <summary>批量设置产品状态</summary>
+        int UpdateProductStatus(string idlist, int state);
         /// <summary>获得产品名称</summary>
         string GetProductName(int pid);
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 using static Focus.Tests.Forms;
 
@@ -118,7 +119,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A28_ProductsAddEditCopyMoveDelete()
+        public void A28_ProductsAddEditStatusCopyMoveDelete()
         {
             var c = site.AdminClient();
             int s1 = site.Prod1, s2 = site.Prod2, aid = site.AddAttachment("product.txt");
@@ -134,10 +135,19 @@ namespace Focus.Tests
             Assert.Equal(1, site.Int("SELECT COUNT(*) FROM fnt_products WHERE [id]=" + b + " AND [productname]=N'产品二改' AND [prouctno]='P-2' AND [nowprice]=5"));
 
             string ids = a + "," + b;
+            Assert.Contains("productmanage.aspx?sortid=" + s1, c.PostBack("admin/infostatus.aspx?sorttype=2&sortid=" + s1 + "&id=" + ids, F("status", "2"), "Button1"));
+            Assert.Equal(2, site.Int("SELECT COUNT(*) FROM fnt_products WHERE [id] IN (" + ids + ") AND [state]=2"));
+
             Assert.Contains(NoneSelected, c.PostBack("admin/productmanage.aspx?sortid=" + s1, F(), "Copy"));
             c.PostBack("admin/infocopy.aspx?sorttype=2&sortid=" + s1 + "&id=" + ids, F("moveto", s2.ToString()), "Button1");
             Assert.Equal(2, site.Int("SELECT COUNT(*) FROM fnt_products WHERE [sortid]=" + s2));
-            Assert.Contains("类型不相同", c.PostBack("admin/infocopy.aspx?sorttype=2&sortid=" + s1 + "&id=" + ids, F("moveto", site.News1.ToString()), "Button1"));
+            // 回发后目标栏目列表里每个栏目只出现一次
+            string refused = c.PostBack("admin/infocopy.aspx?sorttype=2&sortid=" + s1 + "&id=" + ids, F("moveto", site.News1.ToString()), "Button1");
+            Assert.Contains("类型不相同", refused);
+            Assert.Single(Regex.Matches(refused, "<option[^>]*value=\"" + s2 + "\""));
+            refused = c.PostBack("admin/infomove.aspx?sorttype=2&sortid=" + s1 + "&id=" + ids, F("moveto", s1.ToString()), "Button1");
+            Assert.Contains("信息不能在相同栏目内移动", refused);
+            Assert.Single(Regex.Matches(refused, "<option[^>]*value=\"" + s2 + "\""));
             c.PostBack("admin/infomove.aspx?sorttype=2&sortid=" + s1 + "&id=" + ids, F("moveto", s2.ToString()), "Button1");
             Assert.Equal(4, site.Int("SELECT COUNT(*) FROM fnt_products WHERE [sortid]=" + s2));
 
