@@ -212,17 +212,6 @@ namespace Focus.Data.SqlServer
 
         #region 会员
         /// <summary>
-        /// 根据用户唯一编号检测用户是否存在
-        /// </summary>
-        /// <param name="uid">用户唯一编号</param>
-        public bool Exists(int uid)
-        {
-            DbParameter parm = DbHelper.MakeInParam("@uid", (DbType)SqlDbType.Int, 4, uid);
-            string strSql = string.Format("SELECT COUNT(1) FROM [{0}users] WHERE [uid]=@uid", BaseConfigs.GetTablePrefix);
-            return Convert.ToInt32(DbHelper.ExecuteScalar(CommandType.Text, strSql, parm)) >= 1;
-        }
-
-        /// <summary>
         /// 根据用户名检测用户是否存在
         /// </summary>
         /// <param name="username">用户名</param>
@@ -242,23 +231,6 @@ namespace Focus.Data.SqlServer
             DbParameter parm = DbHelper.MakeInParam("@email", (DbType)SqlDbType.NVarChar, 50, email);
             string strSql = string.Format("SELECT TOP 1 [uid] FROM [{0}users] WHERE [email]=@email", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteReader(CommandType.Text, strSql, parm);
-        }
-
-        /// <summary>
-        /// 验证用户身份信息
-        /// </summary>
-        /// <param name="username">用户名</param>
-        /// <param name="email">邮箱</param>
-        /// <param name="secques">安全提问</param>
-        public IDataReader CheckEmailAndSecques(string username, string email, string secques)
-        {
-            DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@username", (DbType)SqlDbType.NVarChar, 20, username),
-                                      DbHelper.MakeInParam("@email", (DbType)SqlDbType.NVarChar, 50, email),
-                                      DbHelper.MakeInParam("@secques", (DbType)SqlDbType.VarChar, 8, secques)
-                                  };
-            string strSql = string.Format("SELECT TOP 1 [uid] FROM [{0}users] WHERE [username]=@username AND [email]=@email AND [secques]=@secques", BaseConfigs.GetTablePrefix);
-            return DbHelper.ExecuteReader(CommandType.Text, strSql, parms);
         }
 
         /// <summary>

@@ -508,14 +508,10 @@ namespace Focus.Data
         DataTable GetUserGroups();
         /// <summary>获得所有用户组信息（列名带表名）</summary>
         DataTable GetUserGroupTable();
-        /// <summary>根据用户唯一编号检测用户是否存在</summary>
-        bool Exists(int uid);
         /// <summary>根据用户名检测用户是否存在</summary>
         bool Exists(string username);
         /// <summary>查找用户邮箱</summary>
         IDataReader FindUserEmail(string email);
-        /// <summary>验证用户身份信息</summary>
-        IDataReader CheckEmailAndSecques(string username, string email, string secques);
         /// <summary>创建用户，用户名已存在时返回-1</summary>
         int CreateUser(UserInfo _userinfo);
         /// <summary>修改用户资料</summary>

@@ -59,15 +59,9 @@ namespace Focus.Tests.Data
             int uid = db.CreateUser(user);
 
             Assert.True(uid > 1);
-            Assert.True(db.Exists(uid));
             Assert.True(db.Exists("tester"));
             Assert.Equal(-1, db.CreateUser(user));
             Assert.Equal(before + 1, Scalar("SELECT [totalusers] FROM [fnt_statistics]"));
-            using (IDataReader reader = db.CheckEmailAndSecques("tester", "tester@127.0.0.1", "abc"))
-            {
-                Assert.True(reader.Read());
-                Assert.Equal(uid, Convert.ToInt32(reader["uid"]));
-            }
             // 每个页面按显示顺序取用户组，游客组（4）须在第4位
             Assert.Equal(4, Convert.ToInt32(db.GetUserGroups().Rows[3]["groupid"]));
         }
