@@ -99,6 +99,7 @@ namespace Focus.Tests
             var c = site.NewClient();
             string page = c.Get("productlist-2.aspx");
             Assert.Contains("产品甲", page);
+            Assert.Contains("<img src=\"upload/p/a.jpg\"", page);
             Assert.Contains("P-002", page);
             Assert.Contains("该栏目不存在。", c.Get("productlist.aspx?sortid=999"));
         }
