@@ -3,16 +3,17 @@
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server"><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>修改产品</title>
+<script type="text/javascript" src="js/showdialog.js"></script>
 <script type="text/javascript">
 function WdatePicker(o) { }
 function selectpic(sortid) {
-  if (!window.showModalDialog) { alert('当前浏览器不支持图片选择窗口'); return; }
-  var r = window.showModalDialog('uploadimg.aspx?type=image&sortid=' + sortid, '', 'dialogWidth:420px;dialogHeight:220px');
+  ShowDialog('uploadimg.aspx?type=image&sortid=' + sortid, 'dialogWidth:420px;dialogHeight:220px', function (r) {
   if (!r) return;
   var a = document.getElementById('attachments');
   document.getElementById('DefaultPic').value = r.filename;
   a.value = a.value == '' ? r.aid : a.value + ',' + r.aid;
   document.getElementById('picname').innerHTML = r.filename;
+  });
 }
 </script>
 </head>

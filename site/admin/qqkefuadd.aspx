@@ -3,8 +3,9 @@
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server"><meta http-equiv="Content-Type" content="text/html; charset=utf-8" /><title>添加客服QQ</title>
+<script type="text/javascript" src="js/showdialog.js"></script>
 <script type="text/javascript">
-function SelectFace() { var v = window.showModalDialog ? window.showModalDialog('qqface.aspx', '', 'dialogWidth:420px;dialogHeight:420px') : null; if (v) document.getElementById('face').value = v; }
+function SelectFace() { ShowDialog('qqface.aspx', 'dialogWidth:420px;dialogHeight:420px', function (v) { if (v) document.getElementById('face').value = v; }); }
 </script>
 </head>
 <body>
