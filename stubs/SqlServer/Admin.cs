@@ -16,7 +16,7 @@ namespace SqlServerStandIn
         bool Exists(string type, string name)
         {
             bool r = false;
-            Db.Each(Conn.Handle, "SELECT 1 FROM sqlite_master WHERE type=?1 AND lower(name)=lower(?2) UNION ALL SELECT 1 FROM sqlite_temp_master WHERE type=?1 AND lower(name)=lower(?2)", x => r = true, type, name);
+            Db.Each(Conn.Handle, "SELECT 1 FROM sqlite_master WHERE type=?1 AND lower(name)=lower(?2)", x => r = true, type, name);
             return r;
         }
 
@@ -28,68 +28,24 @@ namespace SqlServerStandIn
             tr.Load(src);
             var x = tr.Tokens;
             string k = x[0].Up, what = x.Count > 1 ? x[1].Up : "";
-            if (k == "TRUNCATE")
-            {
-                string tb = x[2].T;
-                Db.Run(this, "DELETE FROM " + Q(tb), out _, false);
-                if (Exists("table", "sqlite_sequence")) Db.Each(Conn.Handle, "DELETE FROM sqlite_sequence WHERE lower(name)=lower(?1)", r => { }, tb);
-                return;
-            }
             if (k == "CREATE" && what == "TABLE")
             {
-                string sql = tr.CreateTable(src, out string table, out long seed);
-                Db.Run(this, sql, out _, false);
-                if (seed != 1) Db.Run(this, "INSERT INTO sqlite_sequence(name, seq) VALUES ('" + table.Replace("'", "''") + "', " + (seed - 1) + ")", out _, false);
+                Db.Run(this, tr.CreateTable(src), out _, false);
                 return;
             }
-            if (k == "CREATE" && (what == "INDEX" || what == "UNIQUE" || what == "CLUSTERED" || what == "NONCLUSTERED"))
+            if (k == "CREATE" && what == "INDEX")
             {
-                int i = 1; bool unique = false;
-                while (!x[i].Is("INDEX")) { if (x[i].Is("UNIQUE")) unique = true; i++; }
-                string name = x[i + 1].T, table = x[i + 3].T;
-                int o = i + 4, c = Lexer.Close(x, o);
-                Db.Run(this, "CREATE " + (unique ? "UNIQUE " : "") + "INDEX " + Q(table + "_" + name) + " ON " + Q(table) + " (" + Lexer.Emit(x, o + 1, c) + ")", out _, false);
-                return;
-            }
-            if ((k == "CREATE" || k == "ALTER") && what == "VIEW")
-            {
-                string name = x[2].T;
-                int a = x.FindIndex(3, y => y.Is("AS"));
-                if (k == "ALTER") Db.Run(this, "DROP VIEW IF EXISTS " + Q(name), out _, false);
-                Db.Run(this, "CREATE VIEW " + Q(name) + " AS " + tr.Statement(src.GetRange(src.FindIndex(3, y => y.Is("AS")) + 1, src.Count - src.FindIndex(3, y => y.Is("AS")) - 1)), out _, false);
+                string name = x[2].T, table = x[4].T;
+                int o = 5, c = Lexer.Close(x, o);
+                Db.Run(this, "CREATE INDEX " + Q(table + "_" + name) + " ON " + Q(table) + " (" + Lexer.Emit(x, o + 1, c) + ")", out _, false);
                 return;
             }
             if (k == "ALTER" && what == "TABLE") { AlterTable(tr, x); return; }
-            if (k == "DROP")
+            if (k == "DROP" && what == "TABLE")
             {
-                int i = 2;
-                bool ifExists = x.Count > 3 && x[2].Is("IF") && x[3].Is("EXISTS");
-                if (ifExists) i = 4;
-                foreach (var (a, b) in Lexer.SplitCommas(x, i, x.Count))
-                {
-                    string name = x[a].T;
-                    switch (what)
-                    {
-                        case "TABLE": case "VIEW":
-                            string type = what.ToLowerInvariant();
-                            if (!Exists(type, name))
-                            {
-                                if (ifExists) continue;
-                                throw new TsqlError(3701, "Cannot drop the " + type + " '" + name + "', because it does not exist or you do not have permission.");
-                            }
-                            Db.Run(this, "DROP " + what + " " + Q(name), out _, false);
-                            break;
-                        case "PROC": case "PROCEDURE":
-                            Db.Run(this, "DELETE FROM __procs WHERE name='" + Db.BareName(name).Replace("'", "''") + "'", out long ch, false);
-                            if (ch == 0 && !ifExists) throw new TsqlError(3701, "Cannot drop the procedure '" + name + "', because it does not exist or you do not have permission.");
-                            break;
-                        case "INDEX":
-                            string idx = b - a >= 3 && x[a + 1].IsOp(".") ? x[a].T + "_" + x[a + 2].T : b - a >= 3 && x[a + 1].Is("ON") ? x[a + 2].T + "_" + x[a].T : name;
-                            Db.Run(this, "DROP INDEX IF EXISTS " + Q(idx), out _, false);
-                            break;
-                        default: throw new TsqlError(50000, "DROP " + what + " is not supported by the stand-in.");
-                    }
-                }
+                string name = x[2].T;
+                if (!Exists("table", name)) throw new TsqlError(3701, "Cannot drop the table '" + name + "', because it does not exist or you do not have permission.");
+                Db.Run(this, "DROP TABLE " + Q(name), out _, false);
                 return;
             }
             throw new TsqlError(50000, k + " " + what + " is not supported by the stand-in.");
@@ -100,7 +56,6 @@ namespace SqlServerStandIn
             string table = x[2].T;
             int i = 3;
             if (x[i].Is("WITH")) i += 2;
-            if (x[i].Is("NOCHECK") || x[i].Is("CHECK")) return;
             if (x[i].Is("ADD"))
             {
                 var defaults = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -109,12 +64,12 @@ namespace SqlServerStandIn
                     int a = a0;
                     string cname = null;
                     if (x[a].Is("CONSTRAINT")) { cname = x[a + 1].T; a += 2; }
-                    if (x[a].Is("PRIMARY") || x[a].Is("UNIQUE"))
+                    if (x[a].Is("PRIMARY"))
                     {
                         int o = a; while (!x[o].IsOp("(")) o++;
                         int c = Lexer.Close(x, o);
                         var cols = Lexer.SplitCommas(x, o + 1, c).Select(r => x[r.Item1].T).ToList();
-                        if (x[a].Is("PRIMARY") && cols.Count == 1 && IsRowid(table, cols[0])) continue;
+                        if (cols.Count == 1 && IsRowid(table, cols[0])) continue;
                         Db.Run(this, "CREATE UNIQUE INDEX IF NOT EXISTS " + Q(table + "_" + (cname ?? string.Join("_", cols))) + " ON " + Q(table) + " (" + string.Join(", ", cols.Select(Q)) + ")", out _, false);
                     }
                     else if (x[a].Is("DEFAULT"))
@@ -123,12 +78,7 @@ namespace SqlServerStandIn
                         for (; fr < b; fr++) { if (x[fr].IsOp("(")) d++; else if (x[fr].IsOp(")")) d--; else if (d == 0 && x[fr].Is("FOR")) break; }
                         defaults[x[fr + 1].T] = tr.DefaultExpr(a + 1, fr);
                     }
-                    else if (x[a].Is("FOREIGN") || x[a].Is("CHECK")) { }
-                    else
-                    {
-                        var (def, _, _, _) = tr.ColumnDef(a, b);
-                        Db.Run(this, "ALTER TABLE " + Q(table) + " ADD COLUMN " + def, out _, false);
-                    }
+                    else throw new TsqlError(50000, "This ALTER TABLE form is not supported by the stand-in.");
                 }
                 if (defaults.Count > 0)
                     Rebuild(table, (col, item) =>
@@ -138,27 +88,6 @@ namespace SqlServerStandIn
                         if (d >= 0) item.RemoveRange(d, item[d + 1].IsOp("(") ? Lexer.Close(item, d + 1) - d + 1 : 2);
                         return Lexer.Emit(item) + " DEFAULT (" + dv + ")";
                     });
-                return;
-            }
-            if (x[i].Is("DROP"))
-            {
-                if (x[i + 1].Is("CONSTRAINT")) return;
-                int a = x[i + 1].Is("COLUMN") ? i + 2 : i + 1;
-                foreach (var (p, _) in Lexer.SplitCommas(x, a, x.Count))
-                    Db.Run(this, "ALTER TABLE " + Q(table) + " DROP COLUMN " + Q(x[p].T), out _, false);
-                return;
-            }
-            if (x[i].Is("ALTER") && x[i + 1].Is("COLUMN"))
-            {
-                var (def, _, _, _) = tr.ColumnDef(i + 2, x.Count);
-                string col = x[i + 2].T;
-                Rebuild(table, (c, item) =>
-                {
-                    if (!c.Equals(col, StringComparison.OrdinalIgnoreCase)) return null;
-                    int d = item.FindIndex(y => y.Is("DEFAULT"));
-                    string keep = d >= 0 ? " " + Lexer.Emit(item, d, item[d + 1].IsOp("(") ? Lexer.Close(item, d + 1) + 1 : d + 2) : "";
-                    return def + (def.Contains(" DEFAULT ") ? "" : keep);
-                });
                 return;
             }
             throw new TsqlError(50000, "This ALTER TABLE form is not supported by the stand-in.");
@@ -229,31 +158,11 @@ namespace SqlServerStandIn
             }
         }
 
-        public void EnsureSysView(string v)
-        {
-            string body = null;
-            const string user = "type IN ('table','view') AND name NOT LIKE 'sqlite%' AND substr(name,1,2)<>'__'";
-            switch (v)
-            {
-                case "information_schema_tables":
-                    body = "SELECT '" + Database + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, CASE type WHEN 'table' THEN 'BASE TABLE' ELSE 'VIEW' END AS TABLE_TYPE FROM main.sqlite_master WHERE " + user; break;
-                case "information_schema_columns":
-                    body = "SELECT '" + Database + "' AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name AS TABLE_NAME, p.name AS COLUMN_NAME, p.cid+1 AS ORDINAL_POSITION, p.dflt_value AS COLUMN_DEFAULT, " +
-                           "CASE p.\"notnull\" WHEN 1 THEN 'NO' ELSE 'YES' END AS IS_NULLABLE, lower(CASE WHEN instr(p.type,'(')>0 THEN substr(p.type,1,instr(p.type,'(')-1) ELSE p.type END) AS DATA_TYPE " +
-                           "FROM main.sqlite_master m, pragma_table_info(m.name) p WHERE m.type='table' AND m.name NOT LIKE 'sqlite%' AND substr(m.name,1,2)<>'__'"; break;
-                case "sys_objects": body = "SELECT name, id AS object_id, xtype AS type FROM sysobjects"; break;
-                case "sys_tables": body = "SELECT name, id AS object_id, xtype AS type FROM sysobjects WHERE xtype='U'"; break;
-                case "sys_procedures": body = "SELECT name, id AS object_id, xtype AS type FROM sysobjects WHERE xtype='P'"; break;
-                case "sys_views": body = "SELECT name, id AS object_id, xtype AS type FROM sysobjects WHERE xtype='V'"; break;
-            }
-            if (body != null) Db.Exec(Conn.Handle, "CREATE TEMP VIEW IF NOT EXISTS " + v + " AS " + body);
-        }
-
         #endregion
 
         #region 系统过程
 
-        /// <summary>sp_helpdb、sp_who 等；不是系统过程时返回 false</summary>
+        /// <summary>sp_helpdb、sp_who；不是系统过程时返回 false</summary>
         bool SystemProc(string name, List<object> args, bool inProc)
         {
             switch (name.ToLowerInvariant())
@@ -269,7 +178,7 @@ namespace SqlServerStandIn
                             "FROM pragma_page_count(), pragma_page_size(), pragma_max_page_count()", out _, true), inProc);
                         return true;
                     }
-                case "sp_who": case "sp_who2":
+                case "sp_who":
                     {
                         var rs = new ResultSet();
                         foreach (var (n, tp) in new[] { ("spid", ST.SmallInt), ("ecid", ST.SmallInt), ("status", ST.NVarChar), ("loginame", ST.NVarChar), ("hostname", ST.NVarChar),
@@ -302,7 +211,7 @@ namespace SqlServerStandIn
             if (k == "DBCC")
             {
                 string cmd = t[1].Up;
-                if (cmd == "SHRINKDATABASE" || cmd == "SHRINKFILE")
+                if (cmd == "SHRINKDATABASE")
                 {
                     if (TranCount > 0) throw new TsqlError(50000, "DBCC " + cmd + " cannot run inside a user transaction.");
                     Db.Exec(Conn.Handle, "PRAGMA wal_checkpoint(TRUNCATE)");
@@ -310,14 +219,9 @@ namespace SqlServerStandIn
                 }
                 return;
             }
-            bool log = t[1].Is("LOG");
-            if (!t[1].Is("DATABASE") && !log) throw new TsqlError(50000, k + " " + t[1].T + " is not supported by the stand-in.");
+            if (!t[1].Is("DATABASE")) throw new TsqlError(50000, k + " " + t[1].T + " is not supported by the stand-in.");
             int di = t.FindIndex(y => y.Is("DISK"));
-            if (di < 0)
-            {
-                if (k == "BACKUP" && log) { Db.Exec(Conn.Handle, "PRAGMA wal_checkpoint(TRUNCATE)"); return; } // WITH TRUNCATE_ONLY / NO_LOG
-                throw new TsqlError(50000, k + " needs TO/FROM DISK = 'file'.");
-            }
+            if (di < 0) throw new TsqlError(50000, k + " needs TO/FROM DISK = 'file'.");
             int e = di + 2;
             while (e < t.Count && !t[e].IsOp(",") && !t[e].Is("WITH")) e++;
             string file = Convert.ToString(Eval(t.GetRange(di + 2, e - di - 2), f));

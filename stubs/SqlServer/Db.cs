@@ -47,30 +47,16 @@ namespace SqlServerStandIn
                 Exec(c.Handle, "CREATE TABLE IF NOT EXISTS __procs(name TEXT PRIMARY KEY COLLATE NOCASE, text TEXT)");
             }
             c.CreateCollation("TSQL", (a, b) => string.Compare(a.TrimEnd(' '), b.TrimEnd(' '), StringComparison.OrdinalIgnoreCase));
-            c.CreateFunction("like", (string p, string v) => p == null || v == null ? (bool?)null : Like(p, v, null));
-            c.CreateFunction("like", (string p, string v, string e) => p == null || v == null ? (bool?)null : Like(p, v, e));
-            c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
-            c.CreateFunction("tsql_len", (string v) => v == null ? (long?)null : v.TrimEnd(' ').Length);
-            c.CreateFunction("tsql_right", (string v, long n) => v == null ? null : n >= v.Length ? v : v.Substring(v.Length - (int)Math.Max(0, n)));
-            c.CreateFunction("tsql_charindex", (object[] a) => a[0] is DBNull || a[1] is DBNull ? (long?)null :
-                (long)(a[1].ToString().IndexOf(a[0].ToString(), Math.Max(0, Math.Min(a[1].ToString().Length, (a.Length > 2 && !(a[2] is DBNull) ? System.Convert.ToInt32(a[2]) : 1) - 1)), StringComparison.OrdinalIgnoreCase) + 1));
-            c.CreateFunction("tsql_space", (long n) => new string(' ', (int)Math.Max(0, n)));
-            c.CreateFunction("tsql_replicate", (string v, long n) => v == null ? null : string.Concat(Enumerable.Repeat(v, (int)Math.Max(0, n))));
-            c.CreateFunction("tsql_ceiling", (double v) => Math.Ceiling(v));
-            c.CreateFunction("tsql_isnumeric", (object v) => v is long || v is double || (v is string sv && double.TryParse(sv, NumberStyles.Any, CultureInfo.InvariantCulture, out _)) ? 1L : 0L);
-            c.CreateFunction("tsql_str", (object[] a) => Str(a));
-            c.CreateFunction("tsql_convert", (object[] a) => Convert(a[0].ToString(), a[1], a.Length > 2 && !(a[2] is DBNull) ? System.Convert.ToInt32(a[2]) : 0));
+            c.CreateFunction("like", (string p, string v) => p == null || v == null ? (bool?)null : Like(p, v));
+            c.CreateFunction("tsql_convert", (string type, object v) => Convert(type, v));
             c.CreateFunction("tsql_datediff", (string u, object a, object b) => DateDiff(u, a, b));
-            c.CreateFunction("tsql_dateadd", (string u, object n, object d) => DateAdd(u, n, d));
-            c.CreateFunction("tsql_datepart", (string u, object d) => DatePart(u, d));
-            c.CreateFunction("tsql_object_id", (object[] a) => ObjectId(s, a[0] is DBNull ? null : a[0].ToString(), a.Length > 1 && !(a[1] is DBNull) ? a[1].ToString() : null));
+            c.CreateFunction("tsql_object_id", (string n) => ObjectId(s, n));
             c.CreateFunction("tsql_objectproperty", (string id, string p) => ObjectProperty(s, id, p));
             Exec(c.Handle, @"CREATE TEMP VIEW sysobjects AS
                 SELECT name, name AS id, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS xtype, CASE type WHEN 'table' THEN 'U' ELSE 'V' END AS type, 0 AS uid, 0 AS parent_obj
                 FROM main.sqlite_master WHERE type IN ('table','view') AND name NOT LIKE 'sqlite%' AND substr(name,1,2)<>'__'
                 UNION ALL SELECT name, name, 'P', 'P', 0, 0 FROM main.__procs");
             Exec(c.Handle, "CREATE TEMP VIEW spt_values AS SELECT 1 AS number, 'E' AS type, page_size AS low, page_size AS high, 'PAGE' AS name FROM pragma_page_size()");
-            Exec(c.Handle, "CREATE TEMP VIEW sysfiles AS SELECT 1 AS fileid, 1 AS groupid, page_count AS size, -1 AS maxsize, 10 AS growth, 0 AS status, 0 AS perf, 'focus' AS name, '" + File.Replace("'", "''") + "' AS filename FROM pragma_page_count()");
             return c;
         }
 
@@ -372,19 +358,17 @@ namespace SqlServerStandIn
         static readonly Dictionary<string, Regex> likeCache = new Dictionary<string, Regex>();
 
         /// <summary>T-SQL LIKE：不区分大小写，支持 % _ [..] [^..]</summary>
-        static bool Like(string p, string v, string esc)
+        static bool Like(string p, string v)
         {
-            string key = p + "\u0001" + esc;
             Regex re;
             lock (likeCache)
             {
-                if (!likeCache.TryGetValue(key, out re))
+                if (!likeCache.TryGetValue(p, out re))
                 {
                     var sb = new StringBuilder("^");
                     for (int i = 0; i < p.Length; i++)
                     {
                         char c = p[i];
-                        if (esc != null && esc.Length == 1 && c == esc[0] && i + 1 < p.Length) { sb.Append(Regex.Escape(p[++i].ToString())); continue; }
                         if (c == '%') sb.Append(".*");
                         else if (c == '_') sb.Append('.');
                         else if (c == '[')
@@ -403,23 +387,14 @@ namespace SqlServerStandIn
                     try { re = new Regex(sb.ToString(), RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant); }
                     catch (ArgumentException) { re = new Regex("^" + Regex.Escape(p) + "$", RegexOptions.IgnoreCase); }
                     if (likeCache.Count > 2000) likeCache.Clear();
-                    likeCache[key] = re;
+                    likeCache[p] = re;
                 }
             }
             return re.IsMatch(v);
         }
 
-        static string Str(object[] a)
-        {
-            if (a[0] is DBNull) return null;
-            double v = System.Convert.ToDouble(a[0], CultureInfo.InvariantCulture);
-            int len = a.Length > 1 ? System.Convert.ToInt32(a[1]) : 10, dec = a.Length > 2 ? System.Convert.ToInt32(a[2]) : 0;
-            string s = Math.Round(v, dec, MidpointRounding.AwayFromZero).ToString("F" + dec, CultureInfo.InvariantCulture);
-            return s.Length > len ? new string('*', len) : s.PadLeft(len);
-        }
-
-        /// <summary>CONVERT/CAST</summary>
-        static object Convert(string type, object v, int style)
+        /// <summary>CONVERT</summary>
+        static object Convert(string type, object v)
         {
             if (v is DBNull) return null;
             string t = type.ToLowerInvariant();
@@ -430,8 +405,7 @@ namespace SqlServerStandIn
             {
                 case ST.NVarChar:
                     string s;
-                    if (v is string sv && style > 0 && ParseDate(sv) is DateTime dt) s = FormatDate(dt, style);
-                    else if (v is double d) s = d.ToString(CultureInfo.InvariantCulture);
+                    if (v is double d) s = d.ToString(CultureInfo.InvariantCulture);
                     else if (v is byte[] b) s = Encoding.UTF8.GetString(b);
                     else s = System.Convert.ToString(v, CultureInfo.InvariantCulture);
                     return s.Length > len ? s.Substring(0, len) : s;
@@ -452,24 +426,6 @@ namespace SqlServerStandIn
                     throw new TsqlError(241, "Conversion failed when converting date and/or time from character string.");
             }
             return v;
-        }
-
-        static string FormatDate(DateTime d, int style)
-        {
-            switch (style)
-            {
-                case 1: return d.ToString("MM/dd/yy", CultureInfo.InvariantCulture);
-                case 101: return d.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
-                case 102: return d.ToString("yyyy.MM.dd", CultureInfo.InvariantCulture);
-                case 108: case 8: return d.ToString("HH:mm:ss", CultureInfo.InvariantCulture);
-                case 111: return d.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
-                case 112: return d.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
-                case 23: return d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                case 20: case 120: return d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-                case 21: case 121: return d.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
-                case 126: return d.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture);
-                default: return d.ToString(DateFmt, CultureInfo.InvariantCulture);
-            }
         }
 
         static DateTime? AsDate(object v)
@@ -519,49 +475,6 @@ namespace SqlServerStandIn
 
         static long Trunc(DateTime d, long unit) => d.Ticks / unit * unit;
 
-        static string DateAdd(string u, object n, object d)
-        {
-            var x = AsDate(d);
-            if (x == null || n is DBNull) return null;
-            double k = System.Convert.ToDouble(n, CultureInfo.InvariantCulture);
-            int ki = (int)Math.Truncate(k);
-            DateTime r;
-            switch (Unit(u))
-            {
-                case "year": r = x.Value.AddYears(ki); break;
-                case "quarter": r = x.Value.AddMonths(3 * ki); break;
-                case "month": r = x.Value.AddMonths(ki); break;
-                case "week": r = x.Value.AddDays(7 * ki); break;
-                case "hour": r = x.Value.AddHours(ki); break;
-                case "minute": r = x.Value.AddMinutes(ki); break;
-                case "second": r = x.Value.AddSeconds(ki); break;
-                case "millisecond": r = x.Value.AddMilliseconds(ki); break;
-                default: r = x.Value.AddDays(ki); break;
-            }
-            return r.ToString(DateFmt, CultureInfo.InvariantCulture);
-        }
-
-        static long? DatePart(string u, object d)
-        {
-            var x = AsDate(d);
-            if (x == null) return null;
-            var v = x.Value;
-            switch (Unit(u))
-            {
-                case "year": return v.Year;
-                case "quarter": return (v.Month - 1) / 3 + 1;
-                case "month": return v.Month;
-                case "dayofyear": return v.DayOfYear;
-                case "day": return v.Day;
-                case "week": return CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(v, CalendarWeekRule.FirstDay, DayOfWeek.Sunday);
-                case "weekday": return (int)v.DayOfWeek + 1;
-                case "hour": return v.Hour;
-                case "minute": return v.Minute;
-                case "second": return v.Second;
-                default: return v.Millisecond;
-            }
-        }
-
         /// <summary>对象名去掉方括号与架构前缀</summary>
         public static string BareName(string n)
         {
@@ -578,24 +491,13 @@ namespace SqlServerStandIn
             return r;
         }
 
-        static string ObjectId(Session s, string name, string type)
-        {
-            string t = ObjectType(s, name);
-            if (t == null || (type != null && !string.Equals(type.Trim(), t, StringComparison.OrdinalIgnoreCase))) return null;
-            return BareName(name);
-        }
+        static string ObjectId(Session s, string name) => ObjectType(s, name) == null ? null : BareName(name);
 
         static long? ObjectProperty(Session s, string id, string prop)
         {
             string t = ObjectType(s, id);
             if (t == null || prop == null) return null;
-            switch (prop.ToLowerInvariant())
-            {
-                case "isusertable": case "istable": return t == "U" ? 1 : 0;
-                case "isprocedure": return t == "P" ? 1 : 0;
-                case "isview": return t == "V" ? 1 : 0;
-            }
-            return 0;
+            return prop.Equals("isusertable", StringComparison.OrdinalIgnoreCase) && t == "U" ? 1 : 0;
         }
 
         #endregion

@@ -62,17 +62,10 @@ namespace SqlServerStandIn
                 }
                 if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
                 {
-                    if (c == '0' && i + 1 < n && (s[i + 1] == 'x' || s[i + 1] == 'X'))
-                    {
-                        i += 2; while (i < n && Uri.IsHexDigit(s[i])) i++;
-                    }
-                    else
-                    {
-                        while (i < n && char.IsDigit(s[i])) i++;
-                        if (i < n && s[i] == '.') { i++; while (i < n && char.IsDigit(s[i])) i++; }
-                        if (i + 1 < n && (s[i] == 'e' || s[i] == 'E') && (char.IsDigit(s[i + 1]) || ((s[i + 1] == '+' || s[i + 1] == '-') && i + 2 < n && char.IsDigit(s[i + 2]))))
-                        { i += 2; while (i < n && char.IsDigit(s[i])) i++; }
-                    }
+                    while (i < n && char.IsDigit(s[i])) i++;
+                    if (i < n && s[i] == '.') { i++; while (i < n && char.IsDigit(s[i])) i++; }
+                    if (i + 1 < n && (s[i] == 'e' || s[i] == 'E') && (char.IsDigit(s[i + 1]) || ((s[i + 1] == '+' || s[i + 1] == '-') && i + 2 < n && char.IsDigit(s[i + 2]))))
+                    { i += 2; while (i < n && char.IsDigit(s[i])) i++; }
                     list.Add(new Tok(TK.Num, s.Substring(st, i - st), st, i)); continue;
                 }
                 if (IsIdStart(c))
@@ -81,8 +74,7 @@ namespace SqlServerStandIn
                     list.Add(new Tok(TK.Word, s.Substring(st, i - st), st, i)); continue;
                 }
                 string two = i + 1 < n ? s.Substring(i, 2) : "";
-                if (two == "<=" || two == ">=" || two == "<>" || two == "!=" || two == "!<" || two == "!>" || two == "||" ||
-                    two == "+=" || two == "-=" || two == "*=" || two == "/=" || two == "::")
+                if (two == "<=" || two == ">=" || two == "<>" || two == "!=" || two == "||")
                 { i += 2; list.Add(new Tok(TK.Op, two, st, i)); continue; }
                 i++;
                 list.Add(new Tok(TK.Op, c.ToString(), st, i));
@@ -106,8 +98,8 @@ namespace SqlServerStandIn
             throw new TsqlError(105, "Unclosed quotation mark after the character string '" + sb + "'.");
         }
 
-        static bool IsIdStart(char c) => char.IsLetter(c) || c == '_' || c == '#' || c > 127;
-        static bool IsIdChar(char c) => char.IsLetterOrDigit(c) || c == '_' || c == '#' || c == '$' || c > 127;
+        static bool IsIdStart(char c) => char.IsLetter(c) || c == '_' || c > 127;
+        static bool IsIdChar(char c) => char.IsLetterOrDigit(c) || c == '_' || c == '$' || c > 127;
 
         /// <summary>单个记号的 SQLite 写法</summary>
         public static string Emit(Tok t)
@@ -118,10 +110,7 @@ namespace SqlServerStandIn
                 case TK.Str:
                 case TK.NStr: return "'" + t.T.Replace("'", "''") + "'";
                 case TK.Var: return t.T.ToLowerInvariant();
-                case TK.Num: return t.T.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? "X'" + (t.T.Length % 2 == 1 ? "0" : "") + t.T.Substring(2) + "'" : t.T;
-                default:
-                    if (t.K == TK.Word && t.T.StartsWith("#")) return "\"" + t.T + "\"";
-                    return t.T;
+                default: return t.T;
             }
         }
 

@@ -4,7 +4,7 @@
 // 本程序在 127.0.0.1 上讲 TDS（按 Mono 6.8 的 CoreFX SqlClient 所发：PRELOGIN 不加密、LOGIN7、SQL 批、RPC
 // ——sp_executesql 与存储过程——、事务管理请求、ATTENTION），把 T-SQL 改写后交给 SQLite 文件执行，
 // 结果按 SQL Server 的类型（按列声明类型）回给客户端；存储过程文本存在库内 __procs 表中并由本程序解释执行；
-// BACKUP/RESTORE DATABASE … DISK、DBCC SHRINK*、sp_helpdb、sp_who、KILL 作用于该 SQLite 文件与现有连接。
+// BACKUP/RESTORE DATABASE … DISK、DBCC SHRINKDATABASE、sp_helpdb、sp_who、KILL 作用于该 SQLite 文件与现有连接。
 // 用法：
 //   服务：  dotnet SqlServerStandIn.dll --port 14330 --db focus.db
 //   脚本：  dotnet SqlServerStandIn.dll --db focus.db --script a.sql [--script b.sql …]   （同 sqlcmd -i：按单独一行的 GO 分批，出错时退出码 1）

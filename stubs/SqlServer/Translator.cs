@@ -14,23 +14,15 @@ namespace SqlServerStandIn
 
         public Translator(Session session, Frame frame) { s = session; f = frame; }
 
-        static readonly HashSet<string> TextFuncs = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
-            "LTRIM", "RTRIM", "TRIM", "UPPER", "LOWER", "SUBSTRING", "LEFT", "RIGHT", "REPLACE", "STR", "CHAR", "NCHAR", "SPACE", "REPLICATE",
-            "DB_NAME", "REVERSE", "STUFF", "QUOTENAME", "CONCAT", "DATENAME", "OBJECT_NAME", "USER_NAME", "SUSER_SNAME", "HOST_NAME", "APP_NAME", "NEWID", "FORMAT" };
-        static readonly HashSet<string> TableHints = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
-            "NOLOCK", "READUNCOMMITTED", "READCOMMITTED", "ROWLOCK", "UPDLOCK", "HOLDLOCK", "NOWAIT", "TABLOCK", "TABLOCKX", "PAGLOCK", "READPAST", "XLOCK", "INDEX", "SERIALIZABLE", "REPEATABLEREAD" };
+        static readonly HashSet<string> TextFuncs = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "LEFT", "OBJECT_NAME" };
         static readonly HashSet<string> ListEnd = new HashSet<string>(StringComparer.OrdinalIgnoreCase) {
-            "FROM", "INTO", "WHERE", "GROUP", "ORDER", "HAVING", "UNION", "EXCEPT", "INTERSECT", "FOR", "OPTION" };
+            "FROM", "WHERE", "GROUP", "ORDER", "HAVING", "UNION" };
 
-        /// <summary>普通语句（SELECT/INSERT/UPDATE/DELETE/WITH …）</summary>
+        /// <summary>普通语句（SELECT/INSERT/UPDATE/DELETE）</summary>
         public string Statement(List<Tok> src)
         {
             Prepare(src);
-            if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, W("INTO"));
-            if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, W("FROM"));
-            InsertDates();
             Hints = t[0].Is("SELECT") ? ColumnHints() : null;
-            SelectInto();
             Rest();
             return Lexer.Emit(t);
         }
@@ -51,40 +43,12 @@ namespace SqlServerStandIn
                 int x0 = q - p >= 3 && t[p + 1].IsOp("=") && !t[p].IsStr ? p + 2 : p;
                 bool col = true;
                 for (int m = p; m < q; m++) if (!(t[m].IsIdent || t[m].IsOp("."))) col = false;
-                r[k] = new ColHint { NoName = !aliased && !col, Kind = TextRight(x0) && !DateRight(x0) ? "text" : DateRight(x0) ? "date" : null };
+                r[k] = new ColHint { NoName = !aliased && !col, Kind = TextRight(x0) ? "text" : null };
             }
             return r;
         }
 
-        bool DateRight(int j)
-        {
-            if (j >= t.Count) return false;
-            var k = t[j];
-            if (k.K == TK.Var) return f.Vars.TryGetValue(k.T, out var v) && v.Type != null && Db.Kind(v.Type) == "date";
-            if (k.K == TK.Word && j + 1 < t.Count && t[j + 1].IsOp("("))
-            {
-                switch (k.Up)
-                {
-                    case "GETDATE": case "GETUTCDATE": case "SYSDATETIME": case "DATEADD": return true;
-                    case "CONVERT": return j + 2 < t.Count && Db.Kind(t[j + 2].T) == "date";
-                    case "CAST":
-                        int c = Lexer.Close(t, j + 1);
-                        for (int m = c - 1; m > j; m--) if (t[m].Is("AS")) return Db.Kind(t[m + 1].T) == "date";
-                        return false;
-                    case "MAX": case "MIN": case "ISNULL": case "COALESCE": return DateRight(j + 2);
-                }
-                return false;
-            }
-            if (k.Is("CURRENT_TIMESTAMP")) return true;
-            if (k.IsIdent)
-            {
-                while (j + 2 < t.Count && t[j + 1].IsOp(".") && t[j + 2].IsIdent) j += 2;
-                return IsCol(t[j].T, "date");
-            }
-            return false;
-        }
-
-        /// <summary>表达式（用于 SET/IF/RETURN 等）</summary>
+        /// <summary>表达式（用于 SET/IF 等）</summary>
         public string Expr(List<Tok> src)
         {
             Prepare(src);
@@ -113,34 +77,17 @@ namespace SqlServerStandIn
         static Tok O(string o) => new Tok(TK.Op, o);
         static Tok S(string v) => new Tok(TK.Str, v);
 
-        #region 架构前缀、表提示、系统视图
+        #region 架构前缀
 
         void StripSchema()
         {
             for (int i = 0; i < t.Count; i++)
             {
-                if (t[i].IsIdent && i + 1 < t.Count && t[i + 1].IsOp("."))
+                if (t[i].IsIdent && i + 1 < t.Count && t[i + 1].IsOp(".") && t[i].T.Equals("dbo", StringComparison.OrdinalIgnoreCase))
                 {
-                    if (t[i].T.Equals("dbo", StringComparison.OrdinalIgnoreCase))
-                    {
-                        int st = i;
-                        if (st >= 2 && t[st - 1].IsOp(".") && t[st - 2].IsIdent) st -= 2;
-                        t.RemoveRange(st, i + 2 - st); i = st - 1; continue;
-                    }
-                    if (i + 2 < t.Count && t[i + 2].IsOp(".")) { t.RemoveRange(i, 3); i--; continue; } // db..table
-                    if (i + 2 < t.Count && t[i + 2].IsIdent && (t[i].T.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase) || t[i].T.Equals("sys", StringComparison.OrdinalIgnoreCase)))
-                    {
-                        string v = t[i].T.ToLowerInvariant() + "_" + t[i + 2].T.ToLowerInvariant();
-                        s.EnsureSysView(v);
-                        t[i] = new Tok(TK.QIdent, v); t.RemoveRange(i + 1, 2); continue;
-                    }
-                }
-                // 表提示 WITH (NOLOCK) / (NOLOCK)
-                if (t[i].IsOp("(") && i + 1 < t.Count && t[i + 1].K == TK.Word && TableHints.Contains(t[i + 1].T) && (!t[i + 1].Is("INDEX") || (i > 0 && t[i - 1].Is("WITH"))))
-                {
-                    int c = Lexer.Close(t, i);
-                    int st = i > 0 && t[i - 1].Is("WITH") ? i - 1 : i;
-                    t.RemoveRange(st, c + 1 - st); i = st - 1;
+                    int st = i;
+                    if (st >= 2 && t[st - 1].IsOp(".") && t[st - 2].IsIdent) st -= 2;
+                    t.RemoveRange(st, i + 2 - st); i = st - 1;
                 }
             }
         }
@@ -198,13 +145,7 @@ namespace SqlServerStandIn
         {
             string n = t[j].T.ToUpperInvariant();
             if (n == "CONVERT") return j + 2 < t.Count && IsTextType(t[j + 2].T);
-            if (n == "CAST")
-            {
-                int c = Lexer.Close(t, j + 1);
-                for (int k = c - 1; k > j; k--) if (t[k].Is("AS")) return IsTextType(t[k + 1].T);
-                return false;
-            }
-            if (n == "ISNULL" || n == "COALESCE" || n == "NULLIF" || n == "MAX" || n == "MIN") return TextRight(j + 2);
+            if (n == "MAX" || n == "MIN") return TextRight(j + 2);
             return TextFuncs.Contains(n);
         }
 
@@ -227,52 +168,22 @@ namespace SqlServerStandIn
             for (int i = 0; i < t.Count; i++)
             {
                 if (!t[i].IsStr || !System.Text.RegularExpressions.Regex.IsMatch(t[i].T, @"^\s*\d")) continue;
-                bool date = (i >= 2 && IsCmp(t[i - 1]) && IsDateSide(t[i - 2])) || (i + 2 < t.Count && IsCmp(t[i + 1]) && IsDateSide(t[i + 2]))
-                    || (i >= 2 && t[i - 1].Is("BETWEEN") && IsDateSide(t[i - 2])) || (i >= 4 && t[i - 1].Is("AND") && t[i - 3].Is("BETWEEN") && IsDateSide(t[i - 4]));
+                bool date = (i >= 2 && IsCmp(t[i - 1]) && IsDateSide(t[i - 2])) || (i + 2 < t.Count && IsCmp(t[i + 1]) && IsDateSide(t[i + 2]));
                 if (!date) continue;
                 string n = Db.NormalizeDate(t[i].T);
                 if (n != null) t[i] = S(n);
             }
         }
 
-        /// <summary>INSERT … (列) VALUES (…) 中写入日期列的字符串</summary>
-        void InsertDates()
-        {
-            if (!t[0].Is("INSERT")) return;
-            int o = t.FindIndex(x => x.IsOp("("));
-            int v = t.FindIndex(x => x.Is("VALUES"));
-            if (o < 0 || v < o) return;
-            var cols = Lexer.SplitCommas(t, o + 1, Lexer.Close(t, o)).Select(r => t[r.Item1]).ToList();
-            for (int p = v + 1; p < t.Count && t[p].IsOp("("); )
-            {
-                int c = Lexer.Close(t, p);
-                var vals = Lexer.SplitCommas(t, p + 1, c);
-                for (int k = 0; k < vals.Count && k < cols.Count; k++)
-                {
-                    var (a, b) = vals[k];
-                    if (b == a + 1 && t[a].IsStr && IsCol(cols[k].T, "date") && Db.NormalizeDate(t[a].T) is string n) t[a] = S(n);
-                }
-                p = c + 1;
-                if (p < t.Count && t[p].IsOp(",")) p++; else break;
-            }
-        }
-
         #endregion
 
-        #region SELECT 列表: 别名 = 表达式、TOP、INTO
+        #region SELECT 列表: 别名 = 表达式、TOP
 
         /// <summary>SELECT 列表的 [起, 止)；j 为 SELECT 下标</summary>
         (int, int) SelectList(int j)
         {
             int a = j + 1;
-            if (a < t.Count && (t[a].Is("DISTINCT") || t[a].Is("ALL"))) a++;
-            if (a < t.Count && t[a].Is("TOP"))
-            {
-                a++;
-                if (a < t.Count && t[a].IsOp("(")) a = Lexer.Close(t, a) + 1; else a++;
-                if (a < t.Count && t[a].Is("PERCENT")) a++;
-                if (a + 1 < t.Count && t[a].Is("WITH") && t[a + 1].Is("TIES")) a += 2;
-            }
+            if (a < t.Count && t[a].Is("TOP")) a += 2;
             int d = 0, e = a;
             for (; e < t.Count; e++)
             {
@@ -309,97 +220,40 @@ namespace SqlServerStandIn
             {
                 if (!t[j].Is("SELECT")) continue;
                 int a = j + 1;
-                if (a < t.Count && (t[a].Is("DISTINCT") || t[a].Is("ALL"))) a++;
                 if (a >= t.Count || !t[a].Is("TOP")) continue;
-                int b = a + 1;
-                List<Tok> n;
-                if (t[b].IsOp("(")) { int c = Lexer.Close(t, b); n = t.GetRange(b, c - b + 1); b = c + 1; }
-                else { n = t.GetRange(b, 1); b++; }
-                bool percent = false;
-                if (b < t.Count && t[b].Is("PERCENT")) { percent = true; b++; }
-                if (b + 1 < t.Count && t[b].Is("WITH") && t[b + 1].Is("TIES")) b += 2;
-                t.RemoveRange(a, b - a);
-                if (percent) continue;
+                var n = t[a + 1];
+                t.RemoveRange(a, 2);
                 int d = 0, e = j + 1;
                 for (; e < t.Count; e++)
                 {
                     if (t[e].IsOp("(")) d++;
                     else if (t[e].IsOp(")")) { if (d == 0) break; d--; }
-                    else if (d == 0 && (t[e].IsOp(";") || t[e].Is("UNION") || t[e].Is("EXCEPT") || t[e].Is("INTERSECT"))) break;
+                    else if (d == 0 && (t[e].IsOp(";") || t[e].Is("UNION"))) break;
                 }
-                var lim = new List<Tok> { W("LIMIT") };
-                lim.AddRange(n);
-                t.InsertRange(e, lim);
+                t.InsertRange(e, new[] { W("LIMIT"), n });
             }
-        }
-
-        /// <summary>SELECT … INTO 表 FROM … → CREATE TABLE 表 AS SELECT …</summary>
-        void SelectInto()
-        {
-            if (!t[0].Is("SELECT")) return;
-            var (a, e) = SelectList(0);
-            if (e >= t.Count || !t[e].Is("INTO")) return;
-            var name = t[e + 1];
-            t.RemoveRange(e, 2);
-            t.InsertRange(0, new[] { W("CREATE"), W(name.T.StartsWith("#") ? "TEMP TABLE" : "TABLE"), name, W("AS") });
         }
 
         #endregion
 
-        #region 函数、全局变量、关键字
+        #region 函数
 
         void Functions()
         {
             for (int i = 0; i < t.Count; i++)
             {
                 var k = t[i];
-                if (k.K == TK.Var && k.T.StartsWith("@@"))
-                {
-                    t[i] = GlobalVar(k.T.Substring(2).ToUpperInvariant());
-                    continue;
-                }
-                if (k.Is("CURRENT_TIMESTAMP") && !(i + 1 < t.Count && t[i + 1].IsOp("(")))
-                {
-                    t[i] = W("datetime('now','localtime')"); continue;
-                }
-                if (k.Is("COLLATE") && i + 1 < t.Count)
-                {
-                    string c = t[i + 1].T.ToUpperInvariant();
-                    t[i + 1] = W(c.Contains("_CS") || c.Contains("BIN") ? "BINARY" : "TSQL"); i++; continue;
-                }
-                if (k.IsOp("!<")) { t[i] = O(">="); continue; }
-                if (k.IsOp("!>")) { t[i] = O("<="); continue; }
                 if (k.K != TK.Word || i + 1 >= t.Count || !t[i + 1].IsOp("(")) continue;
                 int c0 = Lexer.Close(t, i + 1);
                 switch (k.Up)
                 {
-                    case "GETDATE": case "SYSDATETIME": case "CURRENT_TIMESTAMP":
+                    case "GETDATE":
                         t.RemoveRange(i, c0 - i + 1); t.Insert(i, W("datetime('now','localtime')")); break;
-                    case "GETUTCDATE": case "SYSUTCDATETIME":
-                        t.RemoveRange(i, c0 - i + 1); t.Insert(i, W("datetime('now')")); break;
-                    case "SCOPE_IDENTITY": case "IDENT_CURRENT":
+                    case "SCOPE_IDENTITY":
                         t.RemoveRange(i, c0 - i + 1); t.Insert(i, W("last_insert_rowid()")); break;
-                    case "ISNULL": t[i] = W("ifnull"); break;
-                    case "LEN": t[i] = W("tsql_len"); break;
-                    case "DATALENGTH": t[i] = W("length"); break;
-                    case "SUBSTRING": t[i] = W("substr"); break;
-                    case "CHARINDEX": t[i] = W("tsql_charindex"); break;
-                    case "RIGHT": t[i] = W("tsql_right"); break;
-                    case "SPACE": t[i] = W("tsql_space"); break;
-                    case "REPLICATE": t[i] = W("tsql_replicate"); break;
-                    case "CEILING": t[i] = W("tsql_ceiling"); break;
-                    case "ISNUMERIC": t[i] = W("tsql_isnumeric"); break;
-                    case "STR": t[i] = W("tsql_str"); break;
-                    case "COUNT_BIG": t[i] = W("count"); break;
                     case "OBJECT_ID": t[i] = W("tsql_object_id"); break;
                     case "OBJECTPROPERTY": t[i] = W("tsql_objectproperty"); break;
                     case "OBJECT_NAME": t.RemoveAt(i); i--; break;
-                    case "RAND": t.RemoveRange(i, c0 - i + 1); t.Insert(i, W("((abs(random()) % 1000000000) / 1000000000.0)")); break;
-                    case "DB_NAME": t.RemoveRange(i, c0 - i + 1); t.Insert(i, S(s.Database)); break;
-                    case "USER_NAME": case "SUSER_SNAME": case "SUSER_NAME": t.RemoveRange(i, c0 - i + 1); t.Insert(i, S("dbo")); break;
-                    case "HOST_NAME": case "APP_NAME": t.RemoveRange(i, c0 - i + 1); t.Insert(i, S("localhost")); break;
-                    case "ERROR_MESSAGE": t.RemoveRange(i, c0 - i + 1); t.Insert(i, S(f.LastError?.Message ?? "")); break;
-                    case "ERROR_NUMBER": t.RemoveRange(i, c0 - i + 1); t.Insert(i, new Tok(TK.Num, (f.LastError?.Number ?? 0).ToString())); break;
                     case "LEFT":
                         {
                             var args = Lexer.SplitCommas(t, i + 2, c0);
@@ -407,13 +261,10 @@ namespace SqlServerStandIn
                             if (args.Count == 2) t.InsertRange(args[1].Item1, new[] { new Tok(TK.Num, "1"), O(",") });
                             break;
                         }
-                    case "DATEDIFF": case "DATEADD": case "DATEPART": case "DATENAME":
-                        t[i] = W(k.Up == "DATENAME" ? "tsql_datepart" : "tsql_" + k.T.ToLowerInvariant());
+                    case "DATEDIFF":
+                        t[i] = W("tsql_datediff");
                         if (t[i + 2].IsIdent || t[i + 2].IsStr) t[i + 2] = S(t[i + 2].T);
                         break;
-                    case "YEAR": case "MONTH": case "DAY":
-                        t.InsertRange(i + 2, new[] { S(k.T.ToLowerInvariant()), O(",") });
-                        t[i] = W("tsql_datepart"); break;
                     case "CONVERT":
                         {
                             var args = Lexer.SplitCommas(t, i + 2, c0);
@@ -423,45 +274,11 @@ namespace SqlServerStandIn
                             t[i] = W("tsql_convert");
                             break;
                         }
-                    case "CAST":
-                        {
-                            int asAt = -1, d = 0;
-                            for (int m = i + 2; m < c0; m++)
-                            {
-                                if (t[m].IsOp("(")) d++; else if (t[m].IsOp(")")) d--;
-                                else if (d == 0 && t[m].Is("AS")) asAt = m;
-                            }
-                            if (asAt < 0) break;
-                            string type = TypeText(asAt + 1, c0);
-                            t.RemoveRange(asAt, c0 - asAt);
-                            t.InsertRange(i + 2, new[] { S(type), O(",") });
-                            t[i] = W("tsql_convert");
-                            break;
-                        }
                 }
             }
         }
 
         string TypeText(int a, int b) => string.Concat(t.Skip(a).Take(b - a).Select(x => x.T)).ToLowerInvariant();
-
-        Tok GlobalVar(string n)
-        {
-            switch (n)
-            {
-                case "IDENTITY": return W("last_insert_rowid()");
-                case "ROWCOUNT": return new Tok(TK.Var, "@__rowcount");
-                case "ERROR": return new Tok(TK.Var, "@__error");
-                case "TRANCOUNT": return new Tok(TK.Var, "@__trancount");
-                case "SPID": return new Tok(TK.Num, s.Spid.ToString());
-                case "VERSION": return S("Microsoft SQL Server 2008 R2 (SQLite stand-in " + SQLitePCL.raw.sqlite3_libversion().utf8_to_string() + ")");
-                case "SERVERNAME": case "SERVICENAME": return S("FOCUS");
-                case "FETCH_STATUS": return new Tok(TK.Num, "-1");
-                case "DATEFIRST": return new Tok(TK.Num, "7");
-                case "LANGUAGE": return S("us_english");
-                case "MAX_PRECISION": return new Tok(TK.Num, "38");
-            }
-            throw new TsqlError(137, "Must declare the scalar variable \"@@" + n + "\".");
-        }
 
         #endregion
 
@@ -469,52 +286,21 @@ namespace SqlServerStandIn
 
         static bool IsTextDecl(string decl) => Db.Kind(decl) == "text";
 
-        /// <summary>CREATE TABLE（T-SQL）→ SQLite；返回 SQL，identity 种子经 seed 返回</summary>
-        public string CreateTable(List<Tok> src, out string table, out long seed)
+        /// <summary>CREATE TABLE（T-SQL）→ SQLite</summary>
+        public string CreateTable(List<Tok> src)
         {
             Prepare(src);
-            seed = 1;
-            int i = 2;
-            var nameTok = t[i];
-            table = nameTok.T;
-            int o = i + 1;
+            string table = t[2].T;
+            int o = 3;
             if (!t[o].IsOp("(")) throw new TsqlError(102, "Incorrect syntax near '" + t[o].T + "'.");
-            int c = Lexer.Close(t, o);
-            var cols = new List<string>();
-            var extra = new List<string>();
-            string identity = null;
-            List<string> pk = null;
-            foreach (var (a0, b) in Lexer.SplitCommas(t, o + 1, c))
-            {
-                int a = a0;
-                if (t[a].Is("CONSTRAINT")) a += 2;
-                if (t[a].Is("PRIMARY") || t[a].Is("UNIQUE"))
-                {
-                    int p = a; while (p < b && !t[p].IsOp("(")) p++;
-                    if (p >= b) continue;
-                    var names = Lexer.SplitCommas(t, p + 1, Lexer.Close(t, p)).Select(r => t[r.Item1].T).ToList();
-                    if (t[a].Is("PRIMARY")) pk = names; else extra.Add("UNIQUE (" + string.Join(", ", names.Select(Q)) + ")");
-                    continue;
-                }
-                if (t[a].Is("FOREIGN") || t[a].Is("CHECK") || t[a].Is("INDEX")) continue;
-                var (def, isId, sd, inlinePk) = ColumnDef(a, b);
-                if (isId) { identity = t[a].T; seed = sd; }
-                cols.Add(def);
-            }
-            if (pk != null)
-            {
-                if (identity != null && pk.Count == 1 && pk[0].Equals(identity, StringComparison.OrdinalIgnoreCase)) { }
-                else if (identity != null) extra.Add("UNIQUE (" + string.Join(", ", pk.Select(Q)) + ")");
-                else extra.Add("PRIMARY KEY (" + string.Join(", ", pk.Select(Q)) + ")");
-            }
-            bool temp = table.StartsWith("#");
-            return "CREATE " + (temp ? "TEMP " : "") + "TABLE " + Q(table) + " (" + string.Join(", ", cols.Concat(extra)) + ")";
+            var cols = Lexer.SplitCommas(t, o + 1, Lexer.Close(t, o)).Select(r => ColumnDef(r.Item1, r.Item2));
+            return "CREATE TABLE " + Q(table) + " (" + string.Join(", ", cols) + ")";
         }
 
         static string Q(string n) => "\"" + n.Replace("\"", "\"\"") + "\"";
 
         /// <summary>一个列定义 [a,b)</summary>
-        public (string, bool, long, bool) ColumnDef(int a, int b)
+        public string ColumnDef(int a, int b)
         {
             string name = t[a].T;
             int i = a + 1;
@@ -523,10 +309,8 @@ namespace SqlServerStandIn
             {
                 decl = t[i].T.ToLowerInvariant(); i++;
                 if (i < b && t[i].IsOp("(")) { int c = Lexer.Close(t, i); decl += "(" + string.Concat(t.Skip(i + 1).Take(c - i - 1).Select(x => x.T)) + ")"; i = c + 1; }
-                if (decl == "sysname") decl = "nvarchar(128)";
             }
-            bool identity = false, notNull = false, pk = false, unique = false;
-            long seed = 1;
+            bool identity = false, notNull = false, pk = false;
             string dflt = null;
             while (i < b)
             {
@@ -534,13 +318,10 @@ namespace SqlServerStandIn
                 if (k.Is("IDENTITY"))
                 {
                     identity = true; i++;
-                    if (i < b && t[i].IsOp("(")) { int c = Lexer.Close(t, i); if (t[i + 1].K == TK.Num) seed = long.Parse(t[i + 1].T); i = c + 1; }
+                    if (i < b && t[i].IsOp("(")) i = Lexer.Close(t, i) + 1;
                 }
                 else if (k.Is("NOT") && i + 1 < b && t[i + 1].Is("NULL")) { notNull = true; i += 2; }
-                else if (k.Is("NULL")) i++;
-                else if (k.Is("CONSTRAINT")) i += 2;
-                else if (k.Is("PRIMARY")) { pk = true; i += 2; while (i < b && (t[i].Is("CLUSTERED") || t[i].Is("NONCLUSTERED"))) i++; }
-                else if (k.Is("UNIQUE")) { unique = true; i++; while (i < b && (t[i].Is("CLUSTERED") || t[i].Is("NONCLUSTERED"))) i++; }
+                else if (k.Is("PRIMARY")) { pk = true; i += 2; }
                 else if (k.Is("DEFAULT"))
                 {
                     int e = i + 1;
@@ -548,27 +329,19 @@ namespace SqlServerStandIn
                     dflt = DefaultExpr(i + 1, e);
                     i = e;
                 }
-                else if (k.Is("COLLATE")) i += 2;
-                else if (k.Is("CHECK") || k.Is("REFERENCES"))
-                {
-                    i++;
-                    while (i < b && !IsAttr(t[i])) { if (t[i].IsOp("(")) i = Lexer.Close(t, i); i++; }
-                }
-                else i++; // ROWGUIDCOL、SPARSE、ON DELETE … 等
+                else i++;
             }
-            if (identity) return (Q(name) + " INTEGER PRIMARY KEY AUTOINCREMENT", true, seed, true);
+            if (identity) return Q(name) + " INTEGER PRIMARY KEY AUTOINCREMENT";
             var sb = new System.Text.StringBuilder(Q(name));
             if (decl != "") sb.Append(' ').Append(decl);
             if (IsTextDecl(decl)) sb.Append(" COLLATE TSQL");
             if (notNull) sb.Append(" NOT NULL");
             if (dflt != null) sb.Append(" DEFAULT (").Append(dflt).Append(')');
             if (pk) sb.Append(" PRIMARY KEY");
-            if (unique) sb.Append(" UNIQUE");
-            return (sb.ToString(), false, seed, pk);
+            return sb.ToString();
         }
 
-        static bool IsAttr(Tok k) => k.K == TK.Word && (k.Is("IDENTITY") || k.Is("NOT") || k.Is("NULL") || k.Is("CONSTRAINT") || k.Is("PRIMARY") || k.Is("UNIQUE") ||
-            k.Is("DEFAULT") || k.Is("COLLATE") || k.Is("CHECK") || k.Is("REFERENCES") || k.Is("ROWGUIDCOL") || k.Is("SPARSE") || k.Is("FOR"));
+        static bool IsAttr(Tok k) => k.K == TK.Word && (k.Is("IDENTITY") || k.Is("NOT") || k.Is("NULL") || k.Is("PRIMARY") || k.Is("DEFAULT"));
 
         /// <summary>默认值表达式 [a,b)，译为 SQLite</summary>
         public string DefaultExpr(int a, int b)
@@ -581,7 +354,7 @@ namespace SqlServerStandIn
             return r;
         }
 
-        /// <summary>把已 Prepare 的记号中 [a,b) 的列定义译出（ALTER TABLE ADD 用）</summary>
+        /// <summary>Prepare 过的记号（ALTER TABLE、CREATE INDEX 用）</summary>
         public List<Tok> Tokens => t;
         public void Load(List<Tok> src) => Prepare(src);
 
