@@ -1,3 +1,4 @@
+// SQL Server 替身：DDL、sysindexes、系统过程 sp_helpdb/sp_who，以及 BACKUP/RESTORE DATABASE、DBCC SHRINKDATABASE、KILL
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// SQL Server 替身：SQLite 连接（自定义函数、排序规则、sysobjects/spt_values 视图）、语句执行与结果列的 SQL Server 类型
 using System;
 using System.Collections.Generic;
 using System.Globalization;

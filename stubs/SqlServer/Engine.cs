@@ -1,3 +1,4 @@
+// SQL Server 替身：T-SQL 批的语法分析与解释执行（DECLARE/SET/IF、EXEC、存储过程、sp_executesql、会话状态）
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

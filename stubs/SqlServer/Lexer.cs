@@ -1,3 +1,4 @@
+// SQL Server 替身：T-SQL 词法分析、记号的 SQLite 写法与返回给客户端的 SQL 错误
 using System;
 using System.Collections.Generic;
 using System.Text;

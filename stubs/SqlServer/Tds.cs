@@ -1,3 +1,4 @@
+// SQL Server 替身：TDS 协议的服务端（收发包、PRELOGIN/LOGIN7、SQL 批、RPC、事务管理请求、结果令牌）
 using System;
 using System.Collections.Generic;
 using System.Globalization;

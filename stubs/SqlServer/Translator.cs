@@ -1,3 +1,4 @@
+// SQL Server 替身：把一条 T-SQL 语句改写成 SQLite 语句（字符串 +、日期字面量、别名 =、TOP、程序用到的函数、CREATE TABLE 列定义）
 using System;
 using System.Collections.Generic;
 using System.Linq;
