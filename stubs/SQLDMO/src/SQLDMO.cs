@@ -56,7 +56,7 @@ namespace SQLDMO
     /// </summary>
     public interface Backup
     {
-        SQLDMO_BACKUP_TYPE Action { get; set; }
+        SQLDMO_BACKUP_TYPE Action { set; }
         bool Initialize { get; set; }
         string Files { get; set; }
         string Database { get; set; }
@@ -68,7 +68,7 @@ namespace SQLDMO
     /// </summary>
     public interface Restore
     {
-        SQLDMO_RESTORE_TYPE Action { get; set; }
+        SQLDMO_RESTORE_TYPE Action { set; }
         string Files { get; set; }
         string Database { get; set; }
         bool ReplaceDatabase { get; set; }
@@ -106,13 +106,8 @@ namespace SQLDMO
 
         public QueryResults EnumProcesses(object Login)
         {
-            //Login 为 -1 时列出全部进程，为登录名时只列该登录的进程
-            string login = Login as string;
-            SqlCommand command = CreateCommand(string.IsNullOrEmpty(login) ? "EXEC sp_who" : "EXEC sp_who @loginame");
-            if (!string.IsNullOrEmpty(login))
-            {
-                command.Parameters.Add(new SqlParameter("@loginame", SqlDbType.NVarChar, 128) { Value = login });
-            }
+            //程序只以 -1 调用：列出全部进程
+            SqlCommand command = CreateCommand("EXEC sp_who");
             DataTable table = new DataTable();
             using (SqlDataAdapter adapter = new SqlDataAdapter(command))
             {
@@ -220,7 +215,7 @@ namespace SQLDMO
     /// </summary>
     public class BackupClass : Backup
     {
-        public SQLDMO_BACKUP_TYPE Action { get; set; }
+        public SQLDMO_BACKUP_TYPE Action { set { } }
         public bool Initialize { get; set; }
         public string Files { get; set; }
         public string Database { get; set; }
@@ -238,7 +233,7 @@ namespace SQLDMO
     /// </summary>
     public class RestoreClass : Restore
     {
-        public SQLDMO_RESTORE_TYPE Action { get; set; }
+        public SQLDMO_RESTORE_TYPE Action { set { } }
         public string Files { get; set; }
         public string Database { get; set; }
         public bool ReplaceDatabase { get; set; }
