@@ -318,7 +318,7 @@ namespace Focus.Admin
 		/// Builds the group tree recursively. Layer 0 nodes are added as roots with a folder icon.
 		/// Deeper nodes are added under parentNode with a user icon.
 		/// </summary>
-		private void AddTree(int layer, DataRow[] drs,TreeNode parentNode)
+		protected void AddTree(int layer, DataRow[] drs,TreeNode parentNode)
 		{
 			DataTable dt = (DataTable)this.ViewState["dt"];
 			if (layer == 0)

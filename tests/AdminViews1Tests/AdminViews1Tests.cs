@@ -51,6 +51,21 @@ namespace Focus.Tests
             c.PostBack("admin/sorturlmanage.aspx?sortid=" + child, F("sorturl", "http://news.example/a20"), "Button1");
             Assert.Equal("http://news.example/a20", site.Scalar("SELECT sorturl FROM fnt_sorts WHERE id=" + child));
 
+            // 编辑栏目：改名和每页条数，把子栏目移到另一个上级下，名称为空时拒绝
+            string edit = "admin/sortedit.aspx?id=" + news;
+            Assert.Contains("value=\"A20新闻\"", c.Get(edit));
+            c.PostBack(edit, F("sortname", "A20要闻", "m_pagesize", "30"), "Button1");
+            Assert.Equal(news, SortId("A20要闻"));
+            Assert.Equal(30, Count("SELECT pagesize FROM fnt_sorts WHERE id=" + news));
+            c.PostBack("admin/sortedit.aspx?id=" + child, F("parentid", products.ToString()), "Button1");
+            Assert.Equal(products, Count("SELECT parentid FROM fnt_sorts WHERE id=" + child));
+            Assert.Equal(products.ToString(), site.Scalar("SELECT parentidlist FROM fnt_sorts WHERE id=" + child));
+            Assert.Equal(1, Count("SELECT layer FROM fnt_sorts WHERE id=" + child));
+            Assert.Equal(0, Count("SELECT subsortcount FROM fnt_sorts WHERE id=" + news));
+            Assert.Equal(1, Count("SELECT subsortcount FROM fnt_sorts WHERE id=" + products));
+            Assert.Contains("alert('栏目名称不能为空。')", c.PostBack(edit, F("sortname", ""), "Button1"));
+            Assert.Equal(news, SortId("A20要闻"));
+
             c.Get("admin/sortmanage.aspx?action=DELECT&id=" + child);
             Assert.Equal(0, SortId("A20公司新闻"));
             Assert.Contains("只读栏目不能删除", c.Get("admin/sortmanage.aspx?action=DELECT&id=" + products));
