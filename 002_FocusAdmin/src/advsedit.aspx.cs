@@ -122,6 +122,12 @@ namespace Focus.Admin
 					}
 				}
 				int advsid = FNTRequest.GetInt("id",0);
+				AdvsInfo oldinfo = Advss.GetAdvsInfo(advsid);
+				if(!this.isfounder && !Utils.InArray(oldinfo.Sortid.ToString(),this.usergroupinfo.AdminSorts))
+				{
+					Alert("对不起，您没有权限。");
+					return;
+				}
 				string filepath = this.DefaultPic.Value.Trim();
 
 				AdvsInfo info = new AdvsInfo();
