@@ -76,11 +76,12 @@ public class advsmanage : AdminPage
 		{
 			int showorder = int.Parse(keyID.ToString());
 
-			int displayorder = int.Parse(DataGrid1.GetControlValue(nIndex, "displayorder"));
+			int displayorder;
+			bool ovok = int.TryParse(DataGrid1.GetControlValue(nIndex, "displayorder"), out displayorder);
 
 			string title = DataGrid1.GetControlValue(nIndex, "title").Trim();
 
-			if(title=="")
+			if(title=="" || !ovok)
 				isnullinfo = true;
 			else
 			{
