@@ -69,6 +69,10 @@ namespace Focus.Admin
                      {
                          Alert("目标栏目不存在");
                      }
+                     else if (!isfounder && !Utils.InArray(tosortid.ToString(), usergroupinfo.AdminSorts))
+                     {
+                         Alert("对不起，您没有权限。");
+                     }
                      else
                      {
                          // A target with Properties 1 is a category that holds sections, and items
