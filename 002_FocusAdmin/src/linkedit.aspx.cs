@@ -150,15 +150,16 @@ namespace Focus.Admin
 				// the same alert. Steps that already ran stay done.
 				try
 				{
+					string oldattachments = Linkss.GetLinksInfo(info.Id).Attachments ?? "";
 					DatabaseProvider.GetInstance().UpdateLinksInfo(info);
 					// The previous attachment is deleted only after the row update has succeeded,
 					// and only when a new file replaced it.
 					if (createid > 0)
 					{
 						Attachments.UpdateAttachment(createid.ToString(), info.Id, sortid, 4);
-						if (this.attachments.Value.Trim() != "")
+						if (oldattachments.Trim() != "")
 						{
-							Attachments.DeleteAttachment(this.attachments.Value.Trim());
+							Attachments.DeleteAttachment(oldattachments.Trim());
 						}
 					}
 					FocusCache.GetCacheService().RemoveObject("/Focus/LinksList");
