@@ -74,12 +74,12 @@ namespace Focus.Admin
             {
                 iid = int.Parse(element.ToString());
 
-                iov = int.Parse(DataGrid1.GetControlValue(i, "displayorder"));
+                bool ovok = int.TryParse(DataGrid1.GetControlValue(i, "displayorder"), out iov);
                 ina = DataGrid1.GetControlValue(i, "name").Trim();
                 iur = DataGrid1.GetControlValue(i, "url").Trim();
                 ino = DataGrid1.GetControlValue(i, "note").Trim();
                 ilo = DataGrid1.GetControlValue(i, "logo").Trim();
-                if (ina == "")
+                if (ina == "" || !ovok)
                 {
                     bl = true;
                 }
