@@ -49,7 +49,8 @@ namespace Focus.Admin
 		protected override void ShowPage()
 		{
 			sortid=FNTRequest.GetInt("sortid",0);
-			if(!isfounder && !Utils.InArray(sortid.ToString(),usergroupinfo.AdminSorts) && usergroupinfo.AllowPost!=1)
+			NewsInfo _iteminfo = NewsFactory.GetNewsInfo(FNTRequest.GetInt("id",0));
+			if(!isfounder && ((!Utils.InArray(sortid.ToString(),usergroupinfo.AdminSorts) && usergroupinfo.AllowPost!=1) || (_iteminfo != null && _iteminfo.Sortid != sortid)))
 			{
                 AddMsgLine("对不起，您没有权限。");
 				SetShowClose(false);

@@ -134,6 +134,10 @@ namespace Focus.Tests
             string menu = member.Get("admin/leftmenu.aspx");
             Assert.Contains("sortid=" + allowed + "\"", menu);
             Assert.DoesNotContain("sortid=" + other + "\"", menu);
+            // 编辑页按信息所在的栏目检查权限，不只看地址里的栏目
+            site.Scalar("INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1," + other + ",0,N'A24乙栏目新闻','','','','','','','','',GETDATE(),0,0,'','','',GETDATE(),1,0,0,0,0,0,0,0)");
+            object news = site.Scalar("SELECT id FROM fnt_news WHERE title=N'A24乙栏目新闻'");
+            Assert.Contains("没有权限", member.Get("admin/newsedit.aspx?id=" + news + "&sortid=" + allowed));
 
             c.Get("admin/usergroupmanage.aspx?action=DELECT&groupid=" + child);
             Assert.Equal(0, Convert.ToInt32(site.Scalar("SELECT COUNT(*) FROM fnt_usergroups WHERE groupid=" + child)));
