@@ -81,6 +81,15 @@ namespace Focus.Admin
         {
             string imgpicurl = FNTRequest.GetString("DefaultPic");
             int id = FNTRequest.GetInt("id", 0);            
+            if (!isfounder)
+            {
+                ProductInfo currentinfo = Products.GetProductInfo(id);
+                if (currentinfo == null || currentinfo.Sortid != sortid)
+                {
+                    Alert("对不起，您没有权限。");
+                    return;
+                }
+            }
             
          
             _productinfo.Typeid = Utils.StrToInt(typeid.SelectedValue, 0);
