@@ -105,10 +105,10 @@ namespace Focus.Admin
             {
                 iid = int.Parse(element.ToString());
 
-                iov = int.Parse(DataGrid1.GetControlValue(i, "displayorder"));
+                bool ovok = int.TryParse(DataGrid1.GetControlValue(i, "displayorder"), out iov);
                 ic = DataGrid1.GetControlValue(i, "qq").Trim();
                 sig = DataGrid1.GetControlValue(i, "sign").Trim();
-                if (ic == "")
+                if (ic == "" || !ovok)
                 {
                     bl = true;
                 }
