@@ -75,7 +75,7 @@ namespace Focus.Admin
         {
             if (!Page.IsPostBack)
             {
-                Label1.Text = "新建模板文件：/" + path + "/" + (dirpath == "" ? "" : dirpath + "/") + filename;
+                Label1.Text = System.Web.HttpUtility.HtmlEncode("新建模板文件：/" + path + "/" + (dirpath == "" ? "" : dirpath + "/") + filename);
                 m_filename.Text = filename;
                 string tmpbody = "";
                 // Only .htm, .css, .js and .xml get a skeleton. Any other extension starts with
