@@ -131,7 +131,7 @@ namespace Focus.Admin
                     new DirectoryInfo(this.m_templatepath + this.filename).MoveTo(this.m_templatepath + this.m_filename.Text);
                     this.filename = this.m_filename.Text;
                 }
-                base.RegisterStartupScript("PAGE", "window.location.href='templatesedit.aspx?path=" + this.path + "&dirpath=" + this.dirpath + "&filename=" + this.filename + "';");
+                base.RegisterStartupScript("PAGE", Utils.Location("templatesedit.aspx?path=" + this.path + "&dirpath=" + this.dirpath + "&filename=" + this.filename));
             }
         }
 
