@@ -80,6 +80,7 @@ namespace Focus.Admin
                             // The archive is deleted only after Flush has sent it. Each download
                             // builds a new archive, so none are left behind.
                             System.IO.File.Delete(filepath);
+                            Response.End();
                         }
                     }
                     else

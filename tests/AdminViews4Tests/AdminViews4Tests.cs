@@ -159,7 +159,9 @@ namespace Focus.Tests
 
             c.Get("admin/templatesgrid.aspx?createtemplate=tpla");
             Assert.Contains("Hello tpla 5", c.Get("index.aspx"));
-            Assert.StartsWith("PK", c.Get("admin/templatesgrid.aspx?downloadtemplate=tpla"));
+            string zip = c.Get("admin/templatesgrid.aspx?downloadtemplate=tpla");
+            Assert.StartsWith("PK", zip);
+            Assert.DoesNotContain("</html>", zip);
 
             c.PostBack("admin/templatesconfig.aspx?path=tplb", F("path", "tplc"), "Button1");
             Assert.True(Directory.Exists(P("templates", "tplc")));
