@@ -89,10 +89,14 @@ namespace Focus.Admin
 
                         Thread[] thread = new Thread[dt.Rows.Count];
                         int num = 0;
+                        string mailsubject = subject.Text;
+                        string mailbody = body.Text;
+                        new Thread(new ThreadStart(delegate()
+                        {
                         foreach ( DataRow dr  in dt.Rows)
                         {
 
-                            EmailMultiThread mt = new EmailMultiThread(dr["UserName"].ToString(), dr["Email"].ToString(), subject.Text, body.Text);
+                            EmailMultiThread mt = new EmailMultiThread(dr["UserName"].ToString(), dr["Email"].ToString(), mailsubject, mailbody);
                             thread[num] = new Thread(new ThreadStart(mt.Send));
                             thread[num].Start();
 
@@ -103,6 +107,7 @@ namespace Focus.Admin
                             }
                             num++;
                         }
+                        })).Start();
                         if (config.Adminvistlog == 1) { AdminVistLogs.InsertLog(userid, username, usergroupid, grouptitle, ip, "批量发送邮件", "批量发送邮件至用户名:" + usernamelist.Text); }
 
                     }
@@ -113,10 +118,14 @@ namespace Focus.Admin
 
                         Thread[] thread = new Thread[dt.Rows.Count];
                         int num = 0;
+                        string mailsubject = subject.Text;
+                        string mailbody = body.Text;
+                        new Thread(new ThreadStart(delegate()
+                        {
                         foreach (DataRow dr in dt.Rows)
                         {
 
-                            EmailMultiThread mt = new EmailMultiThread(dr["username"].ToString(), dr["email"].ToString(), subject.Text, body.Text);
+                            EmailMultiThread mt = new EmailMultiThread(dr["username"].ToString(), dr["email"].ToString(), mailsubject, mailbody);
                             thread[num] = new Thread(new ThreadStart(mt.Send));
                             thread[num].Start();
 
@@ -127,6 +136,7 @@ namespace Focus.Admin
                             }
                             num++;
                         }
+                        })).Start();
                         if (config.Adminvistlog == 1) { AdminVistLogs.InsertLog(userid, username, usergroupid, grouptitle, ip, "批量发送邮件", "批量发送邮件至用户组:" + groupid); }
 
                     }
