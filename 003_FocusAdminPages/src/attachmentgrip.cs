@@ -89,7 +89,7 @@ namespace Focus.Admin.Pages
 			templateBuilder.Append("\t\t{\r\n");
 			// The icon folder is webpath plus /editor/sysimage/file/. It must match the path used
 			// for grid icons further down, or the editor and the grid will show different images.
-			templateBuilder.Append("\t\t    sHTML =\"<img border=0 align='absmiddle' src='"+webpath+"/editor/sysimage/file/\"+sPicSrc+\"'><a  href='\"+filename+\"' target=_blank>\"+d_filename+\"</a>\";\r\n");
+			templateBuilder.Append("\t\t    sHTML =\"<img border=0 align='absmiddle' src='"+webpath+"/editor/sysimage/file/\"+sPicSrc+\"'><a  href='\"+filename+\"' target=_blank>\"+d_filename.replace(/&/g,'&amp;').replace(/</g,'&lt;').replace(/>/g,'&gt;').replace(/\"/g,'&quot;').replace(/'/g,'&#39;')+\"</a>\";\r\n");
 			templateBuilder.Append("\t\t}\r\n");
 			templateBuilder.Append("\t\tparm.filename=sHTML;\t\r\n");
 			// The opener reads window.returnValue after the dialog closes, so returnValue must be
