@@ -130,7 +130,7 @@ namespace Focus.Admin.Pages
             templateBuilder.Append("                                     \" 星期六\");\r\n");
             // For example, getDay() 0 (Sunday) reads d[1], the first name listed. strdate is built
             // once at load, so only the time part of the clock advances while the page stays open.
-            templateBuilder.Append("                                   var strdate=\"<font color=#336699 style='font-size:9pt;font-family: 宋体'> \"+lds.getYear()+\"年\"+(lds.getMonth()+1)+\"月\"+lds.getDate()+\"日\"+d[lds.getDay()+1]+\"</font>  \";\r\n");
+            templateBuilder.Append("                                   var strdate=\"<font color=#336699 style='font-size:9pt;font-family: 宋体'> \"+lds.getFullYear()+\"年\"+(lds.getMonth()+1)+\"月\"+lds.getDate()+\"日\"+d[lds.getDay()+1]+\"</font>  \";\r\n");
             // tick can be called before its text because function declarations are hoisted within
             // the script block.
             templateBuilder.Append("                                    tick();\r\n");
