@@ -344,8 +344,8 @@ namespace Focus.Data.Access
             int rowsaffected = retval;
             // The out value from this overload is compared against a number just below
             // int.MaxValue (2147483647). When it is exceeded, the online table is dropped and
-            // rebuilt, and the same parameters are inserted again. The return value is 1 only in
-            // that case and 0 otherwise.
+            // rebuilt, and the same parameters are inserted again. The return value is 1 in that
+            // case, the first id of the rebuilt table, and the new olid otherwise.
             if (rowsaffected > 2147483000)
             {
                 CreateOnlineTable();
@@ -354,7 +354,7 @@ namespace Focus.Data.Access
             }
             else
             {
-                return 0;
+                return retval;
             }
         }
 
