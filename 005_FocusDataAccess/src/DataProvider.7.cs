@@ -156,6 +156,10 @@ namespace Focus.Data.Access
 				// reset instead of being built from a parent row.
 				if (Convert.ToInt32(_dr["parentid"].ToString()) != _sortinfo.Parentid)
 				{
+					// The old parent loses one child, as in the branch that moves to a new parent.
+					strSql = "UPDATE [" + BaseConfigs.GetTablePrefix + "sorts] SET [subsortcount]=[subsortcount]-1 WHERE [id]=" + _dr["parentid"].ToString();
+					DbHelper.ExecuteNonQuery(CommandType.Text, strSql);
+
 					// A top-level category gets parentidlist "0", an empty link trail, layer 0,
 					// and the order value returned by GetSortMaxDisplayOrder.
 					DbParameter[] parms = {
