@@ -694,7 +694,8 @@ namespace Focus.Data.Access
         {
             System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@tid", System.Data.DbType.Boolean, 4, tid);
             string sqlComm = string.Format("SELECT TOP 1 [aid],[filename] FROM [{0}attachments] WHERE [tid]=@tid AND LEFT([filetype], 5)='image' ORDER BY [aid]",Config.BaseConfigs.GetTablePrefix);
-            return DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0].Rows[0][1].ToString();
+            DataTable imagetb = DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0];
+            return imagetb.Rows.Count > 0 ? imagetb.Rows[0][1].ToString() : string.Empty;
         }
 
         /// <summary>
