@@ -31,12 +31,12 @@ namespace Focus.Data.Access
 
 			if(poster != "")
 			{
-				sqlstr += " AND [uid] IN (SELECT [uid] FROM [" + BaseConfigs.GetTablePrefix + "users] WHERE [username] LIKE '%" + Utils.RegEsc(poster) + "%')"; 
+				sqlstr += " AND [uid] IN (SELECT [uid] FROM [" + BaseConfigs.GetTablePrefix + "users] WHERE [username] LIKE '%" + Utils.RegEsc(poster).Replace("'", "''") + "%')"; 
 			}
 
 			if(filename != "")
 			{
-				sqlstr += " AND [filename] LIKE '%"+Utils.RegEsc(filename)+"%'"; 
+				sqlstr += " AND [filename] LIKE '%"+Utils.RegEsc(filename).Replace("'", "''")+"%'"; 
 			}
 
 			if(filetype != "")
@@ -46,7 +46,7 @@ namespace Focus.Data.Access
                 foreach (string t in filetypestring)
                 {
                     if (t.Trim() != "")
-                        sqlstr += " [description] LIKE '%" + Utils.RegEsc(t) + "%' OR ";
+                        sqlstr += " [description] LIKE '%" + Utils.RegEsc(t).Replace("'", "''") + "%' OR ";
                 }
 				sqlstr = sqlstr.Substring(0, sqlstr.Length - 3) +")"; 
 			}
@@ -457,7 +457,7 @@ namespace Focus.Data.Access
 		/// <returns>返回数据表</returns>
 		public DataTable GetAdvsTable()
 		{
-			string sqlQuery = string.Format("SELECT [{0}advertisements].* FROM [{0}advertisements] WHERE [state]=1 AND [allowdatetime]=0 OR( [allowdatetime]=1 AND [starttime] <=#{1}# AND [endtime] >=#{1}#) ORDER BY [displayorder] ASC, [id] DESC",BaseConfigs.GetTablePrefix,DateTime.Now.ToShortDateString());
+			string sqlQuery = string.Format("SELECT [{0}advertisements].* FROM [{0}advertisements] WHERE [state]=1 AND ([allowdatetime]=0 OR( [allowdatetime]=1 AND [starttime] <=#{1}# AND [endtime] >=#{1}#)) ORDER BY [displayorder] ASC, [id] DESC",BaseConfigs.GetTablePrefix,DateTime.Now.ToShortDateString());
 			return DbHelper.ExecuteDataset(CommandType.Text, sqlQuery).Tables[0];
 		}
 		/// <summary>
