@@ -106,9 +106,9 @@ namespace Focus.Data.Access
         {
             OleDbConnection Conn = new OleDbConnection(DbHelper.ConnectionString);
             Conn.Open();
-            using (OleDbTransaction tran = Conn.BeginTransaction())
+            foreach (string id in idlist.Split(','))
             {
-                foreach (string id in idlist.Split(','))
+                using (OleDbTransaction tran = Conn.BeginTransaction())
                 {
                     try
                     {
@@ -118,8 +118,9 @@ namespace Focus.Data.Access
                         DataRow dr = DbHelper.ExecuteDataset(tran, CommandType.Text, string.Format("SELECT TOP 1 * FROM [{0}newscomments] WHERE [id]={1}", BaseConfigs.GetTablePrefix, Utils.StrToInt(id, 0))).Tables[0].Rows[0];
                         // The counter is decremented before the delete, so the news item is looked
                         // up while the comment still exists.
-                        DbHelper.ExecuteNonQuery(CommandType.Text, string.Format("UPDATE [{0}news] Set [comments]=[comments]-1 WHERE  [id]={1}", BaseConfigs.GetTablePrefix, dr["newsid"].ToString()));
-                        DbHelper.ExecuteNonQuery(CommandType.Text, string.Format("DELETE  FROM [{0}newscomments] WHERE  [id]={1}", BaseConfigs.GetTablePrefix, Utils.StrToInt(id, 0)));
+                        DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("UPDATE [{0}news] Set [comments]=[comments]-1 WHERE  [id]={1}", BaseConfigs.GetTablePrefix, dr["newsid"].ToString()));
+                        DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}newscomments] WHERE  [id]={1}", BaseConfigs.GetTablePrefix, Utils.StrToInt(id, 0)));
+                        tran.Commit();
                     }
                     catch
                     {
