@@ -196,10 +196,11 @@ namespace  Focus.Data.SqlServer
 			}
 			else
 			{
-				// The group is becoming top-level. The old parent's subgroupcount is not changed
-				// on this path, and no displayorder gap is opened.
+				// The group is becoming top-level. The old parent loses one child on this path,
+				// and no displayorder gap is opened.
 				if (Convert.ToInt32(drpre["parentid"].ToString()) !=_usergroupinfo.Parentid) 
 				{
+					DbHelper.ExecuteDataset(CommandType.Text,"UPDATE ["+BaseConfigs.GetTablePrefix+"usergroups] SET [subgroupcount]=[subgroupcount]-1 WHERE [groupid]="+drpre["parentid"].ToString());
 					// A top-level group gets parentid 0, layer 0 and parentidlist "0", the same
 					// marker the branch above tests for. Its displayorder comes from
 					// GetUserGroupMaxDisplayOrder.
