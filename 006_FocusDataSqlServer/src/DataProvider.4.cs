@@ -227,7 +227,7 @@ namespace Focus.Data.SqlServer
         public bool UpdatePoll(Focus.Entity.PollInfo _pollinfo)
         {
             DbParameter[] parms = { DbHelper.MakeInParam("@typeid", (DbType)DbType.Double, 4, _pollinfo.Typeid),
-                                      DbHelper.MakeInParam("@title", (DbType)DbType.AnsiStringFixedLength, 50, _pollinfo.Title),
+                                      DbHelper.MakeInParam("@title", (DbType)DbType.Int64, 50, _pollinfo.Title),
                                       DbHelper.MakeInParam("@polltype", (DbType)DbType.Double, 4, _pollinfo.Polltype),
                                       DbHelper.MakeInParam("@itemcount", (DbType)DbType.Double, 4, _pollinfo.Itemcount),
                                       DbHelper.MakeInParam("@itemnamelist", (DbType)DbType.UInt16, 0, _pollinfo.ItemNamelist),
