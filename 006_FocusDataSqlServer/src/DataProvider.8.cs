@@ -52,7 +52,6 @@ namespace Focus.Data.SqlServer
                 else if (item.ToLower().IndexOf("initial catalog") >= 0 || item.ToLower().IndexOf("database") >= 0)
                 {
                     dataBaseName = item.Split('=')[1].Trim();
-                    i = strConn.Length;
                 }
             }
 
@@ -303,7 +302,8 @@ namespace Focus.Data.SqlServer
         {
             DbParameter parms = DbHelper.MakeInParam("@tid", DbType.Double, 4, tid);
             string sql = string.Format("SELECT TOP 1 [aid],[filename] FROM [{0}attachments] WHERE [tid]=@tid AND LEFT([filetype], 5)='image' ORDER BY [aid]", BaseConfigs.GetTablePrefix);
-            return DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows[0][1].ToString();
+            DataTable dt = DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0];
+            return dt.Rows.Count > 0 ? dt.Rows[0][1].ToString() : "";
         }
 
         /// <summary>
@@ -380,11 +380,11 @@ namespace Focus.Data.SqlServer
             }
             if (filesizemin != "")
             {
-                condition = condition + " AND [filesize]<" + Utils.StrToInt(filesizemin, 0);
+                condition = condition + " AND [filesize]>" + Utils.StrToInt(filesizemin, 0);
             }
             if (filesizemax != "")
             {
-                condition = condition + " AND [filesize]>" + Utils.StrToInt(filesizemax, 0);
+                condition = condition + " AND [filesize]<" + Utils.StrToInt(filesizemax, 0);
             }
             if (postdatetime != "")
             {
@@ -439,7 +439,7 @@ namespace Focus.Data.SqlServer
                 {
                     string content = Utils.UpdateContentAtPath(dr["content"].ToString(), BaseConfigs.GetWebpath);
                     DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
-                    DbHelper.ExecuteNonQuery(CommandType.Text, string.Format("UPDATE [{0}news] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
+                    DbHelper.ExecuteNonQuery(trans, CommandType.Text, string.Format("UPDATE [{0}news] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
             }

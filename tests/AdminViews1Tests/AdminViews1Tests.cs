@@ -191,8 +191,8 @@ namespace Focus.Tests
             Assert.Equal(0, Views.Int(site.Scalar("SELECT COUNT(*) FROM fnt_attachments WHERE aid=" + one)));
             Assert.False(File.Exists(Path.Combine(site.SitePath, "upload", file)));
 
-            // 搜索 admin 上传的 pdf，删除全部符合条件的附件
-            c.PostBack("admin/attchmentsearch.aspx", F("sortid", "0", "poster", "admin", "filetype", "pdf"), "SaveSearchCondition");
+            // 搜索 admin 上传的、大于 1 小于 3 字节的 pdf，删除全部符合条件的附件
+            c.PostBack("admin/attchmentsearch.aspx", F("sortid", "0", "poster", "admin", "filetype", "pdf", "filesizemin", "1", "filesizemax", "3"), "SaveSearchCondition");
             list = c.Get("admin/attchemntmanage.aspx");
             Assert.Contains("a11two.pdf", list);
             Assert.DoesNotContain("a11three.txt", list);
