@@ -265,6 +265,8 @@ namespace Focus.Data.SqlServer
             {
                 if (Convert.ToInt32(_dr["parentid"].ToString()) != _sortinfo.Parentid)
                 {
+                    sql = string.Format("UPDATE [{0}sorts] SET [subsortcount]=[subsortcount]-1 WHERE [id]={1}", BaseConfigs.GetTablePrefix, _dr["parentid"].ToString());
+                    DbHelper.ExecuteNonQuery(CommandType.Text, sql);
                     // Moving to the top level resets the chain to "0", the path to empty and the
                     // depth to 0. The order comes from GetSortMaxDisplayOrder rather than from the
                     // caller.
