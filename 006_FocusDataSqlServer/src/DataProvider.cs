@@ -54,14 +54,14 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = {
 									  DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_downloadinfo.Typeid),
-									  DbHelper.MakeInParam("@softname",(DbType)SqlDbType.NVarChar,50,_downloadinfo.Softname),
+									  DbHelper.MakeInParam("@softname",(DbType)SqlDbType.NVarChar,100,_downloadinfo.Softname),
 									  DbHelper.MakeInParam("@poster",(DbType)SqlDbType.NVarChar,20,_downloadinfo.Poster),
 									  DbHelper.MakeInParam("@share",(DbType)SqlDbType.NVarChar,100,_downloadinfo.Share),
 									  DbHelper.MakeInParam("@system",(DbType)SqlDbType.NVarChar,100,_downloadinfo.System),
 									  DbHelper.MakeInParam("@star",(DbType)SqlDbType.SmallInt,2,_downloadinfo.Star),
 									  DbHelper.MakeInParam("@keyword",(DbType)SqlDbType.NVarChar,50,_downloadinfo.Keyword),
 									  DbHelper.MakeInParam("@filesize",(DbType)SqlDbType.NVarChar,20,_downloadinfo.FileSize),
-									  DbHelper.MakeInParam("@note",(DbType)SqlDbType.Text,0,_downloadinfo.Note),
+									  DbHelper.MakeInParam("@note",(DbType)SqlDbType.NText,0,_downloadinfo.Note),
 									  DbHelper.MakeInParam("@download1",(DbType)SqlDbType.NVarChar,255,_downloadinfo.Download1),
 									  DbHelper.MakeInParam("@download2",(DbType)SqlDbType.NVarChar,255,_downloadinfo.Download2),
 									  DbHelper.MakeInParam("@postdatetime",(DbType)SqlDbType.DateTime,8,_downloadinfo.Postdatetime),
