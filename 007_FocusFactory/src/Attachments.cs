@@ -118,8 +118,7 @@ namespace Focus.Factory
         /// <summary>
         /// Joins the extension of every row matching the DataTable.Select filter with "|" and then
         /// drops the leading "|". For example, rows jpg and gif give "|jpg|gif" and then "jpg|gif".
-        /// When no row matches, Remove(0, 1) on the empty string throws
-        /// ArgumentOutOfRangeException.
+        /// When no row matches, the empty string is returned.
         /// </summary>
         public static string GetAllowExt(string filterextype)
         {
@@ -132,7 +131,8 @@ namespace Focus.Factory
                 stringBuilder.Append(dr["extension"].ToString());
             }
 
-            return stringBuilder.ToString().Trim().Remove(0, 1);
+            string allowext = stringBuilder.ToString().Trim();
+            return allowext.Length > 0 ? allowext.Remove(0, 1) : "";
         }
 
         /// <summary>
@@ -801,9 +801,8 @@ namespace Focus.Factory
 
         /// <summary>
         /// Walks depth first, so child folders are handled before their parent is checked. A folder
-        /// without files is deleted non-recursively. A folder that still holds a non-empty
-        /// subfolder therefore makes Directory.Delete throw IOException, which ends the walk. The
-        /// starting folder itself is deleted if it ends up empty.
+        /// without files or remaining subfolders is deleted non-recursively; a folder that still
+        /// holds a subfolder is kept. The starting folder itself is deleted if it ends up empty.
         /// </summary>
         public static void CleanDir(DirectoryInfo d)
         {
@@ -813,7 +812,7 @@ namespace Focus.Factory
                 CleanDir(temp);
             }
             FileInfo[] fileArray = d.GetFiles();
-            if (fileArray.Length == 0)
+            if (fileArray.Length == 0 && d.GetDirectories().Length == 0)
             {
                 Directory.Delete(d.FullName);
             }
