@@ -174,6 +174,8 @@ namespace Focus.Factory
         {
             CounterInfo info = new CounterInfo();
             IDataReader reader = DatabaseProvider.GetInstance().GetCounterInfo();
+            try
+            {
             // Reads only the first row. With no rows, every field is 0 or an empty string rather
             // than null.
             if (reader.Read())
@@ -182,7 +184,7 @@ namespace Focus.Factory
                 info.Yesterday = int.Parse(reader["yesterday"].ToString());
                 info.Today = int.Parse(reader["today"].ToString());
                 // Dates are reformatted to yyyy-MM-dd strings. A null or non-date column throws
-                // here before the reader is closed.
+                // here; the reader is still closed.
                 info.Oto = Convert.ToDateTime(reader["oto"].ToString()).ToString("yyyy-MM-dd");
                 info.Tops = int.Parse(reader["tops"].ToString());
                 info.Topdate = Convert.ToDateTime(reader["topdate"].ToString()).ToString("yyyy-MM-dd");
@@ -198,8 +200,11 @@ namespace Focus.Factory
                 info.Topdate = "";
                 info.Daynum = 0;
             }
-            // Not reached if any parse above throws.
-            reader.Close();
+            }
+            finally
+            {
+                reader.Close();
+            }
             return info;
         }
         #endregion
