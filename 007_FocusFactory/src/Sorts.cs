@@ -127,6 +127,16 @@ namespace Focus.Factory
             {
                 try
                 {
+                    // A category cannot move under one of its own descendants either.
+                    if (_sortinfo.Parentid != 0)
+                    {
+                        ChildNode = "0";
+                        if (Utils.InArray(_sortinfo.Parentid.ToString(), FindChildNode(_sortinfo.Id.ToString())))
+                        {
+                            return false;
+                        }
+                    }
+
                     // The order below matters. SetSortlayer rewrites parentidlist from the new
                     // parent links, and SetSortPathList reads parentidlist, so breadcrumbs must be
                     // rebuilt after the layers. The cache is reset last because all three steps

@@ -63,6 +63,9 @@ namespace Focus.Tests
             Assert.Equal(1, Count("SELECT layer FROM fnt_sorts WHERE id=" + child));
             Assert.Equal(0, Count("SELECT subsortcount FROM fnt_sorts WHERE id=" + news));
             Assert.Equal(1, Count("SELECT subsortcount FROM fnt_sorts WHERE id=" + products));
+            // 栏目不能移到自己的下级栏目下
+            Assert.Contains("无法更新数据库", c.PostBack("admin/sortedit.aspx?id=" + products, F("parentid", child.ToString()), "Button1"));
+            Assert.Equal(0, Count("SELECT parentid FROM fnt_sorts WHERE id=" + products));
             Assert.Contains("alert('栏目名称不能为空。')", c.PostBack(edit, F("sortname", ""), "Button1"));
             Assert.Equal(news, SortId("A20要闻"));
 
