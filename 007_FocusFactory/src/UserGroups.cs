@@ -51,6 +51,15 @@ namespace Focus.Factory
 
 			try
 			{
+				if (_usergroupinfo.Parentid != 0)
+				{
+					ChildNode = "0";
+					if (Utils.InArray(_usergroupinfo.Parentid.ToString(), FindChildNode(_usergroupinfo.Groupid.ToString())))
+					{
+						return false;
+					}
+				}
+
 				DatabaseProvider.GetInstance().UpdateUserGroup(_usergroupinfo);
 
 				//更新数据缓存

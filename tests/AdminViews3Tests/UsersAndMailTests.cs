@@ -124,6 +124,9 @@ namespace Focus.Tests
             c.PostBack("admin/usergroupedit.aspx?groupid=" + child, F("GroupName", "A24子组改", "admingroup", "on"), "Button1");
             Assert.Equal(1, Convert.ToInt32(site.Scalar("SELECT admingroup FROM fnt_usergroups WHERE groupname='A24子组改'")));
             Assert.Equal(groupid, Convert.ToInt32(site.Scalar("SELECT parentid FROM fnt_usergroups WHERE groupid=" + child)));
+            // 用户组不能移到自己的下级组下
+            Assert.Contains("alert('操作失败。')", c.PostBack("admin/usergroupedit.aspx?groupid=" + groupid, F("parentid", child.ToString()), "Button1"));
+            Assert.Equal(0, Convert.ToInt32(site.Scalar("SELECT parentid FROM fnt_usergroups WHERE groupid=" + groupid)));
 
             AddUser(c, "a24m", groupid.ToString(), false);
             var member = site.NewClient();
