@@ -42,7 +42,7 @@ namespace Focus.Tools.Pages
                         templateBuilder.Append("    document.write('    <td width=\"15\" height=\"29\" valign=\"middle\" align=\"right\">');\r\n");
                         templateBuilder.Append("    document.write('    </td>');\r\n");
                         templateBuilder.Append("    document.write('    <td width=\"85\" height=\"29\" valign=\"middle\" align=\"left\">');\r\n");
-                        templateBuilder.Append("    document.write('" + dr["code"].ToString().Trim() + "');\r\n");
+                        templateBuilder.Append("    document.write('" + HttpUtility.JavaScriptStringEncode(dr["code"].ToString().Trim()) + "');\r\n");
                         templateBuilder.Append("    document.write('    </td>');\r\n");
                     }
                     else

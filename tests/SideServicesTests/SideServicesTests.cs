@@ -71,7 +71,7 @@ namespace Focus.Tests
 
             site.Setting("qqkefu.config", "Code", "1");
             widget = site.NewClient().Get("tools/qqkefu.aspx");
-            Assert.Contains("document.write('" + code + "')", widget);
+            Assert.Contains("document.write('\\u003ca href=\\\"http://sighttp.qq.com/cgi-bin/check?sigkey=k20001\\\"\\u003eQQ\\u003c/a\\u003e')", widget);
             Assert.DoesNotContain("售后小王", widget);
         }
 
