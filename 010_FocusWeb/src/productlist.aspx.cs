@@ -52,7 +52,7 @@ namespace Focus.Web
                 recordcount = global::Focus.Factory.Products.GetProductRecordCount(sortid, typeid);
                 pageid = Utils.CalculateCurrentPage(recordcount, pagesize, pageid, out pagecount);
                 recordlist = global::Focus.Factory.Products.GetProductList(pagesize, pageid, sortid, typeid, 0);
-                pagenumbers = Utils.GetWebPageNumbers(pageid, pagecount, pagename + "?sortid=" + sortid.ToString(), 8, "page", null);
+                pagenumbers = Utils.GetWebPageNumbers(pageid, pagecount, pagename + "?sortid=" + sortid.ToString() + "&typeid=" + typeid.ToString(), 8, "page", null);
             }
         }
     }
