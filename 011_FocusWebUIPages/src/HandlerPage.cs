@@ -57,14 +57,14 @@ namespace Focus.Web.UI.Pages
 
 			//如果设置了站点关闭则停止会员访问
 			if (config.Closed == 1) {
-				return;
+				EndForbidden();
 			}
             //IP 允许检查
 			if (config.Ipaccess.Trim() != "") {
 				string[] access;
 				access = Utils.SplitString(config.Ipaccess, "\n");
 				if (!Utils.InIPArray(FNTRequest.GetIP(), access)) {
-					return;
+					EndForbidden();
 				}
 			}
 
@@ -73,13 +73,13 @@ namespace Focus.Web.UI.Pages
 				string[] badip;
 				badip = Utils.SplitString(config.Ipdenyaccess, "\n");
 				if (Utils.InIPArray(FNTRequest.GetIP(), badip)) {
-					return;
+					EndForbidden();
 				}
 			}
 
 			//检查用户组访问权限
 			if (usergroupinfo.AllowVisit != 1) {
-				return;
+				EndForbidden();
 			}
 			ispost = FNTRequest.IsPost();
 			isget = FNTRequest.IsGet();
@@ -89,9 +89,18 @@ namespace Focus.Web.UI.Pages
 		{
 		}
 
+		/// <summary>
+		/// 以 403 结束本次请求（构造函数里抛出的异常会被包装成 500）
+		/// </summary>
+		internal static void EndForbidden()
+		{
+			HttpContext.Current.Response.StatusCode = 403;
+			HttpContext.Current.Response.End();
+		}
+
 		public bool IsReusable
 		{
-			get { return true; }
+			get { return false; }
 		}
 	}
 }

@@ -116,6 +116,8 @@ namespace Focus.Tests
                 Assert.Contains("<Closed>1</Closed>", GeneralConfig());
                 Assert.Contains("<Logintype>1</Logintype>", GeneralConfig());
                 Assert.Contains("A07维护中", visitor.Get(url));
+                Assert.DoesNotContain("True", visitor.Get("reghandler.ashx?Action=Name&Value=a07nobody"));
+                Assert.Equal(HttpStatusCode.Forbidden, visitor.LastStatus);
 
                 c.PostBack("admin/visitormanage.aspx", F("closed", "0", "logintype", "0", "Ipdenyaccess", "10.0.0.1\r\n127.0.0.*"), "SaveInfo");
                 Assert.Contains("已被禁止访问", visitor.Get(url));
