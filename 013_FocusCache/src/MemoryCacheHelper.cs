@@ -83,10 +83,10 @@ namespace Focus.Cache
         /// <param name="hashKey">hash key</param>
         public T HashGet<T>(string key, string hashKey)
         {
-            // Throws when the key is absent, since _dic is then null; a stored value that is not T
+            // Returns default when the key is absent; a stored value that is not T
             // throws on the cast.
             var _dic = _cache.Get<Dictionary<string, object>>(key);
-            if (_dic.ContainsKey(hashKey))
+            if (_dic != null && _dic.ContainsKey(hashKey))
             {
                 return (T)_dic[hashKey];
             }
@@ -98,9 +98,9 @@ namespace Focus.Cache
         /// </summary>
         public bool HashExists(string key, string hashKey)
         {
-            // Throws when the key is absent.
+            // Returns false when the key is absent.
             var _dic = _cache.Get<Dictionary<string, object>>(key);
-            return _dic.ContainsKey(hashKey);
+            return _dic != null && _dic.ContainsKey(hashKey);
         }
 
         /// <summary>
@@ -108,10 +108,10 @@ namespace Focus.Cache
         /// </summary>
         public void HashDelete(string key, string hashKey)
         {
-            // Changes the cached dictionary in place, so no Set is needed; throws when the key is
+            // Changes the cached dictionary in place, so no Set is needed; does nothing when the key is
             // absent.
             var _dic = _cache.Get<Dictionary<string, object>>(key);
-            if (_dic.ContainsKey(hashKey))
+            if (_dic != null && _dic.ContainsKey(hashKey))
             {
                 _dic.Remove(hashKey);
             }
