@@ -74,13 +74,11 @@ namespace Focus.Cache
             return await _cache.StringIncrementAsync($"{_instance}{key}");
         }
         /// <summary>
-        /// Overwrites the stored value with num and then adds one, so the result is always num + 1
-        /// (num 5 gives 6), whatever was stored before; the two calls are not atomic together.
+        /// Atomically adds num to the stored value and returns the new value.
         /// </summary>
         public async Task<long> StringIncrement(string key,long num=1)
         {
-            await _cache.StringSetAsync($"{_instance}{key}", num);
-            return await _cache.StringIncrementAsync($"{_instance}{key}");
+            return await _cache.StringIncrementAsync($"{_instance}{key}", num);
         }
 
         /// <summary>
@@ -216,12 +214,13 @@ namespace Focus.Cache
         }
 
         /// <summary>
-        /// A missing field comes back as a null RedisValue and is handed to the JSON parser as is;
-        /// no default is substituted here.
+        /// A missing field comes back as a null RedisValue and gives default(T).
         /// </summary>
         public T HashGet<T>(string key, string hashKey)
         {
             var _hashRedisValue = _cache.HashGet($"{_instance}{key}", hashKey);
+            if (_hashRedisValue.IsNull)
+                return default(T);
             return JsonHelper.DeserializeJson<T>(_hashRedisValue);
         }
 
