@@ -34,7 +34,7 @@ namespace Focus.Web.UI.Pages
 				//如果设置了站点关闭则停止会员访问
 				if (!IsFounderUid(userid) && config.Closed == 1)
 				{
-					return;
+					HandlerPage.EndForbidden();
 				}
 
 				//IP 禁止检查
@@ -44,7 +44,7 @@ namespace Focus.Web.UI.Pages
 					badip = Utils.SplitString(config.Ipdenyaccess, "\n");
 					if (Utils.InIPArray(FNTRequest.GetIP(), badip))
 					{
-						return;
+						HandlerPage.EndForbidden();
 					}
 				}
 
@@ -54,22 +54,22 @@ namespace Focus.Web.UI.Pages
 					///不允许访问
 					if (usergroupid == 3)
 					{
-						return;
+						HandlerPage.EndForbidden();
 					}
 					///不允许访问
 					if (usergroupid == 4)
 					{
-						return;
+						HandlerPage.EndForbidden();
 					}
 					///不允许访问
 					if (usergroupid == 5)
 					{
-						return;
+						HandlerPage.EndForbidden();
 					}
 					///不允许访问;
 					if (usergroupinfo.AllowAdmin == 0)
 					{
-						return;
+						HandlerPage.EndForbidden();
 					}
 				}
 
@@ -98,7 +98,7 @@ namespace Focus.Web.UI.Pages
 
 		public bool IsReusable
 		{
-			get { return true; }
+			get { return false; }
 		}
 
 	}
