@@ -39,7 +39,8 @@ namespace Focus.Admin
 		protected override void ShowPage()
 		{
 			sortid=FNTRequest.GetInt("sortid",0);
-			if(!this.isfounder && !Utils.InArray(sortid.ToString(),this.usergroupinfo.AdminSorts))
+			LinksInfo _iteminfo = Linkss.GetLinksInfo(FNTRequest.GetInt("id",0));
+			if(!this.isfounder && (!Utils.InArray(sortid.ToString(),this.usergroupinfo.AdminSorts) || (_iteminfo != null && _iteminfo.Sortid != sortid)))
 			{
 				AddMsgLine("对不起，您没有权限。");
 				this.SetShowClose(false);

@@ -29,7 +29,8 @@ namespace Focus.Admin
         protected override void ShowPage()
         {
             sortid = FNTRequest.GetInt("sortid", 0);
-            if (!isfounder && !Utils.InArray(sortid.ToString(), usergroupinfo.AdminSorts))
+            PollInfo _iteminfo = Polls.GetPollInfo(FNTRequest.GetInt("id", 0));
+            if (!isfounder && (!Utils.InArray(sortid.ToString(), usergroupinfo.AdminSorts) || (_iteminfo != null && _iteminfo.Sortid != sortid)))
             {
                 AddMsgLine("对不起，您没有权限。");
                 SetShowClose(false);
