@@ -188,7 +188,7 @@ namespace Focus.Admin
                         continue;
                     }
 
-                    if (displayorder == "" || Convert.ToInt32(displayorder) < 0)
+                    if (!Utils.IsNumeric(displayorder) || Convert.ToInt32(displayorder) < 0)
                     {
                         flag = true;
                         continue;
