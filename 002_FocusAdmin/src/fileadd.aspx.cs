@@ -63,7 +63,7 @@ namespace Focus.Admin
             //判断是否第一次被加载
             if(!this.Page.IsPostBack) 
 			{
-				Label1.Text="新建文件："+"/"+(path==""?"":path+"/")+filename;
+				Label1.Text=System.Web.HttpUtility.HtmlEncode("新建文件："+"/"+(path==""?"":path+"/")+filename);
 				m_filename.Text=filename;
 				string str="";
 				// Starter text depends on the extension, compared without case. Other extensions,
