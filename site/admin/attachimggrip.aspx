@@ -5,7 +5,7 @@
 <base target="_self" />
 <script type="text/javascript">
 function ReturnValue(filename, d_filename) {
-    var parm = { filename: '<img src="' + filename + '" border="0" alt="' + d_filename + '" />', url: filename, name: d_filename };
+    var parm = { filename: '<img src="' + filename + '" border="0" alt="' + d_filename.replace(/&/g,'&amp;').replace(/</g,'&lt;').replace(/>/g,'&gt;').replace(/"/g,'&quot;').replace(/'/g,'&#39;') + '" />', url: filename, name: d_filename };
     if (parent != self && parent.ReturnValue) { parent.ReturnValue(parm); return; }
     window.returnValue = parm; window.close();
 }
