@@ -459,7 +459,7 @@ namespace Focus.Data.SqlServer
         /// 增加一条在线用户信息
         /// </summary>
         /// <param name="__onlineuserinfo">在线用户实体</param>
-        /// <returns>在线表已重置时返回1，否则返回0</returns>
+        /// <returns>新记录的 olid；在线表已重置时返回1</returns>
         public int AddOnlineUser(Focus.Entity.OnlineUserInfo __onlineuserinfo, int timeout)
         {
             string userlist = "";
@@ -530,7 +530,7 @@ namespace Focus.Data.SqlServer
 
                 return 1;
             }
-            return 0;
+            return olid;
         }
 
 

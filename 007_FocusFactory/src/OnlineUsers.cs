@@ -182,7 +182,7 @@ namespace Focus.Factory
         /// </summary>
         /// <param name="__onlineuserinfo">OnlineUserInfo</param>
         /// <param name="timeout">timeout</param>
-        /// <returns>返回增加的记录是 1 不是 0</returns>
+        /// <returns>新记录的 olid</returns>
         private static int Add(OnlineUserInfo __onlineuserinfo,int timeout) 
         {
             return DatabaseProvider.GetInstance().AddOnlineUser(__onlineuserinfo,timeout);
