@@ -586,7 +586,7 @@ namespace Focus.Data.SqlServer
 				if(sss.ToLower().IndexOf("initial catalog")>=0 || sss.ToLower().IndexOf("database")>=0)
 				{
 					dbname=sss.Split('=')[1].Trim();
-					break;
+					continue;
 				}
 			}
 
