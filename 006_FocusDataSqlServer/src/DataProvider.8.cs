@@ -468,7 +468,7 @@ namespace Focus.Data.SqlServer
                 {
                     string content = Utils.UpdateContentAtPath(dr["content"].ToString(), BaseConfigs.GetWebpath);
                     DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
-                    DbHelper.ExecuteDataset(CommandType.Text, string.Format("UPDATE [{0}products] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
+                    DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}products] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
             }
@@ -497,7 +497,7 @@ namespace Focus.Data.SqlServer
                 {
                     string content = Utils.UpdateContentAtPath(dr["content"].ToString(), BaseConfigs.GetWebpath);
                     DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
-                    DbHelper.ExecuteDataset(CommandType.Text, string.Format("UPDATE [{0}instr] SET [content]=@content WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, dr["sortid"].ToString()), parms);
+                    DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}instr] SET [content]=@content WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, dr["sortid"].ToString()), parms);
                 }
                 trans.Commit();
             }
@@ -526,7 +526,7 @@ namespace Focus.Data.SqlServer
                 {
                     string content = Utils.UpdateContentAtPath(dr["code"].ToString(), BaseConfigs.GetWebpath);
                     DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
-                    DbHelper.ExecuteDataset(CommandType.Text, string.Format("UPDATE [{0}advertisements] SET [code]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
+                    DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}advertisements] SET [code]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
             }
@@ -555,7 +555,7 @@ namespace Focus.Data.SqlServer
                 {
                     string content = Utils.UpdateContentAtPath(dr["content"].ToString(), BaseConfigs.GetWebpath);
                     DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
-                    DbHelper.ExecuteDataset(CommandType.Text, string.Format("UPDATE [{0}jobs] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
+                    DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}jobs] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
             }
@@ -584,7 +584,7 @@ namespace Focus.Data.SqlServer
                 {
                     string content = Utils.UpdateContentAtPath(dr["reply"].ToString(), BaseConfigs.GetWebpath);
                     DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
-                    DbHelper.ExecuteDataset(CommandType.Text, string.Format("UPDATE [{0}liuyans] SET [reply]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
+                    DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}liuyans] SET [reply]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
             }
