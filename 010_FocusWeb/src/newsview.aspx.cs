@@ -124,6 +124,7 @@ namespace Focus.Web
                                         NewsCommentInfo newscommentinfo = new NewsCommentInfo();
                                         string DateTime = Utils.GetDateTime();
                                         string posttitle = FNTRequest.GetString("title");
+                                        newscommentinfo.Id = userid;
                                         newscommentinfo.Newsid = id;
                                         newscommentinfo.Sortid = newsinfo.Sortid;
                                         newscommentinfo.Posttitle = (posttitle == "") ? Utils.GetSubString("评论：" + newsinfo.Title, 30, "...") : posttitle;
