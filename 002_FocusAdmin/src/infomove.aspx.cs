@@ -77,6 +77,11 @@ namespace Focus.Admin
 					Alert("目标栏目不存在");
 					return;
 				}
+            if (!isfounder && !Utils.InArray(targetsortid.ToString(), usergroupinfo.AdminSorts))
+				{
+					Alert("对不起，您没有权限。");
+					return;
+				}
             if (sortinfo.Properties==1)
 				{
 					Alert("信息只能在栏目间移动,你当前选择的是栏目分类");
