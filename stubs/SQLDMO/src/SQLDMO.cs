@@ -1,6 +1,7 @@
 // Stand-in for SQLDMO (SQL Distributed Management Objects), the COM library that
 // Focus.Data.SqlServer uses for database backup, restore and the process list
-// (DataProvider.7.cs RestoreDatabase, DataProvider.8.cs BackUpDatabase). The COM library
+// (RestoreDatabase in DataProvider.OrdersVisitLogsMaintenance.cs, BackUpDatabase in
+// DataProvider.BackupAttachments.cs). The COM library
 // cannot be had here, so this assembly holds only the members those two methods call and
 // hands the work on to the database server as T-SQL through System.Data.SqlClient:
 // BACKUP DATABASE … TO DISK, RESTORE DATABASE … FROM DISK, sp_who and KILL.
