@@ -54,20 +54,20 @@ namespace Focus.Data.SqlServer
         public int AddAdvs(AdvsInfo _advsinfo)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@uid", DbType.Double, 4,_advsinfo.Uid),
-				DbHelper.MakeInParam("@sortid", DbType.Double, 4,_advsinfo.Sortid),
-				DbHelper.MakeInParam("@typeid", DbType.Double, 4,_advsinfo.Typeid),
-				DbHelper.MakeInParam("@title", DbType.Int64, 50,_advsinfo.Title),
-				DbHelper.MakeInParam("@parameters", DbType.Int64, 10,_advsinfo.Parameters),
-                DbHelper.MakeInParam("@displayorder", DbType.Double, 4,_advsinfo.Displayorder),
-				DbHelper.MakeInParam("@code", DbType.Int32, 0,_advsinfo.Code),
-				DbHelper.MakeInParam("@img", DbType.Int64, 255,_advsinfo.Img),
-				DbHelper.MakeInParam("@url", DbType.Int64, 255,_advsinfo.Url),
-				DbHelper.MakeInParam("@allowdatetime",DbType.String,2,_advsinfo.Allowdatetime),
-				DbHelper.MakeInParam("@starttime",DbType.Currency,8,DateTime.Parse(_advsinfo.Starttime)),
-				DbHelper.MakeInParam("@endtime",DbType.Currency,8,DateTime.Parse(_advsinfo.Endtime)),
-				DbHelper.MakeInParam("@attachments",DbType.Int64,255,_advsinfo.Attachments),
-				DbHelper.MakeInParam("@state",DbType.String,2,_advsinfo.State)};
+				DbHelper.MakeInParam("@uid", (DbType)SqlDbType.Int, 4,_advsinfo.Uid),
+				DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4,_advsinfo.Sortid),
+				DbHelper.MakeInParam("@typeid", (DbType)SqlDbType.Int, 4,_advsinfo.Typeid),
+				DbHelper.MakeInParam("@title", (DbType)SqlDbType.NVarChar, 50,_advsinfo.Title),
+				DbHelper.MakeInParam("@parameters", (DbType)SqlDbType.NVarChar, 10,_advsinfo.Parameters),
+                DbHelper.MakeInParam("@displayorder", (DbType)SqlDbType.Int, 4,_advsinfo.Displayorder),
+				DbHelper.MakeInParam("@code", (DbType)SqlDbType.NText, 0,_advsinfo.Code),
+				DbHelper.MakeInParam("@img", (DbType)SqlDbType.NVarChar, 255,_advsinfo.Img),
+				DbHelper.MakeInParam("@url", (DbType)SqlDbType.NVarChar, 255,_advsinfo.Url),
+				DbHelper.MakeInParam("@allowdatetime",(DbType)SqlDbType.SmallInt,2,_advsinfo.Allowdatetime),
+				DbHelper.MakeInParam("@starttime",(DbType)SqlDbType.DateTime,8,DateTime.Parse(_advsinfo.Starttime)),
+				DbHelper.MakeInParam("@endtime",(DbType)SqlDbType.DateTime,8,DateTime.Parse(_advsinfo.Endtime)),
+				DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,255,_advsinfo.Attachments),
+				DbHelper.MakeInParam("@state",(DbType)SqlDbType.SmallInt,2,_advsinfo.State)};
 
             string sqlStr = string.Format("INSERT INTO  [{0}advertisements] ([uid],[sortid],[typeid],[title],[parameters],[displayorder],[code],[img],[url],[allowdatetime],[starttime],[endtime],[attachments],[state]) VALUES(@uid,@sortid,@typeid,@title,@parameters,@displayorder,@code,@img,@url,@allowdatetime,@starttime,@endtime,@attachments,@state);SELECT SCOPE_IDENTITY()", BaseConfigs.GetTablePrefix);
             return Utils.StrToInt(DbHelper.ExecuteScalar(CommandType.Text, sqlStr, parms).ToString(), 0);
@@ -80,19 +80,19 @@ namespace Focus.Data.SqlServer
         public void UpdateAdvsInfo(AdvsInfo _advsinfo)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@typeid", DbType.Double, 4,_advsinfo.Typeid),
-				DbHelper.MakeInParam("@title", DbType.Int64, 50,_advsinfo.Title),
-				DbHelper.MakeInParam("@displayorder", DbType.Double, 4,_advsinfo.Displayorder),
-				DbHelper.MakeInParam("@parameters", DbType.Int64, 10,_advsinfo.Parameters),
-				DbHelper.MakeInParam("@code", DbType.Int32, 0,_advsinfo.Code),
-				DbHelper.MakeInParam("@img", DbType.Int64, 255,_advsinfo.Img),
-				DbHelper.MakeInParam("@url", DbType.Int64, 255,_advsinfo.Url),
-				DbHelper.MakeInParam("@allowdatetime",DbType.String,2,_advsinfo.Allowdatetime),
-				DbHelper.MakeInParam("@starttime",DbType.Currency,8,DateTime.Parse(_advsinfo.Starttime)),
-				DbHelper.MakeInParam("@endtime",DbType.Currency,8,DateTime.Parse(_advsinfo.Endtime)),
-				DbHelper.MakeInParam("@attachments",DbType.Int64,255,_advsinfo.Attachments),
-				DbHelper.MakeInParam("@state",DbType.String,2,_advsinfo.State),
-				DbHelper.MakeInParam("@id", DbType.Double, 4,_advsinfo.Id)};
+				DbHelper.MakeInParam("@typeid", (DbType)SqlDbType.Int, 4,_advsinfo.Typeid),
+				DbHelper.MakeInParam("@title", (DbType)SqlDbType.NVarChar, 50,_advsinfo.Title),
+				DbHelper.MakeInParam("@displayorder", (DbType)SqlDbType.Int, 4,_advsinfo.Displayorder),
+				DbHelper.MakeInParam("@parameters", (DbType)SqlDbType.NVarChar, 10,_advsinfo.Parameters),
+				DbHelper.MakeInParam("@code", (DbType)SqlDbType.NText, 0,_advsinfo.Code),
+				DbHelper.MakeInParam("@img", (DbType)SqlDbType.NVarChar, 255,_advsinfo.Img),
+				DbHelper.MakeInParam("@url", (DbType)SqlDbType.NVarChar, 255,_advsinfo.Url),
+				DbHelper.MakeInParam("@allowdatetime",(DbType)SqlDbType.SmallInt,2,_advsinfo.Allowdatetime),
+				DbHelper.MakeInParam("@starttime",(DbType)SqlDbType.DateTime,8,DateTime.Parse(_advsinfo.Starttime)),
+				DbHelper.MakeInParam("@endtime",(DbType)SqlDbType.DateTime,8,DateTime.Parse(_advsinfo.Endtime)),
+				DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,255,_advsinfo.Attachments),
+				DbHelper.MakeInParam("@state",(DbType)SqlDbType.SmallInt,2,_advsinfo.State),
+				DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4,_advsinfo.Id)};
 
             string sqlStr = string.Format("UPDATE [{0}advertisements] SET [typeid]=@typeid,[title]=@title,[displayorder]=@displayorder,[parameters]=@parameters,[code]=@code,[img]=@img,[url]=@url,[allowdatetime]=@allowdatetime,[starttime]=@starttime,[endtime]=@endtime,[attachments]=@attachments,[state]=@state WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parms);
@@ -106,9 +106,9 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
             {
-				DbHelper.MakeInParam("@displayorder", DbType.Double, 4,displayorder),
-				DbHelper.MakeInParam("@title", DbType.Int64, 50,title),
-				DbHelper.MakeInParam("@id", DbType.Double, 4,id)
+				DbHelper.MakeInParam("@displayorder", (DbType)SqlDbType.Int, 4,displayorder),
+				DbHelper.MakeInParam("@title", (DbType)SqlDbType.NVarChar, 50,title),
+				DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4,id)
 			};
             string sqlStr = string.Format("UPDATE [{0}advertisements] SET [displayorder]=@displayorder,[title]=@title WHERE [id]=@id", BaseConfigs.GetTablePrefix);
 
@@ -123,7 +123,7 @@ namespace Focus.Data.SqlServer
             if (!IsSafeIdList(idlist))
                 return 0;
 
-            DbParameter param_sortid = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter param_sortid = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
 
             string sqlStr = string.Format("UPDATE [{0}advertisements] SET [sortid]=@sortid, [typeid]=0 WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, idlist);
 
@@ -136,8 +136,8 @@ namespace Focus.Data.SqlServer
         public void UpdateAdvsImg(string img, int id)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@img", DbType.Int64, 50,img),
-				DbHelper.MakeInParam("@id", DbType.Double, 4,id)};
+				DbHelper.MakeInParam("@img", (DbType)SqlDbType.NVarChar, 50,img),
+				DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4,id)};
 
             string sqlStr = string.Format("UPDATE [{0}advertisements] SET [img]=@img  WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parms);
@@ -153,7 +153,7 @@ namespace Focus.Data.SqlServer
 
             DbParameter[] parms = 
             {
-				DbHelper.MakeInParam("@state", DbType.Double, 4,state)
+				DbHelper.MakeInParam("@state", (DbType)SqlDbType.Int, 4,state)
 				};
 
             string sqlStr = string.Format("UPDATE [{0}advertisements] SET [state]=@state  WHERE [id] IN({1})", BaseConfigs.GetTablePrefix, idlist);
@@ -181,7 +181,7 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
             {
-				DbHelper.MakeInParam("@id", DbType.Double, 4,id)
+				DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4,id)
 			};
 
             string sqlStr = string.Format("SELECT TOP 1 * FROM [{0}advertisements] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -196,7 +196,7 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
             {
-				DbHelper.MakeInParam("@id", DbType.Double, 4,id)
+				DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4,id)
 			};
 
             string sqlStr = string.Format("SELECT TOP 1 [title] FROM [{0}advertisements] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -210,7 +210,7 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
             {
-				DbHelper.MakeInParam("@sortid", DbType.Double, 4,sortid)
+				DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4,sortid)
 			};
 
             string sqlStr = string.Format("SELECT MAX([displayorder]) FROM [{0}advertisements]  WHERE [sortid]=@sortid", BaseConfigs.GetTablePrefix);
@@ -240,7 +240,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public string GetAdvsAttachments(int id)
         {
-            DbParameter[] parms = { DbHelper.MakeInParam("@id", DbType.Double, 4, id) };
+            DbParameter[] parms = { DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id) };
 
             string sqlStr = string.Format("SELECT TOP 1 [attachments] FROM [{0}advertisements] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlStr, parms).Tables[0].Rows[0][0].ToString();

@@ -109,9 +109,9 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms =
 				{
-					DbHelper.MakeInParam("@extension",	 	DbType.AnsiStringFixedLength, 256,		extension),
-					DbHelper.MakeInParam("@maxsize",	 	DbType.Double,		4,	maxsize),
-					DbHelper.MakeInParam("@type",	 		DbType.AnsiStringFixedLength,	20,	type)
+					DbHelper.MakeInParam("@extension",	 	(DbType)SqlDbType.VarChar, 256,		extension),
+					DbHelper.MakeInParam("@maxsize",	 	(DbType)SqlDbType.Int,		4,	maxsize),
+					DbHelper.MakeInParam("@type",	 		(DbType)SqlDbType.VarChar,	20,	type)
 				};
             string sql = string.Format("INSERT INTO [{0}attachtypes]([extension],[maxsize],[type]) VALUES (@extension,@maxsize,@type)", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -127,9 +127,9 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms =
 				{
-					DbHelper.MakeInParam(	"@extension",	DbType.AnsiStringFixedLength, 256,  extension),
-					DbHelper.MakeInParam(	"@maxsize",		DbType.Double,		4,  maxsize),
-					DbHelper.MakeInParam(	"@id",			DbType.Double,		4,  id)
+					DbHelper.MakeInParam(	"@extension",	(DbType)SqlDbType.VarChar, 256,  extension),
+					DbHelper.MakeInParam(	"@maxsize",		(DbType)SqlDbType.Int,		4,  maxsize),
+					DbHelper.MakeInParam(	"@id",			(DbType)SqlDbType.Int,		4,  id)
 				};
             string sql = string.Format("UPDATE [{0}attachtypes] SET [extension]=@extension ,[maxsize]=@maxsize WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -170,8 +170,8 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms =
 				{
-					DbHelper.MakeInParam("@extension",	DbType.Int64,	256,  extensionname),
-					DbHelper.MakeInParam("@type",		DbType.Int64,	20,   type)
+					DbHelper.MakeInParam("@extension",	(DbType)SqlDbType.NVarChar,	256,  extensionname),
+					DbHelper.MakeInParam("@type",		(DbType)SqlDbType.NVarChar,	20,   type)
 				};
             string sql = string.Format("SELECT TOP 1 * FROM [{0}attachtypes] WHERE [extension]=@extension AND [type]=@type", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows.Count > 0;
@@ -198,16 +198,16 @@ namespace Focus.Data.SqlServer
         public int CreateAttachment(AttachmentInfo attachmentinfo)
         {
             DbParameter[] parms = {
-					DbHelper.MakeInParam("@uid",			DbType.Double,		4,	attachmentinfo.Uid),
-					DbHelper.MakeInParam("@sorttype",		DbType.Double,		4,	attachmentinfo.SortType),
-					DbHelper.MakeInParam("@sortid",			DbType.Double,		4,	attachmentinfo.Sortid),
-					DbHelper.MakeInParam("@tid",			DbType.Double,		4,	attachmentinfo.Tid),
-					DbHelper.MakeInParam("@postdatetime",	DbType.Currency,	8,	DateTime.Parse(attachmentinfo.Postdatetime)),
-					DbHelper.MakeInParam("@filename",		DbType.AnsiStringFixedLength,	100,  attachmentinfo.Filename),
-					DbHelper.MakeInParam("@description",	DbType.AnsiStringFixedLength,	100,  attachmentinfo.Description),
-					DbHelper.MakeInParam("@filetype",		DbType.AnsiStringFixedLength,	50,   attachmentinfo.Filetype),
-					DbHelper.MakeInParam("@filesize",		DbType.Double,		4,	attachmentinfo.Filesize),
-					DbHelper.MakeInParam("@attachment",		DbType.AnsiStringFixedLength,	100,  attachmentinfo.Attachment)
+					DbHelper.MakeInParam("@uid",			(DbType)SqlDbType.Int,		4,	attachmentinfo.Uid),
+					DbHelper.MakeInParam("@sorttype",		(DbType)SqlDbType.Int,		4,	attachmentinfo.SortType),
+					DbHelper.MakeInParam("@sortid",			(DbType)SqlDbType.Int,		4,	attachmentinfo.Sortid),
+					DbHelper.MakeInParam("@tid",			(DbType)SqlDbType.Int,		4,	attachmentinfo.Tid),
+					DbHelper.MakeInParam("@postdatetime",	(DbType)SqlDbType.DateTime,	8,	DateTime.Parse(attachmentinfo.Postdatetime)),
+					DbHelper.MakeInParam("@filename",		(DbType)SqlDbType.VarChar,	100,  attachmentinfo.Filename),
+					DbHelper.MakeInParam("@description",	(DbType)SqlDbType.VarChar,	100,  attachmentinfo.Description),
+					DbHelper.MakeInParam("@filetype",		(DbType)SqlDbType.VarChar,	50,   attachmentinfo.Filetype),
+					DbHelper.MakeInParam("@filesize",		(DbType)SqlDbType.Int,		4,	attachmentinfo.Filesize),
+					DbHelper.MakeInParam("@attachment",		(DbType)SqlDbType.VarChar,	100,  attachmentinfo.Attachment)
 										};
             string sql = BaseConfigs.GetTablePrefix + "createattachment";
             return Utils.StrToInt(DbHelper.ExecuteScalar(CommandType.StoredProcedure, sql, parms), -1);
@@ -224,9 +224,9 @@ namespace Focus.Data.SqlServer
         public int UpdateAttachment(string aidlist, int tid, int sortid, int sorttype)
         {
             DbParameter[] parms ={
-					DbHelper.MakeInParam("@tid",			DbType.Double,	4,	tid),
-					DbHelper.MakeInParam("@sortid",			DbType.Double,	4,	sortid),
-					DbHelper.MakeInParam("@sorttype",		DbType.Double,	4,	sorttype)
+					DbHelper.MakeInParam("@tid",			(DbType)SqlDbType.Int,	4,	tid),
+					DbHelper.MakeInParam("@sortid",			(DbType)SqlDbType.Int,	4,	sortid),
+					DbHelper.MakeInParam("@sorttype",		(DbType)SqlDbType.Int,	4,	sorttype)
 				};
             string sql = string.Format("UPDATE [{0}attachments] SET [tid]=@tid,[sortid]=@sortid,[sorttype]=@sorttype WHERE [aid] IN({1})", BaseConfigs.GetTablePrefix, SafeIdList(aidlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -241,7 +241,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public int UpdateAttachmentSort(string tidlist, int sortid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter parms = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string sql = string.Format("UPDATE [{0}attachments] SET [sortid]=@sortid WHERE [tid] IN({1})", BaseConfigs.GetTablePrefix, SafeIdList(tidlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
         }
@@ -253,7 +253,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public int DeleteAttachment(int aid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@aid", DbType.Double, 4, aid);
+            DbParameter parms = DbHelper.MakeInParam("@aid", (DbType)SqlDbType.Int, 4, aid);
             string sql = string.Format("DELETE FROM [{0}attachments] WHERE [aid]=@aid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
         }
@@ -276,7 +276,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public IDataReader GetAttachmentInfo(int aid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@aid", DbType.Double, 4, aid);
+            DbParameter parms = DbHelper.MakeInParam("@aid", (DbType)SqlDbType.Int, 4, aid);
             string sql = string.Format("SELECT TOP 1 * FROM [{0}attachments] WHERE [aid]=@aid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteReader(CommandType.Text, sql, parms);
         }
@@ -288,7 +288,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public DataTable GetAttachmentAid(int tid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@tid", DbType.Double, 4, tid);
+            DbParameter parms = DbHelper.MakeInParam("@tid", (DbType)SqlDbType.Int, 4, tid);
             string sql = string.Format("SELECT [aid],[filename] FROM [{0}attachments]  WHERE [tid]=@tid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0];
         }
@@ -300,7 +300,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public string GetFirstImageAttachByTid(int tid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@tid", DbType.Double, 4, tid);
+            DbParameter parms = DbHelper.MakeInParam("@tid", (DbType)SqlDbType.Int, 4, tid);
             string sql = string.Format("SELECT TOP 1 [aid],[filename] FROM [{0}attachments] WHERE [tid]=@tid AND LEFT([filetype], 5)='image' ORDER BY [aid]", BaseConfigs.GetTablePrefix);
             DataTable dt = DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0];
             return dt.Rows.Count > 0 ? dt.Rows[0][1].ToString() : "";
@@ -332,9 +332,9 @@ namespace Focus.Data.SqlServer
 
             }
             DbParameter[] parms = {
-					DbHelper.MakeInParam("@pagesize",		DbType.Double, 4,		pagesize),
-					DbHelper.MakeInParam("@currentpage",	DbType.Double, 4,		currentpage),
-					DbHelper.MakeInParam("@condition",		DbType.AnsiStringFixedLength,	5000,   condition)
+					DbHelper.MakeInParam("@pagesize",		(DbType)SqlDbType.Int, 4,		pagesize),
+					DbHelper.MakeInParam("@currentpage",	(DbType)SqlDbType.Int, 4,		currentpage),
+					DbHelper.MakeInParam("@condition",		(DbType)SqlDbType.VarChar,	5000,   condition)
 										};
             string sql = BaseConfigs.GetTablePrefix + "getattachmentlist";
             return DbHelper.ExecuteDataset(CommandType.StoredProcedure, sql, parms).Tables[0];
@@ -438,7 +438,7 @@ namespace Focus.Data.SqlServer
                 foreach (DataRow dr in dt.Rows)
                 {
                     string content = Utils.UpdateContentAtPath(dr["content"].ToString(), BaseConfigs.GetWebpath);
-                    DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
+                    DbParameter parms = DbHelper.MakeInParam("@content", (DbType)SqlDbType.NText, 0, content);
                     DbHelper.ExecuteNonQuery(trans, CommandType.Text, string.Format("UPDATE [{0}news] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
@@ -467,7 +467,7 @@ namespace Focus.Data.SqlServer
                 foreach (DataRow dr in dt.Rows)
                 {
                     string content = Utils.UpdateContentAtPath(dr["content"].ToString(), BaseConfigs.GetWebpath);
-                    DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
+                    DbParameter parms = DbHelper.MakeInParam("@content", (DbType)SqlDbType.NText, 0, content);
                     DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}products] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
@@ -496,7 +496,7 @@ namespace Focus.Data.SqlServer
                 foreach (DataRow dr in dt.Rows)
                 {
                     string content = Utils.UpdateContentAtPath(dr["content"].ToString(), BaseConfigs.GetWebpath);
-                    DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
+                    DbParameter parms = DbHelper.MakeInParam("@content", (DbType)SqlDbType.NText, 0, content);
                     DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}instr] SET [content]=@content WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, dr["sortid"].ToString()), parms);
                 }
                 trans.Commit();
@@ -525,7 +525,7 @@ namespace Focus.Data.SqlServer
                 foreach (DataRow dr in dt.Rows)
                 {
                     string content = Utils.UpdateContentAtPath(dr["code"].ToString(), BaseConfigs.GetWebpath);
-                    DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
+                    DbParameter parms = DbHelper.MakeInParam("@content", (DbType)SqlDbType.NText, 0, content);
                     DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}advertisements] SET [code]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
@@ -554,7 +554,7 @@ namespace Focus.Data.SqlServer
                 foreach (DataRow dr in dt.Rows)
                 {
                     string content = Utils.UpdateContentAtPath(dr["content"].ToString(), BaseConfigs.GetWebpath);
-                    DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
+                    DbParameter parms = DbHelper.MakeInParam("@content", (DbType)SqlDbType.NText, 0, content);
                     DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}jobs] SET [content]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
@@ -583,7 +583,7 @@ namespace Focus.Data.SqlServer
                 foreach (DataRow dr in dt.Rows)
                 {
                     string content = Utils.UpdateContentAtPath(dr["reply"].ToString(), BaseConfigs.GetWebpath);
-                    DbParameter parms = DbHelper.MakeInParam("@content", DbType.Int32, 0, content);
+                    DbParameter parms = DbHelper.MakeInParam("@content", (DbType)SqlDbType.NText, 0, content);
                     DbHelper.ExecuteDataset(trans, CommandType.Text, string.Format("UPDATE [{0}liuyans] SET [reply]=@content WHERE [id]={1}", BaseConfigs.GetTablePrefix, dr["id"].ToString()), parms);
                 }
                 trans.Commit();
@@ -633,7 +633,7 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
 				{				
-					DbHelper.MakeInParam("@totalusers",	DbType.Double,	4,  int.Parse(dr["totalusers"].ToString()))
+					DbHelper.MakeInParam("@totalusers",	(DbType)SqlDbType.Int,	4,  int.Parse(dr["totalusers"].ToString()))
 				};
             string sql = string.Format("UPDATE [{0}statistics] SET [totalusers]=@totalusers", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);

@@ -21,7 +21,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public string GetLinkName(int id)
         {
-            DbParameter parms = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parms = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sql = string.Format("SELECT TOP 1 [name] FROM [{0}links] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows[0][0].ToString();
         }
@@ -48,7 +48,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public string GetLinkAttachments(int id)
         {
-            DbParameter parms = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parms = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sql = string.Format("SELECT TOP 1 [attachments] FROM [{0}links] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows[0][0].ToString();
         }
@@ -59,7 +59,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public bool IsInstrExist(int sortid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter parms = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string sql = string.Format("SELECT COUNT(*) FROM [{0}instr] WHERE sortid=@sortid", BaseConfigs.GetTablePrefix);
             return Utils.StrToInt(DbHelper.ExecuteScalar(CommandType.Text, sql, parms), 0) > 0;
         }
@@ -71,12 +71,12 @@ namespace Focus.Data.SqlServer
         public void AddInstr(InstrInfo _instrinfo)
         {
             DbParameter[] parms = {
-                                        DbHelper.MakeInParam("@sortid",DbType.Double,4,_instrinfo.Sortid),
-                                        DbHelper.MakeInParam("@title",DbType.Int64,100,_instrinfo.Title),
-                                        DbHelper.MakeInParam("@content",DbType.Int32,0,_instrinfo.Content),
-                                        DbHelper.MakeInParam("@introdution",DbType.Int64,200,_instrinfo.Introdution),
-                                        DbHelper.MakeInParam("@img",DbType.AnsiStringFixedLength,50,_instrinfo.Img),
-                                        DbHelper.MakeInParam("@attachments",DbType.Int64,255,_instrinfo.Attachments)
+                                        DbHelper.MakeInParam("@sortid",(DbType)SqlDbType.Int,4,_instrinfo.Sortid),
+                                        DbHelper.MakeInParam("@title",(DbType)SqlDbType.NVarChar,100,_instrinfo.Title),
+                                        DbHelper.MakeInParam("@content",(DbType)SqlDbType.NText,0,_instrinfo.Content),
+                                        DbHelper.MakeInParam("@introdution",(DbType)SqlDbType.NVarChar,200,_instrinfo.Introdution),
+                                        DbHelper.MakeInParam("@img",(DbType)SqlDbType.VarChar,50,_instrinfo.Img),
+                                        DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,255,_instrinfo.Attachments)
                                    };
             string sql = string.Format("INSERT INTO [{0}instr] ([sortid],[title],[content],[introdution],[img],[attachments]) VALUES (@sortid,@title,@content,@introdution,@img,@attachments)", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -88,12 +88,12 @@ namespace Focus.Data.SqlServer
         public void UpdateInstr(InstrInfo _instrinfo)
         {
             DbParameter[] parms = {
-									  DbHelper.MakeInParam("@title",DbType.Int64,100,_instrinfo.Title),
-									  DbHelper.MakeInParam("@content",DbType.Int32,0,_instrinfo.Content),
-                                      DbHelper.MakeInParam("@introdution",DbType.Int64,200,_instrinfo.Introdution),
-									  DbHelper.MakeInParam("@img",DbType.Int64,50,_instrinfo.Img),
-									  DbHelper.MakeInParam("@attachments",DbType.Int64,255,_instrinfo.Attachments),
-									  DbHelper.MakeInParam("@sortid",DbType.Double,4,_instrinfo.Sortid)
+									  DbHelper.MakeInParam("@title",(DbType)SqlDbType.NVarChar,100,_instrinfo.Title),
+									  DbHelper.MakeInParam("@content",(DbType)SqlDbType.NText,0,_instrinfo.Content),
+                                      DbHelper.MakeInParam("@introdution",(DbType)SqlDbType.NVarChar,200,_instrinfo.Introdution),
+									  DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,50,_instrinfo.Img),
+									  DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,255,_instrinfo.Attachments),
+									  DbHelper.MakeInParam("@sortid",(DbType)SqlDbType.Int,4,_instrinfo.Sortid)
                                   };
             string sql = string.Format("UPDATE [{0}instr] SET [title]=@title, [content]=@content,[introdution]=@introdution,[img]=@img,[attachments]=@attachments WHERE [sortid]=@sortid", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -106,8 +106,8 @@ namespace Focus.Data.SqlServer
         public void UpdateInstrImg(string img, int id)
         {
             DbParameter[] parms = {
-									  DbHelper.MakeInParam("@img",DbType.Int64,50,img),
-									  DbHelper.MakeInParam("@sortid",DbType.Double,4,id)
+									  DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,50,img),
+									  DbHelper.MakeInParam("@sortid",(DbType)SqlDbType.Int,4,id)
                                   };
             string sql = string.Format("UPDATE [{0}instr] SET [img]=@img  WHERE [sortid]=@sortid", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -129,7 +129,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public IDataReader GetInstrInfo(int sortid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter parms = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string sql = string.Format("SELECT TOP 1 * FROM [{0}instr] WHERE [sortid]=@sortid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteReader(CommandType.Text, sql, parms);
         }
@@ -140,7 +140,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public string GetInstrTitle(int id)
         {
-            DbParameter parms = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parms = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sql = string.Format("SELECT TOP 1 [title] FROM [{0}instr] WHERE [sortid]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows[0][0].ToString();
         }
@@ -160,15 +160,15 @@ namespace Focus.Data.SqlServer
         public void AddNewsComment(NewsCommentInfo newscomments)
         {
             DbParameter[] parms = {
-                                        DbHelper.MakeInParam("@uid",DbType.Double,4,newscomments.Id),
-                                        DbHelper.MakeInParam("@sortid",DbType.Double,4,newscomments.Sortid),
-                                        DbHelper.MakeInParam("@newsid",DbType.Double,4,newscomments.Newsid),
-                                        DbHelper.MakeInParam("@poster",DbType.Int64,20,newscomments.Poster),
-                                        DbHelper.MakeInParam("@ip",DbType.Boolean,15,newscomments.Ip),
-                                        DbHelper.MakeInParam("@postdatetime",DbType.Currency,8,newscomments.Postdatetime),
-                                        DbHelper.MakeInParam("@posttitle",DbType.Int64,60,newscomments.Posttitle),
-                                        DbHelper.MakeInParam("@content",DbType.Int64,200,newscomments.Content),
-                                        DbHelper.MakeInParam("@state",DbType.String,1,newscomments.State)
+                                        DbHelper.MakeInParam("@uid",(DbType)SqlDbType.Int,4,newscomments.Id),
+                                        DbHelper.MakeInParam("@sortid",(DbType)SqlDbType.Int,4,newscomments.Sortid),
+                                        DbHelper.MakeInParam("@newsid",(DbType)SqlDbType.Int,4,newscomments.Newsid),
+                                        DbHelper.MakeInParam("@poster",(DbType)SqlDbType.NVarChar,20,newscomments.Poster),
+                                        DbHelper.MakeInParam("@ip",(DbType)SqlDbType.Char,15,newscomments.Ip),
+                                        DbHelper.MakeInParam("@postdatetime",(DbType)SqlDbType.DateTime,8,newscomments.Postdatetime),
+                                        DbHelper.MakeInParam("@posttitle",(DbType)SqlDbType.NVarChar,60,newscomments.Posttitle),
+                                        DbHelper.MakeInParam("@content",(DbType)SqlDbType.NVarChar,200,newscomments.Content),
+                                        DbHelper.MakeInParam("@state",(DbType)SqlDbType.SmallInt,1,newscomments.State)
 								  };
 
             string sql = string.Format(@"INSERT INTO [{0}newscomments] ( [uid],[sortid], [newsid], [poster], [ip], [postdatetime],[posttitle],[content],[state]) VALUES ( @uid,@sortid,@newsid,@poster,@ip,@postdatetime,@posttitle,@content,@state)", BaseConfigs.GetTablePrefix);
@@ -237,7 +237,7 @@ namespace Focus.Data.SqlServer
         /// <param name="status">状态</param>
         public int UpdateNewsCommnetStatus(string idlist, int status)
         {
-            DbParameter parms = DbHelper.MakeInParam("@status", DbType.String, 2, status);
+            DbParameter parms = DbHelper.MakeInParam("@status", (DbType)SqlDbType.SmallInt, 2, status);
             string sql = string.Format("UPDATE [{0}newscomments] SET [state]=@status  WHERE [id] IN({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
         }
@@ -268,7 +268,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public int GetNewsCommentRecordCount(int newsid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@newsid", DbType.Double, 4, newsid);
+            DbParameter parms = DbHelper.MakeInParam("@newsid", (DbType)SqlDbType.Int, 4, newsid);
             string sql = string.Format("SELECT COUNT([id]) FROM [{0}newscomments] WHERE [state]=1 AND [newsid]=@newsid", BaseConfigs.GetTablePrefix);
             return Convert.ToInt32(DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows[0][0].ToString());
         }
@@ -282,9 +282,9 @@ namespace Focus.Data.SqlServer
         public DataTable GetNewsCommentList(int pagesize, int currentpage, int newsid)
         {
             DbParameter[] parms = {
-									  DbHelper.MakeInParam("@pagesize",DbType.Double,4,pagesize),
-									  DbHelper.MakeInParam("@currentpage",DbType.Double,4,currentpage),
-									  DbHelper.MakeInParam("@newsid",DbType.Double,4,newsid)
+									  DbHelper.MakeInParam("@pagesize",(DbType)SqlDbType.Int,4,pagesize),
+									  DbHelper.MakeInParam("@currentpage",(DbType)SqlDbType.Int,4,currentpage),
+									  DbHelper.MakeInParam("@newsid",(DbType)SqlDbType.Int,4,newsid)
                                   };
             string sql = BaseConfigs.GetTablePrefix + "getnewscommentlist";
             return DbHelper.ExecuteDataset(CommandType.StoredProcedure, sql, parms).Tables[0];
@@ -299,23 +299,23 @@ namespace Focus.Data.SqlServer
         public int PostProduct(ProductInfo _productinfo)
         {
             DbParameter[] parms = {
-                                        DbHelper.MakeInParam("@uid",DbType.Double,4,_productinfo.Uid),
-                                        DbHelper.MakeInParam("@sortid",DbType.Double,4,_productinfo.Sortid),
-                                        DbHelper.MakeInParam("@typeid",DbType.Double,4,_productinfo.Typeid),
-                                        DbHelper.MakeInParam("@productname",DbType.Int64,50,_productinfo.Productname),
-                                        DbHelper.MakeInParam("@keywords",DbType.Int64,50,_productinfo.Keywords),
-                                        DbHelper.MakeInParam("@prouctno",DbType.Int64,50,_productinfo.Prouctno),
-                                        DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_productinfo.Otherurl),
-                                        DbHelper.MakeInParam("@content",DbType.Int32,0,_productinfo.Content),
-                                        DbHelper.MakeInParam("@abstract",DbType.Int64,200,_productinfo.Abstract),
-                                        DbHelper.MakeInParam("@img",DbType.Int64,200,_productinfo.Img),
-                                        DbHelper.MakeInParam("@preprice",DbType.Date,9,_productinfo.Preprice),
-                                        DbHelper.MakeInParam("@nowprice",DbType.Date,9,_productinfo.Nowprice),
-                                        DbHelper.MakeInParam("@isrec",DbType.String,2,_productinfo.IsRec),
-                                        DbHelper.MakeInParam("@isindex",DbType.String,2,_productinfo.IsIndex),
-                                        DbHelper.MakeInParam("@postdatetime",DbType.Currency,8,_productinfo.Postdatetime),
-                                        DbHelper.MakeInParam("@attachments",DbType.Int64,255,_productinfo.Attachments),
-                                        DbHelper.MakeInParam("@state",DbType.String,2,_productinfo.State)
+                                        DbHelper.MakeInParam("@uid",(DbType)SqlDbType.Int,4,_productinfo.Uid),
+                                        DbHelper.MakeInParam("@sortid",(DbType)SqlDbType.Int,4,_productinfo.Sortid),
+                                        DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_productinfo.Typeid),
+                                        DbHelper.MakeInParam("@productname",(DbType)SqlDbType.NVarChar,50,_productinfo.Productname),
+                                        DbHelper.MakeInParam("@keywords",(DbType)SqlDbType.NVarChar,50,_productinfo.Keywords),
+                                        DbHelper.MakeInParam("@prouctno",(DbType)SqlDbType.NVarChar,50,_productinfo.Prouctno),
+                                        DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_productinfo.Otherurl),
+                                        DbHelper.MakeInParam("@content",(DbType)SqlDbType.NText,0,_productinfo.Content),
+                                        DbHelper.MakeInParam("@abstract",(DbType)SqlDbType.NVarChar,200,_productinfo.Abstract),
+                                        DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,200,_productinfo.Img),
+                                        DbHelper.MakeInParam("@preprice",(DbType)SqlDbType.Decimal,9,_productinfo.Preprice),
+                                        DbHelper.MakeInParam("@nowprice",(DbType)SqlDbType.Decimal,9,_productinfo.Nowprice),
+                                        DbHelper.MakeInParam("@isrec",(DbType)SqlDbType.SmallInt,2,_productinfo.IsRec),
+                                        DbHelper.MakeInParam("@isindex",(DbType)SqlDbType.SmallInt,2,_productinfo.IsIndex),
+                                        DbHelper.MakeInParam("@postdatetime",(DbType)SqlDbType.DateTime,8,_productinfo.Postdatetime),
+                                        DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,255,_productinfo.Attachments),
+                                        DbHelper.MakeInParam("@state",(DbType)SqlDbType.SmallInt,2,_productinfo.State)
                                   };
 
             string sql = string.Format("INSERT INTO [{0}products] ([uid],[sortid],[typeid],[productname],[keywords],[prouctno],[otherurl],[content],[abstract],[img],[preprice],[nowprice],[isrec],[isindex],[postdatetime],[attachments],[state]) VALUES (@uid,@sortid,@typeid,@productname,@keywords,@prouctno,@otherurl,@content,@abstract,@img,@preprice,@nowprice,@isrec,@isindex,@postdatetime,@attachments,@state);SELECT SCOPE_IDENTITY()", BaseConfigs.GetTablePrefix);
@@ -328,22 +328,22 @@ namespace Focus.Data.SqlServer
         public void UpdateProduct(ProductInfo _productinfo)
         {
             DbParameter[] parms = {
-                                        DbHelper.MakeInParam("@typeid",DbType.Double,4,_productinfo.Typeid),
-                                        DbHelper.MakeInParam("@productname",DbType.Int64,50,_productinfo.Productname),
-                                        DbHelper.MakeInParam("@keywords",DbType.Int64,50,_productinfo.Keywords),
-                                        DbHelper.MakeInParam("@prouctno",DbType.Int64,50,_productinfo.Prouctno),
-                                        DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_productinfo.Otherurl),
-                                        DbHelper.MakeInParam("@content",DbType.Int32,0,_productinfo.Content),
-                                        DbHelper.MakeInParam("@abstract",DbType.Int64,200,_productinfo.Abstract),
-                                        DbHelper.MakeInParam("@img",DbType.Int64,200,_productinfo.Img),
-                                        DbHelper.MakeInParam("@preprice",DbType.Date,9,_productinfo.Preprice),
-                                        DbHelper.MakeInParam("@nowprice",DbType.Date,9,_productinfo.Nowprice),
-                                        DbHelper.MakeInParam("@isrec",DbType.String,2,_productinfo.IsRec),
-                                        DbHelper.MakeInParam("@isindex",DbType.String,2,_productinfo.IsIndex),
-                                        DbHelper.MakeInParam("@postdatetime",DbType.Currency,8,_productinfo.Postdatetime),
-                                        DbHelper.MakeInParam("@attachments",DbType.Int64,255,_productinfo.Attachments),
-                                        DbHelper.MakeInParam("@state",DbType.String,2,_productinfo.State),
-                                        DbHelper.MakeInParam("@id",DbType.Double,4,_productinfo.Id)
+                                        DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_productinfo.Typeid),
+                                        DbHelper.MakeInParam("@productname",(DbType)SqlDbType.NVarChar,50,_productinfo.Productname),
+                                        DbHelper.MakeInParam("@keywords",(DbType)SqlDbType.NVarChar,50,_productinfo.Keywords),
+                                        DbHelper.MakeInParam("@prouctno",(DbType)SqlDbType.NVarChar,50,_productinfo.Prouctno),
+                                        DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_productinfo.Otherurl),
+                                        DbHelper.MakeInParam("@content",(DbType)SqlDbType.NText,0,_productinfo.Content),
+                                        DbHelper.MakeInParam("@abstract",(DbType)SqlDbType.NVarChar,200,_productinfo.Abstract),
+                                        DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,200,_productinfo.Img),
+                                        DbHelper.MakeInParam("@preprice",(DbType)SqlDbType.Decimal,9,_productinfo.Preprice),
+                                        DbHelper.MakeInParam("@nowprice",(DbType)SqlDbType.Decimal,9,_productinfo.Nowprice),
+                                        DbHelper.MakeInParam("@isrec",(DbType)SqlDbType.SmallInt,2,_productinfo.IsRec),
+                                        DbHelper.MakeInParam("@isindex",(DbType)SqlDbType.SmallInt,2,_productinfo.IsIndex),
+                                        DbHelper.MakeInParam("@postdatetime",(DbType)SqlDbType.DateTime,8,_productinfo.Postdatetime),
+                                        DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,255,_productinfo.Attachments),
+                                        DbHelper.MakeInParam("@state",(DbType)SqlDbType.SmallInt,2,_productinfo.State),
+                                        DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,_productinfo.Id)
                                   };
             string sql = string.Format("UPDATE [{0}products] SET [typeid]=@typeid,[productname]=@productname,[keywords]=@keywords,[prouctno]=@prouctno,[otherurl]=@otherurl,[content]=@content,[abstract]=@abstract,[img]=@img,[preprice]=@preprice,[nowprice]=@nowprice,[isrec]=@isrec,[isindex]=@isindex,[postdatetime]=@postdatetime,[attachments]=@attachments,[state]=@state WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -356,8 +356,8 @@ namespace Focus.Data.SqlServer
         public int UpdateProductViewCount(int id, int viewcount)
         {
             DbParameter[] parms = {
-                                        DbHelper.MakeInParam("@id",DbType.Double,4,id),
-									    DbHelper.MakeInParam("@viewcount",DbType.Double,4,viewcount)
+                                        DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id),
+									    DbHelper.MakeInParam("@viewcount",(DbType)SqlDbType.Int,4,viewcount)
                                    };
             string sql = BaseConfigs.GetTablePrefix + "updateproductviewcount";
             return DbHelper.ExecuteNonQuery(CommandType.StoredProcedure, sql, parms);
@@ -370,8 +370,8 @@ namespace Focus.Data.SqlServer
         public int UpdateProductOrders(int id, int values)
         {
             DbParameter[] parms = {
-                                        DbHelper.MakeInParam("@id",DbType.Double,4,id),
-									    DbHelper.MakeInParam("@values",DbType.Double,4,values)
+                                        DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id),
+									    DbHelper.MakeInParam("@values",(DbType)SqlDbType.Int,4,values)
                                    };
             string sql = string.Format("UPDATE [{0}products] SET [orders]=[orders]+@values WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -384,8 +384,8 @@ namespace Focus.Data.SqlServer
         public void UpdateProductImg(string img, int pid)
         {
             DbParameter[] parms = {
-									  DbHelper.MakeInParam("@img",DbType.Int64,200,img),
-									  DbHelper.MakeInParam("@pid",DbType.Double,4,pid)
+									  DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,200,img),
+									  DbHelper.MakeInParam("@pid",(DbType)SqlDbType.Int,4,pid)
                                   };
             string sql = string.Format("UPDATE [{0}products] SET [img]=@img WHERE [id]=@pid", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
@@ -397,7 +397,7 @@ namespace Focus.Data.SqlServer
         /// <param name="sortid">转入栏目编号</param>
         public int UpdateProduct(string idlist, int sortid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter parms = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string sql = string.Format("UPDATE [{0}products] SET [sortid]=@sortid, [typeid]=0 WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
         }
@@ -408,7 +408,7 @@ namespace Focus.Data.SqlServer
         /// <param name="state">状态码</param>
         public int UpdateProductStatus(string idlist, int state)
         {
-            DbParameter parms = DbHelper.MakeInParam("@state", DbType.Double, 4, state);
+            DbParameter parms = DbHelper.MakeInParam("@state", (DbType)SqlDbType.Int, 4, state);
             string sql = string.Format("UPDATE [{0}products] SET [state]=@state WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms);
         }
@@ -428,7 +428,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public IDataReader GetProductInfo(int id)
         {
-            DbParameter parms = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parms = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sql = string.Format("SELECT TOP 1 * FROM [{0}products] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteReader(CommandType.Text, sql, parms);
         }
@@ -439,7 +439,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public int GetProductSortid(int id)
         {
-            DbParameter parms = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parms = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sql = string.Format("SELECT TOP 1 [sortid] FROM [{0}products] WHERE  [id]=@id", BaseConfigs.GetTablePrefix);
             return Utils.StrToInt(DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows[0][0].ToString(), 0);
 
@@ -451,7 +451,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public string GetProductName(int pid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@pid", DbType.Double, 4, pid);
+            DbParameter parms = DbHelper.MakeInParam("@pid", (DbType)SqlDbType.Int, 4, pid);
             string sql = string.Format("SELECT TOP 1 [productname] FROM [{0}products] WHERE [id]=@pid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows[0][0].ToString();
         }
@@ -462,7 +462,7 @@ namespace Focus.Data.SqlServer
         /// <returns></returns>
         public string GetProductAttachments(int pid)
         {
-            DbParameter parms = DbHelper.MakeInParam("@pid", DbType.Double, 4, pid);
+            DbParameter parms = DbHelper.MakeInParam("@pid", (DbType)SqlDbType.Int, 4, pid);
             string sql = string.Format("SELECT TOP 1 [attachments] FROM [{0}products] WHERE [id]=@pid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sql, parms).Tables[0].Rows[0][0].ToString();
         }

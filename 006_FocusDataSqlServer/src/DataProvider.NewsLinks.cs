@@ -30,8 +30,8 @@ namespace Focus.Data.SqlServer
         public void UpdateIP(int olid, string ip)
         {
             DbParameter[] prams = {
-                                    DbHelper.MakeInParam("@ip",DbType.AnsiStringFixedLength,15,ip),
-									DbHelper.MakeInParam("@olid",DbType.Double,4,olid)
+                                    DbHelper.MakeInParam("@ip",(DbType)SqlDbType.VarChar,15,ip),
+									DbHelper.MakeInParam("@olid",(DbType)SqlDbType.Int,4,olid)
                 };
 
             string sql = string.Format("UPDATE [{0}online] SET [ip]=@ip WHERE [olid]=@olid", BaseConfigs.GetTablePrefix);
@@ -53,7 +53,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public int DeleteRowsByIP(string ip)
         {
-            DbParameter prams = DbHelper.MakeInParam("@ip", DbType.AnsiStringFixedLength, 15, ip);
+            DbParameter prams = DbHelper.MakeInParam("@ip", (DbType)SqlDbType.VarChar, 15, ip);
 
             string sql = string.Format("UPDATE [{0}users] SET [onlinestate]=0,[lastactivity]=GETDATE() WHERE [uid] IN (SELECT [userid] FROM [{0}online] WHERE [userid]>0 AND [ip]=@ip)", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, prams);
@@ -75,7 +75,7 @@ namespace Focus.Data.SqlServer
         public int DeleteRows(int olid)
         {
 
-            DbParameter prams = DbHelper.MakeInParam("@olid", DbType.Double, 4, olid);
+            DbParameter prams = DbHelper.MakeInParam("@olid", (DbType)SqlDbType.Int, 4, olid);
 
             string sql = string.Format("DELETE FROM [{0}online] WHERE [olid]=@olid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, prams);
@@ -93,31 +93,31 @@ namespace Focus.Data.SqlServer
         public int PostNews(NewsInfo _newsinfo)
         {
             DbParameter[] prams = {
-				        DbHelper.MakeInParam("@uid",DbType.Double,4,_newsinfo.Uid),
-						DbHelper.MakeInParam("@sortid",DbType.Double,4,_newsinfo.Sortid),
-						DbHelper.MakeInParam("@typeid",DbType.Double,4,_newsinfo.Typeid),
-						DbHelper.MakeInParam("@title",DbType.Int64,60,_newsinfo.Title),
-						DbHelper.MakeInParam("@color",DbType.Boolean,7,_newsinfo.Color),
-						DbHelper.MakeInParam("@keywords",DbType.Int64,50,_newsinfo.Keywords),
-						DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_newsinfo.Otherurl),
-						DbHelper.MakeInParam("@content",DbType.Int32,0,_newsinfo.Content),
-						DbHelper.MakeInParam("@introdution",DbType.Int64,200,_newsinfo.Introdution),
-						DbHelper.MakeInParam("@img",DbType.Int64,50,_newsinfo.Img),
-						DbHelper.MakeInParam("@res",DbType.Int64,50,_newsinfo.Res),
-						DbHelper.MakeInParam("@author",DbType.Int64,50,_newsinfo.Author),
-						DbHelper.MakeInParam("@postdatetime",DbType.Currency,8,_newsinfo.Postdatetime),
-						DbHelper.MakeInParam("@attachments",DbType.Int64,255,_newsinfo.Attachments),
-						DbHelper.MakeInParam("@editor",DbType.Int64,50,_newsinfo.Editor),
-						DbHelper.MakeInParam("@auditer",DbType.Int64,20,_newsinfo.Auditer),
-						DbHelper.MakeInParam("@auditdatetime",DbType.Currency,8,_newsinfo.Auditdatetime),
-						DbHelper.MakeInParam("@state",DbType.Double,4,_newsinfo.State),
-						DbHelper.MakeInParam("@isrec",DbType.String,2,_newsinfo.IsRec),
-						DbHelper.MakeInParam("@istop",DbType.String,2,_newsinfo.IsTop),
-						DbHelper.MakeInParam("@isfocus",DbType.String,2,_newsinfo.IsFocus),
-						DbHelper.MakeInParam("@isnews",DbType.String,2,_newsinfo.IsNews),
-						DbHelper.MakeInParam("@isimgnews",DbType.String,2,_newsinfo.IsImgnews),
-						DbHelper.MakeInParam("@isindex",DbType.String,2,_newsinfo.IsIndex),
-						DbHelper.MakeInParam("@allowcomment",DbType.String,2,_newsinfo.AllowComment)
+				        DbHelper.MakeInParam("@uid",(DbType)SqlDbType.Int,4,_newsinfo.Uid),
+						DbHelper.MakeInParam("@sortid",(DbType)SqlDbType.Int,4,_newsinfo.Sortid),
+						DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_newsinfo.Typeid),
+						DbHelper.MakeInParam("@title",(DbType)SqlDbType.NVarChar,60,_newsinfo.Title),
+						DbHelper.MakeInParam("@color",(DbType)SqlDbType.Char,7,_newsinfo.Color),
+						DbHelper.MakeInParam("@keywords",(DbType)SqlDbType.NVarChar,50,_newsinfo.Keywords),
+						DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_newsinfo.Otherurl),
+						DbHelper.MakeInParam("@content",(DbType)SqlDbType.NText,0,_newsinfo.Content),
+						DbHelper.MakeInParam("@introdution",(DbType)SqlDbType.NVarChar,200,_newsinfo.Introdution),
+						DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,50,_newsinfo.Img),
+						DbHelper.MakeInParam("@res",(DbType)SqlDbType.NVarChar,50,_newsinfo.Res),
+						DbHelper.MakeInParam("@author",(DbType)SqlDbType.NVarChar,50,_newsinfo.Author),
+						DbHelper.MakeInParam("@postdatetime",(DbType)SqlDbType.DateTime,8,_newsinfo.Postdatetime),
+						DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,255,_newsinfo.Attachments),
+						DbHelper.MakeInParam("@editor",(DbType)SqlDbType.NVarChar,50,_newsinfo.Editor),
+						DbHelper.MakeInParam("@auditer",(DbType)SqlDbType.NVarChar,20,_newsinfo.Auditer),
+						DbHelper.MakeInParam("@auditdatetime",(DbType)SqlDbType.DateTime,8,_newsinfo.Auditdatetime),
+						DbHelper.MakeInParam("@state",(DbType)SqlDbType.Int,4,_newsinfo.State),
+						DbHelper.MakeInParam("@isrec",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsRec),
+						DbHelper.MakeInParam("@istop",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsTop),
+						DbHelper.MakeInParam("@isfocus",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsFocus),
+						DbHelper.MakeInParam("@isnews",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsNews),
+						DbHelper.MakeInParam("@isimgnews",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsImgnews),
+						DbHelper.MakeInParam("@isindex",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsIndex),
+						DbHelper.MakeInParam("@allowcomment",(DbType)SqlDbType.SmallInt,2,_newsinfo.AllowComment)
             };
 
             string sql = string.Format("INSERT INTO [{0}news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (@uid,@sortid,@typeid,@title,@color,@keywords,@otherurl,@content,@introdution,@img,@res,@author,@postdatetime,@attachments,@editor,@auditer,@auditdatetime,@state,@isrec,@istop,@isfocus,@isnews,@isimgnews,@isindex,@allowcomment);SELECT SCOPE_IDENTITY()", BaseConfigs.GetTablePrefix);
@@ -132,30 +132,30 @@ namespace Focus.Data.SqlServer
         public void UpdateNews(NewsInfo _newsinfo)
         {
             DbParameter[] prams = {
-						DbHelper.MakeInParam("@typeid",DbType.Double,4,_newsinfo.Typeid),
-						DbHelper.MakeInParam("@title",DbType.Int64,60,_newsinfo.Title),
-						DbHelper.MakeInParam("@color",DbType.Boolean,7,_newsinfo.Color),
-						DbHelper.MakeInParam("@keywords",DbType.Int64,50,_newsinfo.Keywords),
-						DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_newsinfo.Otherurl),
-						DbHelper.MakeInParam("@content",DbType.Int32,0,_newsinfo.Content),
-						DbHelper.MakeInParam("@introdution",DbType.Int64,200,_newsinfo.Introdution),
-						DbHelper.MakeInParam("@img",DbType.Int64,50,_newsinfo.Img),
-						DbHelper.MakeInParam("@res",DbType.Int64,50,_newsinfo.Res),
-						DbHelper.MakeInParam("@author",DbType.Int64,50,_newsinfo.Author),
-						DbHelper.MakeInParam("@postdatetime",DbType.Currency,8,_newsinfo.Postdatetime),
-						DbHelper.MakeInParam("@attachments",DbType.Int64,255,_newsinfo.Attachments),
-						DbHelper.MakeInParam("@editor",DbType.Int64,50,_newsinfo.Editor),
-						DbHelper.MakeInParam("@auditer",DbType.Int64,20,_newsinfo.Auditer),
-						DbHelper.MakeInParam("@auditdatetime",DbType.Currency,8,_newsinfo.Auditdatetime),
-						DbHelper.MakeInParam("@state",DbType.String,2,_newsinfo.State),
-						DbHelper.MakeInParam("@isrec",DbType.String,2,_newsinfo.IsRec),
-                        DbHelper.MakeInParam("@istop",DbType.String,2,_newsinfo.IsTop),
-						DbHelper.MakeInParam("@isfocus",DbType.String,2,_newsinfo.IsFocus),
-						DbHelper.MakeInParam("@isnews",DbType.String,2,_newsinfo.IsNews),
-						DbHelper.MakeInParam("@isimgnews",DbType.String,2,_newsinfo.IsImgnews),
-						DbHelper.MakeInParam("@isindex",DbType.String,2,_newsinfo.IsIndex),
-						DbHelper.MakeInParam("@allowcomment",DbType.String,2,_newsinfo.AllowComment),
-                        DbHelper.MakeInParam("@id",DbType.Double,4,_newsinfo.Id)
+						DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_newsinfo.Typeid),
+						DbHelper.MakeInParam("@title",(DbType)SqlDbType.NVarChar,60,_newsinfo.Title),
+						DbHelper.MakeInParam("@color",(DbType)SqlDbType.Char,7,_newsinfo.Color),
+						DbHelper.MakeInParam("@keywords",(DbType)SqlDbType.NVarChar,50,_newsinfo.Keywords),
+						DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_newsinfo.Otherurl),
+						DbHelper.MakeInParam("@content",(DbType)SqlDbType.NText,0,_newsinfo.Content),
+						DbHelper.MakeInParam("@introdution",(DbType)SqlDbType.NVarChar,200,_newsinfo.Introdution),
+						DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,50,_newsinfo.Img),
+						DbHelper.MakeInParam("@res",(DbType)SqlDbType.NVarChar,50,_newsinfo.Res),
+						DbHelper.MakeInParam("@author",(DbType)SqlDbType.NVarChar,50,_newsinfo.Author),
+						DbHelper.MakeInParam("@postdatetime",(DbType)SqlDbType.DateTime,8,_newsinfo.Postdatetime),
+						DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,255,_newsinfo.Attachments),
+						DbHelper.MakeInParam("@editor",(DbType)SqlDbType.NVarChar,50,_newsinfo.Editor),
+						DbHelper.MakeInParam("@auditer",(DbType)SqlDbType.NVarChar,20,_newsinfo.Auditer),
+						DbHelper.MakeInParam("@auditdatetime",(DbType)SqlDbType.DateTime,8,_newsinfo.Auditdatetime),
+						DbHelper.MakeInParam("@state",(DbType)SqlDbType.SmallInt,2,_newsinfo.State),
+						DbHelper.MakeInParam("@isrec",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsRec),
+                        DbHelper.MakeInParam("@istop",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsTop),
+						DbHelper.MakeInParam("@isfocus",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsFocus),
+						DbHelper.MakeInParam("@isnews",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsNews),
+						DbHelper.MakeInParam("@isimgnews",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsImgnews),
+						DbHelper.MakeInParam("@isindex",(DbType)SqlDbType.SmallInt,2,_newsinfo.IsIndex),
+						DbHelper.MakeInParam("@allowcomment",(DbType)SqlDbType.SmallInt,2,_newsinfo.AllowComment),
+                        DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,_newsinfo.Id)
             };
 
             string sql = string.Format("UPDATE [{0}news] SET [typeid]=@typeid,[title]=@title,[color]=@color,[keywords]=@keywords,[otherurl]=@otherurl,[content]=@content,[introdution]=@introdution,[img]=@img,[res]=@res,[author]=@author,[postdatetime]=@postdatetime,[attachments]=@attachments,[editor]=@editor,[auditer]=@auditer,[auditdatetime]=@auditdatetime,[state]=@state,[isrec]=@isrec,[istop]=@istop,[isfocus]=@isfocus,[isnews]=@isnews,[isimgnews]=@isimgnews,[isindex]=@isindex,[allowcomment]=@allowcomment WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -168,7 +168,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public int UpdateNews(string idlist, int sortid)
         {
-            DbParameter prams = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter prams = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string sql = string.Format("UPDATE [{0}news] SET [sortid]=@sortid, [typeid]=0 WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, prams);
         }
@@ -182,8 +182,8 @@ namespace Focus.Data.SqlServer
         public int UpdateNewsViewCount(int id, int viewcount)
         {
             DbParameter[] prams = {
-					DbHelper.MakeInParam("@id",DbType.Double,4,id),
-					DbHelper.MakeInParam("@viewcount",DbType.Double,4,viewcount)
+					DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id),
+					DbHelper.MakeInParam("@viewcount",(DbType)SqlDbType.Int,4,viewcount)
                 };
 
             string sql = BaseConfigs.GetTablePrefix + "updatenewsviewcount";
@@ -200,8 +200,8 @@ namespace Focus.Data.SqlServer
         public int UpdateNewsCommentCount(int id, int commentcount)
         {
             DbParameter[] prams = {
-					DbHelper.MakeInParam("@id",DbType.Double,4,id),
-					DbHelper.MakeInParam("@commentcount",DbType.Double,4,commentcount)
+					DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id),
+					DbHelper.MakeInParam("@commentcount",(DbType)SqlDbType.Int,4,commentcount)
                 };
 
             string sql = string.Format("UPDATE [{0}news]  SET [comments]= [comments] + @commentcount WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -217,8 +217,8 @@ namespace Focus.Data.SqlServer
         public void UpdateNewsImg(string img, int newid)
         {
             DbParameter[] prams = {
-									  DbHelper.MakeInParam("@img",DbType.Int64,50,img),
-									  DbHelper.MakeInParam("@newid",DbType.Double,4,newid)
+									  DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,50,img),
+									  DbHelper.MakeInParam("@newid",(DbType)SqlDbType.Int,4,newid)
 			};
             string sql = string.Format("UPDATE [{0}news] SET [img]=@img  WHERE [id]=@newid", BaseConfigs.GetTablePrefix);
 
@@ -236,9 +236,9 @@ namespace Focus.Data.SqlServer
         public int UpdateNewsStatus(string idlist, int status, string auditer, string auditdatetime)
         {
             DbParameter[] prams = {
-									DbHelper.MakeInParam("@status",DbType.String,2,status),
-									DbHelper.MakeInParam("@auditer",DbType.Int64,20,auditer),
-									 DbHelper.MakeInParam("@auditdatetime",DbType.Currency,8,auditdatetime)
+									DbHelper.MakeInParam("@status",(DbType)SqlDbType.SmallInt,2,status),
+									DbHelper.MakeInParam("@auditer",(DbType)SqlDbType.NVarChar,20,auditer),
+									 DbHelper.MakeInParam("@auditdatetime",(DbType)SqlDbType.DateTime,8,auditdatetime)
                 };
 
             string sql = string.Format("UPDATE [{0}news] SET [state]=@status,[auditer]=@auditer,[auditdatetime]=@auditdatetime  WHERE [id] IN({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
@@ -266,7 +266,7 @@ namespace Focus.Data.SqlServer
         /// <param name="id">新闻编号</param>
         public IDataReader GetNewsInfo(int id)
         {
-            DbParameter prams = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter prams = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
 
             string sql = BaseConfigs.GetTablePrefix + "getnewsinfo";
 
@@ -279,7 +279,7 @@ namespace Focus.Data.SqlServer
         ///<param name="newsid">资讯编号</param>
         public string GetNewsTitle(int newsid)
         {
-            DbParameter prams = DbHelper.MakeInParam("@newsid", DbType.Double, 4, newsid);
+            DbParameter prams = DbHelper.MakeInParam("@newsid", (DbType)SqlDbType.Int, 4, newsid);
             string sql = string.Format("SELECT TOP 1 [title] FROM [{0}news] WHERE [id]=@newsid", BaseConfigs.GetTablePrefix);
 
             return DbHelper.ExecuteDataset(CommandType.Text, sql, prams).Tables[0].Rows[0][0].ToString();
@@ -291,7 +291,7 @@ namespace Focus.Data.SqlServer
         /// <param name="newsid">资讯ID</param>
         public string GetNewsAttachments(int newsid)
         {
-            DbParameter prams = DbHelper.MakeInParam("@newsid", DbType.Double, 4, newsid);
+            DbParameter prams = DbHelper.MakeInParam("@newsid", (DbType)SqlDbType.Int, 4, newsid);
             string sql = string.Format("SELECT TOP 1 [attachments] FROM [{0}news] WHERE [id]=@newsid", BaseConfigs.GetTablePrefix);
 
             return DbHelper.ExecuteDataset(CommandType.Text, sql, prams).Tables[0].Rows[0][0].ToString();
@@ -322,9 +322,9 @@ namespace Focus.Data.SqlServer
                 condition = string.Format("[{0}news].[id]>0", BaseConfigs.GetTablePrefix);
             }
             DbParameter[] prams = {
-			                   DbHelper.MakeInParam("@pagesize",DbType.Double,4,pagesize),
-							   DbHelper.MakeInParam("@currentpage",DbType.Double,4,currentpage),
-							   DbHelper.MakeInParam("@condition",DbType.AnsiStringFixedLength,1000,condition)
+			                   DbHelper.MakeInParam("@pagesize",(DbType)SqlDbType.Int,4,pagesize),
+							   DbHelper.MakeInParam("@currentpage",(DbType)SqlDbType.Int,4,currentpage),
+							   DbHelper.MakeInParam("@condition",(DbType)SqlDbType.VarChar,1000,condition)
 		    };
             string sql = BaseConfigs.GetTablePrefix + "getnewslist";
 
@@ -338,7 +338,7 @@ namespace Focus.Data.SqlServer
         /// <param name="pagesize">抓取数量</param>
         public IDataReader GetHotNewsList(int days, int pagesize)
         {
-            DbParameter prams = DbHelper.MakeInParam("@days", DbType.Double, 4, days);
+            DbParameter prams = DbHelper.MakeInParam("@days", (DbType)SqlDbType.Int, 4, days);
 
             string sql = string.Format("SELECT TOP {1} [id],[sortid],[typeid],[title],[color],[keywords],[otherurl],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex] FROM [{0}news]  WHERE [state]=1 AND DATEDIFF(day,postdatetime,getdate())<=@days  ORDER BY [views] DESC", BaseConfigs.GetTablePrefix, pagesize.ToString());
 
@@ -377,16 +377,16 @@ namespace Focus.Data.SqlServer
         public int AddLink(LinksInfo _linksinfo)
         {
             DbParameter[] prams = {
-					    DbHelper.MakeInParam("@uid",DbType.Double,4,_linksinfo.Uid),
-						DbHelper.MakeInParam("@sortid",DbType.Double,4,_linksinfo.Sortid),
-						DbHelper.MakeInParam("@typeid",DbType.Double,4,_linksinfo.Typeid),
-						DbHelper.MakeInParam("@displayorder",DbType.Double,4,_linksinfo.Displayorder),
-						DbHelper.MakeInParam("@name",DbType.Int64,100,_linksinfo.Name),
-						DbHelper.MakeInParam("@url",DbType.Int64,255,_linksinfo.Url),
-						DbHelper.MakeInParam("@note",DbType.Int64,200,_linksinfo.Note),
-						DbHelper.MakeInParam("@logo",DbType.Int64,100,_linksinfo.Logo),
-						DbHelper.MakeInParam("@attachments",DbType.Int64,50,_linksinfo.Attachments),
-						DbHelper.MakeInParam("@state",DbType.String,2,_linksinfo.State)
+					    DbHelper.MakeInParam("@uid",(DbType)SqlDbType.Int,4,_linksinfo.Uid),
+						DbHelper.MakeInParam("@sortid",(DbType)SqlDbType.Int,4,_linksinfo.Sortid),
+						DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_linksinfo.Typeid),
+						DbHelper.MakeInParam("@displayorder",(DbType)SqlDbType.Int,4,_linksinfo.Displayorder),
+						DbHelper.MakeInParam("@name",(DbType)SqlDbType.NVarChar,100,_linksinfo.Name),
+						DbHelper.MakeInParam("@url",(DbType)SqlDbType.NVarChar,255,_linksinfo.Url),
+						DbHelper.MakeInParam("@note",(DbType)SqlDbType.NVarChar,200,_linksinfo.Note),
+						DbHelper.MakeInParam("@logo",(DbType)SqlDbType.NVarChar,100,_linksinfo.Logo),
+						DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,50,_linksinfo.Attachments),
+						DbHelper.MakeInParam("@state",(DbType)SqlDbType.SmallInt,2,_linksinfo.State)
 			};
 
             string sql = string.Format("INSERT INTO [{0}links] ([uid],[sortid],[typeid],[displayorder],[name],[url],[note],[logo],[attachments],[state]) VALUES (@uid,@sortid,@typeid,@displayorder,@name,@url,@note,@logo,@attachments,@state);SELECT SCOPE_IDENTITY()", BaseConfigs.GetTablePrefix);
@@ -401,15 +401,15 @@ namespace Focus.Data.SqlServer
         public void UpdateLinksInfo(LinksInfo _linksinfo)
         {
             DbParameter[] prams = {
-					    DbHelper.MakeInParam("@typeid",DbType.Double,4,_linksinfo.Typeid),
-						DbHelper.MakeInParam("@displayorder",DbType.Double,4,_linksinfo.Displayorder),
-						DbHelper.MakeInParam("@name",DbType.Int64,100,_linksinfo.Name),
-						DbHelper.MakeInParam("@url",DbType.Int64,255,_linksinfo.Url),
-						DbHelper.MakeInParam("@note",DbType.Int64,200,_linksinfo.Note),
-						DbHelper.MakeInParam("@logo",DbType.Int64,100,_linksinfo.Logo),
-						DbHelper.MakeInParam("@attachments",DbType.Int64,50,_linksinfo.Attachments),
-						DbHelper.MakeInParam("@state",DbType.String,2,_linksinfo.State),
-                        DbHelper.MakeInParam("@id",DbType.Double,4,_linksinfo.Id)
+					    DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_linksinfo.Typeid),
+						DbHelper.MakeInParam("@displayorder",(DbType)SqlDbType.Int,4,_linksinfo.Displayorder),
+						DbHelper.MakeInParam("@name",(DbType)SqlDbType.NVarChar,100,_linksinfo.Name),
+						DbHelper.MakeInParam("@url",(DbType)SqlDbType.NVarChar,255,_linksinfo.Url),
+						DbHelper.MakeInParam("@note",(DbType)SqlDbType.NVarChar,200,_linksinfo.Note),
+						DbHelper.MakeInParam("@logo",(DbType)SqlDbType.NVarChar,100,_linksinfo.Logo),
+						DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,50,_linksinfo.Attachments),
+						DbHelper.MakeInParam("@state",(DbType)SqlDbType.SmallInt,2,_linksinfo.State),
+                        DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,_linksinfo.Id)
 			};
 
             string sql = string.Format("UPDATE [{0}links] SET [typeid]=@typeid,[displayorder]=@displayorder,[name]=@name,[url]=@url,[note]=@note,[logo]=@logo,[attachments]=@attachments,[state]=@state WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -429,12 +429,12 @@ namespace Focus.Data.SqlServer
         public int UpdateLink(int id, int displayorder, string name, string url, string note, string logo)
         {
             DbParameter[] prams = {
-					DbHelper.MakeInParam("@displayorder",DbType.Double,4,displayorder),
-					DbHelper.MakeInParam("@name",DbType.Int64,100,name),
-					DbHelper.MakeInParam("@url",DbType.Int64,255,url),
-					DbHelper.MakeInParam("@note",DbType.Int64,200,note),
-					DbHelper.MakeInParam("@logo",DbType.Int64,100,logo),
-					DbHelper.MakeInParam("@id",DbType.Double,4,id)
+					DbHelper.MakeInParam("@displayorder",(DbType)SqlDbType.Int,4,displayorder),
+					DbHelper.MakeInParam("@name",(DbType)SqlDbType.NVarChar,100,name),
+					DbHelper.MakeInParam("@url",(DbType)SqlDbType.NVarChar,255,url),
+					DbHelper.MakeInParam("@note",(DbType)SqlDbType.NVarChar,200,note),
+					DbHelper.MakeInParam("@logo",(DbType)SqlDbType.NVarChar,100,logo),
+					DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id)
                 };
 
             string sql = string.Format("UPDATE [{0}links] SET [displayorder]=@displayorder,[name]=@name,[url]=@url,[note]=@note,[logo]=@logo WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -447,7 +447,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public int UpdateLink(string idlist, int sortid)
         {
-            DbParameter prams = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter prams = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string sql = string.Format("UPDATE [{0}links] SET [sortid]=@sortid, [typeid]=0 WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
 
             return DbHelper.ExecuteNonQuery(CommandType.Text, sql, prams);
@@ -460,7 +460,7 @@ namespace Focus.Data.SqlServer
         /// <param name="state">状态码</param>
         public int UpdateLinksAvailable(string idlist, int state)
         {
-            DbParameter prams = DbHelper.MakeInParam("@state", DbType.Double, 4, state);
+            DbParameter prams = DbHelper.MakeInParam("@state", (DbType)SqlDbType.Int, 4, state);
 
             string sql = string.Format("UPDATE [{0}links] SET [state]=@state  WHERE [id] IN({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
 
@@ -484,7 +484,7 @@ namespace Focus.Data.SqlServer
         /// <param name="id">链接编号</param>
         public IDataReader GetLinksInfo(int id)
         {
-            DbParameter prams = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter prams = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
 
             string sql = string.Format("SELECT TOP 1 * FROM [{0}links] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
 
@@ -496,7 +496,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public int GetLinkMaxDisplayOrder(int sortid)
         {
-            DbParameter prams = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter prams = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
 
             string sql = string.Format("SELECT MAX([displayorder]) FROM [{0}links]  WHERE [sortid]=@sortid", BaseConfigs.GetTablePrefix);
 

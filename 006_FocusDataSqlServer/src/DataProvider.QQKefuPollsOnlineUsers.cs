@@ -61,13 +61,13 @@ namespace Focus.Data.SqlServer
 		public void AddQQKefu(Focus.Entity.QQKefuInfo _qqkefuinfo) 
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@qq", (DbType)DbType.Int64, 20, _qqkefuinfo.QQ),
-				DbHelper.MakeInParam("@name",(DbType)DbType.Int64, 30, _qqkefuinfo.Name),
-				DbHelper.MakeInParam("@sign",(DbType)DbType.Int64, 255, _qqkefuinfo.Sign),
-				DbHelper.MakeInParam("@color",(DbType)DbType.Int64, 20, _qqkefuinfo.Color),
-				DbHelper.MakeInParam("@face",(DbType)DbType.Int64, 255, _qqkefuinfo.Face),
-				DbHelper.MakeInParam("@displayorder",(DbType)DbType.Double, 4, _qqkefuinfo.Displayorder),
-                DbHelper.MakeInParam("@code",(DbType)DbType.Int32, 0, _qqkefuinfo.Code)
+				DbHelper.MakeInParam("@qq", (DbType)SqlDbType.NVarChar, 20, _qqkefuinfo.QQ),
+				DbHelper.MakeInParam("@name",(DbType)SqlDbType.NVarChar, 30, _qqkefuinfo.Name),
+				DbHelper.MakeInParam("@sign",(DbType)SqlDbType.NVarChar, 255, _qqkefuinfo.Sign),
+				DbHelper.MakeInParam("@color",(DbType)SqlDbType.NVarChar, 20, _qqkefuinfo.Color),
+				DbHelper.MakeInParam("@face",(DbType)SqlDbType.NVarChar, 255, _qqkefuinfo.Face),
+				DbHelper.MakeInParam("@displayorder",(DbType)SqlDbType.Int, 4, _qqkefuinfo.Displayorder),
+                DbHelper.MakeInParam("@code",(DbType)SqlDbType.NText, 0, _qqkefuinfo.Code)
 								};
 
             string sqlstr = string.Format("INSERT INTO [{0}qqkefu] ([qq],[name],[sign],[color],[face],[displayorder],[code]) VALUES (@qq,@name,@sign,@color,@face,@displayorder,@code)", BaseConfigs.GetTablePrefix);
@@ -82,14 +82,14 @@ namespace Focus.Data.SqlServer
 		/// <param name="_qqkefuinfo">QQ客服实体</param>
 		public void UpdateQQKefu(Focus.Entity.QQKefuInfo _qqkefuinfo) 
 		{
-			 DbParameter[] parms = { DbHelper.MakeInParam("@qq", (DbType)DbType.Int64, 20, _qqkefuinfo.QQ),
-				DbHelper.MakeInParam("@name", (DbType)DbType.Int64, 30, _qqkefuinfo.Name),
-				DbHelper.MakeInParam("@sign", (DbType)DbType.Int64, 255, _qqkefuinfo.Sign),
-				DbHelper.MakeInParam("@color", (DbType)DbType.Int64, 20, _qqkefuinfo.Color),
-				DbHelper.MakeInParam("@face", (DbType)DbType.Int64, 255, _qqkefuinfo.Face),
-				DbHelper.MakeInParam("@displayorder", (DbType)DbType.Double, 4, _qqkefuinfo.Displayorder),
-                DbHelper.MakeInParam("@code", (DbType)DbType.Int32, 0, _qqkefuinfo.Code),
-				DbHelper.MakeInParam("@id", (DbType)DbType.Double, 4, _qqkefuinfo.Id)
+			 DbParameter[] parms = { DbHelper.MakeInParam("@qq", (DbType)SqlDbType.NVarChar, 20, _qqkefuinfo.QQ),
+				DbHelper.MakeInParam("@name", (DbType)SqlDbType.NVarChar, 30, _qqkefuinfo.Name),
+				DbHelper.MakeInParam("@sign", (DbType)SqlDbType.NVarChar, 255, _qqkefuinfo.Sign),
+				DbHelper.MakeInParam("@color", (DbType)SqlDbType.NVarChar, 20, _qqkefuinfo.Color),
+				DbHelper.MakeInParam("@face", (DbType)SqlDbType.NVarChar, 255, _qqkefuinfo.Face),
+				DbHelper.MakeInParam("@displayorder", (DbType)SqlDbType.Int, 4, _qqkefuinfo.Displayorder),
+                DbHelper.MakeInParam("@code", (DbType)SqlDbType.NText, 0, _qqkefuinfo.Code),
+				DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, _qqkefuinfo.Id)
 								  };
 
 			string sqlstr = string.Format("UPDATE [{0}qqkefu] SET [qq]=@qq,[name]=@name,[sign]=@sign,[color]=@color,[face]=@face,[displayorder]=@displayorder,[code]=@code WHERE [id]=@id",BaseConfigs.GetTablePrefix);
@@ -103,10 +103,10 @@ namespace Focus.Data.SqlServer
 		/// </summary>
 		public void UpdateQQKefu(int displayorder, string qq, string sign, int id) 
 		{
-			 DbParameter[] parms = { DbHelper.MakeInParam("@displayorder", (DbType)DbType.Double, 4, displayorder),
-                                DbHelper.MakeInParam("@qq", (DbType)DbType.Int64, 20, qq),
-				                DbHelper.MakeInParam("@sign", (DbType)DbType.Int64, 255, sign),				
-                                DbHelper.MakeInParam("@id", (DbType)DbType.Double, 4, id)
+			 DbParameter[] parms = { DbHelper.MakeInParam("@displayorder", (DbType)SqlDbType.Int, 4, displayorder),
+                                DbHelper.MakeInParam("@qq", (DbType)SqlDbType.NVarChar, 20, qq),
+				                DbHelper.MakeInParam("@sign", (DbType)SqlDbType.NVarChar, 255, sign),				
+                                DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id)
 								  };
 
 			string sqlstr = string.Format("UPDATE [{0}qqkefu] SET [displayorder]=@displayorder,[qq]=@qq,[sign]=@sign WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -144,7 +144,7 @@ namespace Focus.Data.SqlServer
 		/// </summary>
 		public IDataReader GetQQKefuInfo(int id) 
 		{
-			DbParameter parm = DbHelper.MakeInParam("@id", (DbType)DbType.Double, 4, id);
+			DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
 			
 			string sqlstr = string.Format("SELECT TOP 1 * FROM [{0}qqkefu] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
 
@@ -197,20 +197,20 @@ namespace Focus.Data.SqlServer
         /// <returns>新表决的Id</returns>
         public int CreatePoll(Focus.Entity.PollInfo _pollinfo)
         {
-            DbParameter[] parms = { DbHelper.MakeInParam("@sortid", (DbType)DbType.Double, 4, _pollinfo.Sortid), 
-                                      DbHelper.MakeInParam("@typeid", (DbType)DbType.Double, 4, _pollinfo.Typeid),
-                                      DbHelper.MakeInParam("@uid", (DbType)DbType.Double, 4, _pollinfo.Uid),
-                                      DbHelper.MakeInParam("@title", (DbType)DbType.Int64, 50, _pollinfo.Title),
-                                      DbHelper.MakeInParam("@polltype", (DbType)DbType.Double, 4, _pollinfo.Polltype),
-                                      DbHelper.MakeInParam("@itemcount", (DbType)DbType.Double, 4, _pollinfo.Itemcount),
-                                      DbHelper.MakeInParam("@itemnamelist", (DbType)DbType.Int32, 0, _pollinfo.ItemNamelist),
-                                      DbHelper.MakeInParam("@itemvaluelist", (DbType)DbType.UInt16, 0, _pollinfo.ItemValuelist),
-                                      DbHelper.MakeInParam("@usernamelist", (DbType)DbType.Int32, 0, ""),
-                                      DbHelper.MakeInParam("@postdatetime", (DbType)DbType.Currency, 8, _pollinfo.PostDatetime),
-                                      DbHelper.MakeInParam("@enddatetime", (DbType)DbType.Single, 4, _pollinfo.EndDatetime),
-                                      DbHelper.MakeInParam("@isrec", (DbType)DbType.String, 2, _pollinfo.IsRec), 
-                                      DbHelper.MakeInParam("@isindex", (DbType)DbType.String, 2, _pollinfo.IsIndex),
-                                      DbHelper.MakeInParam("@state", (DbType)DbType.String, 2, _pollinfo.State) 
+            DbParameter[] parms = { DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, _pollinfo.Sortid), 
+                                      DbHelper.MakeInParam("@typeid", (DbType)SqlDbType.Int, 4, _pollinfo.Typeid),
+                                      DbHelper.MakeInParam("@uid", (DbType)SqlDbType.Int, 4, _pollinfo.Uid),
+                                      DbHelper.MakeInParam("@title", (DbType)SqlDbType.NVarChar, 50, _pollinfo.Title),
+                                      DbHelper.MakeInParam("@polltype", (DbType)SqlDbType.Int, 4, _pollinfo.Polltype),
+                                      DbHelper.MakeInParam("@itemcount", (DbType)SqlDbType.Int, 4, _pollinfo.Itemcount),
+                                      DbHelper.MakeInParam("@itemnamelist", (DbType)SqlDbType.NText, 0, _pollinfo.ItemNamelist),
+                                      DbHelper.MakeInParam("@itemvaluelist", (DbType)SqlDbType.Text, 0, _pollinfo.ItemValuelist),
+                                      DbHelper.MakeInParam("@usernamelist", (DbType)SqlDbType.NText, 0, ""),
+                                      DbHelper.MakeInParam("@postdatetime", (DbType)SqlDbType.DateTime, 8, _pollinfo.PostDatetime),
+                                      DbHelper.MakeInParam("@enddatetime", (DbType)SqlDbType.SmallDateTime, 4, _pollinfo.EndDatetime),
+                                      DbHelper.MakeInParam("@isrec", (DbType)SqlDbType.SmallInt, 2, _pollinfo.IsRec), 
+                                      DbHelper.MakeInParam("@isindex", (DbType)SqlDbType.SmallInt, 2, _pollinfo.IsIndex),
+                                      DbHelper.MakeInParam("@state", (DbType)SqlDbType.SmallInt, 2, _pollinfo.State) 
 								    };
 
             string sqlstr = string.Format("INSERT INTO [{0}polls]" +
@@ -226,17 +226,17 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public bool UpdatePoll(Focus.Entity.PollInfo _pollinfo)
         {
-            DbParameter[] parms = { DbHelper.MakeInParam("@typeid", (DbType)DbType.Double, 4, _pollinfo.Typeid),
-                                      DbHelper.MakeInParam("@title", (DbType)DbType.Int64, 50, _pollinfo.Title),
-                                      DbHelper.MakeInParam("@polltype", (DbType)DbType.Double, 4, _pollinfo.Polltype),
-                                      DbHelper.MakeInParam("@itemcount", (DbType)DbType.Double, 4, _pollinfo.Itemcount),
-                                      DbHelper.MakeInParam("@itemnamelist", (DbType)DbType.UInt16, 0, _pollinfo.ItemNamelist),
-                                      DbHelper.MakeInParam("@itemvaluelist", (DbType)DbType.UInt16, 0, _pollinfo.ItemValuelist),
-                                      DbHelper.MakeInParam("@enddatetime", (DbType)DbType.Single, 4, _pollinfo.EndDatetime), 
-                                      DbHelper.MakeInParam("@isrec", (DbType)DbType.String, 2, _pollinfo.IsRec), 
-                                      DbHelper.MakeInParam("@isindex", (DbType)DbType.String, 2, _pollinfo.IsIndex),
-                                      DbHelper.MakeInParam("@state", (DbType)DbType.String, 4, _pollinfo.State), 
-                                      DbHelper.MakeInParam("@id", (DbType)DbType.Double, 4, _pollinfo.Id), 
+            DbParameter[] parms = { DbHelper.MakeInParam("@typeid", (DbType)SqlDbType.Int, 4, _pollinfo.Typeid),
+                                      DbHelper.MakeInParam("@title", (DbType)SqlDbType.NVarChar, 50, _pollinfo.Title),
+                                      DbHelper.MakeInParam("@polltype", (DbType)SqlDbType.Int, 4, _pollinfo.Polltype),
+                                      DbHelper.MakeInParam("@itemcount", (DbType)SqlDbType.Int, 4, _pollinfo.Itemcount),
+                                      DbHelper.MakeInParam("@itemnamelist", (DbType)SqlDbType.Text, 0, _pollinfo.ItemNamelist),
+                                      DbHelper.MakeInParam("@itemvaluelist", (DbType)SqlDbType.Text, 0, _pollinfo.ItemValuelist),
+                                      DbHelper.MakeInParam("@enddatetime", (DbType)SqlDbType.SmallDateTime, 4, _pollinfo.EndDatetime), 
+                                      DbHelper.MakeInParam("@isrec", (DbType)SqlDbType.SmallInt, 2, _pollinfo.IsRec), 
+                                      DbHelper.MakeInParam("@isindex", (DbType)SqlDbType.SmallInt, 2, _pollinfo.IsIndex),
+                                      DbHelper.MakeInParam("@state", (DbType)SqlDbType.SmallInt, 4, _pollinfo.State), 
+                                      DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, _pollinfo.Id), 
                                     };
 
             string sqlstr = string.Format("UPDATE [{0}polls] "+
@@ -252,9 +252,9 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public int UpdatePoll(int id, string usernamelist, System.Text.StringBuilder newselitemidlist)
         {
-            DbParameter[] parms = { DbHelper.MakeInParam("@itemvaluelist", (DbType)DbType.UInt16, 0, newselitemidlist.ToString().Trim()), 
-                                      DbHelper.MakeInParam("@usernamelist", (DbType)DbType.UInt16, 0, usernamelist.ToString().Trim()), 
-                                      DbHelper.MakeInParam("@id", (DbType)DbType.Double, 4, id) 
+            DbParameter[] parms = { DbHelper.MakeInParam("@itemvaluelist", (DbType)SqlDbType.Text, 0, newselitemidlist.ToString().Trim()), 
+                                      DbHelper.MakeInParam("@usernamelist", (DbType)SqlDbType.Text, 0, usernamelist.ToString().Trim()), 
+                                      DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id) 
 								    };
 
             string sqlstr = string.Format("UPDATE [{0}polls] SET [itemvaluelist]=@itemvaluelist, [usernamelist]=@usernamelist WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -273,7 +273,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public IDataReader GetPollInfo(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sqlstr = string.Format("SELECT TOP 1 * FROM [{0}polls] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
 
             return DbHelper.ExecuteReader(CommandType.Text, sqlstr, parm);
@@ -285,7 +285,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public DataTable GetPoll(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sqlstr = string.Format("SELECT TOP 1 [id],[title],[polltype], [itemcount], [itemnamelist], [itemvaluelist], [enddatetime] FROM [{0}polls] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             //修改了几个数据字段，为了减少数据读取量！大字段是不读取的，投票参加人员(usernamelist)过多会造成转换出错
 
@@ -300,7 +300,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public string GetPollEnddatetime(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sqlstr = string.Format("SELECT TOP 1 [enddatetime] FROM [{0}polls] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
 
             return Utils.GetDate(DbHelper.ExecuteScalarToStr(CommandType.Text, sqlstr, parm), Utils.GetDate());
@@ -313,7 +313,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public DataTable GetPollList(int sortid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)DbType.Double, 4, sortid);
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string sqlstr = string.Format("SELECT [id],[title],[polltype], [itemcount], [itemnamelist], [itemvaluelist], [enddatetime] FROM [{0}polls] WHERE [sortid]=@sortid AND [state]=1", BaseConfigs.GetTablePrefix);
 
             return DbHelper.ExecuteDataset(CommandType.Text, sqlstr, parm).Tables[0];
@@ -332,7 +332,7 @@ namespace Focus.Data.SqlServer
                 condition = string.Format("[id]>0", BaseConfigs.GetTablePrefix);
             }
 
-            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)DbType.Double, 4, sortid);
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string sqlstr = string.Format("SELECT TOP {1} [id],[title],[polltype], [itemcount], [itemnamelist], [itemvaluelist], [enddatetime] FROM [{0}polls] WHERE [sortid]=@sortid AND [state]=1 AND {2}",
                 BaseConfigs.GetTablePrefix, pagesize, condition);
 
@@ -419,9 +419,9 @@ namespace Focus.Data.SqlServer
         public DataTable GetOnlineUser(int userid, string password, string ip)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@userid",(DbType)DbType.Double,4, userid),
-				DbHelper.MakeInParam("@password",(DbType)DbType.Boolean,32,password),
-				DbHelper.MakeInParam("@ip", (DbType)DbType.AnsiStringFixedLength, 15, ip)
+				DbHelper.MakeInParam("@userid",(DbType)SqlDbType.Int,4, userid),
+				DbHelper.MakeInParam("@password",(DbType)SqlDbType.Char,32,password),
+				DbHelper.MakeInParam("@ip", (DbType)SqlDbType.VarChar, 15, ip)
 			                      };
             string sqlstr = string.Format("SELECT TOP 1 * FROM [{0}online] WHERE [userid]=@userid AND [password]=@password AND [ip]=@ip", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlstr, parms).Tables[0];
@@ -433,8 +433,8 @@ namespace Focus.Data.SqlServer
         public DataTable GetOnlineUserByIP(int userid, string ip)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@userid",(DbType)DbType.Double,4, userid),
-				DbHelper.MakeInParam("@ip", (DbType)DbType.AnsiStringFixedLength, 15, ip)
+				DbHelper.MakeInParam("@userid",(DbType)SqlDbType.Int,4, userid),
+				DbHelper.MakeInParam("@ip", (DbType)SqlDbType.VarChar, 15, ip)
 			                      };
             string sqlstr = string.Format("SELECT TOP 1 * FROM [{0}online] WHERE [userid]=@userid AND [ip]=@ip", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlstr, parms).Tables[0];
@@ -446,8 +446,8 @@ namespace Focus.Data.SqlServer
         public bool CheckUserVerifyCode(int olid, string verifycode, string newverifycode)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@olid",(DbType)DbType.Double,4, olid),
-				DbHelper.MakeInParam("@verifycode", (DbType)DbType.AnsiStringFixedLength, 10, verifycode)
+				DbHelper.MakeInParam("@olid",(DbType)SqlDbType.Int,4, olid),
+				DbHelper.MakeInParam("@verifycode", (DbType)SqlDbType.VarChar, 10, verifycode)
 			                      };
             DataTable dt = DbHelper.ExecuteDataset(CommandType.Text, string.Format("SELECT TOP 1 [olid] FROM [{0}online] WHERE [olid]=@olid and [verifycode]=@verifycode", BaseConfigs.GetTablePrefix), parms).Tables[0];
             parms[1].Value = newverifycode;
@@ -511,14 +511,14 @@ namespace Focus.Data.SqlServer
             }
 
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@userid",(DbType)DbType.Double,4, __onlineuserinfo.Userid),
-				DbHelper.MakeInParam("@ip", (DbType)DbType.AnsiStringFixedLength, 15, __onlineuserinfo.Ip),
-				DbHelper.MakeInParam("@username", (DbType)DbType.Int16, 20, __onlineuserinfo.Username),
-				DbHelper.MakeInParam("@realname", (DbType)DbType.Int16, 20, __onlineuserinfo.Realname),
-				DbHelper.MakeInParam("@password", (DbType)DbType.Boolean, 32, __onlineuserinfo.Password),
-				DbHelper.MakeInParam("@groupid", (DbType)DbType.String, 2, __onlineuserinfo.Groupid),
-				DbHelper.MakeInParam("@lastupdatetime", (DbType)DbType.Currency, 8, DateTime.Parse(__onlineuserinfo.Lastupdatetime)),
-				DbHelper.MakeInParam("@verifycode", (DbType)DbType.AnsiStringFixedLength, 10, __onlineuserinfo.Verifycode)
+				DbHelper.MakeInParam("@userid",(DbType)SqlDbType.Int,4, __onlineuserinfo.Userid),
+				DbHelper.MakeInParam("@ip", (DbType)SqlDbType.VarChar, 15, __onlineuserinfo.Ip),
+				DbHelper.MakeInParam("@username", (DbType)SqlDbType.NChar, 20, __onlineuserinfo.Username),
+				DbHelper.MakeInParam("@realname", (DbType)SqlDbType.NChar, 20, __onlineuserinfo.Realname),
+				DbHelper.MakeInParam("@password", (DbType)SqlDbType.Char, 32, __onlineuserinfo.Password),
+				DbHelper.MakeInParam("@groupid", (DbType)SqlDbType.SmallInt, 2, __onlineuserinfo.Groupid),
+				DbHelper.MakeInParam("@lastupdatetime", (DbType)SqlDbType.DateTime, 8, DateTime.Parse(__onlineuserinfo.Lastupdatetime)),
+				DbHelper.MakeInParam("@verifycode", (DbType)SqlDbType.VarChar, 10, __onlineuserinfo.Verifycode)
 			};
 
             int olid = Utils.StrToInt((DbHelper.ExecuteScalar(CommandType.Text, userlist+@"INSERT INTO [" + BaseConfigs.GetTablePrefix + @"online] ([userid],[ip],[username],[realname],[password],[groupid],[lastupdatetime],[verifycode])VALUES(@userid,@ip,@username,@realname,@password,@groupid,@lastupdatetime,@verifycode);SELECT SCOPE_IDENTITY()", parms)).ToString(), 0);
@@ -550,7 +550,7 @@ namespace Focus.Data.SqlServer
         /// <param name="timeout">超时时间</param>
         public void DeleteExpriedOnlineCache(int timeout)
         {
-            DbParameter parm = DbHelper.MakeInParam("@expiration", (DbType)DbType.Currency, 8, DateTime.Now.AddMinutes(timeout * -1).ToString("yyyy-MM-dd HH:mm:ss"));
+            DbParameter parm = DbHelper.MakeInParam("@expiration", (DbType)SqlDbType.DateTime, 8, DateTime.Now.AddMinutes(timeout * -1).ToString("yyyy-MM-dd HH:mm:ss"));
             string sqlstr = string.Format("DELETE FROM [{0}online] WHERE [lastupdatetime]<@expiration", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlstr, parm);
         }
@@ -562,8 +562,8 @@ namespace Focus.Data.SqlServer
         public void UpdateLastTime(int olid)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@lastupdatetime",(DbType)DbType.Currency,8, DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))),
-				DbHelper.MakeInParam("@olid", (DbType)DbType.Double, 4, olid)
+				DbHelper.MakeInParam("@lastupdatetime",(DbType)SqlDbType.DateTime,8, DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))),
+				DbHelper.MakeInParam("@olid", (DbType)SqlDbType.Int, 4, olid)
 			                      };
             string sqlstr = string.Format("UPDATE [{0}online] SET [lastupdatetime]=@lastupdatetime WHERE [olid]=@olid", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlstr, parms);
@@ -575,8 +575,8 @@ namespace Focus.Data.SqlServer
         public void UpdatePassword(int olid, string password)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@password",(DbType)DbType.Boolean,32,password),
-				DbHelper.MakeInParam("@olid", (DbType)DbType.Double, 4, olid)
+				DbHelper.MakeInParam("@password",(DbType)SqlDbType.Char,32,password),
+				DbHelper.MakeInParam("@olid", (DbType)SqlDbType.Int, 4, olid)
 			                      };
             string sqlstr = string.Format("UPDATE [{0}online] SET [password]=@password WHERE [olid]=@olid", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlstr, parms);

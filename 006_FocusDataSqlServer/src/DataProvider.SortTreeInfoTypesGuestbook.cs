@@ -35,8 +35,8 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms =
 			{
-				DbHelper.MakeInParam("@pathlist",  DbType.Int64, 3000, pathlist),
-				DbHelper.MakeInParam("@id", DbType.Double, 4, id)
+				DbHelper.MakeInParam("@pathlist",  (DbType)SqlDbType.NVarChar, 3000, pathlist),
+				DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id)
 			};
 
             string strSql = string.Format("UPDATE [{0}sorts] SET [pathlist]=@pathlist  WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -103,7 +103,7 @@ namespace Focus.Data.SqlServer
         /// <returns>栏目名</returns>
         public string GetSortName(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT TOP 1 [sortname] FROM [{0}sorts] WHERE  [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0][0].ToString();
         }
@@ -170,7 +170,7 @@ namespace Focus.Data.SqlServer
         /// <returns>父栏目编号</returns>
         public int GetSortParentidById(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT TOP 1 [parentid] FROM [{0}sorts] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return Convert.ToInt32(DbHelper.ExecuteScalar(CommandType.Text, strSql, parm));
         }
@@ -182,7 +182,7 @@ namespace Focus.Data.SqlServer
         /// <returns>栏目信息</returns>
         public DataRow GetSort(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT Top 1 * FROM [{0}sorts] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0];
         }
@@ -204,7 +204,7 @@ namespace Focus.Data.SqlServer
         /// <returns>含有displayorder的DataTable</returns>
         public DataTable GetSortMaxDisplayOrder(int parentid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@parentid", DbType.Double, 4, parentid);
+            DbParameter parm = DbHelper.MakeInParam("@parentid", (DbType)SqlDbType.Int, 4, parentid);
             string strSql = string.Format("SELECT MAX([displayorder]) FROM [{0}sorts]  WHERE [parentid]=@parentid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0];
         }
@@ -216,7 +216,7 @@ namespace Focus.Data.SqlServer
         /// <returns>含有Id的DataTable</returns>
         public DataTable GetIdInSortByParentid(int parentid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@parentid", DbType.Double, 4, parentid);
+            DbParameter parm = DbHelper.MakeInParam("@parentid", (DbType)SqlDbType.Int, 4, parentid);
             string strSql = string.Format("SELECT [id] FROM [{0}sorts] WHERE [parentid]=@parentid ORDER BY [displayorder] ASC", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0];
         }
@@ -228,7 +228,7 @@ namespace Focus.Data.SqlServer
         /// <returns>栏目路径深度</returns>
         public string GetPathList(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT TOP 1 [pathlist] FROM [{0}sorts] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0][0].ToString();
         }
@@ -240,7 +240,7 @@ namespace Focus.Data.SqlServer
         /// <returns>栏目绑定的模板</returns>
         public string GetSortAttachments(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT TOP 1 [attachments] FROM [{0}sorts] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0][0].ToString();
         }
@@ -252,7 +252,7 @@ namespace Focus.Data.SqlServer
         /// <returns>是系统栏目则返回true,否则返回false</returns>
         public bool IsSystemSort(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT TOP 1 *  FROM [{0}sorts] WHERE [system]=1 AND [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows.Count > 0;
         }
@@ -267,8 +267,8 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
 			{
-				DbHelper.MakeInParam("@typename",  DbType.Int64, 50, typename),
-				DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid)
+				DbHelper.MakeInParam("@typename",  (DbType)SqlDbType.NVarChar, 50, typename),
+				DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid)
 			};
             string strSql = "SELECT COUNT(*) FROM [" + BaseConfigs.GetTablePrefix + "infotype] WHERE [typename]=@typename AND sortid=@sortid";
             return Utils.StrToInt(DbHelper.ExecuteScalar(CommandType.Text, strSql, parms), 0) > 0;
@@ -285,9 +285,9 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
 			{
-				DbHelper.MakeInParam("@typename",  DbType.Int64, 50, typename),
-				DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid),
-                DbHelper.MakeInParam("@typeid", DbType.Double, 4, typeid)
+				DbHelper.MakeInParam("@typename",  (DbType)SqlDbType.NVarChar, 50, typename),
+				DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid),
+                DbHelper.MakeInParam("@typeid", (DbType)SqlDbType.Int, 4, typeid)
 			};
             string strSql = "SELECT COUNT(*) FROM [" + BaseConfigs.GetTablePrefix + "infotype] WHERE [typename]=@typename AND sortid=@sortid AND id<>@typeid";
             return Utils.StrToInt(DbHelper.ExecuteScalar(CommandType.Text, strSql, parms), 0) > 0;
@@ -315,10 +315,10 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
 			{
-				DbHelper.MakeInParam("@sortid",  DbType.Double, 4, sortid),
-				DbHelper.MakeInParam("@typename", DbType.Int64, 50, typename),
-				DbHelper.MakeInParam("@displayorder", DbType.Double, 4, displayorder),
-				DbHelper.MakeInParam("@description", DbType.Int64, 100, description)
+				DbHelper.MakeInParam("@sortid",  (DbType)SqlDbType.Int, 4, sortid),
+				DbHelper.MakeInParam("@typename", (DbType)SqlDbType.NVarChar, 50, typename),
+				DbHelper.MakeInParam("@displayorder", (DbType)SqlDbType.Int, 4, displayorder),
+				DbHelper.MakeInParam("@description", (DbType)SqlDbType.NVarChar, 100, description)
 			};
             string strSql = "INSERT INTO [" + BaseConfigs.GetTablePrefix + "infotype] ([sortid],[typename],[displayorder],[description]) VALUES(@sortid,@typename,@displayorder,@description)";
             DbHelper.ExecuteNonQuery(CommandType.Text, strSql, parms);
@@ -335,10 +335,10 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
 			{
-                DbHelper.MakeInParam("@typename",  DbType.Int64, 50, typename),
-				DbHelper.MakeInParam("@displayorder", DbType.Double, 4, displayorder),
-				DbHelper.MakeInParam("@description", DbType.Int64, 100, description),
-				DbHelper.MakeInParam("@id", DbType.Double, 4, id)
+                DbHelper.MakeInParam("@typename",  (DbType)SqlDbType.NVarChar, 50, typename),
+				DbHelper.MakeInParam("@displayorder", (DbType)SqlDbType.Int, 4, displayorder),
+				DbHelper.MakeInParam("@description", (DbType)SqlDbType.NVarChar, 100, description),
+				DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id)
 			};
 
             string strSql = "UPDATE [" + BaseConfigs.GetTablePrefix + "infotype] SET [typename]=@typename ,[displayorder]=@displayorder, [description]=@description WHERE [id]=@id";
@@ -367,7 +367,7 @@ namespace Focus.Data.SqlServer
         /// <returns>最大显示顺序</returns>
         public int GetInfoTypeMaxDisplayOrder(int sortid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string strSql = "SELECT MAX([displayorder]) FROM [" + BaseConfigs.GetTablePrefix + "infotype]  WHERE [sortid]=@sortid";
             return Utils.StrToInt(DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0][0], 0) + 1;
         }
@@ -379,7 +379,7 @@ namespace Focus.Data.SqlServer
         /// <returns>分类名称</returns>
         public string GetTypeName(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = "SELECT TOP 1 [typename] FROM [" + BaseConfigs.GetTablePrefix + "infotype] WHERE  [id]=@id";
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0][0].ToString();
         }
@@ -402,7 +402,7 @@ namespace Focus.Data.SqlServer
         /// <returns>分类属性的记录总数</returns>
         public int GetInfoTypeRecordCount(int sortid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid);
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
             string strSql = "SELECT COUNT([id]) FROM [" + BaseConfigs.GetTablePrefix + "infotype] WHERE [sortid]=@sortid";
             return Convert.ToInt32(DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0][0].ToString());
         }
@@ -439,8 +439,8 @@ namespace Focus.Data.SqlServer
         {
 			DbParameter[] parms =
 			{
-                DbHelper.MakeInParam("@sortid", DbType.Double, 4, sortid),
-				DbHelper.MakeInParam("@sorturl", DbType.AnsiStringFixedLength, 100, sorturl)
+                DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid),
+				DbHelper.MakeInParam("@sorturl", (DbType)SqlDbType.VarChar, 100, sorturl)
 			};
             string strSql = string.Format("UPDATE [{0}sorts] SET [sorturl]=@sorturl WHERE [id]=@sortid", BaseConfigs.GetTablePrefix);
 			DbHelper.ExecuteNonQuery(CommandType.Text, strSql, parms);
@@ -453,7 +453,7 @@ namespace Focus.Data.SqlServer
         /// <returns>栏目URL</returns>
         public string GetSortUrl(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT TOP 1 [sorturl] FROM [{0}sorts] WHERE  [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0][0].ToString();
         }
@@ -466,17 +466,17 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
 			{
-                DbHelper.MakeInParam("@uid",  DbType.Double, 4, _liuyaninfo.Uid),
-				DbHelper.MakeInParam("@sortid", DbType.Double, 4, _liuyaninfo.Sortid),
-                DbHelper.MakeInParam("@typeid", DbType.Double, 4, _liuyaninfo.Typeid),
-                DbHelper.MakeInParam("@username", DbType.Int64, 20, _liuyaninfo.UserName),
-                DbHelper.MakeInParam("@name", DbType.Int64, 20, _liuyaninfo.Name),
-                DbHelper.MakeInParam("@phone", DbType.Int64, 20, _liuyaninfo.Phone),
-                DbHelper.MakeInParam("@title", DbType.Int64, 50, _liuyaninfo.Title),
-                DbHelper.MakeInParam("@postdatetime", DbType.Currency, 8, _liuyaninfo.Postdatetime),
-                DbHelper.MakeInParam("@content", DbType.Int32, 0, _liuyaninfo.Content),
-                DbHelper.MakeInParam("@ip", DbType.AnsiStringFixedLength, 15, _liuyaninfo.Ip),
-                DbHelper.MakeInParam("@state", DbType.String, 4, _liuyaninfo.State)
+                DbHelper.MakeInParam("@uid",  (DbType)SqlDbType.Int, 4, _liuyaninfo.Uid),
+				DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, _liuyaninfo.Sortid),
+                DbHelper.MakeInParam("@typeid", (DbType)SqlDbType.Int, 4, _liuyaninfo.Typeid),
+                DbHelper.MakeInParam("@username", (DbType)SqlDbType.NVarChar, 20, _liuyaninfo.UserName),
+                DbHelper.MakeInParam("@name", (DbType)SqlDbType.NVarChar, 20, _liuyaninfo.Name),
+                DbHelper.MakeInParam("@phone", (DbType)SqlDbType.NVarChar, 20, _liuyaninfo.Phone),
+                DbHelper.MakeInParam("@title", (DbType)SqlDbType.NVarChar, 50, _liuyaninfo.Title),
+                DbHelper.MakeInParam("@postdatetime", (DbType)SqlDbType.DateTime, 8, _liuyaninfo.Postdatetime),
+                DbHelper.MakeInParam("@content", (DbType)SqlDbType.NText, 0, _liuyaninfo.Content),
+                DbHelper.MakeInParam("@ip", (DbType)SqlDbType.VarChar, 15, _liuyaninfo.Ip),
+                DbHelper.MakeInParam("@state", (DbType)SqlDbType.SmallInt, 4, _liuyaninfo.State)
 			};
 
             string strSql = string.Format("INSERT INTO [{0}liuyans] ([uid],[sortid],[typeid],[username],[name],[phone],[title],[postdatetime],[content],[ip],[state]) VALUES (@uid,@sortid,@typeid,@username,@name,@phone,@title,@postdatetime,@content,@ip,@state)", BaseConfigs.GetTablePrefix);
@@ -491,11 +491,11 @@ namespace Focus.Data.SqlServer
         {
             DbParameter[] parms = 
 			{
-                DbHelper.MakeInParam("@typeid", DbType.Double, 4, _liuyaninfo.Typeid),
-                DbHelper.MakeInParam("@replydatetime", DbType.Currency, 8, Utils.GetDateTime()),
-                DbHelper.MakeInParam("@reply", DbType.Int32, 0, _liuyaninfo.Reply),
-                DbHelper.MakeInParam("@state", DbType.String, 4, _liuyaninfo.State),
-                DbHelper.MakeInParam("@id", DbType.Double, 4, _liuyaninfo.Id)
+                DbHelper.MakeInParam("@typeid", (DbType)SqlDbType.Int, 4, _liuyaninfo.Typeid),
+                DbHelper.MakeInParam("@replydatetime", (DbType)SqlDbType.DateTime, 8, Utils.GetDateTime()),
+                DbHelper.MakeInParam("@reply", (DbType)SqlDbType.NText, 0, _liuyaninfo.Reply),
+                DbHelper.MakeInParam("@state", (DbType)SqlDbType.SmallInt, 4, _liuyaninfo.State),
+                DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, _liuyaninfo.Id)
 			};
 
             string strSql = string.Format("UPDATE [{0}liuyans] SET [typeid]=@typeid,[replydatetime]=@replydatetime,[reply]=@reply,[state]=@state WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -523,7 +523,7 @@ namespace Focus.Data.SqlServer
         /// <returns>留言信息</returns>
         public IDataReader GetLiuyanInfo(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT TOP 1 * FROM [{0}liuyans] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteReader(CommandType.Text, strSql, parm);
         }
@@ -535,7 +535,7 @@ namespace Focus.Data.SqlServer
         /// <returns>留言标题</returns>
         public string GetLiuyanTitle(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string strSql = string.Format("SELECT TOP 1 [title] FROM [{0}liuyans] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, strSql, parm).Tables[0].Rows[0][0].ToString();
         }

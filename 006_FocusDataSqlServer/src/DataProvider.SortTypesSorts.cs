@@ -41,7 +41,7 @@ namespace Focus.Data.SqlServer
                 strSql.Append(QuoteColumnName(param));
                 strSql.Append(" = @strValue");
             }
-            DbParameter _param = DbHelper.MakeInParam("@strValue", DbType.Int64, 255, strValue);
+            DbParameter _param = DbHelper.MakeInParam("@strValue", (DbType)SqlDbType.NVarChar, 255, strValue);
             return DbHelper.ExecuteNonQuery(CommandType.Text, strSql.ToString(), _param);
         }
         /// <summary>
@@ -69,10 +69,10 @@ namespace Focus.Data.SqlServer
         public void AddSortType(string typename, string managepage, string listpage, string viewpage)
         {
             DbParameter[] parms ={
-				DbHelper.MakeInParam("@typename",DbType.Int64,50,typename),
-				DbHelper.MakeInParam("@managepage",DbType.Int64,100,managepage),
-				DbHelper.MakeInParam("@listpage",DbType.Int64,100,listpage),
-				DbHelper.MakeInParam("@viewpage",DbType.Int64,100,viewpage)
+				DbHelper.MakeInParam("@typename",(DbType)SqlDbType.NVarChar,50,typename),
+				DbHelper.MakeInParam("@managepage",(DbType)SqlDbType.NVarChar,100,managepage),
+				DbHelper.MakeInParam("@listpage",(DbType)SqlDbType.NVarChar,100,listpage),
+				DbHelper.MakeInParam("@viewpage",(DbType)SqlDbType.NVarChar,100,viewpage)
 			                     };
             string strSql = string.Format("INSERT INTO [{0}sorttype] ([typename],[managepage],[listpage],[viewpage]) VALUES(@typename,@managepage,@listpage,@viewpage)", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, strSql, parms);
@@ -82,7 +82,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public bool IsSystemSortType(int id)
         {
-            DbParameter _param = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter _param = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sql = string.Format("SELECT TOP 1 *  FROM [{0}sorttype] WHERE [system]=1 AND [id]=@id", BaseConfigs.GetTablePrefix);
             // True only when a row with this id is flagged system=1. A missing id returns false.
             return DbHelper.ExecuteDataset(CommandType.Text, sql, _param).Tables[0].Rows.Count > 0;
@@ -94,7 +94,7 @@ namespace Focus.Data.SqlServer
         {
             // Removes the type row only. Sections that still reference this type id are left as
             // they are.
-            DbParameter _param = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter _param = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sql = string.Format("DELETE FROM [{0}sorttype] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sql, _param);
         }
@@ -105,11 +105,11 @@ namespace Focus.Data.SqlServer
         public void UpdateSortType(string typename, string managepage, string listpage, string viewpage, int typeid)
         {
             DbParameter[] parms ={
-				DbHelper.MakeInParam("@typename",DbType.Int64,50,typename),
-				DbHelper.MakeInParam("@managepage",DbType.Int64,100,managepage),
-				DbHelper.MakeInParam("@listpage",DbType.Int64,100,listpage),
-				DbHelper.MakeInParam("@viewpage",DbType.Int64,100,viewpage),
-                DbHelper.MakeInParam("@typeid",DbType.Double,4,typeid)
+				DbHelper.MakeInParam("@typename",(DbType)SqlDbType.NVarChar,50,typename),
+				DbHelper.MakeInParam("@managepage",(DbType)SqlDbType.NVarChar,100,managepage),
+				DbHelper.MakeInParam("@listpage",(DbType)SqlDbType.NVarChar,100,listpage),
+				DbHelper.MakeInParam("@viewpage",(DbType)SqlDbType.NVarChar,100,viewpage),
+                DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,typeid)
 			                     };
             string strSql = string.Format("UPDATE [{0}sorttype] SET [typename]=@typename ,[managepage]=@managepage,[listpage]=@listpage,[viewpage]=@viewpage Where [id]=@typeid", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, strSql, parms);
@@ -119,7 +119,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public string GetSortTypeListPage(int id)
         {
-            DbParameter _param = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter _param = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             string sql = string.Format("SELECT TOP 1 [listpage] FROM [{0}sorttype] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             // Throws when no type has this id, because Rows[0] is read without a check. UpdateSort
             // relies on this when it builds the parent link.
@@ -134,28 +134,28 @@ namespace Focus.Data.SqlServer
         public int AddSort(SortInfo _sortinfo)
         {
             DbParameter[] parms ={
-                              DbHelper.MakeInParam("@typeid",DbType.Double,4,_sortinfo.Typeid),
-                              DbHelper.MakeInParam("@parentid",DbType.Double,4,_sortinfo.Parentid),
-                              DbHelper.MakeInParam("@parentidlist",DbType.Int64,255,_sortinfo.Parentidlist),
-                              DbHelper.MakeInParam("@pathlist",DbType.Int64,255,_sortinfo.Pathlist),
-                              DbHelper.MakeInParam("@sortname",DbType.Int64,50,_sortinfo.Sortname),
-                              DbHelper.MakeInParam("@layer",DbType.String,2,_sortinfo.Layer),
-                              DbHelper.MakeInParam("@subsortcount",DbType.Double,4,_sortinfo.Subsortcount),
-                              DbHelper.MakeInParam("@displayorder",DbType.Double,4,_sortinfo.Displayorder),
-                              DbHelper.MakeInParam("@disablewatermark",DbType.String,2,_sortinfo.Disablewatermark),
-                              DbHelper.MakeInParam("@groupflag",DbType.Int64,255,_sortinfo.Groupflag),
-                              DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_sortinfo.Otherurl),
-							  DbHelper.MakeInParam("@navurl",DbType.Int64,255,_sortinfo.Navurl),
-                              DbHelper.MakeInParam("@pagesize",DbType.Double,4,_sortinfo.Pagesize),
-                              DbHelper.MakeInParam("@img",DbType.Int64,255,_sortinfo.Img),
-                              DbHelper.MakeInParam("@system",DbType.String,2,_sortinfo.System),
-                              DbHelper.MakeInParam("@properties",DbType.String,2,_sortinfo.Properties),
-                              DbHelper.MakeInParam("@attachments",DbType.Int64,50,_sortinfo.Attachments),
-                              DbHelper.MakeInParam("@hidden",DbType.String,2,_sortinfo.Hidden),
-                              DbHelper.MakeInParam("@decomposition",DbType.String,2,_sortinfo.Decomposition),
-                              DbHelper.MakeInParam("@allowcomment",DbType.String,2,_sortinfo.Allowcomment),
-                              DbHelper.MakeInParam("@postdatetime",DbType.Currency,8,_sortinfo.Postdatetime),
-                              DbHelper.MakeInParam("@updatetime",DbType.Currency,8,_sortinfo.Updatetime)
+                              DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_sortinfo.Typeid),
+                              DbHelper.MakeInParam("@parentid",(DbType)SqlDbType.Int,4,_sortinfo.Parentid),
+                              DbHelper.MakeInParam("@parentidlist",(DbType)SqlDbType.NVarChar,255,_sortinfo.Parentidlist),
+                              DbHelper.MakeInParam("@pathlist",(DbType)SqlDbType.NVarChar,255,_sortinfo.Pathlist),
+                              DbHelper.MakeInParam("@sortname",(DbType)SqlDbType.NVarChar,50,_sortinfo.Sortname),
+                              DbHelper.MakeInParam("@layer",(DbType)SqlDbType.SmallInt,2,_sortinfo.Layer),
+                              DbHelper.MakeInParam("@subsortcount",(DbType)SqlDbType.Int,4,_sortinfo.Subsortcount),
+                              DbHelper.MakeInParam("@displayorder",(DbType)SqlDbType.Int,4,_sortinfo.Displayorder),
+                              DbHelper.MakeInParam("@disablewatermark",(DbType)SqlDbType.SmallInt,2,_sortinfo.Disablewatermark),
+                              DbHelper.MakeInParam("@groupflag",(DbType)SqlDbType.NVarChar,255,_sortinfo.Groupflag),
+                              DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Otherurl),
+							  DbHelper.MakeInParam("@navurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Navurl),
+                              DbHelper.MakeInParam("@pagesize",(DbType)SqlDbType.Int,4,_sortinfo.Pagesize),
+                              DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,255,_sortinfo.Img),
+                              DbHelper.MakeInParam("@system",(DbType)SqlDbType.SmallInt,2,_sortinfo.System),
+                              DbHelper.MakeInParam("@properties",(DbType)SqlDbType.SmallInt,2,_sortinfo.Properties),
+                              DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,50,_sortinfo.Attachments),
+                              DbHelper.MakeInParam("@hidden",(DbType)SqlDbType.SmallInt,2,_sortinfo.Hidden),
+                              DbHelper.MakeInParam("@decomposition",(DbType)SqlDbType.SmallInt,2,_sortinfo.Decomposition),
+                              DbHelper.MakeInParam("@allowcomment",(DbType)SqlDbType.SmallInt,2,_sortinfo.Allowcomment),
+                              DbHelper.MakeInParam("@postdatetime",(DbType)SqlDbType.DateTime,8,_sortinfo.Postdatetime),
+                              DbHelper.MakeInParam("@updatetime",(DbType)SqlDbType.DateTime,8,_sortinfo.Updatetime)
 							 };
             string sql = string.Format("INSERT INTO [{0}sorts]([typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder],[disablewatermark],[groupflag],[otherurl],[navurl],[pagesize],[img],[system],[properties],[attachments],[hidden],[decomposition],[allowcomment],[postdatetime],[updatetime])VALUES(@typeid,@parentid,@parentidlist,@pathlist,@sortname,@layer,@subsortcount,@displayorder,@disablewatermark,@groupflag,@otherurl,@navurl,@pagesize,@img,@system,@properties,@attachments,@hidden,@decomposition,@allowcomment,@postdatetime,@updatetime);SELECT SCOPE_IDENTITY()", BaseConfigs.GetTablePrefix);
             // SCOPE_IDENTITY returns the id created by this insert in this scope, not one created
@@ -210,27 +210,27 @@ namespace Focus.Data.SqlServer
                     else
                         Pathlist = "<a href=\"" + Path.GetFileNameWithoutExtension(GetSortTypeListPage(int.Parse(drp["typeid"].ToString()))) + "-" + _sortinfo.Parentid.ToString() + "." + config.Extname + "\" target=\"_top\">" + drp["sortname"] + "</a>";
                     DbParameter[] parms1 ={
-                              DbHelper.MakeInParam("@typeid",DbType.Double,4,_sortinfo.Typeid),
-                              DbHelper.MakeInParam("@parentid",DbType.Double,4,_sortinfo.Parentid),
-                              DbHelper.MakeInParam("@parentidlist",DbType.Int64,255,Parentidlist),
-                              DbHelper.MakeInParam("@pathlist",DbType.Int64,255,Pathlist),
-                              DbHelper.MakeInParam("@sortname",DbType.Int64,50,_sortinfo.Sortname),
-                              DbHelper.MakeInParam("@layer",DbType.String,2,Convert.ToInt32(drp["layer"].ToString()) + 1),
-                              DbHelper.MakeInParam("@displayorder",DbType.Double,4,Convert.ToInt32(drp["displayorder"].ToString().Trim()) + 1),
-                              DbHelper.MakeInParam("@disablewatermark",DbType.String,2,_sortinfo.Disablewatermark),
-                              DbHelper.MakeInParam("@groupflag",DbType.Int64,255,_sortinfo.Groupflag),
-                              DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_sortinfo.Otherurl),
-							  DbHelper.MakeInParam("@navurl",DbType.Int64,255,_sortinfo.Navurl),
-                              DbHelper.MakeInParam("@pagesize",DbType.Double,4,_sortinfo.Pagesize),
-                              DbHelper.MakeInParam("@img",DbType.Int64,255,_sortinfo.Img),
-                              DbHelper.MakeInParam("@system",DbType.String,2,_sortinfo.System),
-                              DbHelper.MakeInParam("@properties",DbType.String,2,_sortinfo.Properties),
-                              DbHelper.MakeInParam("@attachments",DbType.Int64,50,_sortinfo.Attachments),
-                              DbHelper.MakeInParam("@hidden",DbType.String,2,_sortinfo.Hidden),
-                              DbHelper.MakeInParam("@decomposition",DbType.String,2,_sortinfo.Decomposition),
-                              DbHelper.MakeInParam("@allowcomment",DbType.String,2,_sortinfo.Allowcomment),
-                              DbHelper.MakeInParam("@updatetime",DbType.Currency,8,_sortinfo.Updatetime),
-                              DbHelper.MakeInParam("@id",DbType.Double,4,_sortinfo.Id)
+                              DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_sortinfo.Typeid),
+                              DbHelper.MakeInParam("@parentid",(DbType)SqlDbType.Int,4,_sortinfo.Parentid),
+                              DbHelper.MakeInParam("@parentidlist",(DbType)SqlDbType.NVarChar,255,Parentidlist),
+                              DbHelper.MakeInParam("@pathlist",(DbType)SqlDbType.NVarChar,255,Pathlist),
+                              DbHelper.MakeInParam("@sortname",(DbType)SqlDbType.NVarChar,50,_sortinfo.Sortname),
+                              DbHelper.MakeInParam("@layer",(DbType)SqlDbType.SmallInt,2,Convert.ToInt32(drp["layer"].ToString()) + 1),
+                              DbHelper.MakeInParam("@displayorder",(DbType)SqlDbType.Int,4,Convert.ToInt32(drp["displayorder"].ToString().Trim()) + 1),
+                              DbHelper.MakeInParam("@disablewatermark",(DbType)SqlDbType.SmallInt,2,_sortinfo.Disablewatermark),
+                              DbHelper.MakeInParam("@groupflag",(DbType)SqlDbType.NVarChar,255,_sortinfo.Groupflag),
+                              DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Otherurl),
+							  DbHelper.MakeInParam("@navurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Navurl),
+                              DbHelper.MakeInParam("@pagesize",(DbType)SqlDbType.Int,4,_sortinfo.Pagesize),
+                              DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,255,_sortinfo.Img),
+                              DbHelper.MakeInParam("@system",(DbType)SqlDbType.SmallInt,2,_sortinfo.System),
+                              DbHelper.MakeInParam("@properties",(DbType)SqlDbType.SmallInt,2,_sortinfo.Properties),
+                              DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,50,_sortinfo.Attachments),
+                              DbHelper.MakeInParam("@hidden",(DbType)SqlDbType.SmallInt,2,_sortinfo.Hidden),
+                              DbHelper.MakeInParam("@decomposition",(DbType)SqlDbType.SmallInt,2,_sortinfo.Decomposition),
+                              DbHelper.MakeInParam("@allowcomment",(DbType)SqlDbType.SmallInt,2,_sortinfo.Allowcomment),
+                              DbHelper.MakeInParam("@updatetime",(DbType)SqlDbType.DateTime,8,_sortinfo.Updatetime),
+                              DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,_sortinfo.Id)
 							 };
                     sql = string.Format("UPDATE [{0}sorts] SET [typeid]=@typeid,[parentid]=@parentid,[parentidlist]=@parentidlist,[pathlist]=@pathlist,[sortname]=@sortname,[layer]=@layer,[displayorder]=@displayorder,[disablewatermark]=@disablewatermark,[groupflag]=@groupflag,[otherurl]=@otherurl,[navurl]=@navurl,[pagesize]=@pagesize,[img]=@img,[system]=@system,[properties]=@properties,[attachments]=@attachments,[hidden]=@hidden,[decomposition]=@decomposition,[allowcomment]=@allowcomment,[updatetime]=@updatetime WHERE [id]=@id", BaseConfigs.GetTablePrefix);
                     DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms1);
@@ -240,22 +240,22 @@ namespace Focus.Data.SqlServer
                     // With the parent unchanged, the caller's subsortcount, displayorder, layer,
                     // chain and path are ignored, so these columns keep their stored values.
                     DbParameter[] parms1 ={
-                              DbHelper.MakeInParam("@typeid",DbType.Double,4,_sortinfo.Typeid),
-                              DbHelper.MakeInParam("@sortname",DbType.Int64,50,_sortinfo.Sortname),
-                              DbHelper.MakeInParam("@disablewatermark",DbType.String,2,_sortinfo.Disablewatermark),
-                              DbHelper.MakeInParam("@groupflag",DbType.Int64,255,_sortinfo.Groupflag),
-                              DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_sortinfo.Otherurl),
-							  DbHelper.MakeInParam("@navurl",DbType.Int64,255,_sortinfo.Navurl),
-                              DbHelper.MakeInParam("@pagesize",DbType.Double,4,_sortinfo.Pagesize),
-                              DbHelper.MakeInParam("@img",DbType.Int64,255,_sortinfo.Img),
-                              DbHelper.MakeInParam("@system",DbType.String,2,_sortinfo.System),
-                              DbHelper.MakeInParam("@properties",DbType.String,2,_sortinfo.Properties),
-                              DbHelper.MakeInParam("@attachments",DbType.Int64,50,_sortinfo.Attachments),
-                              DbHelper.MakeInParam("@hidden",DbType.String,2,_sortinfo.Hidden),
-                              DbHelper.MakeInParam("@decomposition",DbType.String,2,_sortinfo.Decomposition),
-                              DbHelper.MakeInParam("@allowcomment",DbType.String,2,_sortinfo.Allowcomment),
-                              DbHelper.MakeInParam("@updatetime",DbType.Currency,8,_sortinfo.Updatetime),
-                              DbHelper.MakeInParam("@id",DbType.Double,4,_sortinfo.Id)
+                              DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_sortinfo.Typeid),
+                              DbHelper.MakeInParam("@sortname",(DbType)SqlDbType.NVarChar,50,_sortinfo.Sortname),
+                              DbHelper.MakeInParam("@disablewatermark",(DbType)SqlDbType.SmallInt,2,_sortinfo.Disablewatermark),
+                              DbHelper.MakeInParam("@groupflag",(DbType)SqlDbType.NVarChar,255,_sortinfo.Groupflag),
+                              DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Otherurl),
+							  DbHelper.MakeInParam("@navurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Navurl),
+                              DbHelper.MakeInParam("@pagesize",(DbType)SqlDbType.Int,4,_sortinfo.Pagesize),
+                              DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,255,_sortinfo.Img),
+                              DbHelper.MakeInParam("@system",(DbType)SqlDbType.SmallInt,2,_sortinfo.System),
+                              DbHelper.MakeInParam("@properties",(DbType)SqlDbType.SmallInt,2,_sortinfo.Properties),
+                              DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,50,_sortinfo.Attachments),
+                              DbHelper.MakeInParam("@hidden",(DbType)SqlDbType.SmallInt,2,_sortinfo.Hidden),
+                              DbHelper.MakeInParam("@decomposition",(DbType)SqlDbType.SmallInt,2,_sortinfo.Decomposition),
+                              DbHelper.MakeInParam("@allowcomment",(DbType)SqlDbType.SmallInt,2,_sortinfo.Allowcomment),
+                              DbHelper.MakeInParam("@updatetime",(DbType)SqlDbType.DateTime,8,_sortinfo.Updatetime),
+                              DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,_sortinfo.Id)
 							 };
                     sql = string.Format("UPDATE [{0}sorts] SET [typeid]=@typeid,[sortname]=@sortname,[disablewatermark]=@disablewatermark,[groupflag]=@groupflag,[otherurl]=@otherurl,[navurl]=@navurl,[pagesize]=@pagesize,[img]=@img,[system]=@system,[properties]=@properties,[attachments]=@attachments,[hidden]=@hidden,[decomposition]=@decomposition,[allowcomment]=@allowcomment,[updatetime]=@updatetime WHERE [id]=@id", BaseConfigs.GetTablePrefix);
                     DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms1);
@@ -271,27 +271,27 @@ namespace Focus.Data.SqlServer
                     // depth to 0. The order comes from GetSortMaxDisplayOrder rather than from the
                     // caller.
                     DbParameter[] parms1 ={
-                              DbHelper.MakeInParam("@typeid",DbType.Double,4,_sortinfo.Typeid),
-                              DbHelper.MakeInParam("@parentid",DbType.Double,4,0),
-                              DbHelper.MakeInParam("@parentidlist",DbType.Int64,255,"0"),
-                              DbHelper.MakeInParam("@pathlist",DbType.Int64,255,""),
-                              DbHelper.MakeInParam("@sortname",DbType.Int64,50,_sortinfo.Sortname),
-                              DbHelper.MakeInParam("@layer",DbType.String,2,0),
-                              DbHelper.MakeInParam("@displayorder",DbType.Double,4,GetSortMaxDisplayOrder()),
-                              DbHelper.MakeInParam("@disablewatermark",DbType.String,2,_sortinfo.Disablewatermark),
-                              DbHelper.MakeInParam("@groupflag",DbType.Int64,255,_sortinfo.Groupflag),
-                              DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_sortinfo.Otherurl),
-							  DbHelper.MakeInParam("@navurl",DbType.Int64,255,_sortinfo.Navurl),
-                              DbHelper.MakeInParam("@pagesize",DbType.Double,4,_sortinfo.Pagesize),
-                              DbHelper.MakeInParam("@img",DbType.Int64,255,_sortinfo.Img),
-                              DbHelper.MakeInParam("@system",DbType.String,2,_sortinfo.System),
-                              DbHelper.MakeInParam("@properties",DbType.String,2,_sortinfo.Properties),
-                              DbHelper.MakeInParam("@attachments",DbType.Int64,50,_sortinfo.Attachments),
-                              DbHelper.MakeInParam("@hidden",DbType.String,2,_sortinfo.Hidden),
-                              DbHelper.MakeInParam("@decomposition",DbType.String,2,_sortinfo.Decomposition),
-                              DbHelper.MakeInParam("@allowcomment",DbType.String,2,_sortinfo.Allowcomment),
-                              DbHelper.MakeInParam("@updatetime",DbType.Currency,8,_sortinfo.Updatetime),
-                              DbHelper.MakeInParam("@id",DbType.Double,4,_sortinfo.Id)
+                              DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_sortinfo.Typeid),
+                              DbHelper.MakeInParam("@parentid",(DbType)SqlDbType.Int,4,0),
+                              DbHelper.MakeInParam("@parentidlist",(DbType)SqlDbType.NVarChar,255,"0"),
+                              DbHelper.MakeInParam("@pathlist",(DbType)SqlDbType.NVarChar,255,""),
+                              DbHelper.MakeInParam("@sortname",(DbType)SqlDbType.NVarChar,50,_sortinfo.Sortname),
+                              DbHelper.MakeInParam("@layer",(DbType)SqlDbType.SmallInt,2,0),
+                              DbHelper.MakeInParam("@displayorder",(DbType)SqlDbType.Int,4,GetSortMaxDisplayOrder()),
+                              DbHelper.MakeInParam("@disablewatermark",(DbType)SqlDbType.SmallInt,2,_sortinfo.Disablewatermark),
+                              DbHelper.MakeInParam("@groupflag",(DbType)SqlDbType.NVarChar,255,_sortinfo.Groupflag),
+                              DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Otherurl),
+							  DbHelper.MakeInParam("@navurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Navurl),
+                              DbHelper.MakeInParam("@pagesize",(DbType)SqlDbType.Int,4,_sortinfo.Pagesize),
+                              DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,255,_sortinfo.Img),
+                              DbHelper.MakeInParam("@system",(DbType)SqlDbType.SmallInt,2,_sortinfo.System),
+                              DbHelper.MakeInParam("@properties",(DbType)SqlDbType.SmallInt,2,_sortinfo.Properties),
+                              DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,50,_sortinfo.Attachments),
+                              DbHelper.MakeInParam("@hidden",(DbType)SqlDbType.SmallInt,2,_sortinfo.Hidden),
+                              DbHelper.MakeInParam("@decomposition",(DbType)SqlDbType.SmallInt,2,_sortinfo.Decomposition),
+                              DbHelper.MakeInParam("@allowcomment",(DbType)SqlDbType.SmallInt,2,_sortinfo.Allowcomment),
+                              DbHelper.MakeInParam("@updatetime",(DbType)SqlDbType.DateTime,8,_sortinfo.Updatetime),
+                              DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,_sortinfo.Id)
 							 };
                     sql = string.Format("UPDATE [{0}sorts] SET [typeid]=@typeid,[parentid]=@parentid,[parentidlist]=@parentidlist,[pathlist]=@pathlist,[sortname]=@sortname,[layer]=@layer,[displayorder]=@displayorder,[disablewatermark]=@disablewatermark,[groupflag]=@groupflag,[otherurl]=@otherurl,[navurl]=@navurl,[pagesize]=@pagesize,[img]=@img,[system]=@system,[properties]=@properties,[attachments]=@attachments,[hidden]=@hidden,[decomposition]=@decomposition,[allowcomment]=@allowcomment,[updatetime]=@updatetime WHERE [id]=@id", BaseConfigs.GetTablePrefix);
                     DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms1);
@@ -299,22 +299,22 @@ namespace Focus.Data.SqlServer
                 else
                 {
                     DbParameter[] parms1 ={
-                              DbHelper.MakeInParam("@typeid",DbType.Double,4,_sortinfo.Typeid),
-                              DbHelper.MakeInParam("@sortname",DbType.Int64,50,_sortinfo.Sortname),
-                              DbHelper.MakeInParam("@disablewatermark",DbType.String,2,_sortinfo.Disablewatermark),
-                              DbHelper.MakeInParam("@groupflag",DbType.Int64,255,_sortinfo.Groupflag),
-                              DbHelper.MakeInParam("@otherurl",DbType.Int64,255,_sortinfo.Otherurl),
-							  DbHelper.MakeInParam("@navurl",DbType.Int64,255,_sortinfo.Navurl),
-                              DbHelper.MakeInParam("@pagesize",DbType.Double,4,_sortinfo.Pagesize),
-                              DbHelper.MakeInParam("@img",DbType.Int64,255,_sortinfo.Img),
-                              DbHelper.MakeInParam("@system",DbType.String,2,_sortinfo.System),
-                              DbHelper.MakeInParam("@properties",DbType.String,2,_sortinfo.Properties),
-                              DbHelper.MakeInParam("@attachments",DbType.Int64,50,_sortinfo.Attachments),
-                              DbHelper.MakeInParam("@hidden",DbType.String,2,_sortinfo.Hidden),
-                              DbHelper.MakeInParam("@decomposition",DbType.String,2,_sortinfo.Decomposition),
-                              DbHelper.MakeInParam("@allowcomment",DbType.String,2,_sortinfo.Allowcomment),
-                              DbHelper.MakeInParam("@updatetime",DbType.Currency,8,_sortinfo.Updatetime),
-                              DbHelper.MakeInParam("@id",DbType.Double,4,_sortinfo.Id)
+                              DbHelper.MakeInParam("@typeid",(DbType)SqlDbType.Int,4,_sortinfo.Typeid),
+                              DbHelper.MakeInParam("@sortname",(DbType)SqlDbType.NVarChar,50,_sortinfo.Sortname),
+                              DbHelper.MakeInParam("@disablewatermark",(DbType)SqlDbType.SmallInt,2,_sortinfo.Disablewatermark),
+                              DbHelper.MakeInParam("@groupflag",(DbType)SqlDbType.NVarChar,255,_sortinfo.Groupflag),
+                              DbHelper.MakeInParam("@otherurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Otherurl),
+							  DbHelper.MakeInParam("@navurl",(DbType)SqlDbType.NVarChar,255,_sortinfo.Navurl),
+                              DbHelper.MakeInParam("@pagesize",(DbType)SqlDbType.Int,4,_sortinfo.Pagesize),
+                              DbHelper.MakeInParam("@img",(DbType)SqlDbType.NVarChar,255,_sortinfo.Img),
+                              DbHelper.MakeInParam("@system",(DbType)SqlDbType.SmallInt,2,_sortinfo.System),
+                              DbHelper.MakeInParam("@properties",(DbType)SqlDbType.SmallInt,2,_sortinfo.Properties),
+                              DbHelper.MakeInParam("@attachments",(DbType)SqlDbType.NVarChar,50,_sortinfo.Attachments),
+                              DbHelper.MakeInParam("@hidden",(DbType)SqlDbType.SmallInt,2,_sortinfo.Hidden),
+                              DbHelper.MakeInParam("@decomposition",(DbType)SqlDbType.SmallInt,2,_sortinfo.Decomposition),
+                              DbHelper.MakeInParam("@allowcomment",(DbType)SqlDbType.SmallInt,2,_sortinfo.Allowcomment),
+                              DbHelper.MakeInParam("@updatetime",(DbType)SqlDbType.DateTime,8,_sortinfo.Updatetime),
+                              DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,_sortinfo.Id)
 							 };
                     sql = string.Format("UPDATE [{0}sorts] SET [typeid]=@typeid,[sortname]=@sortname,[disablewatermark]=@disablewatermark,[groupflag]=@groupflag,[otherurl]=@otherurl,[navurl]=@navurl,[pagesize]=@pagesize,[img]=@img,[system]=@system,[properties]=@properties,[attachments]=@attachments,[hidden]=@hidden,[decomposition]=@decomposition,[allowcomment]=@allowcomment,[updatetime]=@updatetime WHERE [id]=@id", BaseConfigs.GetTablePrefix);
                     DbHelper.ExecuteNonQuery(CommandType.Text, sql, parms1);
@@ -327,8 +327,8 @@ namespace Focus.Data.SqlServer
         public void UpdateSortCounts(int sortid, int values)
         {
             DbParameter[] parms ={
-				DbHelper.MakeInParam("@values",DbType.Double,4,values),
-				DbHelper.MakeInParam("@sortid",DbType.Double,4,sortid)
+				DbHelper.MakeInParam("@values",(DbType)SqlDbType.Int,4,values),
+				DbHelper.MakeInParam("@sortid",(DbType)SqlDbType.Int,4,sortid)
 			                     };
             // Adds the delta inside the statement, so concurrent callers don't overwrite each
             // other. Pass a negative value to decrement.
@@ -341,12 +341,12 @@ namespace Focus.Data.SqlServer
         public void SetSortlayer(int layer, string parentidlist, int id)
         {
             DbParameter[] parms ={
-				DbHelper.MakeInParam("@layer",DbType.String,2,layer),
-				DbHelper.MakeInParam("@id",DbType.Double,4,id)
+				DbHelper.MakeInParam("@layer",(DbType)SqlDbType.SmallInt,2,layer),
+				DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id)
 			                     };
             DbParameter[] parms1 ={
-				DbHelper.MakeInParam("@parentidlist",DbType.Int64,1000,parentidlist),
-				DbHelper.MakeInParam("@id",DbType.Double,4,id)
+				DbHelper.MakeInParam("@parentidlist",(DbType)SqlDbType.NVarChar,1000,parentidlist),
+				DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id)
 			                     };
             // Depth and chain are written in two separate statements with no transaction. If the
             // second one fails, the depth is updated but the chain is not.
@@ -358,7 +358,7 @@ namespace Focus.Data.SqlServer
         /// </summary>
         public void UpdateSubSortCount(int id)
         {
-            DbParameter _param = DbHelper.MakeInParam("@id", DbType.Double, 4, id);
+            DbParameter _param = DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id);
             // Increments in SQL rather than reading and writing the count back, so two moves at
             // once both count.
             string sql = string.Format("UPDATE [{0}sorts] Set [subsortcount]=[subsortcount]+1  WHERE [id]=@id", BaseConfigs.GetTablePrefix);
@@ -370,8 +370,8 @@ namespace Focus.Data.SqlServer
         public void UpdateSubSortCount(int subsortcount, int id)
         {
             DbParameter[] parms ={
-				DbHelper.MakeInParam("@subsortcount",DbType.Double,4,subsortcount),
-				DbHelper.MakeInParam("@id",DbType.Double,4,id)
+				DbHelper.MakeInParam("@subsortcount",(DbType)SqlDbType.Int,4,subsortcount),
+				DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id)
 			                     };
             string sql = string.Format("UPDATE [{0}sorts] SET [subsortcount]=@subsortcount WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteDataset(CommandType.Text, sql, parms);
@@ -382,8 +382,8 @@ namespace Focus.Data.SqlServer
         public void UpdateDisplayorderInSortById(int displayorder, int id)
         {
             DbParameter[] parms ={
-				DbHelper.MakeInParam("@displayorder",DbType.Double,4,displayorder),
-				DbHelper.MakeInParam("@id",DbType.Double,4,id)
+				DbHelper.MakeInParam("@displayorder",(DbType)SqlDbType.Int,4,displayorder),
+				DbHelper.MakeInParam("@id",(DbType)SqlDbType.Int,4,id)
 			                     };
             string sql = string.Format("UPDATE [{0}sorts] SET [displayorder]=@displayorder WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteDataset(CommandType.Text, sql, parms);

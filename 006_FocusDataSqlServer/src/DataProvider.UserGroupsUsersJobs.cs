@@ -86,11 +86,11 @@ namespace Focus.Data.SqlServer
         /// <param name="id">ID编号</param>
         public void SetUserGrouplayer(int layer, string parentidlist, int id)
         {
-            DbParameter[] parms = { DbHelper.MakeInParam("@layer", (DbType)System.Data.DbType.String, 2, layer),
+            DbParameter[] parms = { DbHelper.MakeInParam("@layer", (DbType)SqlDbType.SmallInt, 2, layer),
                                       DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id)
                                   };
 
-            DbParameter[] parms2 = { DbHelper.MakeInParam("@parentidlist", (DbType)System.Data.DbType.Boolean, 300, parentidlist),
+            DbParameter[] parms2 = { DbHelper.MakeInParam("@parentidlist", (DbType)SqlDbType.Char, 300, parentidlist),
                                       DbHelper.MakeInParam("@id", (DbType)SqlDbType.Int, 4, id)
                                   };
 

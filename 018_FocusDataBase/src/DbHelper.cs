@@ -38,7 +38,7 @@ namespace Focus.DataBase
 
         /// <summary>
         /// 生成输入参数。
-        /// 调用方传入的 DbType 实为 SqlDbType 的数值（如 (DbType)SqlDbType.NVarChar，或写作 DbType.Int64），
+        /// 调用方传入的 DbType 实为 SqlDbType 的数值（如 (DbType)SqlDbType.NVarChar），
         /// 故按数值转回 SqlDbType；Size 不大于0时不设长度。
         /// </summary>
         /// <param name="ParamName">参数名</param>
