@@ -290,7 +290,7 @@ namespace Focus.Data.Access
 		public void SaveStatisticsRow(DataRow dr)
 		{
 			DbParameter[] prams = {
-								   DbHelper.MakeInParam("@totalusers", DbType.Boolean, 4, int.Parse(dr["totalusers"].ToString()))
+								   DbHelper.MakeInParam("@totalusers", (DbType)OleDbType.Integer, 4, int.Parse(dr["totalusers"].ToString()))
 								  };
 			string sqlQuery = string.Format("UPDATE [{0}statistics] SET [totalusers]=@totalusers",BaseConfigs.GetTablePrefix);
 			DbHelper.ExecuteNonQuery(CommandType.Text, sqlQuery, prams);
@@ -336,20 +336,20 @@ namespace Focus.Data.Access
 		public int AddAdvs(AdvsInfo _advsinfo)
 		{
 			DbParameter[] prams = {
-								   DbHelper.MakeInParam("@uid", DbType.Boolean, 4, _advsinfo.Uid), 
-								   DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, _advsinfo.Sortid), 
-								   DbHelper.MakeInParam("@typeid", DbType.Boolean, 4, _advsinfo.Typeid), 
+								   DbHelper.MakeInParam("@uid", (DbType)OleDbType.Integer, 4, _advsinfo.Uid), 
+								   DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, _advsinfo.Sortid), 
+								   DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer, 4, _advsinfo.Typeid), 
 								   DbHelper.MakeInParam("@title", (DbType)OleDbType.VarChar, 50, _advsinfo.Title), 
 								   DbHelper.MakeInParam("@parameters", (DbType)OleDbType.VarChar, 10, _advsinfo.Parameters), 
-								   DbHelper.MakeInParam("@displayorder", DbType.Boolean, 4, _advsinfo.Displayorder), 
+								   DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer, 4, _advsinfo.Displayorder), 
 								   DbHelper.MakeInParam("@code",(DbType)OleDbType.VarWChar,0,_advsinfo.Code),
 								   DbHelper.MakeInParam("@img",(DbType)OleDbType.VarChar, 255, _advsinfo.Img), 
 								   DbHelper.MakeInParam("@url",(DbType)OleDbType.VarChar, 255, _advsinfo.Url), 
-								   DbHelper.MakeInParam("@allowdatetime", DbType.Byte, 2, _advsinfo.Allowdatetime),
-								   DbHelper.MakeInParam("@starttime", DbType.Decimal, 8, _advsinfo.Starttime),
-								   DbHelper.MakeInParam("@endtime", DbType.Decimal, 8, _advsinfo.Endtime),
+								   DbHelper.MakeInParam("@allowdatetime", (DbType)OleDbType.SmallInt, 2, _advsinfo.Allowdatetime),
+								   DbHelper.MakeInParam("@starttime", (DbType)OleDbType.Date, 8, _advsinfo.Starttime),
+								   DbHelper.MakeInParam("@endtime", (DbType)OleDbType.Date, 8, _advsinfo.Endtime),
 								   DbHelper.MakeInParam("@attachments",(DbType)OleDbType.VarChar,255, _advsinfo.Attachments),
-								   DbHelper.MakeInParam("@state", DbType.Byte, 2, _advsinfo.State)};
+								   DbHelper.MakeInParam("@state", (DbType)OleDbType.SmallInt, 2, _advsinfo.State)};
 			string sqlQuery = string.Format("INSERT INTO [{0}advertisements]([uid],[sortid],[typeid],[title],[parameters],[displayorder],[code],[img],[url],[allowdatetime],[starttime],[endtime],[attachments],[state]) VALUES(@uid,@sortid,@typeid,@title,@parameters,@displayorder,@code,@img,@url,@allowdatetime,@starttime,@endtime,@attachments,@state)",BaseConfigs.GetTablePrefix);
 			int rowsAffected = -1;
 			DbHelper.ExecuteNonQuery(out rowsAffected, CommandType.Text, sqlQuery, prams);
@@ -361,19 +361,19 @@ namespace Focus.Data.Access
 		public void UpdateAdvsInfo(AdvsInfo _advsinfo)
 		{
 			DbParameter[] prams = {
-								   DbHelper.MakeInParam("@typeid", DbType.Boolean, 4, _advsinfo.Typeid), 
+								   DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer, 4, _advsinfo.Typeid), 
 								   DbHelper.MakeInParam("@title", (DbType)OleDbType.VarChar, 50, _advsinfo.Title),
-								   DbHelper.MakeInParam("@displayorder", DbType.Boolean, 4, _advsinfo.Displayorder), 
+								   DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer, 4, _advsinfo.Displayorder), 
 								   DbHelper.MakeInParam("@parameters", (DbType)OleDbType.VarChar, 10, _advsinfo.Parameters),
 								   DbHelper.MakeInParam("@code", (DbType)OleDbType.VarWChar, 0,_advsinfo.Code),
 								   DbHelper.MakeInParam("@img",(DbType)OleDbType.VarChar, 255, _advsinfo.Img),
 								   DbHelper.MakeInParam("@url",(DbType)OleDbType.VarChar, 255, _advsinfo.Url),
-								   DbHelper.MakeInParam("@allowdatetime", DbType.Byte, 2, _advsinfo.Allowdatetime),
-								   DbHelper.MakeInParam("@starttime", DbType.Decimal, 8, DateTime.Parse(_advsinfo.Starttime)),
-								   DbHelper.MakeInParam("@endtime", DbType.Decimal, 8, DateTime.Parse(_advsinfo.Endtime)), 
+								   DbHelper.MakeInParam("@allowdatetime", (DbType)OleDbType.SmallInt, 2, _advsinfo.Allowdatetime),
+								   DbHelper.MakeInParam("@starttime", (DbType)OleDbType.Date, 8, DateTime.Parse(_advsinfo.Starttime)),
+								   DbHelper.MakeInParam("@endtime", (DbType)OleDbType.Date, 8, DateTime.Parse(_advsinfo.Endtime)), 
 								   DbHelper.MakeInParam("@attachments",(DbType)OleDbType.VarChar,255, _advsinfo.Attachments),
-								   DbHelper.MakeInParam("@state", DbType.Byte, 2, _advsinfo.State),
-								   DbHelper.MakeInParam("@id", DbType.Boolean, 4, _advsinfo.Id)};
+								   DbHelper.MakeInParam("@state", (DbType)OleDbType.SmallInt, 2, _advsinfo.State),
+								   DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, _advsinfo.Id)};
 			string sqlQuery = string.Format("UPDATE [{0}advertisements] SET [typeid]=@typeid,[title]=@title,[displayorder]=@displayorder,[parameters]=@parameters,[code]=@code,[img]=@img,[url]=@url,[allowdatetime]=@allowdatetime,[starttime]=@starttime,[endtime]=@endtime,[attachments]=@attachments,[state]=@state WHERE [id]=@id",BaseConfigs.GetTablePrefix);
 			DbHelper.ExecuteNonQuery(CommandType.Text, sqlQuery, prams);
 		}
@@ -383,9 +383,9 @@ namespace Focus.Data.Access
 		public int UpdateAdvs(int id,int displayorder,string title)
 		{
 			DbParameter[] prams = {
-								   DbHelper.MakeInParam("@displayorder", DbType.Boolean, 4, displayorder),
+								   DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer, 4, displayorder),
 								   DbHelper.MakeInParam("@title", (DbType)OleDbType.VarChar, 50, title), 
-								   DbHelper.MakeInParam("@id", DbType.Boolean, 4, id)};
+								   DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id)};
 			string sqlQuery = string.Format("UPDATE [{0}advertisements] SET [displayorder]=@displayorder,[title]=@title WHERE [id]=@id",BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteNonQuery(CommandType.Text, sqlQuery, prams);
 		}
@@ -394,7 +394,7 @@ namespace Focus.Data.Access
 		/// </summary>
 		public int UpdateAdvs(string idlist, int sortid)
 		{
-			DbParameter param = DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, sortid);
+			DbParameter param = DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid);
 			string sqlQuery = string.Format("UPDATE [{0}advertisements] SET [sortid]=@sortid, [typeid]=0 WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, ToIdList(idlist));
 			return DbHelper.ExecuteNonQuery(CommandType.Text, sqlQuery, new DbParameter[] {param});
 		}
@@ -405,7 +405,7 @@ namespace Focus.Data.Access
 		{
 			DbParameter[] prams = {
 								   DbHelper.MakeInParam("@img", (DbType)OleDbType.VarChar, 50, img),
-								   DbHelper.MakeInParam("@id", DbType.Boolean, 4, id)};
+								   DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id)};
 			string sqlQuery = string.Format("UPDATE [{0}advertisements] SET [img]=@img  WHERE [id]=@id",BaseConfigs.GetTablePrefix);
 			DbHelper.ExecuteNonQuery(CommandType.Text, sqlQuery, prams);
 		}
@@ -414,7 +414,7 @@ namespace Focus.Data.Access
 		/// </summary>
 		public int UpdateAdvsState(string idlist,int state)
 		{
-			DbParameter param = DbHelper.MakeInParam("@state", DbType.Boolean, 4, state); 
+			DbParameter param = DbHelper.MakeInParam("@state", (DbType)OleDbType.Integer, 4, state); 
 			string sqlQuery = string.Format("UPDATE [{0}advertisements] SET [state]=@state  WHERE [id] IN({1})",BaseConfigs.GetTablePrefix,ToIdList(idlist));
 			return DbHelper.ExecuteNonQuery(CommandType.Text, sqlQuery, new DbParameter[] {param});
 		}
@@ -429,7 +429,7 @@ namespace Focus.Data.Access
 		/// <returns>返回对象</returns>
 		public IDataReader GetAdvsInfo(int id)
 		{
-			DbParameter param = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+			DbParameter param = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
 			string sqlQuery = string.Format("SELECT TOP 1 * FROM [{0}advertisements] WHERE [id]=@id",BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteReader(CommandType.Text, sqlQuery, new DbParameter[] {param});
 		}
@@ -438,7 +438,7 @@ namespace Focus.Data.Access
 		/// </summary>
 		public string GetAdvsTitle(int id)
 		{
-			DbParameter param = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+			DbParameter param = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
 			string sqlQuery = string.Format("SELECT TOP 1 [title] FROM [{0}advertisements] WHERE [id]=@id",BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteDataset(CommandType.Text, sqlQuery, new DbParameter[] {param}).Tables[0].Rows[0][0].ToString();
 		}
@@ -447,7 +447,7 @@ namespace Focus.Data.Access
 		/// </summary>
 		public int GetAdvsMaxDisplayOrder(int sortid)
 		{
-			DbParameter param = DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, sortid);
+			DbParameter param = DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid);
 			string sqlQuery = string.Format("SELECT MAX([displayorder]) FROM [{0}advertisements]  WHERE [sortid]=@sortid",BaseConfigs.GetTablePrefix);
 			return Utils.StrToInt(DbHelper.ExecuteDataset(CommandType.Text, sqlQuery, new DbParameter[] {param}).Tables[0].Rows[0][0],0) + 1;
 		}
@@ -473,7 +473,7 @@ namespace Focus.Data.Access
 		/// </summary>
 		public string GetAdvsAttachments(int id)
 		{
-			DbParameter param = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+			DbParameter param = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
 			string sqlQuery = string.Format("SELECT TOP 1 [attachments] FROM [{0}advertisements] WHERE [id]=@id",BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteDataset(CommandType.Text, sqlQuery, new DbParameter[] {param}).Tables[0].Rows[0][0].ToString();
 		}
@@ -486,7 +486,7 @@ namespace Focus.Data.Access
 		public void UpdateSortUrl(int sortid,string sorturl)
 		{
 			DbParameter[] prams = {
-								   DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, sortid), 
+								   DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid), 
 								   DbHelper.MakeInParam("@sorturl", (DbType)OleDbType.VarChar, 100, sorturl)};
 			string sqlQuery = string.Format("UPDATE [{0}sorts] SET [sorturl]=@sorturl WHERE [id]=@sortid",BaseConfigs.GetTablePrefix);
 			DbHelper.ExecuteNonQuery(CommandType.Text, sqlQuery, prams);
@@ -496,7 +496,7 @@ namespace Focus.Data.Access
 		/// </summary>
 		public string GetSortUrl(int id)
 		{
-			DbParameter param = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+			DbParameter param = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
 			string sqlQuery = string.Format("SELECT TOP 1 [sorturl] FROM [{0}sorts] WHERE  [id]=@id",BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteDataset(CommandType.Text, sqlQuery, new DbParameter[] {param}).Tables[0].Rows[0][0].ToString();
 		}

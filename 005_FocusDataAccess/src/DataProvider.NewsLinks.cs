@@ -24,9 +24,9 @@ namespace Focus.Data.Access
         public int PostNews(NewsInfo _newsinfo)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@uid", DbType.Boolean, 4, _newsinfo.Uid),
-				DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, _newsinfo.Sortid),
-				DbHelper.MakeInParam("@typeid", DbType.Boolean, 4, _newsinfo.Typeid),
+				DbHelper.MakeInParam("@uid", (DbType)OleDbType.Integer, 4, _newsinfo.Uid),
+				DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, _newsinfo.Sortid),
+				DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer, 4, _newsinfo.Typeid),
 				DbHelper.MakeInParam("@title", (DbType)OleDbType.VarChar, 60, _newsinfo.Title),
 				DbHelper.MakeInParam("@color", (DbType)OleDbType.VarChar, 7, _newsinfo.Color),
 				DbHelper.MakeInParam("@keywords", (DbType)OleDbType.VarChar, 50, _newsinfo.Keywords),
@@ -41,14 +41,14 @@ namespace Focus.Data.Access
 				DbHelper.MakeInParam("@editor", (DbType)OleDbType.VarChar, 50, _newsinfo.Editor),
 				DbHelper.MakeInParam("@auditer", (DbType)OleDbType.VarChar, 20, _newsinfo.Auditer),
 				DbHelper.MakeInParam("@auditdatetime", (DbType)OleDbType.DBTimeStamp, 8, _newsinfo.Auditdatetime),
-				DbHelper.MakeInParam("@state", DbType.Boolean, 4, _newsinfo.State),
-				DbHelper.MakeInParam("@isrec", DbType.Byte, 2, _newsinfo.IsRec),
-				DbHelper.MakeInParam("@istop", DbType.Byte, 2, _newsinfo.IsTop),
-				DbHelper.MakeInParam("@isfocus", DbType.Byte, 2, _newsinfo.IsFocus),
-				DbHelper.MakeInParam("@isnews", DbType.Byte, 2, _newsinfo.IsNews),
-				DbHelper.MakeInParam("@isimgnews", DbType.Byte, 2, _newsinfo.IsImgnews),
-				DbHelper.MakeInParam("@isindex", DbType.Byte, 2, _newsinfo.IsIndex),
-                DbHelper.MakeInParam("@allowcomment", DbType.Byte, 2, _newsinfo.AllowComment)
+				DbHelper.MakeInParam("@state", (DbType)OleDbType.Integer, 4, _newsinfo.State),
+				DbHelper.MakeInParam("@isrec", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsRec),
+				DbHelper.MakeInParam("@istop", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsTop),
+				DbHelper.MakeInParam("@isfocus", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsFocus),
+				DbHelper.MakeInParam("@isnews", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsNews),
+				DbHelper.MakeInParam("@isimgnews", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsImgnews),
+				DbHelper.MakeInParam("@isindex", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsIndex),
+                DbHelper.MakeInParam("@allowcomment", (DbType)OleDbType.SmallInt, 2, _newsinfo.AllowComment)
 									  };
             string sqlStr = string.Format("INSERT INTO [{0}news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (@uid,@sortid,@typeid,@title,@color,@keywords,@otherurl,@content,@introdution,@img,@res,@author,@postdatetime,@attachments,@editor,@auditer,@auditdatetime,@state,@isrec,@istop,@isfocus,@isnews,@isimgnews,@isindex,@allowcomment)", BaseConfigs.GetTablePrefix);
             int newsid = -1;
@@ -64,7 +64,7 @@ namespace Focus.Data.Access
         public void UpdateNews(NewsInfo _newsinfo)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@typeid", DbType.Boolean, 4, _newsinfo.Typeid),
+				DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer, 4, _newsinfo.Typeid),
 				DbHelper.MakeInParam("@title", (DbType)OleDbType.VarChar, 60, _newsinfo.Title),
 				DbHelper.MakeInParam("@color", (DbType)OleDbType.VarChar, 7, _newsinfo.Color),
 				DbHelper.MakeInParam("@keywords", (DbType)OleDbType.VarChar, 50, _newsinfo.Keywords),
@@ -74,20 +74,20 @@ namespace Focus.Data.Access
 				DbHelper.MakeInParam("@img", (DbType)OleDbType.VarChar, 50, _newsinfo.Img),
 				DbHelper.MakeInParam("@res", (DbType)OleDbType.VarChar, 50, _newsinfo.Res),
 				DbHelper.MakeInParam("@author", (DbType)OleDbType.VarChar, 50, _newsinfo.Author),
-				DbHelper.MakeInParam("@postdatetime", DbType.Decimal, 8, _newsinfo.Postdatetime),
+				DbHelper.MakeInParam("@postdatetime", (DbType)OleDbType.Date, 8, _newsinfo.Postdatetime),
 				DbHelper.MakeInParam("@attachments", (DbType)OleDbType.VarChar, 255, _newsinfo.Attachments),
 				DbHelper.MakeInParam("@editor", (DbType)OleDbType.VarChar, 50, _newsinfo.Editor),
 				DbHelper.MakeInParam("@auditer", (DbType)OleDbType.VarChar, 20, _newsinfo.Auditer),
 				DbHelper.MakeInParam("@auditdatetime", (DbType)OleDbType.DBTimeStamp, 8, _newsinfo.Auditdatetime),
-				DbHelper.MakeInParam("@state", DbType.Byte, 2, _newsinfo.State),
-				DbHelper.MakeInParam("@isrec", DbType.Byte, 2, _newsinfo.IsRec),
-				DbHelper.MakeInParam("@istop", DbType.Byte, 2, _newsinfo.IsTop),
-				DbHelper.MakeInParam("@isfocus", DbType.Byte, 2, _newsinfo.IsFocus),
-				DbHelper.MakeInParam("@isnews", DbType.Byte, 2, _newsinfo.IsNews),
-				DbHelper.MakeInParam("@isimgnews", DbType.Byte, 2, _newsinfo.IsImgnews),
-				DbHelper.MakeInParam("@isindex", DbType.Byte, 2,_newsinfo.IsIndex),
-                DbHelper.MakeInParam("@allowcomment", DbType.Byte, 2, _newsinfo.AllowComment),
-                DbHelper.MakeInParam("@id", DbType.Boolean, 4,_newsinfo.Id)
+				DbHelper.MakeInParam("@state", (DbType)OleDbType.SmallInt, 2, _newsinfo.State),
+				DbHelper.MakeInParam("@isrec", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsRec),
+				DbHelper.MakeInParam("@istop", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsTop),
+				DbHelper.MakeInParam("@isfocus", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsFocus),
+				DbHelper.MakeInParam("@isnews", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsNews),
+				DbHelper.MakeInParam("@isimgnews", (DbType)OleDbType.SmallInt, 2, _newsinfo.IsImgnews),
+				DbHelper.MakeInParam("@isindex", (DbType)OleDbType.SmallInt, 2,_newsinfo.IsIndex),
+                DbHelper.MakeInParam("@allowcomment", (DbType)OleDbType.SmallInt, 2, _newsinfo.AllowComment),
+                DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4,_newsinfo.Id)
 									  };
             string sqlStr = string.Format("UPDATE [{0}news] SET [typeid]=@typeid,[title]=@title,[color]=@color,[keywords]=@keywords,[otherurl]=@otherurl,[content]=@content,[introdution]=@introdution,[img]=@img,[res]=@res,[author]=@author,[postdatetime]=@postdatetime,[attachments]=@attachments,[editor]=@editor,[auditer]=@auditer,[auditdatetime]=@auditdatetime,[state]=@state,[isrec]=@isrec,[istop]=@istop,[isfocus]=@isfocus,[isnews]=@isnews,[isimgnews]=@isimgnews,[isindex]=@isindex,[allowcomment]=@allowcomment WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parms);
@@ -100,7 +100,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public int UpdateNews(string idlist, int sortid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, sortid);
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid);
             string sqlStr = string.Format("UPDATE [{0}news] SET [sortid]=@sortid, [typeid]=0 WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parm);
         }
@@ -114,8 +114,8 @@ namespace Focus.Data.Access
         public int UpdateNewsViewCount(int id, int viewcount)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@viewcount", DbType.Boolean, 4, viewcount),
-				DbHelper.MakeInParam("@id", DbType.Boolean, 4, id)
+				DbHelper.MakeInParam("@viewcount", (DbType)OleDbType.Integer, 4, viewcount),
+				DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id)
 								 };
             string sqlStr = string.Format("UPDATE [{0}news]  SET [views]=[views]+@viewcount WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parms);
@@ -130,8 +130,8 @@ namespace Focus.Data.Access
         public int UpdateNewsCommentCount(int id, int commentcount)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@commentcount", DbType.Boolean, 4, commentcount),
-				DbHelper.MakeInParam("@id", DbType.Boolean, 4, id)
+				DbHelper.MakeInParam("@commentcount", (DbType)OleDbType.Integer, 4, commentcount),
+				DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id)
 								 };
             string sqlStr = string.Format("UPDATE [{0}news] SET [comments]=[comments]+@commentcount WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parms);
@@ -146,7 +146,7 @@ namespace Focus.Data.Access
         {
             DbParameter[] parms = {
 				DbHelper.MakeInParam("@img", (DbType)OleDbType.VarChar, 50, img),
-				DbHelper.MakeInParam("@newid", DbType.Boolean, 4, newid)
+				DbHelper.MakeInParam("@newid", (DbType)OleDbType.Integer, 4, newid)
 								 };
             string sqlStr = string.Format("UPDATE [{0}news] SET [img]=@img WHERE [id]=@newid", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parms);
@@ -165,7 +165,7 @@ namespace Focus.Data.Access
         public int UpdateNewsStatus(string idlist, int status, string auditer, string auditdatetime)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@status", DbType.Byte, 2, status),
+				DbHelper.MakeInParam("@status", (DbType)OleDbType.SmallInt, 2, status),
 				DbHelper.MakeInParam("@auditer", (DbType)OleDbType.VarChar, 20, auditer),
 				DbHelper.MakeInParam("@auditdatetime", (DbType)OleDbType.DBTimeStamp, 8, auditdatetime)
 								 };
@@ -196,7 +196,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public IDataReader GetNewsInfo(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlStr = string.Format("SELECT TOP 1 * FROM [{0}news]  WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteReader(CommandType.Text, sqlStr, parm);
 
@@ -209,7 +209,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public string GetNewsTitle(int newsid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@newsid", DbType.Boolean, 4, newsid);
+            DbParameter parm = DbHelper.MakeInParam("@newsid", (DbType)OleDbType.Integer, 4, newsid);
             string sqlStr = string.Format("SELECT TOP 1 [title] FROM [{0}news] WHERE [id]=@newsid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlStr, parm).Tables[0].Rows[0][0].ToString();
 
@@ -222,7 +222,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public string GetNewsAttachments(int newsid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@newsid", DbType.Boolean, 4, newsid);
+            DbParameter parm = DbHelper.MakeInParam("@newsid", (DbType)OleDbType.Integer, 4, newsid);
             string sqlStr = string.Format("SELECT TOP 1 [attachments] FROM [{0}news] WHERE [id]=@newsid", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlStr, parm).Tables[0].Rows[0][0].ToString();
 
@@ -281,7 +281,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public IDataReader GetHotNewsList(int days, int pagesize)
         {
-            DbParameter parm = DbHelper.MakeInParam("@days", DbType.Boolean, 4, days);
+            DbParameter parm = DbHelper.MakeInParam("@days", (DbType)OleDbType.Integer, 4, days);
             string sqlStr = string.Format("SELECT TOP {1} [id],[sortid],[typeid],[title],[color],[keywords],[otherurl],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex] FROM [{0}news]  WHERE [state]=1 AND DATEDIFF(\"d\",[postdatetime],NOW())<=@days  ORDER BY [views] DESC", BaseConfigs.GetTablePrefix, pagesize.ToString());
             return DbHelper.ExecuteReader(CommandType.Text, sqlStr, parm);
         }
@@ -312,16 +312,16 @@ namespace Focus.Data.Access
         public int AddLink(LinksInfo _linksinfo)
         {
             DbParameter[] parms ={
-								DbHelper.MakeInParam("@uid", DbType.Boolean, 4, _linksinfo.Uid),
-								DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, _linksinfo.Sortid),
-								DbHelper.MakeInParam("@typeid", DbType.Boolean, 4, _linksinfo.Typeid),
-								DbHelper.MakeInParam("@displayorder", DbType.Boolean, 4, _linksinfo.Displayorder),
+								DbHelper.MakeInParam("@uid", (DbType)OleDbType.Integer, 4, _linksinfo.Uid),
+								DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, _linksinfo.Sortid),
+								DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer, 4, _linksinfo.Typeid),
+								DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer, 4, _linksinfo.Displayorder),
 								DbHelper.MakeInParam("@name", (DbType)OleDbType.VarChar, 100, _linksinfo.Name),
 								DbHelper.MakeInParam("@url", (DbType)OleDbType.VarChar, 255, _linksinfo.Url),
 								DbHelper.MakeInParam("@note", (DbType)OleDbType.VarChar, 200, _linksinfo.Note),
 								DbHelper.MakeInParam("@logo", (DbType)OleDbType.VarChar, 100, _linksinfo.Logo),
 								DbHelper.MakeInParam("@attachments", (DbType)OleDbType.VarChar, 50, _linksinfo.Attachments),
-								DbHelper.MakeInParam("@state", DbType.Byte, 2, _linksinfo.State)
+								DbHelper.MakeInParam("@state", (DbType)OleDbType.SmallInt, 2, _linksinfo.State)
 								  };
             string sqlStr = string.Format("INSERT INTO [{0}links] ([uid],[sortid],[typeid],[displayorder],[name],[url],[note],[logo],[attachments],[state]) VALUES (@uid,@sortid,@typeid,@displayorder,@name,@url,@note,@logo,@attachments,@state)", BaseConfigs.GetTablePrefix);
             int linkid = -1;
@@ -337,15 +337,15 @@ namespace Focus.Data.Access
         public void UpdateLinksInfo(LinksInfo _linksinfo)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@typeid", DbType.Boolean, 4, _linksinfo.Typeid),
-				DbHelper.MakeInParam("@displayorder", DbType.Boolean, 4, _linksinfo.Displayorder),
+				DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer, 4, _linksinfo.Typeid),
+				DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer, 4, _linksinfo.Displayorder),
 				DbHelper.MakeInParam("@name", (DbType)OleDbType.VarChar, 100, _linksinfo.Name),
 				DbHelper.MakeInParam("@url", (DbType)OleDbType.VarChar, 255, _linksinfo.Url),
 				DbHelper.MakeInParam("@note", (DbType)OleDbType.VarChar, 200, _linksinfo.Note),
 				DbHelper.MakeInParam("@logo", (DbType)OleDbType.VarChar, 100,_linksinfo.Logo),
 				DbHelper.MakeInParam("@attachments", (DbType)OleDbType.VarChar, 50,_linksinfo.Attachments),
-                DbHelper.MakeInParam("@state", DbType.Byte, 2,_linksinfo.State),
-				DbHelper.MakeInParam("@id", DbType.Boolean, 4, _linksinfo.Id)
+                DbHelper.MakeInParam("@state", (DbType)OleDbType.SmallInt, 2,_linksinfo.State),
+				DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, _linksinfo.Id)
 								 };
             string sqlStr = string.Format("UPDATE [{0}links] SET [typeid]=@typeid,[displayorder]=@displayorder,[name]=@name,[url]=@url,[note]=@note,[logo]=@logo,[attachments]=@attachments,[state]=@state WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parms);
@@ -364,12 +364,12 @@ namespace Focus.Data.Access
         public int UpdateLink(int id, int displayorder, string name, string url, string note, string logo)
         {
             DbParameter[] parms = {
-				DbHelper.MakeInParam("@displayorder", DbType.Boolean, 4, displayorder),
+				DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer, 4, displayorder),
 				DbHelper.MakeInParam("@name", (DbType)OleDbType.VarChar, 100, name),
 				DbHelper.MakeInParam("@url", (DbType)OleDbType.VarChar, 255, url),
 				DbHelper.MakeInParam("@note", (DbType)OleDbType.VarChar, 200, note),
 				DbHelper.MakeInParam("@logo", (DbType)OleDbType.VarChar, 100,logo),
-				DbHelper.MakeInParam("@id", DbType.Boolean, 4, id)
+				DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id)
 								 };
             string sqlStr = string.Format("UPDATE [{0}links] SET [displayorder]=@displayorder,[name]=@name,[url]=@url,[note]=@note,[logo]=@logo WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parms);
@@ -383,7 +383,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public int UpdateLink(string idlist, int sortid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, sortid);
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid);
             string sqlStr = string.Format("UPDATE [{0}links] SET [sortid]=@sortid, [typeid]=0 WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parm);
         }
@@ -396,7 +396,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public int UpdateLinksAvailable(string idlist, int state)
         {
-            DbParameter parm = DbHelper.MakeInParam("@state", DbType.Boolean, 4, state);
+            DbParameter parm = DbHelper.MakeInParam("@state", (DbType)OleDbType.Integer, 4, state);
             string sqlStr = string.Format("UPDATE [{0}links] SET [state]=@state  WHERE [id] IN({1})", BaseConfigs.GetTablePrefix, SafeIdList(idlist));
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlStr, parm);
         }
@@ -421,7 +421,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public IDataReader GetLinksInfo(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlStr = string.Format("SELECT TOP 1 * FROM [{0}links] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteReader(CommandType.Text, sqlStr, parm);
         }
@@ -433,7 +433,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public int GetLinkMaxDisplayOrder(int sortid)
         {
-            DbParameter parm = DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, sortid);
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid);
             string sqlStr = string.Format("SELECT MAX([displayorder]) FROM [{0}links]  WHERE [sortid]=@sortid", BaseConfigs.GetTablePrefix);
             return Utils.StrToInt((DbHelper.ExecuteDataset(CommandType.Text, sqlStr, parm)).Tables[0].Rows[0][0], 0) + 1;
 
@@ -446,7 +446,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public string GetLinkName(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlStr = string.Format("SELECT TOP 1 [name] FROM [{0}links] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlStr, parm).Tables[0].Rows[0][0].ToString();
 
@@ -482,7 +482,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public string GetLinkAttachments(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlStr = string.Format("SELECT TOP 1 [attachments] FROM [{0}links] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlStr, parm).Tables[0].Rows[0][0].ToString();
 

@@ -16,21 +16,21 @@ namespace Focus.Data.Access
 	{
 		public int GetProductSortid(int id)
 		{
-			DbParameter parms=DbHelper.MakeInParam("@id", DbType.Boolean,4,id);
+			DbParameter parms=DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4,id);
 			var sqlText="SELECT TOP 1 [sortid] FROM [{0}products] WHERE  [id]=@id";
 			sqlText=string.Format(sqlText,BaseConfigs.GetTablePrefix);
 			return Utils.StrToInt(DbHelper.ExecuteDataset(CommandType.Text,sqlText,parms).Tables[0].Rows[0][0].ToString(),0);
 		}
 		public string GetProductName(int pid)
 		{
-			DbParameter parms=DbHelper.MakeInParam("@pid", DbType.Boolean,4,pid);
+			DbParameter parms=DbHelper.MakeInParam("@pid", (DbType)OleDbType.Integer,4,pid);
 			var sqlText = "SELECT TOP 1 [productname] FROM [{0}products] WHERE [id]=@pid";
 			sqlText = string.Format(sqlText, BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteDataset(CommandType.Text,sqlText,parms).Tables[0].Rows[0][0].ToString();
 		}
 		public string GetProductAttachments(int pid)
 		{
-			DbParameter parms=DbHelper.MakeInParam("@pid", DbType.Boolean,4,pid);
+			DbParameter parms=DbHelper.MakeInParam("@pid", (DbType)OleDbType.Integer,4,pid);
 			var sqlText = "SELECT TOP 1 [attachments] FROM [{0}products] WHERE [id]=@pid";
 			sqlText = string.Format(sqlText,BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteDataset(CommandType.Text,sqlText,parms).Tables[0].Rows[0][0].ToString();
@@ -98,7 +98,7 @@ namespace Focus.Data.Access
 		}
 		public bool IsSystemSortType(int id)
 		{
-			DbParameter parms = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+			DbParameter parms = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
 			var sqlText = "SELECT TOP 1 * FROM [{0}sorttype] WHERE [system]=1 AND [id]=@id";
 			sqlText = string.Format(sqlText, BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteDataset(CommandType.Text, sqlText, parms).Tables[0].Rows.Count>0;
@@ -108,7 +108,7 @@ namespace Focus.Data.Access
 		/// </summary>
 		public void DeleteSortType(int id)
 		{
-			DbParameter parms = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+			DbParameter parms = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
 			var sqlText = "DELETE FROM [{0}sorttype] WHERE [id]=@id";
 			sqlText = string.Format(sqlText, BaseConfigs.GetTablePrefix);
 			DbHelper.ExecuteNonQuery(CommandType.Text, sqlText, parms);
@@ -121,7 +121,7 @@ namespace Focus.Data.Access
 				DbHelper.MakeInParam("@managepage",(DbType)OleDbType.VarChar,100,managepage),
 				DbHelper.MakeInParam("@listpage",(DbType)OleDbType.VarChar,100,listpage),
 				DbHelper.MakeInParam("@viewpage",(DbType)OleDbType.VarChar,100,viewpage),
-				DbHelper.MakeInParam("@typeid",DbType.Boolean,4,typeid)
+				DbHelper.MakeInParam("@typeid",(DbType)OleDbType.Integer,4,typeid)
 			};
 			var sqlText = "UPDATE [{0}sorttype] SET [typename]=@typename ,[managepage]=@managepage,[listpage]=@listpage,[viewpage]=@viewpage Where [id]=@typeid";
 			sqlText = string.Format(sqlText, BaseConfigs.GetTablePrefix);
@@ -129,7 +129,7 @@ namespace Focus.Data.Access
 		}
 		public string GetSortTypeListPage(int id)
 		{
-			DbParameter parms = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+			DbParameter parms = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
 			var sqlText = "SELECT TOP 1 [listpage] FROM [{0}sorttype] WHERE  [id]=@id";
 			sqlText = string.Format(sqlText, BaseConfigs.GetTablePrefix);
 			return DbHelper.ExecuteDataset(CommandType.Text,sqlText,parms).Tables[0].Rows[0][0].ToString();
@@ -140,26 +140,26 @@ namespace Focus.Data.Access
 		public int AddSort(SortInfo _sortinfo)
 		{
 			DbParameter[] parms={
-									DbHelper.MakeInParam("@typeid",DbType.Boolean,4,_sortinfo.Typeid),
-									DbHelper.MakeInParam("@parentid",DbType.Boolean,4,_sortinfo.Parentid),
+									DbHelper.MakeInParam("@typeid",(DbType)OleDbType.Integer,4,_sortinfo.Typeid),
+									DbHelper.MakeInParam("@parentid",(DbType)OleDbType.Integer,4,_sortinfo.Parentid),
 									DbHelper.MakeInParam("@parentidlist",(DbType)OleDbType.VarChar,255,_sortinfo.Parentidlist),
 									DbHelper.MakeInParam("@pathlist",(DbType)OleDbType.VarChar,255,_sortinfo.Pathlist),
 									DbHelper.MakeInParam("@sortname",(DbType)OleDbType.VarChar,50,_sortinfo.Sortname),
-									DbHelper.MakeInParam("@layer",DbType.Byte,2,_sortinfo.Layer),
-									DbHelper.MakeInParam("@subsortcount",DbType.Boolean,4,_sortinfo.Subsortcount),
-									DbHelper.MakeInParam("@displayorder",DbType.Boolean,4,_sortinfo.Displayorder),
-									DbHelper.MakeInParam("@disablewatermark",DbType.Byte,2,_sortinfo.Disablewatermark),
+									DbHelper.MakeInParam("@layer",(DbType)OleDbType.SmallInt,2,_sortinfo.Layer),
+									DbHelper.MakeInParam("@subsortcount",(DbType)OleDbType.Integer,4,_sortinfo.Subsortcount),
+									DbHelper.MakeInParam("@displayorder",(DbType)OleDbType.Integer,4,_sortinfo.Displayorder),
+									DbHelper.MakeInParam("@disablewatermark",(DbType)OleDbType.SmallInt,2,_sortinfo.Disablewatermark),
 									DbHelper.MakeInParam("@groupflag",(DbType)OleDbType.VarChar,255,_sortinfo.Groupflag),
 									DbHelper.MakeInParam("@otherurl",(DbType)OleDbType.VarChar,255,_sortinfo.Otherurl),
 									DbHelper.MakeInParam("@navurl",(DbType)OleDbType.VarChar,255,_sortinfo.Navurl),
-									DbHelper.MakeInParam("@pagesize",DbType.Boolean,4,_sortinfo.Pagesize),
+									DbHelper.MakeInParam("@pagesize",(DbType)OleDbType.Integer,4,_sortinfo.Pagesize),
 									DbHelper.MakeInParam("@img",(DbType)OleDbType.VarChar,255,_sortinfo.Img),
-									DbHelper.MakeInParam("@system",DbType.Byte,2,_sortinfo.System),
-									DbHelper.MakeInParam("@properties",DbType.Byte,2,_sortinfo.Properties),
+									DbHelper.MakeInParam("@system",(DbType)OleDbType.SmallInt,2,_sortinfo.System),
+									DbHelper.MakeInParam("@properties",(DbType)OleDbType.SmallInt,2,_sortinfo.Properties),
 									DbHelper.MakeInParam("@attachments",(DbType)OleDbType.VarChar,50,_sortinfo.Attachments),
-									DbHelper.MakeInParam("@hidden", DbType.Byte, 2, _sortinfo.Hidden),
-                                    DbHelper.MakeInParam("@decomposition", DbType.Byte, 2, _sortinfo.Decomposition),
-                                    DbHelper.MakeInParam("@allowcomment", DbType.Byte, 2, _sortinfo.Allowcomment),
+									DbHelper.MakeInParam("@hidden", (DbType)OleDbType.SmallInt, 2, _sortinfo.Hidden),
+                                    DbHelper.MakeInParam("@decomposition", (DbType)OleDbType.SmallInt, 2, _sortinfo.Decomposition),
+                                    DbHelper.MakeInParam("@allowcomment", (DbType)OleDbType.SmallInt, 2, _sortinfo.Allowcomment),
                                     DbHelper.MakeInParam("@postdatetime",(DbType)OleDbType.DBTimeStamp,8,_sortinfo.Postdatetime),
 									DbHelper.MakeInParam("@updatetime",(DbType)OleDbType.DBTimeStamp,8,_sortinfo.Updatetime)
 							};

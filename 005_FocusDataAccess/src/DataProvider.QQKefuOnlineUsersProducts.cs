@@ -26,9 +26,9 @@ namespace Focus.Data.Access
                                       DbHelper.MakeInParam("@sign",(DbType)OleDbType.VarChar,255,_qqkefuinfo.Sign),
                                       DbHelper.MakeInParam("@color",(DbType)OleDbType.VarChar,20,_qqkefuinfo.Color),
                                       DbHelper.MakeInParam("@face",(DbType)OleDbType.VarChar,255,_qqkefuinfo.Face),
-                                      DbHelper.MakeInParam("@displayorder", DbType.Boolean,4, _qqkefuinfo.Displayorder),
+                                      DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer,4, _qqkefuinfo.Displayorder),
                                       DbHelper.MakeInParam("@code", (DbType)OleDbType.VarWChar, 0, _qqkefuinfo.Code),
-                                      DbHelper.MakeInParam("@id", DbType.Boolean,4, _qqkefuinfo.Id)
+                                      DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4, _qqkefuinfo.Id)
                                   };
             // Parameter order in the array must follow the order of the @ names in the SQL. OLE DB
             // binds by position, so @id has to stay last.
@@ -46,10 +46,10 @@ namespace Focus.Data.Access
         public void UpdateQQKefu(int displayorder, string qq, string sign, int id)
         {
             DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@displayorder",DbType.Boolean, 4, displayorder),
+                                      DbHelper.MakeInParam("@displayorder",(DbType)OleDbType.Integer, 4, displayorder),
                                       DbHelper.MakeInParam("@qq",(DbType)OleDbType.VarChar, 20, qq),
                                       DbHelper.MakeInParam("@sign",(DbType)OleDbType.VarChar,255,sign),
-                                      DbHelper.MakeInParam("@id",DbType.Boolean,4,id)
+                                      DbHelper.MakeInParam("@id",(DbType)OleDbType.Integer,4,id)
                                   };
             // The order of displayorder, qq, sign and id matches the parms array above. Reordering
             // either one alone swaps the values.
@@ -78,7 +78,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public IDataReader GetQQKefuInfo(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string cmdText = string.Format("SELECT TOP 1 * FROM [{0}qqkefu] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             // The caller owns the returned reader and must dispose it to release the connection.
             return DbHelper.ExecuteReader(CommandType.Text, cmdText, parm);
@@ -206,7 +206,7 @@ namespace Focus.Data.Access
         public DataTable GetOnlineUser(int userid, string password, string ip)
         {
             DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@userid", DbType.Boolean,4, userid),
+                                      DbHelper.MakeInParam("@userid", (DbType)OleDbType.Integer,4, userid),
                                       DbHelper.MakeInParam("@password",(DbType)OleDbType.Char,32, password),
                                       DbHelper.MakeInParam("@ip",(DbType)OleDbType.VarChar,15, ip)
                                   };
@@ -224,7 +224,7 @@ namespace Focus.Data.Access
         public DataTable GetOnlineUserByIP(int userid, string ip)
         {
             DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@userid", DbType.Boolean,4, userid),
+                                      DbHelper.MakeInParam("@userid", (DbType)OleDbType.Integer,4, userid),
                                       DbHelper.MakeInParam("@ip",(DbType)OleDbType.VarChar,15, ip)
                                   };
             string cmdText = string.Format("SELECT TOP 1 * FROM [{0}online] WHERE [userid]=@userid AND [ip]=@ip", BaseConfigs.GetTablePrefix);
@@ -239,7 +239,7 @@ namespace Focus.Data.Access
         {
             //先查询之前保存的verifycode值与当前verifycode的值是否一致
             DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@olid", DbType.Boolean,4, olid),
+                                      DbHelper.MakeInParam("@olid", (DbType)OleDbType.Integer,4, olid),
                                       DbHelper.MakeInParam("@verifycode",(DbType)OleDbType.VarChar,10, verifycode)
                                   };
             // The old code is checked first. The new code is then stored whether or not the check
@@ -252,7 +252,7 @@ namespace Focus.Data.Access
             parms[1].Value = newverifycode;
             DbParameter[] parms2 = {
 						                DbHelper.MakeInParam("@verifycode",(DbType)OleDbType.VarChar,10, newverifycode),
-						                DbHelper.MakeInParam("@olid", DbType.Boolean,4, olid)
+						                DbHelper.MakeInParam("@olid", (DbType)OleDbType.Integer,4, olid)
 					                };
             DbHelper.ExecuteNonQuery(CommandType.Text, string.Format("UPDATE [{0}online] SET [verifycode]=@verifycode WHERE [olid]=@olid", BaseConfigs.GetTablePrefix), parms2);
             // The result is true only if the row existed with the previous code. An unknown olid
@@ -329,13 +329,13 @@ namespace Focus.Data.Access
 
             }
             DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@userid", DbType.Boolean,4, __onlineuserinfo.Userid),
+                                      DbHelper.MakeInParam("@userid", (DbType)OleDbType.Integer,4, __onlineuserinfo.Userid),
                                       DbHelper.MakeInParam("@ip",(DbType)OleDbType.VarChar,15, __onlineuserinfo.Ip),
                                       DbHelper.MakeInParam("@username",(DbType)OleDbType.VarChar,20, __onlineuserinfo.Username),
                                       DbHelper.MakeInParam("@realname",(DbType)OleDbType.VarChar,20, __onlineuserinfo.Realname),
                                       DbHelper.MakeInParam("@password",(DbType)OleDbType.Char,32, __onlineuserinfo.Password),
-                                      DbHelper.MakeInParam("@groupid", DbType.Byte,2, __onlineuserinfo.Groupid),
-                                      DbHelper.MakeInParam("@lastupdatetime", DbType.Decimal,8,  DateTime.Parse(__onlineuserinfo.Lastupdatetime)),
+                                      DbHelper.MakeInParam("@groupid", (DbType)OleDbType.SmallInt,2, __onlineuserinfo.Groupid),
+                                      DbHelper.MakeInParam("@lastupdatetime", (DbType)OleDbType.Date,8,  DateTime.Parse(__onlineuserinfo.Lastupdatetime)),
                                       DbHelper.MakeInParam("@verifycode",(DbType)OleDbType.VarChar,10,__onlineuserinfo.Verifycode)
                                   };
 
@@ -391,8 +391,8 @@ namespace Focus.Data.Access
         public void UpdateLastTime(int olid)
         {
             DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@lastupdatetime", DbType.Decimal,8, DateTime.Parse(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))),
-                                      DbHelper.MakeInParam("@olid", DbType.Boolean,4, olid)
+                                      DbHelper.MakeInParam("@lastupdatetime", (DbType)OleDbType.Date,8, DateTime.Parse(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))),
+                                      DbHelper.MakeInParam("@olid", (DbType)OleDbType.Integer,4, olid)
                                   };
 
             string cmdText = string.Format("UPDATE [{0}online] SET [lastupdatetime]=@lastupdatetime WHERE [olid]=@olid", BaseConfigs.GetTablePrefix);
@@ -407,7 +407,7 @@ namespace Focus.Data.Access
         {
             DbParameter[] parms = {
 						DbHelper.MakeInParam("@password",(DbType)OleDbType.Char, 32, password),
-						DbHelper.MakeInParam("@olid", DbType.Boolean,4, olid)
+						DbHelper.MakeInParam("@olid", (DbType)OleDbType.Integer,4, olid)
 					};
 
             string cmdText = string.Format("UPDATE [{0}online] SET [password]=@password WHERE [olid]=@olid", BaseConfigs.GetTablePrefix);
@@ -423,7 +423,7 @@ namespace Focus.Data.Access
         {
             DbParameter[] parms = {
 						DbHelper.MakeInParam("@ip",(DbType)OleDbType.VarChar, 15, ip),
-						DbHelper.MakeInParam("@olid", DbType.Boolean, 4, olid)
+						DbHelper.MakeInParam("@olid", (DbType)OleDbType.Integer, 4, olid)
 					};
 
             string cmdText = string.Format("UPDATE [{0}online] SET [ip]=@ip WHERE [olid]=@olid", BaseConfigs.GetTablePrefix);
@@ -480,9 +480,9 @@ namespace Focus.Data.Access
         public int PostProduct(ProductInfo _productinfo)
         {
             DbParameter[] parms = {
-									 DbHelper.MakeInParam("@uid", DbType.Boolean,4, _productinfo.Uid),
-                                     DbHelper.MakeInParam("@sortid", DbType.Boolean,4, _productinfo.Sortid),
-                                     DbHelper.MakeInParam("@typeid", DbType.Boolean,4, _productinfo.Typeid),
+									 DbHelper.MakeInParam("@uid", (DbType)OleDbType.Integer,4, _productinfo.Uid),
+                                     DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer,4, _productinfo.Sortid),
+                                     DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer,4, _productinfo.Typeid),
                                      DbHelper.MakeInParam("@productname",(DbType)OleDbType.VarChar,50, _productinfo.Productname),
                                      DbHelper.MakeInParam("@keywords",(DbType)OleDbType.VarChar,50, _productinfo.Keywords),
                                      DbHelper.MakeInParam("@prouctno",(DbType)OleDbType.VarChar,50, _productinfo.Prouctno),
@@ -490,13 +490,13 @@ namespace Focus.Data.Access
                                      DbHelper.MakeInParam("@content",(DbType)OleDbType.VarWChar,0, _productinfo.Content),
                                      DbHelper.MakeInParam("@abstract",(DbType)OleDbType.VarChar,200, _productinfo.Abstract),
                                      DbHelper.MakeInParam("@img",(DbType)OleDbType.VarChar,200, _productinfo.Img),
-                                     DbHelper.MakeInParam("@preprice", DbType.SByte,9, _productinfo.Preprice),
-                                     DbHelper.MakeInParam("@nowprice", DbType.SByte,9, _productinfo.Nowprice),
-                                     DbHelper.MakeInParam("@isrec", DbType.Boolean,4, _productinfo.IsRec),
-                                     DbHelper.MakeInParam("@isindex", DbType.Boolean,4, _productinfo.IsIndex),
+                                     DbHelper.MakeInParam("@preprice", (DbType)OleDbType.Decimal,9, _productinfo.Preprice),
+                                     DbHelper.MakeInParam("@nowprice", (DbType)OleDbType.Decimal,9, _productinfo.Nowprice),
+                                     DbHelper.MakeInParam("@isrec", (DbType)OleDbType.Integer,4, _productinfo.IsRec),
+                                     DbHelper.MakeInParam("@isindex", (DbType)OleDbType.Integer,4, _productinfo.IsIndex),
                                      DbHelper.MakeInParam("@postdatetime", (DbType)OleDbType.DBTimeStamp,8, _productinfo.Postdatetime),
                                      DbHelper.MakeInParam("@attachments",(DbType)OleDbType.VarChar,255, _productinfo.Attachments),
-                                     DbHelper.MakeInParam("@state", DbType.Boolean,4, _productinfo.State)
+                                     DbHelper.MakeInParam("@state", (DbType)OleDbType.Integer,4, _productinfo.State)
                                   };
             string cmdText = string.Format("INSERT INTO [{0}products] ([uid],[sortid],[typeid],[productname],[keywords],[prouctno],[otherurl],[content],[abstract],[img],[preprice],[nowprice],[isrec],[isindex],[postdatetime],[attachments],[state]) VALUES (@uid,@sortid,@typeid,@productname,@keywords,@prouctno,@otherurl,@content,@abstract,@img,@preprice,@nowprice,@isrec,@isindex,@postdatetime,@attachments,@state)", BaseConfigs.GetTablePrefix);
             int rowsAffected = -1;
@@ -509,7 +509,7 @@ namespace Focus.Data.Access
         public void UpdateProduct(ProductInfo _productinfo)
         {
             DbParameter[] parms = {	                             
-                                     DbHelper.MakeInParam("@typeid", DbType.Boolean,4, _productinfo.Typeid),
+                                     DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer,4, _productinfo.Typeid),
                                      DbHelper.MakeInParam("@productname",(DbType)OleDbType.VarChar,50, _productinfo.Productname),
                                      DbHelper.MakeInParam("@keywords",(DbType)OleDbType.VarChar,50, _productinfo.Keywords),
                                      DbHelper.MakeInParam("@prouctno",(DbType)OleDbType.VarChar,50, _productinfo.Prouctno),
@@ -517,14 +517,14 @@ namespace Focus.Data.Access
                                      DbHelper.MakeInParam("@content",(DbType)OleDbType.VarWChar,0, _productinfo.Content),
                                      DbHelper.MakeInParam("@abstract",(DbType)OleDbType.VarChar,200, _productinfo.Abstract),
                                      DbHelper.MakeInParam("@img",(DbType)OleDbType.VarChar,200, _productinfo.Img),
-                                     DbHelper.MakeInParam("@preprice", DbType.SByte,9, _productinfo.Preprice),
-                                     DbHelper.MakeInParam("@nowprice", DbType.SByte,9, _productinfo.Nowprice),
-                                     DbHelper.MakeInParam("@isrec", DbType.Boolean,4, _productinfo.IsRec),
-                                     DbHelper.MakeInParam("@isindex", DbType.Boolean,4, _productinfo.IsIndex),
+                                     DbHelper.MakeInParam("@preprice", (DbType)OleDbType.Decimal,9, _productinfo.Preprice),
+                                     DbHelper.MakeInParam("@nowprice", (DbType)OleDbType.Decimal,9, _productinfo.Nowprice),
+                                     DbHelper.MakeInParam("@isrec", (DbType)OleDbType.Integer,4, _productinfo.IsRec),
+                                     DbHelper.MakeInParam("@isindex", (DbType)OleDbType.Integer,4, _productinfo.IsIndex),
                                      DbHelper.MakeInParam("@postdatetime", (DbType)OleDbType.DBTimeStamp,8, _productinfo.Postdatetime),
                                      DbHelper.MakeInParam("@attachments",(DbType)OleDbType.VarChar,255, _productinfo.Attachments),
-                                     DbHelper.MakeInParam("@state", DbType.Byte,2, _productinfo.State),
-                                     DbHelper.MakeInParam("@id", DbType.Boolean,4, _productinfo.Id)
+                                     DbHelper.MakeInParam("@state", (DbType)OleDbType.SmallInt,2, _productinfo.State),
+                                     DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4, _productinfo.Id)
                                   };
             // The update leaves uid and sortid unchanged. Sort changes go through
             // UpdateProduct(idlist, sortid).
@@ -536,8 +536,8 @@ namespace Focus.Data.Access
         public int UpdateProductViewCount(int id, int viewcount)
         {
             DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@viewcount", DbType.Boolean,4, viewcount),
-                                      DbHelper.MakeInParam("@id", DbType.Boolean,4, id)
+                                      DbHelper.MakeInParam("@viewcount", (DbType)OleDbType.Integer,4, viewcount),
+                                      DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4, id)
                                   };
             // The count is added to the stored views, not assigned. A negative viewcount lowers
             // it.
@@ -549,8 +549,8 @@ namespace Focus.Data.Access
         public int UpdateProductOrders(int id, int values)
         {
             DbParameter[] parms = {
-                                      DbHelper.MakeInParam("@values", DbType.Boolean,4, values),
-                                      DbHelper.MakeInParam("@id", DbType.Boolean,4, id)
+                                      DbHelper.MakeInParam("@values", (DbType)OleDbType.Integer,4, values),
+                                      DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4, id)
                                   };
             // The value is added to the current orders total, so passing a negative value reverses
             // orders.
@@ -562,7 +562,7 @@ namespace Focus.Data.Access
         {
             DbParameter[] parms = {
 						DbHelper.MakeInParam("@img",(DbType)OleDbType.VarChar, 200, img),
-						DbHelper.MakeInParam("@pid", DbType.Boolean, 4, pid)
+						DbHelper.MakeInParam("@pid", (DbType)OleDbType.Integer, 4, pid)
 					};
             string cmdText = string.Format("UPDATE [{0}products] SET [img]=@img WHERE [id]=@pid", BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, cmdText, parms);
@@ -577,7 +577,7 @@ namespace Focus.Data.Access
         {
             if (!IsIntegerIdList(idlist))
                 return 0;
-            DbParameter parm = DbHelper.MakeInParam("@sortid", DbType.Boolean, 4, sortid);
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid);
             // Moving products to another sort also resets typeid to 0. The return value is the
             // number of rows changed, or 0 when the list is rejected.
             string cmdText = string.Format("UPDATE [{0}products] SET [sortid]=@sortid, [typeid]=0 WHERE [id] IN ({1})", BaseConfigs.GetTablePrefix, idlist);
@@ -595,7 +595,7 @@ namespace Focus.Data.Access
 
         public IDataReader GetProductInfo(int id)
         {
-            DbParameter parm = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+            DbParameter parm = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string cmdText = string.Format("SELECT TOP 1 * FROM [{0}products] WHERE [id]=@id", BaseConfigs.GetTablePrefix);
             // The caller must close the returned reader. It yields no rows when the id does not
             // exist.

@@ -80,32 +80,32 @@ namespace Focus.Data.Access
 					// above. The parameters are listed in the same order as the placeholders in
 					// the UPDATE, because OLE DB binds them by position.
 					DbParameter[] parms = {
-					DbHelper.MakeInParam("@typeid", DbType.Boolean,4, _sortinfo.Typeid),
-					DbHelper.MakeInParam("@parentid", DbType.Boolean,4, _sortinfo.Parentid),
+					DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer,4, _sortinfo.Typeid),
+					DbHelper.MakeInParam("@parentid", (DbType)OleDbType.Integer,4, _sortinfo.Parentid),
 					DbHelper.MakeInParam("@parentidlist", (DbType)OleDbType.VarChar,255, parentidlist),
 					DbHelper.MakeInParam("@pathlist", (DbType)OleDbType.VarChar,255,pathlist),
                     DbHelper.MakeInParam("@sortname", (DbType)OleDbType.VarChar,50, _sortinfo.Sortname),
-					DbHelper.MakeInParam("@layer", DbType.Byte,2, Convert.ToInt32(_drp["layer"].ToString()) + 1),
-					DbHelper.MakeInParam("@displayorder", DbType.Boolean,4, Convert.ToInt32(_drp["displayorder"].ToString().Trim())+1),
+					DbHelper.MakeInParam("@layer", (DbType)OleDbType.SmallInt,2, Convert.ToInt32(_drp["layer"].ToString()) + 1),
+					DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer,4, Convert.ToInt32(_drp["displayorder"].ToString().Trim())+1),
 					
-					DbHelper.MakeInParam("@disablewatermark",DbType.Byte,2, _sortinfo.Disablewatermark),
+					DbHelper.MakeInParam("@disablewatermark",(DbType)OleDbType.SmallInt,2, _sortinfo.Disablewatermark),
 					DbHelper.MakeInParam("@groupflag",(DbType)OleDbType.VarChar,255, _sortinfo.Groupflag),
 					DbHelper.MakeInParam("@otherurl", (DbType)OleDbType.VarChar,255, _sortinfo.Otherurl),
 					DbHelper.MakeInParam("@navurl", (DbType)OleDbType.VarChar,255, _sortinfo.Navurl),
-					DbHelper.MakeInParam("@pagesize", DbType.Boolean,4, _sortinfo.Pagesize),
+					DbHelper.MakeInParam("@pagesize", (DbType)OleDbType.Integer,4, _sortinfo.Pagesize),
 
 
 					DbHelper.MakeInParam("@img", (DbType)OleDbType.VarChar,255, _sortinfo.Img),
-					DbHelper.MakeInParam("@system", DbType.Byte,2, _sortinfo.System),
-					DbHelper.MakeInParam("@properties", DbType.Byte,2, _sortinfo.Properties),
+					DbHelper.MakeInParam("@system", (DbType)OleDbType.SmallInt,2, _sortinfo.System),
+					DbHelper.MakeInParam("@properties", (DbType)OleDbType.SmallInt,2, _sortinfo.Properties),
 					DbHelper.MakeInParam("@attachments", (DbType)OleDbType.VarChar,50,_sortinfo.Attachments),
-					DbHelper.MakeInParam("@hidden", DbType.Byte,2, _sortinfo.Hidden),
+					DbHelper.MakeInParam("@hidden", (DbType)OleDbType.SmallInt,2, _sortinfo.Hidden),
 					
-					DbHelper.MakeInParam("@decomposition", DbType.Byte,2, _sortinfo.Decomposition),
-					DbHelper.MakeInParam("@allowcomment",DbType.Byte,2, _sortinfo.Allowcomment),
+					DbHelper.MakeInParam("@decomposition", (DbType)OleDbType.SmallInt,2, _sortinfo.Decomposition),
+					DbHelper.MakeInParam("@allowcomment",(DbType)OleDbType.SmallInt,2, _sortinfo.Allowcomment),
 					
 					DbHelper.MakeInParam("@updatetime",(DbType)OleDbType.DBTimeStamp,8,_sortinfo.Updatetime),
-					DbHelper.MakeInParam("@id", DbType.Boolean,4, _sortinfo.Id)
+					DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4, _sortinfo.Id)
 					
 
 				};
@@ -121,27 +121,27 @@ namespace Focus.Data.Access
 					// pathlist, layer and displayorder keep their stored values.
 					DbParameter[] parms = {
 
-					DbHelper.MakeInParam("@typeid", DbType.Boolean,4, _sortinfo.Typeid),
+					DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer,4, _sortinfo.Typeid),
 					DbHelper.MakeInParam("@sortname", (DbType)OleDbType.VarChar,50, _sortinfo.Sortname),
 
-					DbHelper.MakeInParam("@disablewatermark",DbType.Byte,2, _sortinfo.Disablewatermark),
+					DbHelper.MakeInParam("@disablewatermark",(DbType)OleDbType.SmallInt,2, _sortinfo.Disablewatermark),
 					DbHelper.MakeInParam("@groupflag",(DbType)OleDbType.VarChar,255, _sortinfo.Groupflag),
 					DbHelper.MakeInParam("@otherurl", (DbType)OleDbType.VarChar,255, _sortinfo.Otherurl),
 					DbHelper.MakeInParam("@navurl", (DbType)OleDbType.VarChar,255, _sortinfo.Navurl),
-					DbHelper.MakeInParam("@pagesize", DbType.Boolean,4, _sortinfo.Pagesize),
+					DbHelper.MakeInParam("@pagesize", (DbType)OleDbType.Integer,4, _sortinfo.Pagesize),
 
 
 					DbHelper.MakeInParam("@img", (DbType)OleDbType.VarChar,255, _sortinfo.Img),
-					DbHelper.MakeInParam("@system", DbType.Byte,2, _sortinfo.System),
-					DbHelper.MakeInParam("@properties", DbType.Byte,2, _sortinfo.Properties),
+					DbHelper.MakeInParam("@system", (DbType)OleDbType.SmallInt,2, _sortinfo.System),
+					DbHelper.MakeInParam("@properties", (DbType)OleDbType.SmallInt,2, _sortinfo.Properties),
 					DbHelper.MakeInParam("@attachments", (DbType)OleDbType.VarChar,50,_sortinfo.Attachments),
-					DbHelper.MakeInParam("@hidden", DbType.Byte,2, _sortinfo.Hidden),
+					DbHelper.MakeInParam("@hidden", (DbType)OleDbType.SmallInt,2, _sortinfo.Hidden),
 					
-					DbHelper.MakeInParam("@decomposition", DbType.Byte,2, _sortinfo.Decomposition),
-					DbHelper.MakeInParam("@allowcomment", DbType.Byte,2, _sortinfo.Allowcomment),
+					DbHelper.MakeInParam("@decomposition", (DbType)OleDbType.SmallInt,2, _sortinfo.Decomposition),
+					DbHelper.MakeInParam("@allowcomment", (DbType)OleDbType.SmallInt,2, _sortinfo.Allowcomment),
 					
 					DbHelper.MakeInParam("@updatetime",(DbType)OleDbType.DBTimeStamp,8,_sortinfo.Updatetime),
-					DbHelper.MakeInParam("@id", DbType.Boolean,4, _sortinfo.Id)
+					DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4, _sortinfo.Id)
 				};
 					// The placeholder order here must match the parameter array above, because
 					// binding is by position.
@@ -164,31 +164,31 @@ namespace Focus.Data.Access
 					// and the order value returned by GetSortMaxDisplayOrder.
 					DbParameter[] parms = {
 
-						DbHelper.MakeInParam("@typeid", DbType.Boolean,4, _sortinfo.Typeid),
-						DbHelper.MakeInParam("@parentid", DbType.Boolean,4, 0),
+						DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer,4, _sortinfo.Typeid),
+						DbHelper.MakeInParam("@parentid", (DbType)OleDbType.Integer,4, 0),
 						DbHelper.MakeInParam("@parentidlist", (DbType)OleDbType.VarChar,255, "0"),
 						DbHelper.MakeInParam("@pathlist", (DbType)OleDbType.VarChar,255,""),
 						DbHelper.MakeInParam("@sortname", (DbType)OleDbType.VarChar,50, _sortinfo.Sortname),
-						DbHelper.MakeInParam("@layer", DbType.Byte,2, 0),
-						DbHelper.MakeInParam("@displayorder", DbType.Boolean,4, this.GetSortMaxDisplayOrder()),
+						DbHelper.MakeInParam("@layer", (DbType)OleDbType.SmallInt,2, 0),
+						DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer,4, this.GetSortMaxDisplayOrder()),
 					
-						DbHelper.MakeInParam("@disablewatermark",DbType.Byte,2, _sortinfo.Disablewatermark),
+						DbHelper.MakeInParam("@disablewatermark",(DbType)OleDbType.SmallInt,2, _sortinfo.Disablewatermark),
 						DbHelper.MakeInParam("@groupflag",(DbType)OleDbType.VarChar,255, _sortinfo.Groupflag),
 						DbHelper.MakeInParam("@otherurl", (DbType)OleDbType.VarChar,255, _sortinfo.Otherurl),
 						DbHelper.MakeInParam("@navurl", (DbType)OleDbType.VarChar,255, _sortinfo.Navurl),
-						DbHelper.MakeInParam("@pagesize", DbType.Boolean,4, _sortinfo.Pagesize),
+						DbHelper.MakeInParam("@pagesize", (DbType)OleDbType.Integer,4, _sortinfo.Pagesize),
 
 						DbHelper.MakeInParam("@img", (DbType)OleDbType.VarChar,255, _sortinfo.Img),
-						DbHelper.MakeInParam("@system", DbType.Byte,2, _sortinfo.System),
-						DbHelper.MakeInParam("@properties", DbType.Byte,2, _sortinfo.Properties),
+						DbHelper.MakeInParam("@system", (DbType)OleDbType.SmallInt,2, _sortinfo.System),
+						DbHelper.MakeInParam("@properties", (DbType)OleDbType.SmallInt,2, _sortinfo.Properties),
 						DbHelper.MakeInParam("@attachments", (DbType)OleDbType.VarChar,50,_sortinfo.Attachments),
-						DbHelper.MakeInParam("@hidden", DbType.Byte,2, _sortinfo.Hidden),
+						DbHelper.MakeInParam("@hidden", (DbType)OleDbType.SmallInt,2, _sortinfo.Hidden),
 					
-						DbHelper.MakeInParam("@decomposition", DbType.Byte,2, _sortinfo.Decomposition),
-						DbHelper.MakeInParam("@allowcomment", DbType.Byte,2, _sortinfo.Allowcomment),
+						DbHelper.MakeInParam("@decomposition", (DbType)OleDbType.SmallInt,2, _sortinfo.Decomposition),
+						DbHelper.MakeInParam("@allowcomment", (DbType)OleDbType.SmallInt,2, _sortinfo.Allowcomment),
 					
 						DbHelper.MakeInParam("@updatetime",(DbType)OleDbType.DBTimeStamp,8,_sortinfo.Updatetime),
-						DbHelper.MakeInParam("@id", DbType.Boolean,4, _sortinfo.Id)
+						DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4, _sortinfo.Id)
 					
 
 				};
@@ -203,27 +203,27 @@ namespace Focus.Data.Access
 					// stays at the top level.
 					DbParameter[] parms = {
 
-					DbHelper.MakeInParam("@typeid", DbType.Boolean,4, _sortinfo.Typeid),
+					DbHelper.MakeInParam("@typeid", (DbType)OleDbType.Integer,4, _sortinfo.Typeid),
 					DbHelper.MakeInParam("@sortname", (DbType)OleDbType.VarChar,50, _sortinfo.Sortname),
 
-					DbHelper.MakeInParam("@disablewatermark",DbType.Byte,2, _sortinfo.Disablewatermark),
+					DbHelper.MakeInParam("@disablewatermark",(DbType)OleDbType.SmallInt,2, _sortinfo.Disablewatermark),
 					DbHelper.MakeInParam("@groupflag",(DbType)OleDbType.VarChar,255, _sortinfo.Groupflag),
 					DbHelper.MakeInParam("@otherurl", (DbType)OleDbType.VarChar,255, _sortinfo.Otherurl),
 					DbHelper.MakeInParam("@navurl", (DbType)OleDbType.VarChar,255, _sortinfo.Navurl),
-					DbHelper.MakeInParam("@pagesize", DbType.Boolean,4, _sortinfo.Pagesize),
+					DbHelper.MakeInParam("@pagesize", (DbType)OleDbType.Integer,4, _sortinfo.Pagesize),
 
 
 					DbHelper.MakeInParam("@img", (DbType)OleDbType.VarChar,255, _sortinfo.Img),
-					DbHelper.MakeInParam("@system", DbType.Byte,2, _sortinfo.System),
-					DbHelper.MakeInParam("@properties", DbType.Byte,2, _sortinfo.Properties),
+					DbHelper.MakeInParam("@system", (DbType)OleDbType.SmallInt,2, _sortinfo.System),
+					DbHelper.MakeInParam("@properties", (DbType)OleDbType.SmallInt,2, _sortinfo.Properties),
 					DbHelper.MakeInParam("@attachments", (DbType)OleDbType.VarChar,50,_sortinfo.Attachments),
-					DbHelper.MakeInParam("@hidden", DbType.Byte,2, _sortinfo.Hidden),
+					DbHelper.MakeInParam("@hidden", (DbType)OleDbType.SmallInt,2, _sortinfo.Hidden),
 					
-					DbHelper.MakeInParam("@decomposition", DbType.Byte,2, _sortinfo.Decomposition),
-					DbHelper.MakeInParam("@allowcomment", DbType.Byte,2, _sortinfo.Allowcomment),
+					DbHelper.MakeInParam("@decomposition", (DbType)OleDbType.SmallInt,2, _sortinfo.Decomposition),
+					DbHelper.MakeInParam("@allowcomment", (DbType)OleDbType.SmallInt,2, _sortinfo.Allowcomment),
 					
 					DbHelper.MakeInParam("@updatetime",(DbType)OleDbType.DBTimeStamp,8,_sortinfo.Updatetime),
-					DbHelper.MakeInParam("@id", DbType.Boolean,4, _sortinfo.Id)
+					DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4, _sortinfo.Id)
 
 				};
 					strSql = "UPDATE [" + BaseConfigs.GetTablePrefix + "sorts] SET [typeid]=@typeid,[sortname]=@sortname,[disablewatermark]=@disablewatermark,[groupflag]=@groupflag,[otherurl]=@otherurl,[navurl]=@navurl,[pagesize]=@pagesize,[img]=@img,[system]=@system,[properties]=@properties,[attachments]=@attachments,[hidden]=@hidden,[decomposition]=@decomposition,[allowcomment]=@allowcomment,[updatetime]=@updatetime WHERE [id]=@id";
@@ -244,8 +244,8 @@ namespace Focus.Data.Access
 		{
 			// The values parameter is added to the stored total, so a negative number lowers it.
 			DbParameter[] parms = {
-                DbHelper.MakeInParam("@values", DbType.Boolean,4,values),
-	            DbHelper.MakeInParam("@sortid", DbType.Boolean,4,sortid)
+                DbHelper.MakeInParam("@values", (DbType)OleDbType.Integer,4,values),
+	            DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer,4,sortid)
 				};
 
 			// Adding in SQL, rather than reading and writing back, keeps the change to a single
@@ -267,13 +267,13 @@ namespace Focus.Data.Access
 			// Each statement gets its own parameter array, because a parameter object is attached
 			// to one command.
 			DbParameter[] parms1 = {
-                DbHelper.MakeInParam("@layer", DbType.Byte,2,layer),
-                DbHelper.MakeInParam("@id", DbType.Boolean,4,id)
+                DbHelper.MakeInParam("@layer", (DbType)OleDbType.SmallInt,2,layer),
+                DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4,id)
 				};
 
 			DbParameter[] parms2 = {
                 DbHelper.MakeInParam("@parentidlist", (DbType)OleDbType.VarChar,1000,parentidlist),
-				DbHelper.MakeInParam("@id", DbType.Boolean,4,id)
+				DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4,id)
 				};
 			// Layer and parentidlist are written by two separate statements with no transaction
 			// around them, so either can succeed alone.
@@ -304,8 +304,8 @@ namespace Focus.Data.Access
 		{
 			// This overwrites subsortcount with the given value rather than adjusting it.
 			DbParameter[] parms = {
-                DbHelper.MakeInParam("@subsortcount", DbType.Boolean,4,subsortcount),
-                DbHelper.MakeInParam("@id", DbType.Boolean,4,id)
+                DbHelper.MakeInParam("@subsortcount", (DbType)OleDbType.Integer,4,subsortcount),
+                DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4,id)
 			};
 
 			string strSql = "UPDATE [" + BaseConfigs.GetTablePrefix + "sorts] SET [subsortcount]=@subsortcount WHERE [id]=@id";
@@ -320,8 +320,8 @@ namespace Focus.Data.Access
 		public void UpdateDisplayorderInSortById(int displayorder, int id)
 		{
 			DbParameter[] parms = {
-                DbHelper.MakeInParam("@displayorder", DbType.Boolean,4,displayorder),
-                DbHelper.MakeInParam("@id", DbType.Boolean,4,id)
+                DbHelper.MakeInParam("@displayorder", (DbType)OleDbType.Integer,4,displayorder),
+                DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4,id)
 			};
 			string strSql = "UPDATE [" + BaseConfigs.GetTablePrefix + "sorts] SET [displayorder]=@displayorder WHERE [id]=@id";
 			DbHelper.ExecuteDataset(CommandType.Text, strSql, parms);
@@ -350,7 +350,7 @@ namespace Focus.Data.Access
 			// UpdateSort.
 			DbParameter[] parms = {
                 DbHelper.MakeInParam("@pathlist", (DbType)OleDbType.VarChar,3000,pathlist),
-                DbHelper.MakeInParam("@id", DbType.Boolean,4,id)
+                DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer,4,id)
 			};
 
 			string strSql = "UPDATE [" + BaseConfigs.GetTablePrefix + "sorts] SET [pathlist]=@pathlist  WHERE [id]=@id";
@@ -477,7 +477,7 @@ namespace Focus.Data.Access
 		public string GetSortName(int id)
 		{
 			// The id is bound as a parameter here, not concatenated into the SQL.
-			DbParameter parms = DbHelper.MakeInParam("@id", DbType.Boolean, 4, id);
+			DbParameter parms = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
 
 			string strSql = "SELECT TOP 1 [sortname] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE " +
 				" [id]=@id";

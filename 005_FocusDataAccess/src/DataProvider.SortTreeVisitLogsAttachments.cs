@@ -53,7 +53,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public int GetSortParentidById(int id)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", System.Data.DbType.Boolean, 4, id);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlComm = string.Format("SELECT TOP 1 [parentid] FROM [{0}sorts] WHERE [id]=@id", Config.BaseConfigs.GetTablePrefix);
             return System.Convert.ToInt32(DbHelper.ExecuteScalar(CommandType.Text, sqlComm, inParam));
 
@@ -66,7 +66,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public System.Data.DataRow GetSort(int id)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", System.Data.DbType.Boolean, 4, id);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlComm = string.Format("SELECT TOP 1 * FROM [{0}sorts] WHERE [id]=@id",Config.BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0].Rows[0];
 
@@ -88,7 +88,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public System.Data.DataTable GetSortMaxDisplayOrder(int parentid)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@parentid", System.Data.DbType.Boolean, 4, parentid);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@parentid", (DbType)OleDbType.Integer, 4, parentid);
             string sqlComm = string.Format("SELECT MAX([displayorder]) FROM [{0}sorts]  WHERE [parentid]=@parentid",Config.BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0];
 
@@ -101,7 +101,7 @@ namespace Focus.Data.Access
         /// <returns>指定分类的栏目ID列表</returns>
         public System.Data.DataTable GetIdInSortByParentid(int parentid)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@parentid", System.Data.DbType.Boolean, 4, parentid);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@parentid", (DbType)OleDbType.Integer, 4, parentid);
             string sqlComm = string.Format("SELECT [id] FROM [{0}sorts] WHERE [parentid]=@parentid ORDER BY [displayorder] ASC", Config.BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0];
         }
@@ -113,7 +113,7 @@ namespace Focus.Data.Access
         /// <returns>路径.</returns>
         public string GetPathList(int id)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", System.Data.DbType.Boolean, 4, id);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlComm = string.Format("SELECT TOP 1 [pathlist] FROM [{0}sorts] WHERE  [id]=@id",Config.BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0].Rows[0][0].ToString();
         }
@@ -126,7 +126,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public string GetSortAttachments(int id)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", System.Data.DbType.Boolean, 4, id);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlComm = string.Format("SELECT TOP 1 [attachments] FROM [{0}sorts] WHERE [id]=@id",Config.BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0].Rows[0][0].ToString();
 
@@ -139,7 +139,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public bool IsSystemSort(int id)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", System.Data.DbType.Boolean, 4, id);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id);
             string sqlComm = string.Format("SELECT TOP 1 * FROM [{0}sorts] WHERE [system]=1 AND [id]=@id", Config.BaseConfigs.GetTablePrefix);
             return (DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0].Rows.Count > 0);
         }
@@ -158,9 +158,9 @@ namespace Focus.Data.Access
         public void AddVisitLog(int uid, string username, int groupid, string grouptitle, string ip, string actions, string others, string state)
         {
             System.Data.Common.DbParameter[] inParams = {
-                                  DbHelper.MakeInParam("@uid", System.Data.DbType.Boolean, 4, uid),
+                                  DbHelper.MakeInParam("@uid", (DbType)OleDbType.Integer, 4, uid),
                                   DbHelper.MakeInParam("@username", (System.Data.DbType)OleDbType.VarChar, 50, username),
-                                  DbHelper.MakeInParam("@groupid", System.Data.DbType.Boolean, 4, groupid),
+                                  DbHelper.MakeInParam("@groupid", (DbType)OleDbType.Integer, 4, groupid),
                                   DbHelper.MakeInParam("@grouptitle", (System.Data.DbType)OleDbType.VarChar, 50, grouptitle),
                                   DbHelper.MakeInParam("@ip", (System.Data.DbType)OleDbType.VarChar, 15, ip),
                                   DbHelper.MakeInParam("@actions", (System.Data.DbType)OleDbType.VarChar, 100, actions),
@@ -501,7 +501,7 @@ namespace Focus.Data.Access
         {
             System.Data.Common.DbParameter[] inParams = {
 				DbHelper.MakeInParam("@extension", (System.Data.DbType)OleDbType.VarChar, 256, extension),
-                DbHelper.MakeInParam("@maxsize", System.Data.DbType.Boolean, 4, maxsize),
+                DbHelper.MakeInParam("@maxsize", (DbType)OleDbType.Integer, 4, maxsize),
                 DbHelper.MakeInParam("@type", (System.Data.DbType)OleDbType.VarChar, 20, type)
                                                         };
             string sqlComm = string.Format("INSERT INTO [{0}attachtypes] ([extension],[maxsize],[type]) VALUES (@extension,@maxsize,@type)",Config.BaseConfigs.GetTablePrefix);
@@ -519,8 +519,8 @@ namespace Focus.Data.Access
         {
             System.Data.Common.DbParameter[] inParams = {
 				DbHelper.MakeInParam("@extension", (System.Data.DbType)OleDbType.VarChar, 256, extension),
-                DbHelper.MakeInParam("@maxsize", System.Data.DbType.Boolean, 4, maxsize),
-                DbHelper.MakeInParam("@id", System.Data.DbType.Boolean, 4, id)
+                DbHelper.MakeInParam("@maxsize", (DbType)OleDbType.Integer, 4, maxsize),
+                DbHelper.MakeInParam("@id", (DbType)OleDbType.Integer, 4, id)
                                                         };
             string sqlComm = string.Format("UPDATE [{0}attachtypes] SET [extension]=@extension ,[maxsize]=@maxsize WHERE [id]=@id",Config.BaseConfigs.GetTablePrefix);
             DbHelper.ExecuteNonQuery(CommandType.Text, sqlComm, inParams);
@@ -584,15 +584,15 @@ namespace Focus.Data.Access
         public int CreateAttachment(AttachmentInfo attachmentinfo)
         {
             System.Data.Common.DbParameter[] inParams = {
-				DbHelper.MakeInParam("@uid", System.Data.DbType.Boolean, 4, attachmentinfo.Uid),
-                DbHelper.MakeInParam("@sorttype", System.Data.DbType.Boolean, 4, attachmentinfo.SortType),
-                                                    DbHelper.MakeInParam("@sortid", System.Data.DbType.Boolean, 4, attachmentinfo.Sortid),
-                                                    DbHelper.MakeInParam("@tid", System.Data.DbType.Boolean, 4, attachmentinfo.Tid),
+				DbHelper.MakeInParam("@uid", (DbType)OleDbType.Integer, 4, attachmentinfo.Uid),
+                DbHelper.MakeInParam("@sorttype", (DbType)OleDbType.Integer, 4, attachmentinfo.SortType),
+                                                    DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, attachmentinfo.Sortid),
+                                                    DbHelper.MakeInParam("@tid", (DbType)OleDbType.Integer, 4, attachmentinfo.Tid),
 				                                    DbHelper.MakeInParam("@postdatetime", (System.Data.DbType)OleDbType.DBTimeStamp, 8, (System.DateTime.Parse(attachmentinfo.Postdatetime))),
                                                     DbHelper.MakeInParam("@filename", (System.Data.DbType)OleDbType.VarChar, 100, attachmentinfo.Filename),
                                                     DbHelper.MakeInParam("@description", (System.Data.DbType)OleDbType.VarChar, 100, attachmentinfo.Description),
                                                     DbHelper.MakeInParam("@filetype", (System.Data.DbType)OleDbType.VarChar, 50, attachmentinfo.Filetype),
-                                                    DbHelper.MakeInParam("@filesize", System.Data.DbType.Boolean, 4, attachmentinfo.Filesize),
+                                                    DbHelper.MakeInParam("@filesize", (DbType)OleDbType.Integer, 4, attachmentinfo.Filesize),
                                                     DbHelper.MakeInParam("@attachment", (System.Data.DbType)OleDbType.VarChar, 100, attachmentinfo.Attachment)
                                                         };
             string sqlComm = string.Format("INSERT INTO [{0}attachments]([uid],[sorttype],[sortid],[tid],[postdatetime],[filename],[description],[filetype],[filesize],[attachment]) VALUES (@uid,@sorttype,@sortid,@tid,@postdatetime,@filename,@description,@filetype,@filesize,@attachment)",Config.BaseConfigs.GetTablePrefix);
@@ -614,9 +614,9 @@ namespace Focus.Data.Access
             if (!IsIdList(aidlist))
                 return 0;
             System.Data.Common.DbParameter[] inParams = {
-				DbHelper.MakeInParam("@tid", System.Data.DbType.Boolean, 4, tid),
-                                                    DbHelper.MakeInParam("@sortid", System.Data.DbType.Boolean, 4, sortid),
-												    DbHelper.MakeInParam("@sorttype", System.Data.DbType.Boolean, 4, sorttype)	
+				DbHelper.MakeInParam("@tid", (DbType)OleDbType.Integer, 4, tid),
+                                                    DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid),
+												    DbHelper.MakeInParam("@sorttype", (DbType)OleDbType.Integer, 4, sorttype)	
                                                         };
             string sqlComm = string.Format("UPDATE [{0}attachments] SET [tid]=@tid,[sortid]=@sortid,[sorttype]=@sorttype WHERE [aid] IN({1})",Config.BaseConfigs.GetTablePrefix, aidlist);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlComm, inParams);
@@ -632,7 +632,7 @@ namespace Focus.Data.Access
         {
             if (!IsIdList(tidlist))
                 return 0;
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@sortid", System.Data.DbType.Boolean, 4, sortid);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@sortid", (DbType)OleDbType.Integer, 4, sortid);
             string sqlComm = string.Format("UPDATE [{0}attachments] SET [sortid]=@sortid WHERE [tid] IN({1})",Config.BaseConfigs.GetTablePrefix, tidlist);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlComm, inParam);
         }
@@ -643,7 +643,7 @@ namespace Focus.Data.Access
         /// <param name="aid">附件ID</param>
         public int DeleteAttachment(int aid)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@aid", System.Data.DbType.Boolean, 4, aid);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@aid", (DbType)OleDbType.Integer, 4, aid);
             string sqlComm = string.Format("DELETE FROM [{0}attachments] WHERE [aid]=@aid",Config.BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteNonQuery(CommandType.Text, sqlComm, inParam);
         }
@@ -667,7 +667,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public System.Data.IDataReader GetAttachmentInfo(int aid)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@aid", System.Data.DbType.Boolean, 4, aid);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@aid", (DbType)OleDbType.Integer, 4, aid);
             string sqlComm = string.Format("SELECT TOP 1 * FROM [{0}attachments] WHERE [aid]=@aid",Config.BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteReader(CommandType.Text, sqlComm, inParam);
         }
@@ -680,7 +680,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public System.Data.DataTable GetAttachmentAid(int tid)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@tid", System.Data.DbType.Boolean, 4, tid);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@tid", (DbType)OleDbType.Integer, 4, tid);
             string sqlComm = string.Format("SELECT [aid],[filename] FROM [{0}attachments]  WHERE [tid]=@tid",Config.BaseConfigs.GetTablePrefix);
             return DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0];
         }
@@ -692,7 +692,7 @@ namespace Focus.Data.Access
         /// <returns></returns>
         public string GetFirstImageAttachByTid(int tid)
         {
-            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@tid", System.Data.DbType.Boolean, 4, tid);
+            System.Data.Common.DbParameter inParam = DbHelper.MakeInParam("@tid", (DbType)OleDbType.Integer, 4, tid);
             string sqlComm = string.Format("SELECT TOP 1 [aid],[filename] FROM [{0}attachments] WHERE [tid]=@tid AND LEFT([filetype], 5)='image' ORDER BY [aid]",Config.BaseConfigs.GetTablePrefix);
             DataTable imagetb = DbHelper.ExecuteDataset(CommandType.Text, sqlComm, inParam).Tables[0];
             return imagetb.Rows.Count > 0 ? imagetb.Rows[0][1].ToString() : string.Empty;

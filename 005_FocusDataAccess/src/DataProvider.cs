@@ -453,7 +453,7 @@ namespace Focus.Data.Access
 									DbHelper.MakeInParam("@address", (DbType)OleDbType.VarChar,50,_userinfo.Address),
 									DbHelper.MakeInParam("@zipcode", (DbType)OleDbType.VarChar,6,_userinfo.Zipcode),
 									DbHelper.MakeInParam("@authstr", (DbType)OleDbType.VarChar,20,_userinfo.Authstr),
-                                    DbHelper.MakeInParam("@authflag",DbType.String,1,_userinfo.Authflag)
+                                    DbHelper.MakeInParam("@authflag",(DbType)OleDbType.TinyInt,1,_userinfo.Authflag)
 			};
             int uid = 0;
             string sqlStr = string.Empty;
