@@ -11,7 +11,7 @@ using static Focus.Tests.Forms;
 namespace Focus.Tests
 {
     /// <summary>
-    /// 栏目树、信息分类、栏目存储类型（A20–A22），以创始人身份走 HTTP
+    /// 栏目树、信息分类、栏目存储类型，以创始人身份走 HTTP
     /// </summary>
     public class AdminSectionViewsTests : IClassFixture<SiteFixture>
     {
@@ -23,7 +23,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A20_SectionTree()
+        public void SectionTree()
         {
             var c = site.AdminClient();
             Assert.Contains("sortadd.aspx", c.Get("admin/toolbox.aspx"));
@@ -85,7 +85,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A21_InfoTypes()
+        public void InfoTypes()
         {
             var c = site.AdminClient();
             int sortid = Views.Int(site.Scalar("SELECT MIN(id) FROM fnt_sorts"));
@@ -112,7 +112,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A22_SectionStorageTypes()
+        public void SectionStorageTypes()
         {
             var c = site.AdminClient();
             string url = "admin/sorttypemanage.aspx";
@@ -144,7 +144,7 @@ namespace Focus.Tests
     }
 
     /// <summary>
-    /// 上传类型、附件库、上传对话框与选择器、编辑器（A10–A13），以创始人身份走 HTTP
+    /// 上传类型、附件库、上传对话框与选择器、编辑器，以创始人身份走 HTTP
     /// </summary>
     public class AdminAttachmentViewsTests : IClassFixture<SiteFixture>
     {
@@ -156,7 +156,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A10_UploadTypeRules()
+        public void UploadTypeRules()
         {
             var c = site.AdminClient();
             Assert.Contains("AttachTypesGrid.aspx", c.Get("admin/toolbox.aspx"));
@@ -177,7 +177,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A11_AttachmentLibrary()
+        public void AttachmentLibrary()
         {
             var c = site.AdminClient();
             string upload = "admin/upload.aspx?type=file&sortid=" + Section(c);
@@ -209,7 +209,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A12_UploadDialogsAndPickers()
+        public void UploadDialogsAndPickers()
         {
             var c = site.AdminClient();
             int sortid = Section(c);
@@ -243,7 +243,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A13_Editor()
+        public void Editor()
         {
             var c = site.AdminClient();
             int sortid = Section(c);

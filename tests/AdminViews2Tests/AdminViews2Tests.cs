@@ -54,7 +54,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A26_NewsAddEditCopyMoveStatusDelete()
+        public void NewsAddEditCopyMoveStatusDelete()
         {
             var c = site.AdminClient();
             int s1 = site.News1, s2 = site.News2, aid = site.AddAttachment("news.txt");
@@ -88,7 +88,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A27_NewsCommentsListStateDelete()
+        public void NewsCommentsListStateDelete()
         {
             var c = site.AdminClient();
             int s = site.News1;
@@ -112,7 +112,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A28_ProductsAddEditStatusCopyMoveDelete()
+        public void ProductsAddEditStatusCopyMoveDelete()
         {
             var c = site.AdminClient();
             int s1 = site.Prod1, s2 = site.Prod2, aid = site.AddAttachment("product.txt");
@@ -151,7 +151,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A29_OrdersListPerProductAndDelete()
+        public void OrdersListPerProductAndDelete()
         {
             var c = site.AdminClient();
             site.Scalar("INSERT INTO fnt_products ([uid],[sortid],[typeid],[productname],[postdatetime],[state],[isrec],[isindex]) VALUES (1," + site.Prod1 + ",0,N'订购的产品',GETDATE(),1,0,0)");
@@ -172,7 +172,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A30_JobsAddEditDelete()
+        public void JobsAddEditDelete()
         {
             var c = site.AdminClient();
             int s = site.Job, aid = site.AddAttachment("job.txt");
@@ -195,7 +195,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A31_JobApplicationsListViewDelete()
+        public void JobApplicationsListViewDelete()
         {
             var c = site.AdminClient();
             site.Scalar("INSERT INTO fnt_jobs ([uid],[sortid],[typeid],[jobname],[address],[postdatetime],[state]) VALUES (1," + site.Job + ",0,N'应聘的职位',N'北京',GETDATE(),1)");

@@ -10,7 +10,7 @@ using static Focus.Tests.Forms;
 namespace Focus.Tests
 {
     /// <summary>
-    /// 创始人的站点设置、软件注册、修改密码和客户端登录（A03–A07、A09）
+    /// 创始人的站点设置、软件注册、修改密码和客户端登录
     /// </summary>
     public class SiteSettingsTests : IClassFixture<SiteFixture>
     {
@@ -27,7 +27,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A03_ClientSignOnSignsTheUserIn()
+        public void ClientSignOnSignsTheUserIn()
         {
             string sign = Forms.Md5("admin" + Forms.Md5("admin888")).ToUpper();
             var c = site.NewClient();
@@ -50,7 +50,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A04_ChangedPasswordWorksAtNextSignIn()
+        public void ChangedPasswordWorksAtNextSignIn()
         {
             var c = site.AdminClient();
             Assert.Contains("alert('旧密码错误')", c.PostBack("admin/changepassword.aspx", F("oldpassword", "wrong", "newpassword1", "NewPass04", "newpassword2", "NewPass04"), "Button1"));
@@ -72,7 +72,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A05_RegistrationRefusesAnyKeyAndTheSiteStaysUnregistered()
+        public void RegistrationRefusesAnyKeyAndTheSiteStaysUnregistered()
         {
             var c = site.AdminClient();
             string page = c.Get("admin/registration.aspx");
@@ -85,7 +85,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A06_BaseSettingsAreSavedToGeneralConfig()
+        public void BaseSettingsAreSavedToGeneralConfig()
         {
             var c = site.AdminClient();
             c.PostBack("admin/baseset.aspx", F("webtitle", "站点A06", "weburl", "http://127.0.0.1/a06/", "Pagesize", "15", "ImgPagesize", "9", "Seccodestatus", "login.aspx,forget.aspx", "CommentMustCheck", "1"), "SaveInfo");
@@ -100,7 +100,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A07_ClosedSiteAndIpListsRefusePublicVisitors()
+        public void ClosedSiteAndIpListsRefusePublicVisitors()
         {
             string url = "index.aspx";
             if (!File.Exists(Path.Combine(site.SitePath, url)))
@@ -136,7 +136,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A09_WatermarkSettingsMarkAnUploadedPicture()
+        public void WatermarkSettingsMarkAnUploadedPicture()
         {
             var c = site.AdminClient();
             c.PostBack("admin/watermarkset.aspx", F("allowwatermark", "1", "watermarktype", "0", "watermarkstatus", "5", "watermarktext", "FOCUS A09", "watermarkfontsize", "24"), "SaveInfo");

@@ -8,7 +8,7 @@ using static Focus.Tests.Forms;
 namespace Focus.Tests
 {
     /// <summary>
-    /// 邮件设置、用户、用户组和群发邮件（A08、A23–A25），邮件由 127.0.0.1 上的 aiosmtpd 接收
+    /// 邮件设置、用户、用户组和群发邮件，邮件由 127.0.0.1 上的 aiosmtpd 接收
     /// </summary>
     public class UsersAndMailTests : IClassFixture<SiteFixture>, IClassFixture<SmtpServer>
     {
@@ -56,7 +56,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A08_EmailSettingsAreSavedAndTheTestMailArrives()
+        public void EmailSettingsAreSavedAndTheTestMailArrives()
         {
             var c = FounderWithMail();
             string config = File.ReadAllText(Path.Combine(site.SitePath, "config", "email.config"));
@@ -70,7 +70,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A23_FounderAddsSearchesEditsAndDeletesUsers()
+        public void FounderAddsSearchesEditsAndDeletesUsers()
         {
             var c = FounderWithMail();
             AddUser(c, "a23u1", "1", true);
@@ -104,7 +104,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A24_GroupWithPermissionsGivesItsMembersExactlyThoseRights()
+        public void GroupWithPermissionsGivesItsMembersExactlyThoseRights()
         {
             var c = site.AdminClient();
             int allowed = Forms.AddSection(site, c, "A24栏目甲");
@@ -149,7 +149,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A25_BulkMailReachesUsersAndGroupsAndGroupAddressesExport()
+        public void BulkMailReachesUsersAndGroupsAndGroupAddressesExport()
         {
             var c = FounderWithMail();
             AddGroup(c, "A25组", "0");

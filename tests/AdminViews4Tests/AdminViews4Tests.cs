@@ -41,7 +41,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A14_UpdateCacheReloadsCachesAndCleansCacheFolders()
+        public void UpdateCacheReloadsCachesAndCleansCacheFolders()
         {
             var c = site.AdminClient();
             Assert.Contains("基本设置", c.Get("admin/toolbox.aspx"));
@@ -62,7 +62,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A15_BackupRestoreAndDeleteBackups()
+        public void BackupRestoreAndDeleteBackups()
         {
             var c = site.AdminClient();
             string email = (string)site.Scalar("SELECT email FROM fnt_users WHERE uid=1");
@@ -89,7 +89,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A16_ShowsDatabaseAndShrinks()
+        public void ShowsDatabaseAndShrinks()
         {
             var c = site.AdminClient();
             string page = c.Get("admin/logandshrinkdb.aspx");
@@ -101,7 +101,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A17_UpgradePackageInstallsFilesRunsSqlAndUpdateProgram()
+        public void UpgradePackageInstallsFilesRunsSqlAndUpdateProgram()
         {
             var c = site.AdminClient();
             site.Scalar("INSERT INTO fnt_sorts ([id],[typeid],[parentid],[parentidlist],[pathlist],[sortname],[layer],[subsortcount],[displayorder]) VALUES (17,1,0,'0','',N'待删栏目',0,0,1)");
@@ -137,7 +137,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A18_TemplatesAreCreatedEditedRenamedCompiledDownloadedAndDeleted()
+        public void TemplatesAreCreatedEditedRenamedCompiledDownloadedAndDeleted()
         {
             var c = site.AdminClient();
             foreach (string dir in new[] { "tpla", "tplb" })
@@ -172,7 +172,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A19_SiteFilesAreCreatedEditedRenamedAndDownloaded()
+        public void SiteFilesAreCreatedEditedRenamedAndDownloaded()
         {
             var c = site.AdminClient();
             Assert.Contains("fileedit.aspx?path=tools&filename=a.css", c.PostBack("admin/fileadd.aspx?path=tools&filename=a.css", F("m_filename", "a.css", "Content", "a{}"), "Button1"));
@@ -190,7 +190,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A38_QQAccountsAndWidgetSettingsShowInTheWidget()
+        public void QQAccountsAndWidgetSettingsShowInTheWidget()
         {
             var c = site.AdminClient();
             string code = "<a href=\"http://sighttp.qq.com/cgi-bin/check?sigkey=abc123\">QQ</a>";
@@ -220,7 +220,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A39_VisitsCountedByTheStatScriptShowInTheReports()
+        public void VisitsCountedByTheStatScriptShowInTheReports()
         {
             var c = site.AdminClient();
             c.Post("admin/counterconfig.aspx", F("pageview", "100", "countertype", "1", "counterstyle", "1", "counterbreak", "1"));
@@ -252,7 +252,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A40_PaymentSettingsAreSavedAndReadBack()
+        public void PaymentSettingsAreSavedAndReadBack()
         {
             var c = site.AdminClient();
             c.Post("admin/tradeconfig.aspx", F("Inputcharset", "gbk", "Acount", "pay@example.com", "Partner", "2088001", "Sign", "secret", "ReturnUrl", "http://127.0.0.1/r", "NotifyUrl", "http://127.0.0.1/n"));

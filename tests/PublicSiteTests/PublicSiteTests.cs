@@ -27,7 +27,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F01_HomePageShowsTheRecentItemsOfEverySection()
+        public void HomePageShowsTheRecentItemsOfEverySection()
         {
             string page = site.NewClient().Get("index.aspx");
             foreach (string text in new[] { "新闻中心", "newsview-1.aspx", "公司新闻乙", "产品甲", "产品乙", "jobview-2.aspx", "测试工程师",
@@ -45,7 +45,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F02_SectionPageOpensByIdAndByRewrittenUrl()
+        public void SectionPageOpensByIdAndByRewrittenUrl()
         {
             var c = site.NewClient();
             int counts = Int("SELECT [counts] FROM [fnt_sorts] WHERE [id]=1");
@@ -58,7 +58,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F03_ReadNewsAndCommentWithSupportAndOppose()
+        public void ReadNewsAndCommentWithSupportAndOppose()
         {
             var c = site.Member("zhang", "zhang123");
             Assert.Contains("新闻甲的正文", c.Get("newsview-1.aspx"));
@@ -76,7 +76,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F04_SearchIsPagedAndNeedsAKeyword()
+        public void SearchIsPagedAndNeedsAKeyword()
         {
             var c = site.NewClient();
             c.Get("search.aspx?location=2&sortid=0&keyword=" + Uri.EscapeDataString("产品"));
@@ -94,7 +94,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F05_ProductListShowsTheSectionsProducts()
+        public void ProductListShowsTheSectionsProducts()
         {
             var c = site.NewClient();
             string page = c.Get("productlist-2.aspx");
@@ -105,7 +105,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F06_DownloadListAndView()
+        public void DownloadListAndView()
         {
             var c = site.NewClient();
             Assert.Contains("downloadview-2.aspx", c.Get("downloadlist-9.aspx"));
@@ -116,7 +116,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F07_ApplyForAJobAndViewTheApplication()
+        public void ApplyForAJobAndViewTheApplication()
         {
             var guest = site.NewClient();
             Assert.Contains("jobaccept.aspx?id=1", guest.Get("jobview-1.aspx"));
@@ -134,7 +134,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F08_SectionIntroShowsItsText()
+        public void SectionIntroShowsItsText()
         {
             var c = site.NewClient();
             string page = c.Get("instrview.aspx?sortid=7");
@@ -144,7 +144,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F09_AVoteIsCounted()
+        public void AVoteIsCounted()
         {
             var c = site.NewClient();
             Assert.Contains("name=\"sbj_1\" value=\"2\"", c.Get("vote.aspx?id=1"));
@@ -158,7 +158,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F10_MemberLoginChecksPasswordAndCaptcha()
+        public void MemberLoginChecksPasswordAndCaptcha()
         {
             Assert.Contains("用户名或密码错误", site.NewClient().Post("login.aspx", F("username", "zhang", "password", "wrong")));
             using (site.Setting("general.config", "Seccodestatus", "login.aspx"))
@@ -177,7 +177,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F11_ChangePasswordAndEditProfile()
+        public void ChangePasswordAndEditProfile()
         {
             var c = site.Member("li", "li123");
             Assert.Contains("两次输入密码不相同。", c.Post("changepassword.aspx", F("oldpassword", "li123", "newpassword1", "a1", "newpassword2", "a2")));
@@ -190,7 +190,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F12_ForgetPasswordValidatesItsFieldsAndMailsANewPassword()
+        public void ForgetPasswordValidatesItsFieldsAndMailsANewPassword()
         {
             var c = site.NewClient();
             Assert.Contains("用户名不能为空", c.Post("forget.aspx", F("username", "", "email", "x@localhost")));
@@ -213,7 +213,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F13_OwnOrderNeedsLogin()
+        public void OwnOrderNeedsLogin()
         {
             Assert.Contains("您尚未登录。", site.NewClient().Get("orderview.aspx?id=1"));
             string page = site.Member("zhang", "zhang123").Get("orderview.aspx?id=1");
@@ -222,7 +222,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F14_SignUpCheckAnswersForNameAndEmail()
+        public void SignUpCheckAnswersForNameAndEmail()
         {
             var c = site.NewClient();
             Assert.Equal("False", c.Get("reghandler.ashx?Action=Name&Value=zhang"));

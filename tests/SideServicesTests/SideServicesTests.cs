@@ -13,7 +13,7 @@ using static Focus.Tests.Forms;
 namespace Focus.Tests
 {
     /// <summary>
-    /// 前台模板引用的计数器脚本和客服QQ脚本、验证码、命令行下的升级程序（F15–F17、O01），对启动的网站实例
+    /// 前台模板引用的计数器脚本和客服QQ脚本、验证码、命令行下的升级程序，对启动的网站实例
     /// </summary>
     public class SideServicesTests : IClassFixture<SiteFixture>
     {
@@ -30,7 +30,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F15_AVisitMovesTheCountersAndTheScriptShowsThem()
+        public void AVisitMovesTheCountersAndTheScriptShowsThem()
         {
             site.Setting("general.config", "Countertype", "2");
             var visitor = site.NewClient();
@@ -57,7 +57,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F16_WidgetScriptListsTheAccountsTheAdminEntered()
+        public void WidgetScriptListsTheAccountsTheAdminEntered()
         {
             string code = "<a href=\"http://sighttp.qq.com/cgi-bin/check?sigkey=k20001\">QQ</a>";
             site.AdminClient().PostBack("admin/qqkefuadd.aspx", F("qq", "20001", "qqname", "售后小王", "d_color", "#ff0000", "code", code), "Button1");
@@ -76,7 +76,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void F17_CaptchaIsAGifAndItsCodeIsWhatLoginAccepts()
+        public void CaptchaIsAGifAndItsCodeIsWhatLoginAccepts()
         {
             var c = site.NewClient();
             string gif = c.Get("tools/verifyimage.aspx");
@@ -91,7 +91,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void O01_UpdateExeUnderMonoDeletesSection17()
+        public void UpdateExeUnderMonoDeletesSection17()
         {
             foreach (int id in new[] { 16, 17 })
             {
