@@ -404,7 +404,7 @@ namespace Focus.Factory
                 links += (links == "") ? "newsview-" + newsinfo.Id.ToString() + ".aspx" : ("|" + "newsview-" + newsinfo.Id.ToString() + ".aspx");
             }
             xmlas = "pics=" + pics + "&links=" + links + "&texts=" + texts;
-            themeCache.AddObject("/Focus/ImagesNews" + sortid.ToString(), (object)xmlas);
+            themeCache.AddObject("/Focus/ImagesNews" + sortid.ToString(), xmlas);
             return xmlas;
         }
 

@@ -158,7 +158,7 @@ namespace Focus.Factory
 			foreach (DataRow dr in dt.Rows)
 			{
 				DatabaseProvider.GetInstance().UpdateSubUserGroupCount(
-                    int.Parse(dt.Select("parentid=" + dr["groupid"].ToString()).Length.ToString()), int.Parse(dr["groupid"].ToString()));
+                    dt.Select("parentid=" + dr["groupid"].ToString()).Length, int.Parse(dr["groupid"].ToString()));
 			}
 
 			if (dt.Rows.Count == 1) return;
