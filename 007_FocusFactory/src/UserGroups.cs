@@ -51,6 +51,15 @@ namespace Focus.Factory
 
 			try
 			{
+				if (_usergroupinfo.Parentid != 0)
+				{
+					ChildNode = "0";
+					if (Utils.InArray(_usergroupinfo.Parentid.ToString(), FindChildNode(_usergroupinfo.Groupid.ToString())))
+					{
+						return false;
+					}
+				}
+
 				DatabaseProvider.GetInstance().UpdateUserGroup(_usergroupinfo);
 
 				//更新数据缓存
@@ -149,7 +158,7 @@ namespace Focus.Factory
 			foreach (DataRow dr in dt.Rows)
 			{
 				DatabaseProvider.GetInstance().UpdateSubUserGroupCount(
-                    int.Parse(dt.Select("parentid=" + dr["groupid"].ToString()).Length.ToString()), int.Parse(dr["groupid"].ToString()));
+                    dt.Select("parentid=" + dr["groupid"].ToString()).Length, int.Parse(dr["groupid"].ToString()));
 			}
 
 			if (dt.Rows.Count == 1) return;

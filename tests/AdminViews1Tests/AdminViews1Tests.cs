@@ -11,7 +11,7 @@ using static Focus.Tests.Forms;
 namespace Focus.Tests
 {
     /// <summary>
-    /// 栏目树、信息分类、栏目存储类型（A20–A22），以创始人身份走 HTTP
+    /// 栏目树、信息分类、栏目存储类型，以创始人身份走 HTTP
     /// </summary>
     public class AdminSectionViewsTests : IClassFixture<SiteFixture>
     {
@@ -23,7 +23,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A20_SectionTree()
+        public void SectionTree()
         {
             var c = site.AdminClient();
             Assert.Contains("sortadd.aspx", c.Get("admin/toolbox.aspx"));
@@ -63,6 +63,9 @@ namespace Focus.Tests
             Assert.Equal(1, Count("SELECT layer FROM fnt_sorts WHERE id=" + child));
             Assert.Equal(0, Count("SELECT subsortcount FROM fnt_sorts WHERE id=" + news));
             Assert.Equal(1, Count("SELECT subsortcount FROM fnt_sorts WHERE id=" + products));
+            // 栏目不能移到自己的下级栏目下
+            Assert.Contains("无法更新数据库", c.PostBack("admin/sortedit.aspx?id=" + products, F("parentid", child.ToString()), "Button1"));
+            Assert.Equal(0, Count("SELECT parentid FROM fnt_sorts WHERE id=" + products));
             Assert.Contains("alert('栏目名称不能为空。')", c.PostBack(edit, F("sortname", ""), "Button1"));
             Assert.Equal(news, SortId("A20要闻"));
 
@@ -82,7 +85,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A21_InfoTypes()
+        public void InfoTypes()
         {
             var c = site.AdminClient();
             int sortid = Views.Int(site.Scalar("SELECT MIN(id) FROM fnt_sorts"));
@@ -109,7 +112,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A22_SectionStorageTypes()
+        public void SectionStorageTypes()
         {
             var c = site.AdminClient();
             string url = "admin/sorttypemanage.aspx";
@@ -141,7 +144,7 @@ namespace Focus.Tests
     }
 
     /// <summary>
-    /// 上传类型、附件库、上传对话框与选择器、编辑器（A10–A13），以创始人身份走 HTTP
+    /// 上传类型、附件库、上传对话框与选择器、编辑器，以创始人身份走 HTTP
     /// </summary>
     public class AdminAttachmentViewsTests : IClassFixture<SiteFixture>
     {
@@ -153,7 +156,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A10_UploadTypeRules()
+        public void UploadTypeRules()
         {
             var c = site.AdminClient();
             Assert.Contains("AttachTypesGrid.aspx", c.Get("admin/toolbox.aspx"));
@@ -174,7 +177,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A11_AttachmentLibrary()
+        public void AttachmentLibrary()
         {
             var c = site.AdminClient();
             string upload = "admin/upload.aspx?type=file&sortid=" + Section(c);
@@ -191,8 +194,8 @@ namespace Focus.Tests
             Assert.Equal(0, Views.Int(site.Scalar("SELECT COUNT(*) FROM fnt_attachments WHERE aid=" + one)));
             Assert.False(File.Exists(Path.Combine(site.SitePath, "upload", file)));
 
-            // 搜索 admin 上传的 pdf，删除全部符合条件的附件
-            c.PostBack("admin/attchmentsearch.aspx", F("sortid", "0", "poster", "admin", "filetype", "pdf"), "SaveSearchCondition");
+            // 搜索 admin 上传的、大于 1 小于 3 字节的 pdf，删除全部符合条件的附件
+            c.PostBack("admin/attchmentsearch.aspx", F("sortid", "0", "poster", "admin", "filetype", "pdf", "filesizemin", "1", "filesizemax", "3"), "SaveSearchCondition");
             list = c.Get("admin/attchemntmanage.aspx");
             Assert.Contains("a11two.pdf", list);
             Assert.DoesNotContain("a11three.txt", list);
@@ -206,7 +209,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A12_UploadDialogsAndPickers()
+        public void UploadDialogsAndPickers()
         {
             var c = site.AdminClient();
             int sortid = Section(c);
@@ -240,7 +243,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A13_Editor()
+        public void Editor()
         {
             var c = site.AdminClient();
             int sortid = Section(c);

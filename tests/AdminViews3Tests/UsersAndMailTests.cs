@@ -8,7 +8,7 @@ using static Focus.Tests.Forms;
 namespace Focus.Tests
 {
     /// <summary>
-    /// 邮件设置、用户、用户组和群发邮件（A08、A23–A25），邮件由 127.0.0.1 上的 aiosmtpd 接收
+    /// 邮件设置、用户、用户组和群发邮件，邮件由 127.0.0.1 上的 aiosmtpd 接收
     /// </summary>
     public class UsersAndMailTests : IClassFixture<SiteFixture>, IClassFixture<SmtpServer>
     {
@@ -56,7 +56,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A08_EmailSettingsAreSavedAndTheTestMailArrives()
+        public void EmailSettingsAreSavedAndTheTestMailArrives()
         {
             var c = FounderWithMail();
             string config = File.ReadAllText(Path.Combine(site.SitePath, "config", "email.config"));
@@ -70,7 +70,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A23_FounderAddsSearchesEditsAndDeletesUsers()
+        public void FounderAddsSearchesEditsAndDeletesUsers()
         {
             var c = FounderWithMail();
             AddUser(c, "a23u1", "1", true);
@@ -104,7 +104,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A24_GroupWithPermissionsGivesItsMembersExactlyThoseRights()
+        public void GroupWithPermissionsGivesItsMembersExactlyThoseRights()
         {
             var c = site.AdminClient();
             int allowed = Forms.AddSection(site, c, "A24栏目甲");
@@ -124,6 +124,9 @@ namespace Focus.Tests
             c.PostBack("admin/usergroupedit.aspx?groupid=" + child, F("GroupName", "A24子组改", "admingroup", "on"), "Button1");
             Assert.Equal(1, Convert.ToInt32(site.Scalar("SELECT admingroup FROM fnt_usergroups WHERE groupname='A24子组改'")));
             Assert.Equal(groupid, Convert.ToInt32(site.Scalar("SELECT parentid FROM fnt_usergroups WHERE groupid=" + child)));
+            // 用户组不能移到自己的下级组下
+            Assert.Contains("alert('操作失败。')", c.PostBack("admin/usergroupedit.aspx?groupid=" + groupid, F("parentid", child.ToString()), "Button1"));
+            Assert.Equal(0, Convert.ToInt32(site.Scalar("SELECT parentid FROM fnt_usergroups WHERE groupid=" + groupid)));
 
             AddUser(c, "a24m", groupid.ToString(), false);
             var member = site.NewClient();
@@ -134,6 +137,10 @@ namespace Focus.Tests
             string menu = member.Get("admin/leftmenu.aspx");
             Assert.Contains("sortid=" + allowed + "\"", menu);
             Assert.DoesNotContain("sortid=" + other + "\"", menu);
+            // 编辑页按信息所在的栏目检查权限，不只看地址里的栏目
+            site.Scalar("INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1," + other + ",0,N'A24乙栏目新闻','','','','','','','','',GETDATE(),0,0,'','','',GETDATE(),1,0,0,0,0,0,0,0)");
+            object news = site.Scalar("SELECT id FROM fnt_news WHERE title=N'A24乙栏目新闻'");
+            Assert.Contains("没有权限", member.Get("admin/newsedit.aspx?id=" + news + "&sortid=" + allowed));
 
             c.Get("admin/usergroupmanage.aspx?action=DELECT&groupid=" + child);
             Assert.Equal(0, Convert.ToInt32(site.Scalar("SELECT COUNT(*) FROM fnt_usergroups WHERE groupid=" + child)));
@@ -142,7 +149,7 @@ namespace Focus.Tests
         }
 
         [Fact]
-        public void A25_BulkMailReachesUsersAndGroupsAndGroupAddressesExport()
+        public void BulkMailReachesUsersAndGroupsAndGroupAddressesExport()
         {
             var c = FounderWithMail();
             AddGroup(c, "A25组", "0");
