@@ -34,12 +34,13 @@ namespace Focus.Admin
 		protected Focus.Control.Button AddAdInfo;
 
         public int sortid = 0;
+		private LinksInfo _iteminfo;
 
 		#region 显示页面
 		protected override void ShowPage()
 		{
 			sortid=FNTRequest.GetInt("sortid",0);
-			LinksInfo _iteminfo = Linkss.GetLinksInfo(FNTRequest.GetInt("id",0));
+			_iteminfo = Linkss.GetLinksInfo(FNTRequest.GetInt("id",0));
 			if(!this.isfounder && (!Utils.InArray(sortid.ToString(),this.usergroupinfo.AdminSorts) || (_iteminfo != null && _iteminfo.Sortid != sortid)))
 			{
 				AddMsgLine("对不起，您没有权限。");
@@ -151,7 +152,7 @@ namespace Focus.Admin
 				// the same alert. Steps that already ran stay done.
 				try
 				{
-					string oldattachments = Linkss.GetLinksInfo(info.Id).Attachments ?? "";
+					string oldattachments = _iteminfo.Attachments ?? "";
 					DatabaseProvider.GetInstance().UpdateLinksInfo(info);
 					// The previous attachment is deleted only after the row update has succeeded,
 					// and only when a new file replaced it.

@@ -29,8 +29,8 @@ namespace Focus.Admin
         protected override void ShowPage()
         {
             sortid = FNTRequest.GetInt("sortid", 0);
-            PollInfo _iteminfo = Polls.GetPollInfo(FNTRequest.GetInt("id", 0));
-            if (!isfounder && (!Utils.InArray(sortid.ToString(), usergroupinfo.AdminSorts) || (_iteminfo != null && _iteminfo.Sortid != sortid)))
+            _pollinfo = Polls.GetPollInfo(FNTRequest.GetInt("id", 0));
+            if (!isfounder && (!Utils.InArray(sortid.ToString(), usergroupinfo.AdminSorts) || (_pollinfo != null && _pollinfo.Sortid != sortid)))
             {
                 AddMsgLine("对不起，您没有权限。");
                 SetShowClose(false);
@@ -38,7 +38,6 @@ namespace Focus.Admin
             }
             else
             {
-                _pollinfo = Polls.GetPollInfo(FNTRequest.GetInt("id", 0));
                 if (_pollinfo != null)
                 {
                     PollItemname = _pollinfo.ItemNamelist;
