@@ -156,7 +156,7 @@ namespace Focus.Admin
                     checkCode += code.ToString();
                 }
             }
-            Utils.WriteCookie("SignKey", checkCode, config.Onlinetimeout);
+            Utils.WriteServerCookie("SignKey", checkCode, config.Onlinetimeout);
             return checkCode;
         }
 

@@ -52,16 +52,18 @@ public class clogin : Page {
         UserGroupInfo grpinfo = UserGroups.GetUserGroupInfo(groupid);
 
         if (userid > 0) {
-            // userkey must equal the MD5 of userid, sign and the SignKey cookie joined together.
-            // For userid 12, sign "abc" and cookie "k", that is MD5("12abck"). The comparison is
-            // case-sensitive.
-            if (string.Compare(Utils.MD5(userid.ToString() + sign + Utils.GetCookie("SignKey")), userkey) != 0) {
+            // userkey must equal the MD5 of userid, sign and the SignKey that checksign kept on
+            // the server, joined together. For userid 12, sign "abc" and key "k", that is
+            // MD5("12abck"). The comparison is case-sensitive, and without a kept key nothing
+            // matches.
+            string signkey = Utils.TakeServerCookie("SignKey");
+            if (signkey == null || string.Compare(Utils.MD5(userid.ToString() + sign + signkey), userkey) != 0) {
                 ShowMessage("对不起, 登录超时，请重试。", 0);
                 return;
             }
 
-            // SignKey is cleared as soon as it matches, so the same userkey cannot complete a
-            // second login.
+            // The kept SignKey was taken by the check above, so the same userkey cannot complete
+            // a second login; the cookie that named it is cleared too.
             Utils.WriteCookie("SignKey", "", config.Onlinetimeout);
 
             // Founders bypass the closed-site check, both IP lists and the group right below.

@@ -78,7 +78,7 @@ namespace Focus.Admin
 				}
 
 				//验证码错误
-				if (string.Compare(Utils.GetCookie("CheckCode"), FNTRequest.GetString("verify"), true) != 0)
+				if (string.Compare(Utils.TakeServerCookie("CheckCode"), FNTRequest.GetString("verify"), true) != 0)
 				{
 					AddErrLine("验证码错误。");
 					SetShowClose(true);

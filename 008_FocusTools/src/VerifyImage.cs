@@ -46,7 +46,7 @@ namespace Focus.Tools
 
             random.Dispose();
 
-            Utils.WriteCookie("CheckCode", checkCode);
+            Utils.WriteServerCookie("CheckCode", checkCode, 20);
 
             return checkCode;
         }

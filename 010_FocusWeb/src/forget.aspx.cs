@@ -54,7 +54,7 @@ namespace Focus.Web
 						AddErrLine("验证码不能为空");
 						return;
 					}
-					if (string.Compare(Utils.GetCookie("CheckCode"), FNTRequest.GetString("verify"), true) != 0)
+					if (string.Compare(Utils.TakeServerCookie("CheckCode"), FNTRequest.GetString("verify"), true) != 0)
 					{
 						AddErrLine("验证码错误");
 						return;

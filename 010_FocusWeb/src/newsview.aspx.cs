@@ -115,7 +115,7 @@ namespace Focus.Web
                                                 return;
                                             }
 
-                                            if (string.Compare(Utils.GetCookie("CheckCode"), FNTRequest.GetString("verify"), true) != 0)
+                                            if (string.Compare(Utils.TakeServerCookie("CheckCode"), FNTRequest.GetString("verify"), true) != 0)
                                             {
                                                 this.AddErrLine("验证码错误");
                                                 return;

@@ -747,6 +747,28 @@ namespace Focus.Common
             context.Response.Cookies.Set(cookie);
         }
 
+        /// <summary>
+        /// 写只用一次的值：值存在服务器端的缓存中，Cookie 里只放取它的随机编号。
+        /// </summary>
+        /// <param name="strName">名称</param>
+        /// <param name="strValue">值</param>
+        /// <param name="expires">服务器端保存的时间（分钟）</param>
+        public static void WriteServerCookie(string strName, string strValue, int expires)
+        {
+            string key = Guid.NewGuid().ToString("N");
+            HttpRuntime.Cache.Insert(strName + key, strValue ?? "", null, DateTime.Now.AddMinutes(expires), System.Web.Caching.Cache.NoSlidingExpiration);
+            WriteCookie(strName, key);
+        }
+
+        /// <summary>
+        /// 取出 WriteServerCookie 写的值并随即删除（只能取一次），不存在返回 null。
+        /// </summary>
+        public static string TakeServerCookie(string strName)
+        {
+            string key = GetCookie(strName);
+            return key == "" ? null : HttpRuntime.Cache.Remove(strName + key) as string;
+        }
+
         #endregion
 
         #region 客户端

@@ -35,8 +35,9 @@ namespace Focus.Tests
             Assert.Equal(HttpStatusCode.Found, c.LastStatus);
             var key = Regex.Match(c.LastLocation.OriginalString, "Userid=1&UserKey=([0-9a-f]{32})&");
             Assert.True(key.Success, c.LastLocation.OriginalString);
+            // KEY 留在服务器端，Cookie 里只有它的编号
             string signkey = c.Cookies.GetCookies(new Uri(site.BaseUrl))["SignKey"].Value;
-            Assert.Equal(Forms.Md5("1" + sign + signkey), key.Groups[1].Value);
+            Assert.NotEqual(Forms.Md5("1" + sign + signkey), key.Groups[1].Value);
 
             c.Get("admin/clogin.aspx?username=admin&sign=" + sign + "&userkey=" + key.Groups[1].Value);
             Assert.Equal(HttpStatusCode.Found, c.LastStatus);

@@ -31,6 +31,8 @@ namespace Focus.Tests
             {
                 throw new Exception("start.sh failed:\n" + output);
             }
+            // 验证码只存在网站的服务器端缓存中，Cookie 里只有编号：测试用的网站副本里放一个按编号读出验证码的页面
+            File.WriteAllText(Path.Combine(SitePath, "tools", "checkcode.aspx"), "<%@ Page Language=\"C#\" %><%= HttpRuntime.Cache[\"CheckCode\" + Request.Cookies[\"CheckCode\"].Value] %>");
             // 第一次请求要编译页面，先预热
             var warm = NewClient();
             warm.Get("admin/login.aspx");
@@ -215,11 +217,11 @@ namespace Focus.Tests
             return Post(url, form, fileField, fileName, contentType, content);
         }
 
-        /// <summary>取验证码图片（写入 CheckCode Cookie），返回 Cookie 里的验证码</summary>
+        /// <summary>取验证码图片（验证码存在服务器端，Cookie 里是它的编号），返回测试网站的 checkcode.aspx 读出的验证码</summary>
         public string Captcha()
         {
             Get("tools/verifyimage.aspx");
-            return Cookies.GetCookies(baseUri)["CheckCode"].Value;
+            return Get("tools/checkcode.aspx");
         }
 
         /// <summary>后台登录，成功时跟随跳转返回框架页</summary>

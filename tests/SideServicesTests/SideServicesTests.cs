@@ -82,12 +82,16 @@ namespace Focus.Tests
             string gif = c.Get("tools/verifyimage.aspx");
             Assert.Equal("image/gif", c.LastContentHeaders.ContentType.MediaType.ToLower());
             Assert.Equal("GIF8", gif.Substring(0, 4));
-            string code = c.Cookies.GetCookies(new Uri(site.BaseUrl))["CheckCode"].Value;
+            string code = c.Get("tools/checkcode.aspx");
             Assert.Matches("^[0-9A-Z]{5}$", code);
+            Assert.NotEqual(code, c.Cookies.GetCookies(new Uri(site.BaseUrl))["CheckCode"].Value);
 
             c.Post("admin/login.aspx", new Dictionary<string, string> { { "username", "admin" }, { "password", "admin888" }, { "verify", code.ToLower() } });
             Assert.Equal(HttpStatusCode.Found, c.LastStatus);
             Assert.EndsWith("/admin/default.aspx", c.LastLocation.AbsolutePath);
+            // 验证码只能用一次
+            c.Get("admin/logout.aspx");
+            Assert.Contains("验证码错误", c.Post("admin/login.aspx", new Dictionary<string, string> { { "username", "admin" }, { "password", "admin888" }, { "verify", code } }));
         }
 
         [Fact]
