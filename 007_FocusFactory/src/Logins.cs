@@ -144,7 +144,7 @@ namespace Focus.Factory
         /// <summary>
         /// 加密 Cookie 中的密码（AES，结果为 URL 安全的 Base64：- _ 代替 + /，无 = 填充）
         /// </summary>
-        /// <param name="md5pwd">MD5 后的密码</param>
+        /// <param name="md5pwd">MD5 后的密码（“记住密码”时为密码本身）</param>
         /// <param name="key">密钥</param>
         public static string SetCookiePassword(string md5pwd, string key)
         {
@@ -175,7 +175,7 @@ namespace Focus.Factory
         /// </summary>
         /// <param name="cookiePassword">加密后的密码</param>
         /// <param name="key">密钥</param>
-        /// <returns>MD5 后的密码，无效时返回 ""</returns>
+        /// <returns>加密前的密码，无效时返回 ""</returns>
         public static string GetCookiePassword(string cookiePassword, string key)
         {
             if (string.IsNullOrEmpty(cookiePassword))

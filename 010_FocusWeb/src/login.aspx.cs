@@ -137,7 +137,7 @@ namespace Focus.Web
 
                                 if (is_savepassword == 1)
                                 {
-                                    Utils.WriteCookie("savepassword", FNTRequest.GetString("password"), expires);
+                                    Utils.WriteCookie("savepassword", Logins.SetCookiePassword(FNTRequest.GetString("password"), config.Passwordkey), expires);
                                 }
                                 else
                                 {

@@ -78,7 +78,7 @@ namespace Focus.Web.UI.Pages
             Globals.SaveUrlReferrer();
             this.isregister = Licenses.CheckRegister(this.config.Passwordkey);
             this.saveusername = Utils.UrlDecode(Utils.GetCookie("saveusername"));
-            this.savepassword = Utils.GetCookie("savepassword");
+            this.savepassword = Logins.GetCookiePassword(Utils.GetCookie("savepassword"), this.config.Passwordkey);
             this.userid = Utils.StrToInt(Logins.GetCookie("userid"), -1);
             AdminCaches.ClearQueryCount();
             try

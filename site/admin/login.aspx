@@ -11,7 +11,7 @@
 <form method="post" action="login.aspx">
 <table>
   <tr><td>用户名：</td><td><input type="text" name="username" value="<%=Server.HtmlEncode(Utils.UrlDecode(Utils.GetCookie("saveusername")))%>" /></td></tr>
-  <tr><td>密　码：</td><td><input type="password" name="password" value="<%=Server.HtmlEncode(Utils.GetCookie("savepassword"))%>" /></td></tr>
+  <tr><td>密　码：</td><td><input type="password" name="password" value="<%=Server.HtmlEncode(global::Focus.Factory.Logins.GetCookiePassword(Utils.GetCookie("savepassword"), config.Passwordkey))%>" /></td></tr>
   <tr><td>验证码：</td><td><input type="text" name="verify" size="6" /> <img src="../tools/verifyimage.aspx" alt="验证码" onclick="this.src='../tools/verifyimage.aspx?'+Math.random()" /></td></tr>
   <tr><td>有效期：</td><td><select name="expires">
     <option value="43200"<%=expires==43200?" selected=\"selected\"":""%>>一个月</option>

@@ -41,6 +41,18 @@ namespace Focus.Tests
         }
 
         [Fact]
+        public void RememberedPasswordFillsTheFormButIsNotStoredAsText()
+        {
+            var c = site.NewClient();
+            c.Post("admin/login.aspx", new Dictionary<string, string> { { "username", "admin" }, { "password", "admin888" }, { "verify", c.Captcha() }, { "is_savepassword", "1" } });
+            string saved = c.Cookies.GetCookies(new System.Uri(site.BaseUrl))["savepassword"].Value;
+            Assert.NotEqual("", saved);
+            Assert.DoesNotContain("admin888", saved);
+            c.Get("admin/logout.aspx");
+            Assert.Contains("name=\"password\" value=\"admin888\"", c.Get("admin/login.aspx"));
+        }
+
+        [Fact]
         public void AdminPageWithoutSignInIsSentToLogin()
         {
             var c = site.NewClient();

@@ -168,7 +168,8 @@ namespace Focus.Tests
                 c.Captcha();
                 Assert.Contains("验证码错误", c.Post("login.aspx", F("username", "zhang", "password", "zhang123", "verify", "-")));
                 string verify = c.Captcha();
-                Assert.Contains("登陆成功", c.Post("login.aspx", F("username", "zhang", "password", "zhang123", "verify", verify)));
+                Assert.Contains("登陆成功", c.Post("login.aspx", F("username", "zhang", "password", "zhang123", "verify", verify, "is_savepassword", "1")));
+                Assert.DoesNotContain("zhang123", c.Cookies.GetCookies(new Uri(site.BaseUrl))["savepassword"].Value);
                 Assert.Contains("zhang（管理员）", c.Get("index.aspx"));
                 string again = c.Get("login.aspx");
                 Assert.Contains("您已经登录，无须重复登录", again);
