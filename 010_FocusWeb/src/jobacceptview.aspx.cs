@@ -32,6 +32,10 @@ namespace Focus.Web
                 {
                     this.AddErrLine("此应聘信息已被删除！");
                 }
+                else if (!isfounder && !Utils.InArray(jobacceptinfo.Sortid.ToString(), usergroupinfo.AdminSorts))
+                {
+                    this.AddErrLine("对不起，您没有权限。");
+                }
                 else
                 {
                     pagetitle = "应聘信息";

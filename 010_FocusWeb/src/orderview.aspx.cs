@@ -25,6 +25,11 @@ namespace Focus.Web
 				AddErrLine("此订单已被删除！");
 				return;
 			}
+			if (orderinfo.Uid != userid)
+			{
+				AddErrLine("对不起，您没有权限。");
+				return;
+			}
 			pagetitle = "订单信息";
 			pagenav = "订单信息";
 

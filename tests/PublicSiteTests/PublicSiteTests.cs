@@ -127,7 +127,9 @@ namespace Focus.Tests
             int id = Int("SELECT [id] FROM [fnt_jobaccepts] WHERE [jobid]=1 AND [sortid]=3 AND [name]=N'应聘者甲'");
             Assert.Contains("应聘者甲", site.AdminClient().Get("admin/jobacceptmanage.aspx?sortid=3"));
             Assert.Contains("您尚未登录。", guest.Get("jobacceptview.aspx?id=" + id));
-            string page = site.Member("zhang", "zhang123").Get("jobacceptview.aspx?id=" + id);
+            // 只有管理该栏目的管理员能看应聘资料
+            Assert.Contains("对不起，您没有权限。", site.Member("zhang", "zhang123").Get("jobacceptview.aspx?id=" + id));
+            string page = site.AdminClient().Get("jobacceptview.aspx?id=" + id);
             Assert.Contains("应聘者甲", page);
             Assert.Contains("软件工程师", page);
             Assert.Contains("<td>性别</td><td>男</td>", page);
@@ -220,6 +222,7 @@ namespace Focus.Tests
             string page = site.Member("zhang", "zhang123").Get("orderview.aspx?id=1");
             Assert.Contains("产品甲（P-001）", page);
             Assert.Contains("北京路1号", page);
+            Assert.Contains("对不起，您没有权限。", site.AdminClient().Get("orderview.aspx?id=1"));
         }
 
         [Fact]
