@@ -133,6 +133,7 @@ public class advsmanage : AdminPage
 				return;
 			}
 
+			if ( !CheckInfoSort("advertisements", selid, sortid) ) return;
 			string[] myarray=selid.Split(',');
 			string eachid;
 			string delfiles;

@@ -75,6 +75,7 @@ namespace Focus.Admin
 				Alert("信息ID不正确");
 				return;
 			}
+            if (!CheckInfoSort("downloads", ids, sortid)) return;
 
             string[] _ids =ids.Split(new char[]{','});
 			foreach (string id in _ids)

@@ -96,14 +96,17 @@ namespace Focus.Admin
                                  switch (sorttype)
                                  {
                                      case 1:
+                                         if (!CheckInfoSort("news", ids, sortid)) return;
                                          global::Focus.Factory.NewsFactory.CopyNews(ids, tosortid);
                                          RegisterStartupScript("PAGE", Utils.Location("newsmanage.aspx?sortid=" + sortid.ToString()));
                                          break;
                                      case 2:
+                                         if (!CheckInfoSort("products", ids, sortid)) return;
                                          global::Focus.Factory.Products.CopyProduct(ids, tosortid);
                                          RegisterStartupScript("PAGE", Utils.Location("productmanage.aspx?sortid=" + sortid.ToString()));
                                          break;
                                      case 4:
+                                         if (!CheckInfoSort("links", ids, sortid)) return;
                                          global::Focus.Factory.Linkss.CopyLinks(ids, tosortid);
                                          // The cached links list is removed so that the copied
                                          // links are shown on the next read.
@@ -111,12 +114,14 @@ namespace Focus.Admin
                                          RegisterStartupScript("PAGE", Utils.Location("linkmanage.aspx?sortid=" + sortid.ToString()));
                                          break;
                                      case 6:
+                                         if (!CheckInfoSort("advertisements", ids, sortid)) return;
                                          global::Focus.Factory.Advss.CopyAdvs(ids, tosortid);
                                          // The cached ads list is removed for the same reason.
                                          FocusCache.GetCacheService().RemoveObject("/Focus/AdvsList");
                                          RegisterStartupScript("PAGE", Utils.Location("advsmanage.aspx?sortid=" + sortid.ToString()));
                                          break;
                                      case 9:
+                                         if (!CheckInfoSort("downloads", ids, sortid)) return;
                                          global::Focus.Factory.DownLoads.CopyDownload(ids, tosortid);
                                          RegisterStartupScript("PAGE", Utils.Location("downloadmanage.aspx?sortid=" + sortid.ToString()));
                                          break;

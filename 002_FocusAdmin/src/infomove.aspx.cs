@@ -95,24 +95,29 @@ namespace Focus.Admin
             switch (sorttype)
 			{
 				case 1:
+                    if (!CheckInfoSort("news", ids, sortid)) return;
                     NewsFactory.MoveNews(ids, targetsortid);
 					RegisterStartupScript("PAGE", Utils.Location("newsmanage.aspx?sortid="+sortid.ToString()));
 					break;
 				case 2:
+                    if (!CheckInfoSort("products", ids, sortid)) return;
                     Products.MoveProduct(ids, targetsortid);
 					RegisterStartupScript("PAGE", Utils.Location("productmanage.aspx?sortid="+sortid.ToString()));
 					break;
 				case 4:
+                    if (!CheckInfoSort("links", ids, sortid)) return;
                     Linkss.MoveLinks(ids, targetsortid);
                     FocusCache.GetCacheService().RemoveObject("/Focus/LinksList");
 					RegisterStartupScript("PAGE", Utils.Location("linkmanage.aspx?sortid="+sortid.ToString()));
 					break;
 				case 6:
+					if (!CheckInfoSort("advertisements", ids, sortid)) return;
 					Advss.MoveAdvs(ids, targetsortid);
                     FocusCache.GetCacheService().RemoveObject("/Focus/AdvsList");
 					RegisterStartupScript("PAGE", Utils.Location("advsmanage.aspx?sortid="+sortid.ToString()));
 					break;
 				case 9:
+                    if (!CheckInfoSort("downloads", ids, sortid)) return;
                     DownLoads.MoveDownload(ids, targetsortid);
 					RegisterStartupScript("PAGE", Utils.Location("downloadmanage.aspx?sortid="+sortid.ToString()));
 					break;

@@ -92,6 +92,7 @@ namespace Focus.Admin
                 Alert("信息ID不正确");
                 return;
             }
+            if (!CheckInfoSort("jobaccepts", idlist, sortid)) return;
             DatabaseProvider.GetInstance().DeleteJobAcceptInfo(idlist);
             RegisterStartupScript("PAGE", Utils.Location("jobacceptmanage.aspx?jobid=" + FNTRequest.GetString("jobid")));
         }

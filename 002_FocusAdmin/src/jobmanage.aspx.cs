@@ -18,6 +18,16 @@ namespace Focus.Admin
         protected Focus.Control.Button DelRec;
         protected Focus.Control.DataGrid DataGrid1;
 
+		protected override void ShowPage()
+		{
+			if (!isfounder && !Utils.InArray(sortid.ToString(), usergroupinfo.AdminSorts))
+			{
+				AddMsgLine("对不起，您没有权限。");
+				SetShowClose(false);
+				ShowMessage(msgbox_text, 0);
+			}
+		}
+
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
 			if(!this.Page.IsPostBack)
@@ -53,7 +63,7 @@ namespace Focus.Admin
 				{
 					Alert("信息ID不正确");
 				}
-				else
+				else if (CheckInfoSort("jobs", jobid, sortid))
 				{
 					// Each job's attachments are looked up from its row, so they have to be
 					// removed before DeleteJobs deletes the rows.

@@ -136,7 +136,7 @@ namespace Focus.Admin
                     Alert("信息ID不正确");
                     return;
                 }
-                else
+                else if (CheckInfoSort("links", selid, sortid))
                 {
                     foreach (string sid in selid.Split(','))
                     {

@@ -63,7 +63,7 @@ namespace Focus.Admin
 				string liuyanid=FNTRequest.GetString("id");
 				// Ids arrive as a comma-separated list. An empty or non-numeric list deletes
 				// nothing and shows no message, but the page still reloads.
-				if(liuyanid.Trim()!="" && Utils.IsNumericArray(liuyanid.Split(',')))
+				if(liuyanid.Trim()!="" && Utils.IsNumericArray(liuyanid.Split(',')) && CheckInfoSort("liuyans", liuyanid, sortid))
 				{
 					DatabaseProvider.GetInstance().DeleteLiuyan(liuyanid);
 				}

@@ -38,7 +38,8 @@ namespace Focus.Admin
 		protected override  void ShowPage()
 		{
 			sortid = FNTRequest.GetInt("sortid", 0);
-			if (!isfounder && (!Utils.InArray(sortid.ToString(),usergroupinfo.AdminSorts)) )
+			LiuyanInfo _liuyaninfo = global::Focus.Factory.Liuyans.GetLiuyanInfo(FNTRequest.GetInt("id", 0));
+			if (!isfounder && (!Utils.InArray(sortid.ToString(),usergroupinfo.AdminSorts) || (_liuyaninfo != null && _liuyaninfo.Sortid != sortid)) )
 			{
 			  	this.AddMsgLine("对不起，您没有权限。");
 				this.SetShowClose(false);

@@ -90,7 +90,7 @@ namespace  Focus.Admin
 				{
 					Alert("信息ID不正确");
 				}
-				else 
+				else if (usergroupinfo.AdminComment == 1 || CheckInfoSort("newscomments", id, sortid))
 				{
 					NewsComments.DeleteNewsComment(id);
 					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?sortid="+sortid+"&newsid="+FNTRequest.GetString("newsid") ) );
@@ -126,7 +126,7 @@ namespace  Focus.Admin
 				{
 					Alert("信息ID不正确");
 				}
-				else 
+				else if (usergroupinfo.AdminComment == 1 || CheckInfoSort("newscomments", commentid, sortid))
 				{
 					DatabaseProvider.GetInstance().UpdateNewsCommnetStatus(commentid,1);
 					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?sortid="+sortid+"&newsid="+FNTRequest.GetString("newsid") ) );
@@ -149,7 +149,7 @@ namespace  Focus.Admin
 				{
 					Alert("信息ID不正确");
 				}
-				else 
+				else if (usergroupinfo.AdminComment == 1 || CheckInfoSort("newscomments", commentid, sortid))
 				{
 					DatabaseProvider.GetInstance().UpdateNewsCommnetStatus(commentid,0);
 					RegisterStartupScript( "PAGE", Utils.Location( "newscommentmanage.aspx?sortid="+sortid+"&newsid="+FNTRequest.GetString("newsid") ) );

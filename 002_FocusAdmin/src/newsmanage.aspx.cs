@@ -78,7 +78,7 @@ namespace Focus.Admin
 				{
 					if (!Utils.IsNumericArray(strId.Split(',')))
 						Alert("信息ID不正确");
-					else
+					else if (CheckInfoSort("news", strId, sortid))
 					{
 						//执行删除附件操作
 						string []s=strId.Split(',');

@@ -97,6 +97,7 @@ public class ordermanage : AdminPage
 				return;
 			}
 
+			if ( !CheckInfoSort("orders", selid, sortid) ) return;
 			 DatabaseProvider.GetInstance().DeleteOrder(selid);
 				
 			RegisterStartupScript("PAGE", "window.location.href='ordermanage.aspx?pid="+FNTRequest.GetInt("pid", 0).ToString()+"';");

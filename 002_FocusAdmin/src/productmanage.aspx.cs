@@ -96,7 +96,7 @@ namespace Focus.Admin
                 {
                     Alert("信息ID不正确");
                 }
-                else
+                else if (CheckInfoSort("products", ids, sortid))
                 {
 					// Each product's attachments are looked up and deleted one id at a time,
 					// before the single DeleteProducts call removes the products.

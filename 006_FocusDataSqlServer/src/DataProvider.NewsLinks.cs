@@ -506,6 +506,19 @@ namespace Focus.Data.SqlServer
         #endregion
 
         /// <summary>
+        /// 编号列表中的信息是否都属于给定栏目
+        /// </summary>
+        /// <param name="tablename">信息表名(不含前缀)</param>
+        /// <param name="idlist">逗号分隔的编号列表</param>
+        /// <param name="sortid">栏目编号</param>
+        public bool IsInfoInSort(string tablename, string idlist, int sortid)
+        {
+            DbParameter parm = DbHelper.MakeInParam("@sortid", (DbType)SqlDbType.Int, 4, sortid);
+            string strSql = string.Format("SELECT COUNT([id]) FROM [{0}{1}] WHERE [id] IN({2}) AND [sortid]<>@sortid", BaseConfigs.GetTablePrefix, tablename, SafeIdList(idlist));
+            return Utils.StrToInt(DbHelper.ExecuteScalar(CommandType.Text, strSql, parm), 0) == 0;
+        }
+
+        /// <summary>
         /// 只保留编号列表中的整数编号
         /// </summary>
         /// <param name="idlist">逗号分隔的编号列表</param>

@@ -7,6 +7,7 @@ namespace Focus.Web.UI.Pages
     using System.Web;
     using Focus.Common;
     using Focus.Config;
+    using Focus.Data;
     using Focus.Entity;
     using Focus.Entity.Enum;
     using Focus.Factory;
@@ -217,6 +218,22 @@ namespace Focus.Web.UI.Pages
             get { return OnlineUsers.GetCacheOnlineAllUserCount(); }
         }
         #endregion
+
+        /// <summary>
+        /// 非创始人提交的信息须都属于当前栏目, 否则提示没有权限
+        /// </summary>
+        /// <param name="tablename">信息表名(不含前缀)</param>
+        /// <param name="ids">逗号分隔的信息编号</param>
+        /// <param name="sortid">当前栏目</param>
+        public bool CheckInfoSort(string tablename, string ids, int sortid)
+        {
+            if (this.isfounder || DatabaseProvider.GetInstance().IsInfoInSort(tablename, ids, sortid))
+            {
+                return true;
+            }
+            this.Alert("对不起，您没有权限。");
+            return false;
+        }
 
         #region 客户端脚本
         /// <summary>

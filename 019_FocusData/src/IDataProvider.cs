@@ -271,6 +271,8 @@ namespace Focus.Data
         DataTable GetInstrList(string idlist);
         /// <summary>插入新的评论</summary>
         void AddNewsComment(NewsCommentInfo newscomments);
+        /// <summary>编号列表中的信息是否都属于给定栏目</summary>
+        bool IsInfoInSort(string tablename, string idlist, int sortid);
         /// <summary>获得用于绑定评论的语句</summary>
         string NewsCommentBindStr(int newsid);
         /// <summary>获得用于绑定评论的语句</summary>

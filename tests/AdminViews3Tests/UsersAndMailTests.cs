@@ -141,6 +141,12 @@ namespace Focus.Tests
             site.Scalar("INSERT INTO [fnt_news] ([uid],[sortid],[typeid],[title],[color],[keywords],[otherurl],[content],[introdution],[img],[res],[author],[postdatetime],[views],[comments],[attachments],[editor],[auditer],[auditdatetime],[state],[isrec],[istop],[isfocus],[isnews],[isimgnews],[isindex],[allowcomment]) VALUES (1," + other + ",0,N'A24乙栏目新闻','','','','','','','','',GETDATE(),0,0,'','','',GETDATE(),1,0,0,0,0,0,0,0)");
             object news = site.Scalar("SELECT id FROM fnt_news WHERE title=N'A24乙栏目新闻'");
             Assert.Contains("没有权限", member.Get("admin/newsedit.aspx?id=" + news + "&sortid=" + allowed));
+            site.Scalar("INSERT INTO [fnt_liuyans] ([uid],[sortid],[typeid],[title],[content],[state]) VALUES (0," + other + ",0,N'A24乙栏目留言',N'你好',0)");
+            Assert.Contains("没有权限", member.Get("admin/liuyanreply.aspx?id=" + site.Scalar("SELECT MAX(id) FROM fnt_liuyans") + "&sortid=" + allowed));
+            // 管理页的删除同样按信息所在的栏目检查；没有栏目权限的管理页打不开
+            Assert.Contains("没有权限", member.PostBack("admin/newsmanage.aspx?sortid=" + allowed, F("id", news.ToString()), "DelRec"));
+            Assert.Equal(1, Convert.ToInt32(site.Scalar("SELECT COUNT(*) FROM fnt_news WHERE id=" + news)));
+            Assert.Contains("没有权限", member.Get("admin/jobmanage.aspx?sortid=" + other));
 
             c.Get("admin/usergroupmanage.aspx?action=DELECT&groupid=" + child);
             Assert.Equal(0, Convert.ToInt32(site.Scalar("SELECT COUNT(*) FROM fnt_usergroups WHERE groupid=" + child)));
