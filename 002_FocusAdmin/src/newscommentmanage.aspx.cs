@@ -61,7 +61,7 @@ namespace  Focus.Admin
 			{
 				title = "栏目："+DatabaseProvider.GetInstance().GetSortName(sortid) +"的评论";
 				DataGrid1.TableHeaderName = title;
-				DataGrid1.BindData(DatabaseProvider.GetInstance().NewsCommentBindStr());
+				DataGrid1.BindData(DatabaseProvider.GetInstance().NewsCommentSortBindStr(sortid));
 			}
 			else
 			{

@@ -273,6 +273,8 @@ namespace Focus.Data
         void AddNewsComment(NewsCommentInfo newscomments);
         /// <summary>编号列表中的信息是否都属于给定栏目</summary>
         bool IsInfoInSort(string tablename, string idlist, int sortid);
+        /// <summary>获得用于绑定栏目评论的语句</summary>
+        string NewsCommentSortBindStr(int sortid);
         /// <summary>获得用于绑定评论的语句</summary>
         string NewsCommentBindStr(int newsid);
         /// <summary>获得用于绑定评论的语句</summary>

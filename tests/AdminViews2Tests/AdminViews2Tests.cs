@@ -101,6 +101,11 @@ namespace Focus.Tests
             string page = c.Get(url);
             Assert.Contains("评论甲", page);
             Assert.Contains("评论乙", page);
+            // 只给栏目时列出该栏目的评论
+            site.Scalar("INSERT INTO fnt_newscomments ([uid],[sortid],[newsid],[poster],[ip],[postdatetime],[posttitle],[content],[state]) VALUES (0," + site.News2 + ",0,N'游客','127.0.0.1',GETDATE(),N'别栏评论',N'内容',0)");
+            page = c.Get("admin/newscommentmanage.aspx?sortid=" + s);
+            Assert.Contains("评论甲", page);
+            Assert.DoesNotContain("别栏评论", page);
 
             c.PostBack(url, F("id", ids), "SetAvailable");
             Assert.Equal(2, site.Int("SELECT COUNT(*) FROM fnt_newscomments WHERE [id] IN (" + ids + ") AND [state]=1"));
