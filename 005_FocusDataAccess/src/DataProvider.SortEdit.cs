@@ -396,57 +396,58 @@ namespace Focus.Data.Access
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
 
-					// Content of the direct children is removed through a subquery on sorts. This
-					// has to run before the child category rows are deleted at the end, or the
-					// subquery would find no children.
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "news] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + ")";
+					// Content of the descendants (direct children by parentid, deeper levels by
+					// their parentidlist) is removed through a subquery on sorts. This has to run
+					// before the descendant category rows are deleted at the end, or the subquery
+					// would find none.
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "news] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%')";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					// Each content table is cleared in two steps: first the children's items, then
 					// the category's own items.
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "news] WHERE [sortid]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "products] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + ")";
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "products] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%')";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "products] WHERE [sortid]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
 
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "jobs] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + ")";
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "jobs] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%')";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "jobs] WHERE [sortid]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "links] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + ")";
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "links] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%')";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "links] WHERE [sortid]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
 					// This is the same two-step delete for the liuyans table.
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "liuyans] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + ")";
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "liuyans] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%')";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "liuyans] WHERE [sortid]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "advertisements] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + ")";
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "advertisements] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%')";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "advertisements] WHERE [sortid]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
 					// This is the same two-step delete for the instr table.
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "instr] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + ")";
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "instr] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%')";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "instr] WHERE [sortid]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "downloads] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + ")";
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "downloads] WHERE [sortid] IN(SELECT [id] FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%')";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "downloads] WHERE [sortid]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 
-					// The children go before the category itself. Only categories whose parentid
-					// equals this id are removed here.
-					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid;
+					// The descendants go before the category itself, so that no grandchild is
+					// left behind under a deleted parent.
+					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [parentid]=" + sortid + " OR ','+[parentidlist]+',' LIKE '%," + sortid + ",%'";
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);
 					strSql = "DELETE  FROM [" + BaseConfigs.GetTablePrefix + "sorts] WHERE [id]=" + sortid;
 					DbHelper.ExecuteNonQuery(trans, CommandType.Text, strSql);

@@ -60,31 +60,31 @@ namespace Focus.Data.SqlServer
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("UPDATE [{0}sorts] SET [displayorder]=[displayorder]-1 WHERE  [displayorder]>{1}", BaseConfigs.GetTablePrefix, infoRow["displayorder"].ToString()));
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("UPDATE [{0}sorts] SET [subsortcount]=[subsortcount]-1 WHERE  [id]={1}", BaseConfigs.GetTablePrefix, infoRow["parentid"].ToString()));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}news] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1})", BaseConfigs.GetTablePrefix, id));//新闻
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}news] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%')", BaseConfigs.GetTablePrefix, id));//新闻
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}news] WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, id));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}products] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1})", BaseConfigs.GetTablePrefix, id));//产品
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}products] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%')", BaseConfigs.GetTablePrefix, id));//产品
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}products] WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, id));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}jobs] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1})", BaseConfigs.GetTablePrefix, id));//职业
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}jobs] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%')", BaseConfigs.GetTablePrefix, id));//职业
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}jobs] WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, id));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}links] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1})", BaseConfigs.GetTablePrefix, id));//链接
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}links] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%')", BaseConfigs.GetTablePrefix, id));//链接
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}links] WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, id));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}liuyans] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1})", BaseConfigs.GetTablePrefix, id));//留言
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}liuyans] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%')", BaseConfigs.GetTablePrefix, id));//留言
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}liuyans] WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, id));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}advertisements] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1})", BaseConfigs.GetTablePrefix, id));//广告
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}advertisements] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%')", BaseConfigs.GetTablePrefix, id));//广告
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}advertisements] WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, id));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}instr] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1})", BaseConfigs.GetTablePrefix, id));//在线客服
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}instr] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%')", BaseConfigs.GetTablePrefix, id));//在线客服
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}instr] WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, id));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}downloads] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1})", BaseConfigs.GetTablePrefix, id));//下载
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}downloads] WHERE [sortid] IN(SELECT [id] FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%')", BaseConfigs.GetTablePrefix, id));//下载
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}downloads] WHERE [sortid]={1}", BaseConfigs.GetTablePrefix, id));
 
-                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}sorts] WHERE [parentid]={1}", BaseConfigs.GetTablePrefix, id));//栏目
+                    DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}sorts] WHERE [parentid]={1} OR ','+[parentidlist]+',' LIKE '%,{1},%'", BaseConfigs.GetTablePrefix, id));//栏目
                     DbHelper.ExecuteNonQuery(tran, CommandType.Text, string.Format("DELETE  FROM [{0}sorts] WHERE [id]={1}", BaseConfigs.GetTablePrefix, id));
                     tran.Commit();
                 }

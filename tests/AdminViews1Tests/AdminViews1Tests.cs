@@ -69,8 +69,12 @@ namespace Focus.Tests
             Assert.Contains("alert('栏目名称不能为空。')", c.PostBack(edit, F("sortname", ""), "Button1"));
             Assert.Equal(news, SortId("A20要闻"));
 
+            // 删除栏目时其下各级栏目一并删除
+            PostSection(c, child.ToString(), "1", "A20子栏目");
+            PostSection(c, SortId("A20子栏目").ToString(), "1", "A20孙栏目");
             c.Get("admin/sortmanage.aspx?action=DELECT&id=" + child);
             Assert.Equal(0, SortId("A20公司新闻"));
+            Assert.Equal(0, SortId("A20孙栏目"));
             Assert.Contains("只读栏目不能删除", c.Get("admin/sortmanage.aspx?action=DELECT&id=" + products));
             Assert.Equal(products, SortId("A20产品"));
 
