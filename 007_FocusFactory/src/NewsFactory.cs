@@ -381,8 +381,8 @@ namespace Focus.Factory
                     NewsInfo newsinfo = LoadSingleNewsInfo(reader);
                     newsinfolist.Add(newsinfo);
                 }
+                reader.Close();
             }
-            reader.Close();
             return newsinfolist;
         }
 
