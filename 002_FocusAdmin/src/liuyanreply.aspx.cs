@@ -35,10 +35,12 @@ namespace Focus.Admin
 		protected Focus.Control.RadioButtonList status;
 		protected Focus.Control.Button Button1;
 
+		private LiuyanInfo _liuyaninfo;
+
 		protected override  void ShowPage()
 		{
 			sortid = FNTRequest.GetInt("sortid", 0);
-			LiuyanInfo _liuyaninfo = global::Focus.Factory.Liuyans.GetLiuyanInfo(FNTRequest.GetInt("id", 0));
+			_liuyaninfo = global::Focus.Factory.Liuyans.GetLiuyanInfo(FNTRequest.GetInt("id", 0));
 			if (!isfounder && (!Utils.InArray(sortid.ToString(),usergroupinfo.AdminSorts) || (_liuyaninfo != null && _liuyaninfo.Sortid != sortid)) )
 			{
 			  	this.AddMsgLine("对不起，您没有权限。");
@@ -54,7 +56,7 @@ namespace Focus.Admin
 			{
 			  	//初始化页面
 				LiuyanInfo _Info=new LiuyanInfo();
-				_Info=global::Focus.Factory.Liuyans.GetLiuyanInfo(FNTRequest.GetInt("id", 0));
+				_Info=_liuyaninfo;
 				Label1.Text="["+DatabaseProvider.GetInstance().GetSortName(sortid)+"]";
 				typeid.AddTableData(DatabaseProvider.GetInstance().GetInfoTypeListStr(sortid),_Info.Typeid.ToString());
 				Username.Text=_Info.UserName;
