@@ -17,13 +17,13 @@ namespace Focus.Cache
         }
 
         /// <summary>
-        /// Milliseconds from a fixed UTC start time, after taking eight hours off the input, so a
-        /// UTC+8 local time lines up with the UTC start.
+        /// Milliseconds from the Unix epoch (1970-01-01 UTC), after taking eight hours off the input,
+        /// so a UTC+8 local time lines up with the UTC start.
         /// </summary>
         public static long ConvertToTimeStamp(DateTime time)
         {
             /// 时间戳的开始时间
-            DateTime startTime = new DateTime(1993, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+            DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             /// 计算时间差
             return (Int64)(time.AddHours(-8) - startTime).TotalMilliseconds;
         }

@@ -14,6 +14,7 @@ namespace Focus.Cache
         /// match T.
         /// </summary>
         private readonly IMemoryCache _cache;
+        private static readonly object _object = new object();
         public MemoryCacheHelper(IMemoryCache cache)
         {
             _cache = cache;
@@ -60,20 +61,23 @@ namespace Focus.Cache
 
         public void HashSet(string key, string hashKey, object hashValue)
         {
-            // The whole dictionary is read, changed and stored again, and this is not
-            // synchronized, so two callers on one key can lose an update.
-            var _dic = _cache.Get<Dictionary<string, object>>(key) ?? new Dictionary<string, object>();
-            if (_dic.ContainsKey(hashKey))
+            // The whole dictionary is read, changed and stored again under one lock, so two callers
+            // on one key cannot lose an update.
+            lock (_object)
             {
-                _dic[hashKey] = hashValue;
-            }
-            else
-            {
-                _dic.Add(hashKey, hashValue);
-            }
+                var _dic = _cache.Get<Dictionary<string, object>>(key) ?? new Dictionary<string, object>();
+                if (_dic.ContainsKey(hashKey))
+                {
+                    _dic[hashKey] = hashValue;
+                }
+                else
+                {
+                    _dic.Add(hashKey, hashValue);
+                }
 
-            // Stored with no expiry, so an earlier Expire on this key no longer applies.
-            _cache.Set(key, _dic);
+                // Stored with no expiry, so an earlier Expire on this key no longer applies.
+                _cache.Set(key, _dic);
+            }
         }
 
         /// <summary>
@@ -85,10 +89,13 @@ namespace Focus.Cache
         {
             // Returns default when the key is absent; a stored value that is not T
             // throws on the cast.
-            var _dic = _cache.Get<Dictionary<string, object>>(key);
-            if (_dic != null && _dic.ContainsKey(hashKey))
+            lock (_object)
             {
-                return (T)_dic[hashKey];
+                var _dic = _cache.Get<Dictionary<string, object>>(key);
+                if (_dic != null && _dic.ContainsKey(hashKey))
+                {
+                    return (T)_dic[hashKey];
+                }
             }
             return default(T);
         }
@@ -99,8 +106,11 @@ namespace Focus.Cache
         public bool HashExists(string key, string hashKey)
         {
             // Returns false when the key is absent.
-            var _dic = _cache.Get<Dictionary<string, object>>(key);
-            return _dic != null && _dic.ContainsKey(hashKey);
+            lock (_object)
+            {
+                var _dic = _cache.Get<Dictionary<string, object>>(key);
+                return _dic != null && _dic.ContainsKey(hashKey);
+            }
         }
 
         /// <summary>
@@ -108,12 +118,15 @@ namespace Focus.Cache
         /// </summary>
         public void HashDelete(string key, string hashKey)
         {
-            // Changes the cached dictionary in place, so no Set is needed; does nothing when the key is
-            // absent.
-            var _dic = _cache.Get<Dictionary<string, object>>(key);
-            if (_dic != null && _dic.ContainsKey(hashKey))
+            // Changes the cached dictionary in place, under the same lock as HashSet, so no Set is
+            // needed; does nothing when the key is absent.
+            lock (_object)
             {
-                _dic.Remove(hashKey);
+                var _dic = _cache.Get<Dictionary<string, object>>(key);
+                if (_dic != null && _dic.ContainsKey(hashKey))
+                {
+                    _dic.Remove(hashKey);
+                }
             }
         }
 

@@ -23,6 +23,11 @@ namespace Focus.Cache
         /// ClientName "svc" the key "a" is stored as "sva"... as "svca".
         /// </summary>
         private readonly string _instance;
+        /// <summary>
+        /// Lock owner token: the machine name and a number new to each process, so another process
+        /// on the same host cannot release this one's lock.
+        /// </summary>
+        private readonly string _lockOwner = Environment.MachineName + ":" + Guid.NewGuid().ToString("N");
         private RedisCacheHelper(ConfigurationOptions options, int database = 0)
         {
             _connection = ConnectionMultiplexer.Connect(options);
@@ -166,18 +171,18 @@ namespace Focus.Cache
         }
       
         /// <summary>
-        /// Lock keys get no client-name prefix, and the lock owner is the machine name, so every
-        /// process on one host counts as the same owner and can release the others' lock.
+        /// Lock keys get no client-name prefix; the lock owner is this process's _lockOwner, so threads
+        /// of one process share it (UnLock takes only the key).
         /// </summary>
         public async Task<bool> Lock(string key, TimeSpan span)
         {
             // Returns false if the lock is already held; the lock expires after span on its own if
             // never released.
-            return await _cache.LockTakeAsync(key, Environment.MachineName, span);
+            return await _cache.LockTakeAsync(key, _lockOwner, span);
         }
         public async Task<bool> UnLock(string key)
         {
-            return await _cache.LockReleaseAsync(key, Environment.MachineName);
+            return await _cache.LockReleaseAsync(key, _lockOwner);
         }
         /// <summary>
         /// 删除数据

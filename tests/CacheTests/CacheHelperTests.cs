@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Focus.Cache;
 using Microsoft.Extensions.Caching.Memory;
 using StackExchange.Redis;
@@ -30,6 +31,17 @@ namespace Focus.Tests
 
             cache.Delete("list");
             Assert.False(cache.Exists("list"));
+
+            // 多个线程同时往同一个键写哈希项，一项也不能丢
+            Parallel.For(0, 20000, i => cache.HashSet("online" + i % 20, "u" + i, i));
+            for (int i = 0; i < 20000; i++)
+                Assert.Equal(i, cache.HashGet<int>("online" + i % 20, "u" + i));
+        }
+
+        [Fact]
+        public void TimeStampIsUnixMillisecondsOfABeijingTime()
+        {
+            Assert.Equal(1577836800000L, JsonHelper.ConvertToTimeStamp(new DateTime(2020, 1, 1, 8, 0, 0)));
         }
 
         [Fact]
@@ -54,6 +66,11 @@ namespace Focus.Tests
 
                     cache.HashSet("online", "admin", 3);
                     Assert.Equal(3, cache.HashGet<int>("online", "admin"));
+
+                    // 同一台机器上另一个进程持有的锁，本进程不能释放
+                    Assert.True(cache._cache.LockTake("job", Environment.MachineName, TimeSpan.FromMinutes(1)));
+                    Assert.False(cache.UnLock("job").Result);
+                    Assert.True(cache._cache.KeyExists("job"));
 
                     cache.Expire("sort", TimeSpan.FromMilliseconds(100));
                     Thread.Sleep(400);
